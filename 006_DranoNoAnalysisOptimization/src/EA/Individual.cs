@@ -1,0 +1,48 @@
+using System;
+
+using DranoNo.Analysis.Value;
+using DranoNo.Simulation.Random;
+
+namespace DranoNo.Analysis.Optimization.EA
+{
+  [Serializable]
+  public class Individual : OptSolution
+  {
+    public Individual(int numConstraints, int numObjectives) : base (numConstraints, numObjectives)
+    {}
+
+    public Individual(Individual rhs) : base ((OptSolution)rhs)
+    {}
+
+    #region ISolution Implementation
+
+    public override object Clone()
+    {
+      return new Individual(this);
+    }
+
+    public override void DeepCopy(object src)
+    {
+      base.DeepCopy(src);
+    }
+
+    public override void Initialize(ISolutionSpace solutionSpace)
+    {
+      // Rebuilds values from scratch; null value sets are skipped, which would shift gene indices
+      // against the space.
+      Values.Clear();
+
+      // A new generator per call, independent of the shared OptiLib.MT stream.
+      MT19937Generator rg = new MT19937Generator();
+
+      // Set the decoder Id from the search space.
+      SolutionDecoderId = solutionSpace.SolutionDecoderId;
+
+      foreach (IValueSet vs in solutionSpace.ValueSets)
+        if (vs != null)
+          Values.Add(ValueGenerator.GetRandomValue(vs, rg));
+    }
+
+    #endregion
+  }
+}

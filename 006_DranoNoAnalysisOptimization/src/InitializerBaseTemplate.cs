@@ -1,0 +1,45 @@
+namespace DranoNo.Analysis.Optimization
+{
+    using System;
+    using DranoNo.Platform;
+    using RenvoDor.Model;
+    using RenvoDor.Platform;
+    using RenvoDor.Platform.Serialization;
+
+    /// <summary>
+    /// Represents an Initializer Base Template.
+    /// </summary>
+    public class InitializerBaseTemplate : BrixTemplate
+    {
+        #region Constful variables
+
+        /// <summary>
+        /// Concrete initializer templates such as the random initializer use this id as their
+        /// ParentId.
+        /// </summary>
+        static public Guid ReferenceTemplateId = new Guid("DFAD8126-D074-4845-9D1E-D95AE78EC7F1");
+
+        #endregion
+
+        /// <summary>
+        /// Initializes a new instance of the InitializerBaseTemplate class.
+        /// </summary>
+        public InitializerBaseTemplate()
+        {
+            // Brix properties.
+            Name = "Initializer";
+            Id = ReferenceTemplateId;
+            Description = "This template defines the base initializer template type.";
+            // Class type marks this as a base template, not one placed directly in a model.
+            TemplateType = TemplateType.Class;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the InitializerBaseTemplate class from a definition.
+        /// </summary>
+        public InitializerBaseTemplate(Brix definition)
+            : base(definition)
+        {
+        }
+    }
+}

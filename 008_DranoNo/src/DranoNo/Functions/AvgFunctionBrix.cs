@@ -1,0 +1,24 @@
+using System;
+using RenvoDor.Model;
+using RenvoDor.Properties;
+using DranoNo.Images;
+using DranoNo.Platform;
+using RenvoDor.Common;
+
+namespace DranoNo.Functions
+{	
+	[Serializable]
+	public class AvgFunctionBrix : FunctionBrix
+	{
+        #region IFunctionBrix Members
+
+        /// <summary>
+        /// Does nothing when evaluated.
+        /// </summary>
+        public override void Evaluate()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+
+namespace DranoNo.Functions
+{
+    /// <summary>
+    /// Largest argument since the last Reset, ordered by IComparable.
+    /// </summary>
+    public class FnMaxSequential<Result> : FunctionSequential<Result, Result> where Result : IComparable<Result>, new()
+    {
+        //------------------------------------------------------------------------
+        public override IFunctionFamily Family { get { return family; } }
+        public override Guid Id { get { return mId; } }
+        public override int Instance { get { return mInstanceId; } }
+        public override string Name { get { return string.Format("{0}<{1}>", Family.Name, TypeDeMangler.DeMangle(typeof(Result))); } }
+        
+        private int instance = ++FnMaxSequential<Result>.mInstanceId;
+        private Result result = default(Result);
+
+        //------------------------------------------------------------------------
+        public override void Reset()
+        {
+            result = default(Result);
+        }
+        //------------------------------------------------------------------------
+        public override void ProcessArgument(Result arg)
+        {
+            // The first argument is taken as it is. After that, an argument replaces the maximum
+            // only if it compares strictly greater, so on ties the earlier argument is kept.
+            if (result == null)
+                result = arg;
+            else
+            {
+                // -1 if result < arg; 0 if result == arg;  1 if result > arg;
+                if (-1 == result.CompareTo(arg))
+                    result = arg;
+            }
+        }
+        //------------------------------------------------------------------------
+        public override Result Compute()
+        {
+            // Returns default(Result) if no argument arrived since the last Reset.
+            return result;
+        }
+        //------------------------------------------------------------------------
+
+        private static IFunctionFamily family = new FnMaxSequentialFamily();
+        private static int mInstanceId = 0;
+        private static Guid mId = Platform.GuidUtil.Variation(family.Id, typeof(FnMaxSequential<Result>));
+    }
+}

@@ -1,0 +1,10 @@
+namespace DranoNo.Functions
+{
+    /// <summary>
+    /// Value is a delegate, so it is read each time it is called rather than once.
+    /// </summary>
+    public interface IValue<Result>: IValue
+    {
+        Provider<Result> Value { get;set;}
+    }
+}

@@ -104,6 +104,7 @@ namespace DranoNo.Analysis
                         // The count is taken once, at the start, and serves as the denominator for
                         // all progress values.
                         mProcessCt = mChildProcesses.Count;
+                        mProcessesRun = 0;
 
                         foreach (AnalysisProcessInfo process in mChildProcesses)
                         {

@@ -156,7 +156,7 @@ namespace DranoNo.Analysis
                 // With no config data yet, a new instance is created holding only the doc manager,
                 // so the document stays null until it is set.
                 if (mRefData == null)
-                    mRefData = new ProcessConfigData(this, value, null);
+                    mRefData = new ProcessConfigData(this, value, (IDocument)null);
                 else
                     mRefData.DocManager = value;
             }

@@ -1,5 +1,6 @@
 using RenvoDor.Platform;
 using RenvoDor.Platform.Serialization;
+using ClassInfo = RenvoDor.Platform.ClassInfo;
 
 namespace DranoNo.Analysis
 {

@@ -24,38 +24,6 @@ namespace DranoNo.Analysis
         ProcessCompletedDelegate ProcessCompletedHandler { get; }
     }
 
-    #region ISubscriptionBrix
-    /// <summary>
-    /// Subscription brix bind to one publication of one template, optionally narrowed to specific
-    /// instances, and collect results into a DataSet.
-    /// </summary>
-    public interface ISubscriptionBrix : RenvoDor.Model.IBrix, ICloneable, RenvoDor.Model.IPropertyOwner, ISubscriber
-    {
-        /// <summary>
-        /// Integer publication id, looked up on the document template by its integer key.
-        /// </summary>
-        int BoundPublication { get; }
-        Guid BoundTemplateId { get; }
-
-        /// <summary>
-        /// Property setup
-        /// </summary>
-        RenvoDor.Properties.PropertyType BoundPropertyType { get; }
-        /// <summary>
-        /// Reference to a collection of Guid's to be used as instance references
-        /// </summary>
-        RenvoDor.Properties.Value.ReferenceBrixDataCollection BoundInstanceIds { get; }
-        /// <summary>
-        /// Clears the data from the interal dataset
-        /// </summary>
-        void ClearData();
-
-        /// <summary>
-        /// Holds the collected results; ClearData empties it between runs.
-        /// </summary>
-        System.Data.DataSet SubscriptionData { get; }
-    }
-    #endregion
     #region SubscriptionManager Interface (DocManager)
     /// <summary>
     /// Registration is per subscriber object; cancelling all subscribers leaves the collection

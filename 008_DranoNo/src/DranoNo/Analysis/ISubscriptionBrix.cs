@@ -9,7 +9,7 @@ using RenvoDor.Properties.Value;
 /// <summary>
 /// Interface definition for a subscription brix.
 /// </summary>
-public interface ISubscriptionBrix : IBrix, ISubscriber
+public interface ISubscriptionBrix : IBrix, ICloneable, IPropertyOwner, ISubscriber
 {
     /// <summary>
     /// Null when the host is not an analysis document.
@@ -31,6 +31,11 @@ public interface ISubscriptionBrix : IBrix, ISubscriber
     /// The actual data to be displayed in a data grid of some kind.
     /// </summary>
     public DataSet SubscriptionData { get; }
+
+    /// <summary>
+    /// Clears the data from the interal dataset
+    /// </summary>
+    public void ClearData();
 
     /// <summary>
     /// Set the data set. Should ensure it contains tables named Subscriptions and Results

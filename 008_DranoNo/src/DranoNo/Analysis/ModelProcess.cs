@@ -1,8 +1,6 @@
-using DranoNo.Environment;
 using DranoNo.Platform;
 using DranoNo.Documents;
 using DranoNo.Simulation;
-using DranoNo.Simulation.Order;
 
 namespace DranoNo.Analysis
 {

@@ -1,6 +1,5 @@
 using System;
 
-using DranoNo.Analysis.Model;
 
 using RenvoDor.Platform;
 

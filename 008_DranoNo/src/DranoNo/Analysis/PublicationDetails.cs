@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Text;
-using RenvoDor.Properties.SolutionData;
 using RenvoDor.Properties.Value;
 
 namespace DranoNo.Analysis
@@ -100,7 +99,6 @@ namespace DranoNo.Analysis
       sb.Append(mTemplateId.ToString());
       sb.Append(mSolutionId.ToString());
       sb.Append(mInstanceId.First.ToString());
-      sb.Append(mInstanceId.Second.ToString());
 
       return sb.ToString().GetHashCode();
     }

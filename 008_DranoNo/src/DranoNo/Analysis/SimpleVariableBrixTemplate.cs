@@ -3,6 +3,7 @@ using System.Drawing;
 
 using RenvoDor.Platform.Serialization;
 using RenvoDor.Properties;
+using IntProperty = RenvoDor.Properties.IntProperty;
 
 using DranoNo.Platform;
 using DranoNo.Analysis;
@@ -64,13 +65,13 @@ namespace DranoNo.Analysis
 			// Publisher Information
 			AuthorInformation publisher = new AuthorInformation();
 			// Publisher details come from resources rather than being written here.
-			publisher.Firm = DranoNo.Analysis.Resources.strCompanyName;
+			publisher.Firm = Resources.strCompanyName;
 			publisher.Version = new DranoNo.Platform.Version(3, 0, 0);
-			publisher.Web = DranoNo.Analysis.Resources.strCompanyUrl;
+			publisher.Web = Resources.strCompanyUrl;
 			Publisher = publisher;
 
 			// Image
-			Image = DranoNo.Analysis.Resources.SimpleVariableBrix;
+			Image = Resources.SimpleVariableBrix;
 		}
 		//--------------------------------------------------------------------------------
 		/// <summary>

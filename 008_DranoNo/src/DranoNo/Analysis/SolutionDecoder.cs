@@ -25,7 +25,7 @@ namespace DranoNo.Analysis
 			mPropertyKeys = new List<string>();
 			mRevertibles = new Dictionary<IWorld, List<Object>>();
 		}
-		public SolutionDecoder(SolutionDecoder rhs, bool copyNonserializable)
+		public SolutionDecoder(SolutionDecoder rhs, bool copyNonserializable = false)
 		{
 			if (rhs != null)
 			{

@@ -3,7 +3,6 @@ using System.Linq;
 
 using DranoNo.Platform;
 using DranoNo.Simulation;
-using DranoNo.Simulation.Docs;
 
 using RenvoDor.Platform;
 

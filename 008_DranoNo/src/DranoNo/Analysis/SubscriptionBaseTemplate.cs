@@ -8,6 +8,9 @@ using RenvoDor.Platform;
 using RenvoDor.Platform.Serialization;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
+using ClassInfo = RenvoDor.Platform.ClassInfo;
+using TemplateType = RenvoDor.Platform.TemplateType;
+using CustomProperty = RenvoDor.Properties.CustomProperty;
 
 namespace DranoNo.Analysis
 {

@@ -9,6 +9,13 @@ using RenvoDor.Platform;
 using RenvoDor.Platform.Serialization;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
+using Brix = RenvoDor.Platform.Serialization.Brix;
+using ClassInfo = RenvoDor.Platform.ClassInfo;
+using TemplateType = RenvoDor.Platform.TemplateType;
+using BooleanProperty = RenvoDor.Properties.BooleanProperty;
+using CustomProperty = RenvoDor.Properties.CustomProperty;
+using EnumProperty = RenvoDor.Properties.EnumProperty;
+using IntProperty = RenvoDor.Properties.IntProperty;
 
 namespace DranoNo.Analysis
 {

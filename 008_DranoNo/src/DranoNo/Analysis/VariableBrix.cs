@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using DranoNo.Documents;
 using DranoNo.Platform;
-using DranoNo.Simulation.Docs;
 
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;

@@ -1,8 +1,9 @@
 namespace DranoNo.Analysis
 {
     /// <summary>
-    /// Enumerates the ways a variable can be varied
+    /// Enumerates the ways a variable can be varied; a set of supported modes combines them.
     /// </summary>
+    [System.Flags]
     public enum VariableMode
     {
         /// <summary>
@@ -11,8 +12,8 @@ namespace DranoNo.Analysis
         None = 0,
         Constant = 1,
         ContinuousRange = 2,
-        DiscreteRange = 3,
-        Collection = 4,
-        DeltaValue = 5
+        DiscreteRange = 4,
+        Collection = 8,
+        DeltaValue = 16
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RenvoDor.Model;
 using RenvoDor.Properties;
-using DranoNo.Platform.Serialization;
 using IO = System.IO;
 
 namespace DranoNo.Documents

@@ -15,6 +15,9 @@ namespace DranoNo.Documents
         Web = 4,
         Editor = 5,
         Viewer = 6,
-        Custom = 7
+        Custom = 7,
+        Xml = 8,
+        Text = 9,
+        BrixFunction = 10
     }
 }

@@ -3,7 +3,6 @@ using DranoNo.Platform.Events;
 using RenvoDor.Model;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
-using RenvoDor.UnitsOfMeasure;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

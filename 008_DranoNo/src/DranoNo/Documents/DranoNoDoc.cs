@@ -20,7 +20,7 @@ namespace DranoNo.Documents
 {
     public abstract class DranoNoDoc : IDocument, IPropertyOwner
     {
-        public static string ExternalDataSources { get { return RenvoDor.Properties.Resources.propertyExternalDataSrcs; } }
+        public static string ExternalDataSources { get { return Resources.propertyExternalDataSrcs; } }
 
         // Template for the document.
         private IDocTemplate mDocTemplate;
@@ -265,7 +265,7 @@ namespace DranoNo.Documents
         {
             get
             {
-                object obj = this.GetValue(RenvoDor.Properties.Resources.categoryDocInfo + "." + RenvoDor.Properties.Resources.propertyIncrement);
+                object obj = this.GetValue(Resources.categoryDocInfo + "." + Resources.propertyIncrement);
                 return obj != null ? int.Parse(obj.ToString()) : 0;
             }
         }
@@ -284,7 +284,7 @@ namespace DranoNo.Documents
                 this.SetDocName(this.mFileLocation);
 
                 // Set the doc 'version'                
-                string info = RenvoDor.Properties.Resources.categoryDocInfo + "." + RenvoDor.Properties.Resources.propertyIncrement;
+                string info = Resources.categoryDocInfo + "." + Resources.propertyIncrement;
                 this.SetValue(info, this.Iteration + 1);
                 this.TemplateVersion = this.DocTemplate.TemplateVersion;
 

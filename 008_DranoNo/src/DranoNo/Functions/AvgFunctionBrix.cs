@@ -1,9 +1,7 @@
 using System;
 using RenvoDor.Model;
 using RenvoDor.Properties;
-using DranoNo.Images;
 using DranoNo.Platform;
-using RenvoDor.Common;
 
 namespace DranoNo.Functions
 {	

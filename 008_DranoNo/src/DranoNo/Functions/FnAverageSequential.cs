@@ -10,7 +10,7 @@ namespace DranoNo.Functions
         //------------------------------------------------------------------------
         public override IFunctionFamily Family { get { return family; } }
         public override Guid Id { get { return mId; } }
-        public override int Instance { get { return mInstanceId; } }
+        public override int Instance { get { return instance; } }
         public override string Name { get { return string.Format("{0}<{1}>", Family.Name, TypeDeMangler.DeMangle(typeof(Result))); } }
 
         private int instance = ++FnAverageSequential<Result>.mInstanceId;
@@ -35,7 +35,7 @@ namespace DranoNo.Functions
         public override Result Compute()
         {
             // Total divided by count. For example, 2, 4 and 9 give 15 / 3 = 5.
-            return result.DivideByScalar(count);
+            return new Result().AddIn(result).DivideByScalar(count);
         }
         //------------------------------------------------------------------------
 

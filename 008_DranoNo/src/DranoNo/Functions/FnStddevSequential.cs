@@ -10,7 +10,7 @@ namespace DranoNo.Functions
         //------------------------------------------------------------------------
         public override IFunctionFamily Family { get { return family; } }
         public override Guid Id { get { return mId; } }
-        public override int Instance { get { return mInstanceId; } }
+        public override int Instance { get { return instance; } }
         public override string Name { get { return string.Format("{0}<{1}>", Family.Name, TypeDeMangler.DeMangle(typeof(Result))); } }
         
         private int instance = ++FnStddevSequential<Result>.mInstanceId;
@@ -39,11 +39,10 @@ namespace DranoNo.Functions
         {
             // Computes sqrt(sumSq/n - (sum/n)^2). For example, 2 and 4 give mean 3 and mean square
             // 10, so sqrt(10 - 9) = 1.
-            sum.DivideByScalar(count);
-            Result avg = sum.Power(2);
-            sumSq.DivideByScalar(count);
+            Result avg = new Result().AddIn(sum).DivideByScalar(count).Power(2);
+            Result meanSq = new Result().AddIn(sumSq).DivideByScalar(count);
 
-            return sumSq.Sub(avg).Sqrt();
+            return meanSq.Sub(avg).Sqrt();
         }
         //------------------------------------------------------------------------
 

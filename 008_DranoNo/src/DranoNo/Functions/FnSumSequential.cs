@@ -11,7 +11,7 @@ namespace DranoNo.Functions
         //------------------------------------------------------------------------
         public override IFunctionFamily Family { get { return family; } }
         public override Guid Id { get { return mId; } }
-        public override int Instance { get { return mInstanceId; } }
+        public override int Instance { get { return instance; } }
         public override string Name { get { return string.Format("{0}<{1}>", Family.Name, TypeDeMangler.DeMangle(typeof(Result))); } }
 
         //------------------------------------------------------------------------

@@ -1,15 +1,10 @@
 using System;
 using RenvoDor.Model;
 using System.ComponentModel;
-using DranoNo.Images;
 using System.Drawing.Drawing2D;
-using DranoNo.Platform.Serialization;
-using DranoNo.Platform.Managers;
 using System.Drawing;
-using RenvoDor.Common;
 using System.Drawing.Design;
 using RenvoDor.Properties;
-using DranoNo.DataSources;
 
 namespace DranoNo.Functions
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using RenvoDor.Model;
 using RenvoDor.Properties;
-using DranoNo.Images;
 using DranoNo.Platform;
-using RenvoDor.Common;
 using System.Linq;
 
 namespace DranoNo.Functions

@@ -1,12 +1,8 @@
 using System;
 using DranoNo.Platform;
 using RenvoDor.Model;
-using RenvoDor.Properties.PropertyEditors;
 using System.Drawing.Design;
 using RenvoDor.Properties;
-using RenvoDor.Common;
-using DranoNo.Platform.Serialization;
-using DranoNo.Platform.Managers;
 
 namespace DranoNo.Functions
 {

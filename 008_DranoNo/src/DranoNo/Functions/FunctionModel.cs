@@ -73,7 +73,7 @@ namespace DranoNo.Functions
 		{
 			get
 			{
-				return mInstanceId;
+				return instance;
 			}
 		}
 
@@ -154,7 +154,7 @@ namespace DranoNo.Functions
 		{
 			get
 			{
-				return mInstanceId;
+				return instance;
 			}
 		}
 
@@ -237,7 +237,7 @@ namespace DranoNo.Functions
 		{
 			get
 			{
-				return mInstanceId;
+				return instance;
 			}
 		}
 
@@ -319,7 +319,7 @@ namespace DranoNo.Functions
 		{
 			get
 			{
-				return mInstanceId;
+				return instance;
 			}
 		}
 
@@ -418,7 +418,7 @@ namespace DranoNo.Functions
 		{
 			get
 			{
-				return mInstanceId;
+				return instance;
 			}
 		}
 
@@ -504,7 +504,7 @@ namespace DranoNo.Functions
 		{
 			get
 			{
-				return mInstanceId;
+				return instance;
 			}
 		}
 
@@ -584,7 +584,7 @@ namespace DranoNo.Functions
 		{
 			get
 			{
-				return mInstanceId;
+				return instance;
 			}
 		}
 
@@ -658,7 +658,7 @@ namespace DranoNo.Functions
 		{
 			get
 			{
-				return mInstanceId;
+				return instance;
 			}
 		}
 
@@ -733,7 +733,7 @@ namespace DranoNo.Functions
 		{
 			get
 			{
-				return mInstanceId;
+				return instance;
 			}
 		}
 

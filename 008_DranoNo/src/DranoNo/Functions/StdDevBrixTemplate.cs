@@ -1,11 +1,8 @@
 using System;
 using DranoNo.Platform;
 using RenvoDor.Model;
-using RenvoDor.Properties.PropertyEditors;
 using System.Drawing.Design;
 using RenvoDor.Properties;
-using DranoNo.Platform.Serialization;
-using RenvoDor.Common;
 
 namespace DranoNo.Functions
 {

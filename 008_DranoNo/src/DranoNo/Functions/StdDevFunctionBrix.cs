@@ -1,8 +1,6 @@
 using System;
 using RenvoDor.Model;
-using DranoNo.Images;
 using DranoNo.Platform;
-using RenvoDor.Common;
 
 namespace DranoNo.Functions
 {	

@@ -16,7 +16,9 @@ namespace DranoNo.Licensing
 		DeveloperSDK,
 		#endregion
 		#region Edition.CustomApp
-		CustomApp
+		CustomApp,
 		#endregion
+		Std,
+		Pro
 	}
 }

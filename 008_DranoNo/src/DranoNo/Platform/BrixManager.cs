@@ -12,6 +12,11 @@ using DranoNo.Views;
 using RenvoDor.Model;
 using RenvoDor.Platform;
 using RenvoDor.Platform.Serialization;
+using Brix = RenvoDor.Platform.Serialization.Brix;
+using Connection = RenvoDor.Platform.Serialization.Connection;
+using DocTemplate = RenvoDor.Platform.Serialization.DocTemplate;
+using Template = RenvoDor.Platform.Template;
+using ViewInfo = DranoNo.Views.ViewInfo;
 
 namespace DranoNo.Platform
 {

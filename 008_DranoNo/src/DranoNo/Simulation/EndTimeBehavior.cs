@@ -20,8 +20,7 @@ namespace DranoNo.Simulation
         /// </summary>
         public override double NextScheduledTime(double currentTime)
         {
-            // Only this variant checks World.Universe rather than Parent.World.Universe.
-            if (Parent != null && Parent.World != null && World.Universe != null)
+            if (Parent != null && Parent.World != null && Parent.World.Universe != null)
                 return Parent.World.Universe.EndTime;
             else
                 return double.MaxValue;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using PropertyInfo = System.Reflection.PropertyInfo;
 
 using RenvoDor.Platform;
 using RenvoDor.Model;

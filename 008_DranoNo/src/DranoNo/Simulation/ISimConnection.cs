@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using PropertyInfo = System.Reflection.PropertyInfo;
 
 using RenvoDor.Model;
 using RenvoDor.Properties;

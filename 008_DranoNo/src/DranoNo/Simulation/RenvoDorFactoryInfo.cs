@@ -7,7 +7,7 @@ namespace DranoNo.Simulation
     /// RegisterDocProperties.
     /// </summary>
     [Serializable]
-    public sealed class RenvoDorFactoryInfo : RenvoDor.Platform.ClassInfo, IRenvoDorFactoryInfo
+    public sealed class RenvoDorFactoryInfo : global::RenvoDor.Platform.ClassInfo, IRenvoDorFactoryInfo
     {
         #region ATTRIBUTES
         private Boolean mUseDoc;

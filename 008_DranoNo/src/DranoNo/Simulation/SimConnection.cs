@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Reflection;
+using PropertyInfo = System.Reflection.PropertyInfo;
 using DranoNo.Analysis;
 using DranoNo.Documents;
 using RenvoDor.Model;

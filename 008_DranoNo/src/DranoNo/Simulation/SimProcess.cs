@@ -105,7 +105,7 @@ namespace DranoNo.Simulation
         mWorld.Cleanup();
 
       if (mUniverse != null)
-        mUniverse.UniverseProgressed += null;
+        mUniverse.UniverseProgressed -= OnUpdateProgress;
     }
 
     /// <summary>

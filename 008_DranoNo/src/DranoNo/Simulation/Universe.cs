@@ -5,9 +5,7 @@ using System.Reflection.Emit;
 using System.Threading.Tasks;
 using DranoNo.Analysis;
 using DranoNo.Simulation.Random;
-using RenvoDor.Simulation;
 using RenvoDor.Properties;
-using RenvoDor.Properties.Arithmetic;
 using RenvoDor.Properties.Value;
 using RenvoDor.Platform.Serialization;
 using RenvoDor.Platform;
@@ -158,7 +156,6 @@ namespace DranoNo.Simulation
       // so the count starts again from 0.
       mAgentCount = 0;
       PreviousTime = double.NegativeInfinity;
-      CurrentTime = StartTime;
       mDone = false;
       mNewAgents.Clear();
       mAgents.Clear();
@@ -168,6 +165,7 @@ namespace DranoNo.Simulation
       // Only the first world supplies StartTime, EndTime and Space.
       if (mWorlds.Count > 0)
         InitSettings(mWorlds.First());
+      CurrentTime = StartTime;
 
       foreach (IWorld world in mWorlds)
       {
@@ -196,6 +194,7 @@ namespace DranoNo.Simulation
       Reset();
       StartTime = startTime;
       EndTime = stopTime;
+      CurrentTime = startTime;
     }
 
     public void Run()
@@ -599,7 +598,7 @@ namespace DranoNo.Simulation
       TimeScales scale = world.RunScale;
       // set run scale if provided  -- convert to baseline time...
       if (scale != TimeScales.None)
-        EndTime = RenvoDor.Platform.UnitConverter.GetTime(end, scale);
+        EndTime = global::RenvoDor.Platform.UnitConverter.GetTime(end, scale);
       else
         EndTime = end != null ? end.Value : 0.0;
       StartTime = start != null ? start.Value : 0.0;

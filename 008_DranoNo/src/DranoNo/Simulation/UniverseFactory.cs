@@ -32,7 +32,7 @@ namespace DranoNo.Simulation
 					if (processInfo.Scheduler != null)
 					{
 						IBehaviorScheduler scheduler = PluginManager.CreateInstance(processInfo.Scheduler) as IBehaviorScheduler;
-						if (scheduler != null)
+						if (scheduler != null && instance != null)
 							instance.Scheduler = scheduler;
 					}
 					

@@ -658,8 +658,7 @@ namespace RenvoDor.Model
                         }
                     }
                     // Passing notify as false skips the host notification and the reference
-                    // bookkeeping for single references; UpdateReferences relies on this to
-                    // rewrite ids quietly.
+                    // bookkeeping; UpdateReferences relies on this to rewrite ids quietly.
                     if ((mHost != null) & notify)
                     {
                         try
@@ -696,31 +695,31 @@ namespace RenvoDor.Model
                             {
                             } // Property not saved yet -- reference to new protoype.
                         }
-                    }
-                    else if (mProp.Type == PropertyType.ReferenceBrixVector)
-                    {
-                        try
+                        else if (mProp.Type == PropertyType.ReferenceBrixVector)
                         {
-                            ReferenceBrixDataCollection oldReferenceBrixMatrix = oldValue as ReferenceBrixDataCollection;
-                            if (oldReferenceBrixMatrix != null)
+                            try
                             {
-                                foreach (Guid oldReference in oldReferenceBrixMatrix)
+                                ReferenceBrixDataCollection oldReferenceBrixMatrix = oldValue as ReferenceBrixDataCollection;
+                                if (oldReferenceBrixMatrix != null)
                                 {
-                                    IBrix aBrix = mHost.GetBrixFromId(oldReference);
-                                    if (aBrix != null) aBrix.DeleteReference(mId);
+                                    foreach (Guid oldReference in oldReferenceBrixMatrix)
+                                    {
+                                        IBrix aBrix = mHost.GetBrixFromId(oldReference);
+                                        if (aBrix != null) aBrix.DeleteReference(mId);
+                                    }
+                                }
+                                ReferenceBrixDataCollection newReferenceBrixMatrix = value as ReferenceBrixDataCollection;
+                                if (newReferenceBrixMatrix != null)
+                                {
+                                    foreach (Guid newReference in newReferenceBrixMatrix)
+                                    {
+                                        IBrix aBrix = mHost.GetBrixFromId(newReference);
+                                        if (aBrix != null) aBrix.AddReference(mId);
+                                    }
                                 }
                             }
-                            ReferenceBrixDataCollection newReferenceBrixMatrix = value as ReferenceBrixDataCollection;
-                            if (newReferenceBrixMatrix != null)
-                            {
-                                foreach (Guid newReference in newReferenceBrixMatrix)
-                                {
-                                    IBrix aBrix = mHost.GetBrixFromId(newReference);
-                                    if (aBrix != null) aBrix.AddReference(mId);
-                                }
-                            }
+                            catch { }
                         }
-                        catch { }
                     }
 
                 }
@@ -1295,7 +1294,7 @@ namespace RenvoDor.Model
                         foreach (IBrix bx in brixCollection)
                         {
                             Guid guid = bx.Id;
-                            bx.Id = Guid.NewGuid();
+                            ((Brix)bx).Id = Guid.NewGuid();
                             // Dictionary.Add throws if the same old id is met twice, for example a
                             // brix held in two places.
                             idMap.Add(guid, bx.Id);

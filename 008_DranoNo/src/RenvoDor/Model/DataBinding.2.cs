@@ -56,7 +56,7 @@ namespace RenvoDor.Platform.Serialization
 {
     [Serializable()]
     [System.CodeDom.Compiler.GeneratedCode("xsd", "2.0.50727.3038")]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.example/properties")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.com/properties")]
     public enum BindingType
     {
         Internal,
@@ -65,7 +65,7 @@ namespace RenvoDor.Platform.Serialization
 
     [Serializable()]
     [System.CodeDom.Compiler.GeneratedCode("xsd", "2.0.50727.3038")]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.example/properties")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.com/properties")]
     public enum BindingSource {
         SqlServer,
         Oracle,

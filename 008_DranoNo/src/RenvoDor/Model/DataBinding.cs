@@ -180,7 +180,7 @@ namespace RenvoDor.Model
 				case PropertyType.Boolean:
 					// Boolean values are converted with no logger handling; an input that cannot
 					// be converted throws to the caller.
-					result = Convert.ToBoolean(value);
+					result = System.Convert.ToBoolean(value);
 					break;
 				case PropertyType.CalendarSeries:
 					result = ShapeCalendarSeriesValue(value, meta, logger);
@@ -260,7 +260,7 @@ namespace RenvoDor.Model
 			DateTime result = DateTime.MinValue;
 			try
 			{
-				DateTime input = Convert.ToDateTime(value);
+				DateTime input = System.Convert.ToDateTime(value);
 				IDateTimeProperty property = meta as IDateTimeProperty;
 				result = input;
 				// UpperBound is read before the null check on the property, so a meta that is not
@@ -368,7 +368,7 @@ namespace RenvoDor.Model
 					// A bare number is accepted only when the property has no units or lists the
 					// empty unit; otherwise an error is logged but the clamped number is still
 					// returned.
-					int input = Convert.ToInt32(value);
+					int input = System.Convert.ToInt32(value);
 					int result = Math.Max(property.LowerBound, Math.Min(property.UpperBound, input));
 					if (result != input)
 					{
@@ -583,7 +583,7 @@ namespace RenvoDor.Model
 					// A bare number is clamped the same way, but the warning names the property by
 					// DisplayName. If Units is non-empty and lacks the empty unit, the value is
 					// still returned after the error.
-					double input = Convert.ToDouble(value);
+					double input = System.Convert.ToDouble(value);
 					double result = Math.Max(property.LowerBound, Math.Min(property.UpperBound, input));
 					if (result != input)
 					{

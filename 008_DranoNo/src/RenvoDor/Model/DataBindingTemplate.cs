@@ -32,6 +32,7 @@ namespace RenvoDor.Model
                 Firm = "DranoNo",
                 Version = new DranoNo.Platform.Version(3, 1, 0)
             };
+            InitProperties();
         }
 
         protected override void InitProperties()

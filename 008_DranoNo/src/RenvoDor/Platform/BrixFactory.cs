@@ -13,6 +13,12 @@ using RenvoDor.Platform.Serialization;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
 
+using AutoInclude = RenvoDor.Platform.Serialization.AutoInclude;
+using AutoLink = RenvoDor.Platform.Serialization.AutoLink;
+using Brix = RenvoDor.Platform.Serialization.Brix;
+using Component = RenvoDor.Platform.Serialization.Component;
+using Connection = RenvoDor.Platform.Serialization.Connection;
+
 namespace RenvoDor.Platform
 {
     /// <summary>
@@ -495,7 +501,7 @@ namespace RenvoDor.Platform
             // Without a template nothing is exported, and the returned set has Items left null.
             if (instance.Template != null)
             {
-                Brix brix = NewBrixDef(instance, publisher, TemplateType.user, includeChildren);
+                Brix brix = NewBrixDef(instance, publisher, Serialization.TemplateType.user, includeChildren);
                 if (imageResource != null)
                 {
                     brix.image.assembly = imageResource.Assembly;
@@ -585,7 +591,7 @@ namespace RenvoDor.Platform
                 }
     
                 //provide the array of new definitions
-                set.Items = new Template[newBrix.Count + newConnections.Count];
+                set.Items = new Serialization.Template[newBrix.Count + newConnections.Count];
                 i = 0;
                 foreach (Brix br in newBrix)
                 {
@@ -599,7 +605,7 @@ namespace RenvoDor.Platform
             return set;
         }
 
-        public static Brix NewBrixDef(IBrix instance, DranoNo.Platform.IAuthorInformation publisher, TemplateType type, bool includeChildren)
+        public static Brix NewBrixDef(IBrix instance, DranoNo.Platform.IAuthorInformation publisher, Serialization.TemplateType type, bool includeChildren)
         {
             Brix brix = new Brix();
             brix.type = type;
@@ -616,7 +622,7 @@ namespace RenvoDor.Platform
             else
                 brix.publisher = new Publisher();
             brix.image = new Serialization.ResourceInfo();
-            if (type == TemplateType.userComponent)
+            if (type == Serialization.TemplateType.userComponent)
             {
                 brix.image.path = instance.Template.ImageFile;
                 if (instance.Template.ImageResource != null)
@@ -638,7 +644,7 @@ namespace RenvoDor.Platform
                         // Components are exported recursively as userComponent definitions, and
                         // includeChildren is passed through, so component children are exported
                         // too. Non-brix components are skipped and get no Component entry.
-                        Brix compDef = NewBrixDef(compBrix, publisher, TemplateType.userComponent, includeChildren);
+                        Brix compDef = NewBrixDef(compBrix, publisher, Serialization.TemplateType.userComponent, includeChildren);
                         components.Add(compDef.id);
                     }
                 }
@@ -670,14 +676,16 @@ namespace RenvoDor.Platform
         private static Connection NewConnectionDef(IConnection instance, DranoNo.Platform.IAuthorInformation publisher)
         {
             Connection conn = new Connection();
-            conn.type = TemplateType.userComponent;
+            conn.type = Serialization.TemplateType.userComponent;
             conn.name = instance.Name;
             Guid newId = Guid.NewGuid();
             conn.id = newId.ToString();
             conn.parent = instance.TemplateId.ToString();
-            // Unlike NewBrixDef, this path passes the publisher straight through, so publisher
-            // must be non-null and must carry a Version.
-            conn.publisher = InitPublisher(publisher, TemplateType.userComponent);
+            // As in NewBrixDef, a missing publisher yields an empty Publisher element.
+            if (publisher != null)
+                conn.publisher = InitPublisher(publisher, Serialization.TemplateType.userComponent);
+            else
+                conn.publisher = new Publisher();
             //init any overrides
             InitOverrides(conn, instance);
             // Connection ids share instanceMap with brix ids. A connection exported once here
@@ -687,13 +695,13 @@ namespace RenvoDor.Platform
             return conn;
         }
 
-        private static Publisher InitPublisher(DranoNo.Platform.IAuthorInformation publisher, TemplateType type)
+        private static Publisher InitPublisher(DranoNo.Platform.IAuthorInformation publisher, Serialization.TemplateType type)
         {
             Publisher pub = new Publisher();
             pub.author = publisher.Name;
             // Only the top-level user template keeps the description. Every component and local
             // connection gets an empty one.
-            if (type == TemplateType.user)
+            if (type == Serialization.TemplateType.user)
                 pub.description = publisher.Description;
             else
                 pub.description = string.Empty;
@@ -742,7 +750,7 @@ namespace RenvoDor.Platform
                 {
                     // Children are always exported with their own children, regardless of the flag
                     // that brought control here.
-                    Brix def = NewBrixDef(child, publisher, TemplateType.userComponent, true);
+                    Brix def = NewBrixDef(child, publisher, Serialization.TemplateType.userComponent, true);
                     currInclude = new AutoInclude();
                     currInclude.brix = def.id;
                     currInclude.xloc = child.Position.X;

@@ -48,7 +48,7 @@ namespace RenvoDor.Platform
 			Entries = new List<PaletteEntryInfo>();
 			if (definition.entry != null)
 			{
-				foreach (PaletteEntry entry in definition.entry)
+				foreach (Serialization.PaletteEntry entry in definition.entry)
 				{
 					Entries.Add(new PaletteEntryInfo(entry));
 				}
@@ -177,7 +177,7 @@ namespace RenvoDor.Platform
 			Instance = instance;
 		}
 
-		public PaletteEntryInfo(PaletteEntry entry)
+		public PaletteEntryInfo(Serialization.PaletteEntry entry)
 		{
 			Id = new Guid(entry.id);
 			Instance = entry.instance;

@@ -19,6 +19,8 @@ using DranoNo.Platform;
 using RenvoDor.Model;
 using RenvoDor.Platform.Serialization;
 
+using ResourceInfo = RenvoDor.Model.ResourceInfo;
+
 namespace RenvoDor.Platform
 {
 	/// <summary>
@@ -114,8 +116,8 @@ namespace RenvoDor.Platform
 			Uri baseUri = new Uri(basePath);
 			Uri refUri = new Uri(baseUri, relPath);
 
-			// The result is an escaped URI path (a space becomes %20) with forward slashes.
-			return refUri.AbsolutePath;
+			// The local file path, unescaped, so a path with spaces can be opened again.
+			return refUri.LocalPath;
 		}
 
 		public static Image GetImage(ResourceInfo rsrc)

@@ -7,6 +7,8 @@ using DranoNo.Platform;
 using RenvoDor.Properties;
 using RenvoDor.Platform.Serialization;
 
+using StringProperty = RenvoDor.Properties.StringProperty;
+
 namespace RenvoDor.Platform
 {
 	/// <summary>

@@ -1,9 +1,9 @@
 using System;
 
-using DranoNo.Model;
 using DranoNo.Platform;
 
 using RenvoDor.Model;
+using RenvoDor.Platform;
 
 using Ser = RenvoDor.Platform.Serialization;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using C5;
 using RenvoDor.Platform;
 using DranoNo.Platform;
 using SBPlatform = DranoNo.Platform;

@@ -140,7 +140,7 @@ namespace RenvoDor.Properties
         {
             IEnumVectorProperty ep = obj as IEnumVectorProperty;
             if (ep != null)
-                return base.Equals(obj) && mValues.Equals(ep.GetValues()) && mDefaults.Equals(ep.Default);
+                return base.Equals(obj) && System.Linq.Enumerable.SequenceEqual(mValues, ep.GetValues()) && mDefaults.Equals(ep.Default);
             return false;
         }
 

@@ -5,7 +5,7 @@ using RenvoDor.Platform;
 using DranoNo.Platform;
 using RenvoDor.Platform.Serialization;
 using RenvoDor.Properties.Value;
-using RenvoDor.Expression;
+using ClassInfo = RenvoDor.Platform.ClassInfo;
 
 namespace RenvoDor.Properties
 {
@@ -267,6 +267,11 @@ namespace RenvoDor.Properties
         {
             get { return mBindings; }
         }
+
+        /// <summary>
+        /// Default value of the property.
+        /// </summary>
+        public abstract object Default { get; }
 
 		/// <summary>
 		/// Checks if the value is valid for the property.

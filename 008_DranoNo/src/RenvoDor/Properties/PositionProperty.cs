@@ -111,8 +111,8 @@ namespace RenvoDor.Properties
                     Math.Max(lowerZ, Math.Min(upperZ, defaultZ)), zUnits,
                     mDefaultFormat);
 
-                // The bounds carry the allowed-unit set, not a single unit, so IsValid converts
-                // them using those flag values.
+                // The bounds carry the allowed-unit set, not a single unit; their numbers are in
+                // the default units, which IsValid converts them with.
                 mLowerBounds = new Position(lowerX, xAllowed, lowerY, yAllowed, lowerZ, zAllowed, mDefaultFormat);
                 mUpperBounds = new Position(upperX, xAllowed, upperY, yAllowed, upperZ, zAllowed, mDefaultFormat);
             }
@@ -234,20 +234,20 @@ namespace RenvoDor.Properties
                     // For any other format, the position must use the same format as this
                     // definition and lie within its bounds on each axis.
                     bool rs = p.Format == mDefaultFormat;
-                    double l = UnitConverter.GetDistance(mLowerBounds.CoordX.Position, mLowerBounds.CoordX.Units, DistanceUnits.Meters);
-                    double u = UnitConverter.GetDistance(mUpperBounds.CoordX.Position, mUpperBounds.CoordX.Units, DistanceUnits.Meters);
+                    double l = UnitConverter.GetDistance(mLowerBounds.CoordX.Position, mDefault.CoordX.Units, DistanceUnits.Meters);
+                    double u = UnitConverter.GetDistance(mUpperBounds.CoordX.Position, mDefault.CoordX.Units, DistanceUnits.Meters);
                     double chk = UnitConverter.GetDistance(p.CoordX.Position, p.CoordX.Units, DistanceUnits.Meters);
                     rs &= (chk >= l && chk <= u);
 
-                    l = UnitConverter.GetDistance(mLowerBounds.CoordY.Position, mLowerBounds.CoordY.Units, DistanceUnits.Meters);
-                    u = UnitConverter.GetDistance(mUpperBounds.CoordY.Position, mUpperBounds.CoordY.Units, DistanceUnits.Meters);
+                    l = UnitConverter.GetDistance(mLowerBounds.CoordY.Position, mDefault.CoordY.Units, DistanceUnits.Meters);
+                    u = UnitConverter.GetDistance(mUpperBounds.CoordY.Position, mDefault.CoordY.Units, DistanceUnits.Meters);
                     chk = UnitConverter.GetDistance(p.CoordY.Position, p.CoordY.Units, DistanceUnits.Meters);
                     rs &= (chk >= l && chk <= u);
 
                     if (p.Format == PositionFormat.Cartesian3D || p.Format == PositionFormat.LatLongAltitude)
                     {
-                        l = UnitConverter.GetDistance(mLowerBounds.CoordZ.Position, mLowerBounds.CoordZ.Units, DistanceUnits.Meters);
-                        u = UnitConverter.GetDistance(mUpperBounds.CoordZ.Position, mUpperBounds.CoordZ.Units, DistanceUnits.Meters);
+                        l = UnitConverter.GetDistance(mLowerBounds.CoordZ.Position, mDefault.CoordZ.Units, DistanceUnits.Meters);
+                        u = UnitConverter.GetDistance(mUpperBounds.CoordZ.Position, mDefault.CoordZ.Units, DistanceUnits.Meters);
                         // This throws if a 3D or altitude position has a null CoordZ.
                         chk = UnitConverter.GetDistance(p.CoordZ.Position, p.CoordZ.Units, DistanceUnits.Meters);
                         rs &= (chk >= l && chk <= u);

@@ -1,13 +1,9 @@
 using System;
 
-using C5;
-
-using DranoNo.Model;
 using DranoNo.Platform;
 
 using RenvoDor.Model;
 using RenvoDor.Platform;
-using RenvoDor.Data;
 using RenvoDor.Properties.Value;
 
 using Ser = RenvoDor.Platform.Serialization;

@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 
-using C5;
-
 using Ser = RenvoDor.Platform.Serialization;
 
-using DranoNo.Model;
 using DranoNo.Platform;
 
 using RenvoDor.Model;
 using RenvoDor.Platform;
-using RenvoDor.Data;
 using RenvoDor.Properties.Value;
 
 namespace RenvoDor.Properties

@@ -7,10 +7,8 @@ using DranoNo.Simulation.Random;
 
 using RenvoDor.Model;
 using RenvoDor.Platform;
-using RenvoDor.Platform.Common;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
-using RenvoDor.Properties.Value.Series;
 
 namespace DranoNo.Analysis.Value
 {

@@ -6,7 +6,7 @@ namespace RenvoDor.Platform.Serialization {
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
     [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.example/brix")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.com/brix")]
     public enum AssociationConstraintType {
         
         Publish,
@@ -16,7 +16,7 @@ namespace RenvoDor.Platform.Serialization {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
     [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.example/connections")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.com/connections")]
     public enum ArrowDisplay {
         
         polygon,
@@ -32,7 +32,7 @@ namespace RenvoDor.Platform.Serialization {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
     [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.example/core")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.com/core")]
     public enum AngleUnit {
         
         DMS,

@@ -10,7 +10,7 @@ using RenvoDor.Properties.Value;
 namespace RenvoDor.Platform.Serialization {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
     [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.example/properties")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.com/brix")]
     public enum BrixType {
         
         Data,

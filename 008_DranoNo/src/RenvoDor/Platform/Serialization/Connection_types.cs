@@ -3,6 +3,41 @@
 namespace RenvoDor.Platform.Serialization {
     using System.Xml.Serialization;
     
+    /// <summary>
+    /// A connection template: how it is drawn and the simulation class of its connections.
+    /// </summary>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.com/connections")]
+    public class Connection : Template {
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public ConnectionStyle style;
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public ClassInfo simConnection;
+    }
+    
+    /// <summary>
+    /// Routing of a connection; the names parse into RenvoDor.Model.LineStyle.
+    /// </summary>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.com/connections")]
+    public enum LineStyle {
+        line,
+        roundedLine,
+        roundedWithCrossover,
+        bezier,
+    }
+    
+    /// <summary>
+    /// Dash pattern of a connection; the names parse into System.Drawing.Drawing2D.DashStyle.
+    /// </summary>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.dranono.com/connections")]
+    public enum DashStyle {
+        solid,
+        dash,
+        dot,
+        dashDot,
+        dashDotDot,
+    }
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]

@@ -22,13 +22,15 @@ namespace RenvoDor.Properties.Value
 		}
 
 		/// <summary>
-		/// The copy takes the elements but not the source's Format, so its format is the enum's
-		/// default value.
+		/// The copy takes the elements and the source's Format.
 		/// </summary>
 		public DateTimeDataCollection(DateTimeDataCollection rhs)
 		{
 			if (rhs != null)
+			{
 				this.AddRange(rhs);
+				mFormat = rhs.mFormat;
+			}
 		}
 		#endregion
 

@@ -161,9 +161,7 @@ namespace DranoNo.Analysis.Value.Generators
             }
             if (tsdc != null)
             {
-                // Sigma is used unscaled here, unlike GetDistribution, so a Sigma2 of 10 gives a
-                // standard deviation of 10, not 0.1.
-                var dist2 = new NormalDistribution(0.0, sig, rng);
+                var dist2 = new NormalDistribution(0.0, sig / 100.0, rng);
                 var newTSDC = new CalendarSeriesDataCollection();
                 foreach (var ip in tsdc)
                 {

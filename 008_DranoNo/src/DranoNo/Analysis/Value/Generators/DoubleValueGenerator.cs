@@ -66,9 +66,7 @@ namespace DranoNo.Analysis.Value.Generators
             {
                 // Number of grid points; for example min 0, max 1, step 0.25 gives 5.
                 int n = (int)((max - min) / step) + 1;
-                // The upper bound n is one past the last grid index, so the clamp below absorbs a
-                // draw of n.
-                var dud = new DiscreteUniformDistribution(0, n, rng);
+                var dud = new DiscreteUniformDistribution(0, n - 1, rng);
                 val = min + (step * dud.Next());
                 val = Math.Max(min, Math.Min(max, val));
             }

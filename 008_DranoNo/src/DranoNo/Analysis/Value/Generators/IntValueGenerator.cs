@@ -65,7 +65,7 @@ namespace DranoNo.Analysis.Value.Generators
                 // Integer division floors the count; for example min 0, max 10, step 3 gives 4
                 // grid points, 0, 3, 6 and 9.
                 int n = ((max - min) / step) + 1;
-                var dud = new DiscreteUniformDistribution(0, n, rng);
+                var dud = new DiscreteUniformDistribution(0, n - 1, rng);
                 val = min + (step * dud.Next());
                 val = Math.Max(min, Math.Min(max, val));
             }

@@ -1,0 +1,420 @@
+// Stand-in for the DevComponents DotNetBar UI library, written from the callers.
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+
+namespace DevComponents.DotNetBar
+{
+    /// <summary>
+    /// Base of all bar items. An item is shown through a Windows Forms <see cref="ToolStripItem"/>
+    /// that is made on first use; its events are raised from that view.
+    /// </summary>
+    public class BaseItem : Component, IItemHost
+    {
+        private string mText = string.Empty;
+        private bool mVisible = true;
+        private bool mEnabled = true;
+        private bool mBeginGroup;
+        private string mTooltip;
+        private int mWidth;
+        private ToolStripItem mView;
+        private bool mViewInMenu;
+
+        internal IItemHost Host;
+        internal eItemDock ItemDock = eItemDock.Left;
+
+        public BaseItem()
+        {
+            SubItems = new SubItemsCollection(this, this);
+        }
+
+        public BaseItem(string name, string text) : this()
+        {
+            Name = name;
+            mText = text ?? string.Empty;
+        }
+
+        public string Name { get; set; }
+
+        /// <summary>Text; a simple markup (&lt;br/&gt;, &lt;font&gt;, &lt;a&gt;...) is shown as plain text.</summary>
+        public virtual string Text
+        {
+            get { return mText; }
+            set { mText = value ?? string.Empty; UpdateView(); }
+        }
+
+        public object Tag { get; set; }
+
+        public virtual bool Visible
+        {
+            get { return mVisible; }
+            set { mVisible = value; UpdateView(); }
+        }
+
+        public virtual bool Enabled
+        {
+            get { return mEnabled; }
+            set { mEnabled = value; UpdateView(); }
+        }
+
+        /// <summary>Puts a separator before the item.</summary>
+        public bool BeginGroup
+        {
+            get { return mBeginGroup; }
+            set { mBeginGroup = value; if (Host != null) Host.ItemsChanged(); }
+        }
+
+        public bool CanCustomize { get; set; }
+
+        /// <summary>Whether the item's popup is open.</summary>
+        public virtual bool Expanded
+        {
+            get
+            {
+                ToolStripDropDownItem dd = mView as ToolStripDropDownItem;
+                return dd != null && dd.DropDown.Visible;
+            }
+            set
+            {
+                ToolStripDropDownItem dd = mView as ToolStripDropDownItem;
+                if (dd == null)
+                {
+                    return;
+                }
+                if (value)
+                {
+                    dd.ShowDropDown();
+                }
+                else
+                {
+                    dd.HideDropDown();
+                }
+            }
+        }
+
+        public string Tooltip
+        {
+            get { return mTooltip; }
+            set { mTooltip = value; UpdateView(); }
+        }
+
+        public eDotNetBarStyle Style { get; set; }
+
+        /// <summary>Fixed width; 0 sizes the item to its content.</summary>
+        public int Width
+        {
+            get { return mWidth; }
+            set { mWidth = value; UpdateView(); }
+        }
+
+        public eOrientation Orientation { get; set; }
+
+        public string Description { get; set; }
+
+        public BaseItem Parent { get; internal set; }
+
+        public SubItemsCollection SubItems { get; private set; }
+
+        public event EventHandler Click;
+        public event EventHandler DoubleClick;
+
+        public void RecalcSize()
+        {
+            if (mView != null && mView.Owner != null)
+            {
+                mView.Owner.PerformLayout();
+            }
+        }
+
+        public void Refresh()
+        {
+            if (mView != null)
+            {
+                mView.Invalidate();
+            }
+        }
+
+        /// <summary>Raises Click.</summary>
+        protected virtual void OnClick(EventArgs e)
+        {
+            Click?.Invoke(this, e);
+        }
+
+        /// <summary>The view of the item, made or re-made for a tool strip or a drop-down menu.</summary>
+        internal ToolStripItem GetView(bool inMenu)
+        {
+            if (mView == null || mViewInMenu != inMenu || !ViewFits(mView, inMenu))
+            {
+                if (mView != null)
+                {
+                    mView.Dispose();
+                }
+                mViewInMenu = inMenu;
+                mView = CreateView(inMenu);
+                mView.Tag = this;
+                mView.Click += (s, e) => OnClick(EventArgs.Empty);
+                mView.DoubleClickEnabled = true;
+                mView.DoubleClick += (s, e) => DoubleClick?.Invoke(this, EventArgs.Empty);
+                ToolStripDropDownItem dd = mView as ToolStripDropDownItem;
+                if (dd != null)
+                {
+                    dd.DropDownOpening += (s, e) => OnPopupOpening();
+                }
+            }
+            UpdateView();
+            FillDropDown();
+            return mView;
+        }
+
+        internal ToolStripItem View
+        {
+            get { return mView; }
+        }
+
+        /// <summary>Makes the Windows Forms item that shows this item.</summary>
+        protected virtual ToolStripItem CreateView(bool inMenu)
+        {
+            return new ToolStripLabel();
+        }
+
+        /// <summary>Whether the current view still suits the item (e.g. after sub-items were added).</summary>
+        protected virtual bool ViewFits(ToolStripItem view, bool inMenu)
+        {
+            return true;
+        }
+
+        internal virtual void OnPopupOpening()
+        {
+        }
+
+        /// <summary>Copies the item's state onto its view.</summary>
+        protected virtual void UpdateView()
+        {
+            if (mView == null)
+            {
+                return;
+            }
+            if (!(mView is ToolStripControlHost))
+            {
+                mView.Text = Markup.Strip(mText);
+            }
+            mView.Available = mVisible;
+            mView.Enabled = mEnabled;
+            mView.ToolTipText = mTooltip;
+            if (mWidth > 0)
+            {
+                mView.AutoSize = false;
+                mView.Width = mWidth;
+            }
+            mView.Alignment = ItemDock == eItemDock.Right ? ToolStripItemAlignment.Right : ToolStripItemAlignment.Left;
+        }
+
+        private void FillDropDown()
+        {
+            ToolStripDropDownItem dd = mView as ToolStripDropDownItem;
+            if (dd != null)
+            {
+                ItemStrip.Fill(dd.DropDownItems, SubItems, true);
+            }
+        }
+
+        void IItemHost.ItemsChanged()
+        {
+            OnSubItemsChanged();
+        }
+
+        /// <summary>Called when sub-items were added or removed.</summary>
+        internal virtual void OnSubItemsChanged()
+        {
+            if (mView == null)
+            {
+                return;
+            }
+            if (!ViewFits(mView, mViewInMenu))
+            {
+                if (Host != null)
+                {
+                    Host.ItemsChanged();
+                }
+                return;
+            }
+            FillDropDown();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && mView != null)
+            {
+                mView.Dispose();
+                mView = null;
+            }
+            base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>Something that shows a collection of items and rebuilds when it changes.</summary>
+    internal interface IItemHost
+    {
+        void ItemsChanged();
+    }
+
+    /// <summary>Ordered collection of items of a bar, panel or parent item.</summary>
+    public class SubItemsCollection : CollectionBase
+    {
+        private readonly IItemHost mHost;
+        private readonly BaseItem mParent;
+
+        internal SubItemsCollection(IItemHost host, BaseItem parent)
+        {
+            mHost = host;
+            mParent = parent;
+        }
+
+        public BaseItem this[int index]
+        {
+            get { return (BaseItem)List[index]; }
+        }
+
+        public int Add(BaseItem item)
+        {
+            return List.Add(item);
+        }
+
+        public void AddRange(BaseItem[] items)
+        {
+            foreach (BaseItem item in items)
+            {
+                List.Add(item);
+            }
+        }
+
+        public void Insert(int index, BaseItem item)
+        {
+            List.Insert(index, item);
+        }
+
+        public void Remove(BaseItem item)
+        {
+            if (List.Contains(item))
+            {
+                List.Remove(item);
+            }
+        }
+
+        public bool Contains(BaseItem item)
+        {
+            return List.Contains(item);
+        }
+
+        public int IndexOf(BaseItem item)
+        {
+            return List.IndexOf(item);
+        }
+
+        protected override void OnValidate(object value)
+        {
+            if (!(value is BaseItem))
+            {
+                throw new ArgumentException("Only items can be added.");
+            }
+        }
+
+        protected override void OnInsertComplete(int index, object value)
+        {
+            BaseItem item = (BaseItem)value;
+            item.Parent = mParent;
+            item.Host = mHost;
+            mHost.ItemsChanged();
+        }
+
+        protected override void OnRemoveComplete(int index, object value)
+        {
+            BaseItem item = (BaseItem)value;
+            if (item.Host == mHost)
+            {
+                item.Host = null;
+                item.Parent = null;
+            }
+            mHost.ItemsChanged();
+        }
+
+        protected override void OnClear()
+        {
+            foreach (BaseItem item in InnerList)
+            {
+                if (item.Host == mHost)
+                {
+                    item.Host = null;
+                    item.Parent = null;
+                }
+            }
+        }
+
+        protected override void OnClearComplete()
+        {
+            mHost.ItemsChanged();
+        }
+    }
+
+    /// <summary>Tool strip that shows a collection of items.</summary>
+    internal class ItemStrip : ToolStrip
+    {
+        public ItemStrip()
+        {
+            GripStyle = ToolStripGripStyle.Hidden;
+            CanOverflow = false;
+        }
+
+        /// <summary>Fills a strip's item list with the views of the items, separating groups.</summary>
+        internal static void Fill(ToolStripItemCollection target, SubItemsCollection items, bool inMenu)
+        {
+            target.Clear();
+            foreach (BaseItem item in items)
+            {
+                if (item.BeginGroup && target.Count > 0)
+                {
+                    target.Add(new ToolStripSeparator());
+                }
+                target.Add(item.GetView(inMenu));
+            }
+        }
+
+        internal void Show(SubItemsCollection items)
+        {
+            SuspendLayout();
+            Fill(Items, items, false);
+            ResumeLayout(true);
+        }
+    }
+
+    /// <summary>Turns item text markup into plain text.</summary>
+    internal static class Markup
+    {
+        private static readonly Regex Break = new Regex(@"<br\s*/?>", RegexOptions.IgnoreCase);
+        private static readonly Regex Tag = new Regex(@"<[^>]*>");
+
+        internal static string Strip(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return string.Empty;
+            }
+            return Tag.Replace(Break.Replace(text, "\n"), string.Empty);
+        }
+    }
+
+    /// <summary>Appearance values of an element; kept, not drawn.</summary>
+    public class ElementStyle
+    {
+        public string Name { get; set; }
+
+        public Color TextColor { get; set; }
+
+        public int PaddingRight { get; set; }
+
+        public string Class { get; set; }
+    }
+}

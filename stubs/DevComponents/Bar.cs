@@ -1,5 +1,6 @@
 // Stand-in for the DevComponents DotNetBar UI library, written from the callers.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -28,11 +29,13 @@ namespace DevComponents.DotNetBar
         public Bar()
         {
             Items = new SubItemsCollection(this, null);
+            Size = new Size(200, 100);
             mCaption.Controls.Add(mCaptionText);
             mCaption.Controls.Add(mClose);
             mCaption.Visible = false;
             mClose.Click += (s, e) => CloseBar();
             mTabs.SelectedIndexChanged += (s, e) => OnTabSelected();
+            mTabs.MouseUp += OnTabsMouseUp;
             Controls.Add(mStrip);
         }
 
@@ -130,10 +133,18 @@ namespace DevComponents.DotNetBar
             get { return !mTabMode || VisibleItemCount > 0; }
         }
 
-        /// <summary>Closes a tab: it is taken out of the bar.</summary>
+        /// <summary>Closes a tab: it is taken out of the bar unless a DockTabClosing handler cancels.</summary>
         public void CloseDockTab(DockContainerItem item)
         {
-            Items.Remove(item);
+            DockTabClosingEventArgs e = new DockTabClosingEventArgs(item);
+            if (Owner != null)
+            {
+                Owner.OnDockTabClosing(this, e);
+            }
+            if (!e.Cancel)
+            {
+                Items.Remove(item);
+            }
         }
 
         public void RecalcLayout()
@@ -180,13 +191,29 @@ namespace DevComponents.DotNetBar
             if (tabs)
             {
                 DockContainerItem selected = mSelected;
-                mTabs.TabPages.Clear();
+                // pages are only added or taken out where needed, so hosted controls stay put
+                List<TabPage> want = new List<TabPage>();
                 foreach (BaseItem item in Items)
                 {
                     DockContainerItem dock = item as DockContainerItem;
                     if (dock != null && dock.Visible)
                     {
-                        mTabs.TabPages.Add(dock.Page);
+                        want.Add(dock.Page);
+                    }
+                }
+                for (int i = mTabs.TabPages.Count - 1; i >= 0; i--)
+                {
+                    if (!want.Contains(mTabs.TabPages[i]))
+                    {
+                        mTabs.TabPages.RemoveAt(i);
+                    }
+                }
+                for (int i = 0; i < want.Count; i++)
+                {
+                    if (i >= mTabs.TabPages.Count || mTabs.TabPages[i] != want[i])
+                    {
+                        mTabs.TabPages.Remove(want[i]);
+                        mTabs.TabPages.Insert(i, want[i]);
                     }
                 }
                 if (selected != null && mTabs.TabPages.Contains(selected.Page))
@@ -235,6 +262,53 @@ namespace DevComponents.DotNetBar
                     Owner.OnDockTabChange(this, new DockTabChangeEventArgs(old, mSelected));
                 }
             }
+        }
+
+        /// <summary>
+        /// In the document area a tab is closed by a middle click or its context menu: the manager
+        /// is asked first, then the tab is taken out.
+        /// </summary>
+        private void OnTabsMouseUp(object sender, MouseEventArgs e)
+        {
+            if (DockSide != eDockSide.Document || (e.Button != MouseButtons.Middle && e.Button != MouseButtons.Right))
+            {
+                return;
+            }
+            for (int i = 0; i < mTabs.TabCount; i++)
+            {
+                if (!mTabs.GetTabRect(i).Contains(e.Location))
+                {
+                    continue;
+                }
+                DockContainerItem item = null;
+                foreach (BaseItem b in Items)
+                {
+                    if (b is DockContainerItem && ((DockContainerItem)b).Page == mTabs.TabPages[i])
+                    {
+                        item = (DockContainerItem)b;
+                    }
+                }
+                if (item == null)
+                {
+                    return;
+                }
+                if (e.Button == MouseButtons.Middle)
+                {
+                    CloseTab(item);
+                }
+                else
+                {
+                    ContextMenuStrip menu = new ContextMenuStrip();
+                    menu.Items.Add("Close", null, (s, a) => CloseTab(item));
+                    menu.Show(mTabs, e.Location);
+                }
+                return;
+            }
+        }
+
+        private void CloseTab(DockContainerItem item)
+        {
+            CloseDockTab(item);
         }
 
         /// <summary>The close button: asks the manager, then hides the shown tabs.</summary>

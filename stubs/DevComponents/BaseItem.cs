@@ -43,7 +43,7 @@ namespace DevComponents.DotNetBar
         public virtual string Text
         {
             get { return mText; }
-            set { mText = value ?? string.Empty; UpdateView(); }
+            set { if (mText != (value ?? string.Empty)) { mText = value ?? string.Empty; UpdateView(); } }
         }
 
         public object Tag { get; set; }
@@ -51,13 +51,13 @@ namespace DevComponents.DotNetBar
         public virtual bool Visible
         {
             get { return mVisible; }
-            set { mVisible = value; UpdateView(); }
+            set { if (mVisible != value) { mVisible = value; UpdateView(); } }
         }
 
         public virtual bool Enabled
         {
             get { return mEnabled; }
-            set { mEnabled = value; UpdateView(); }
+            set { if (mEnabled != value) { mEnabled = value; UpdateView(); } }
         }
 
         /// <summary>Puts a separator before the item.</summary>
@@ -98,7 +98,7 @@ namespace DevComponents.DotNetBar
         public string Tooltip
         {
             get { return mTooltip; }
-            set { mTooltip = value; UpdateView(); }
+            set { if (mTooltip != value) { mTooltip = value; UpdateView(); } }
         }
 
         public eDotNetBarStyle Style { get; set; }
@@ -107,7 +107,7 @@ namespace DevComponents.DotNetBar
         public int Width
         {
             get { return mWidth; }
-            set { mWidth = value; UpdateView(); }
+            set { if (mWidth != value) { mWidth = value; UpdateView(); } }
         }
 
         public eOrientation Orientation { get; set; }
@@ -148,9 +148,10 @@ namespace DevComponents.DotNetBar
         {
             if (mView == null || mViewInMenu != inMenu || !ViewFits(mView, inMenu))
             {
-                if (mView != null)
+                if (mView != null && mView.Owner != null)
                 {
-                    mView.Dispose();
+                    // dropped, not disposed: a hosted control stays usable
+                    mView.Owner.Items.Remove(mView);
                 }
                 mViewInMenu = inMenu;
                 mView = CreateView(inMenu);
@@ -190,7 +191,10 @@ namespace DevComponents.DotNetBar
         {
         }
 
-        /// <summary>Copies the item's state onto its view.</summary>
+        /// <summary>
+        /// Copies the item's state onto its view. The setters call it only on a change, so
+        /// state written on every idle pass does not repaint the bars.
+        /// </summary>
         protected virtual void UpdateView()
         {
             if (mView == null)
@@ -307,6 +311,12 @@ namespace DevComponents.DotNetBar
         public bool Contains(BaseItem item)
         {
             return List.Contains(item);
+        }
+
+        /// <summary>Enumerates a copy, so items can be removed while the collection is walked.</summary>
+        public new IEnumerator GetEnumerator()
+        {
+            return ((ArrayList)InnerList.Clone()).GetEnumerator();
         }
 
         public int IndexOf(BaseItem item)

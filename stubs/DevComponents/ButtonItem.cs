@@ -58,13 +58,13 @@ namespace DevComponents.DotNetBar
         public Image Image
         {
             get { return mImage; }
-            set { mImage = value; UpdateView(); }
+            set { if (mImage != value) { mImage = value; UpdateView(); } }
         }
 
         public virtual bool Checked
         {
             get { return mChecked; }
-            set { mChecked = value; UpdateView(); }
+            set { if (mChecked != value) { mChecked = value; UpdateView(); } }
         }
 
         public eButtonStyle ButtonStyle
@@ -226,6 +226,9 @@ namespace DevComponents.DotNetBar
     public class ColorPickerDropDown : ButtonItem
     {
         private Color mSelectedColor = Color.Empty;
+        private Image mShown;
+        private Image mShownFrom;
+        private Color mShownColor;
 
         public Color SelectedColor
         {
@@ -242,7 +245,17 @@ namespace DevComponents.DotNetBar
 
         protected override Image ShownImage
         {
-            get { return ColorImage.Draw(Image, mSelectedColor, SelectedColorImageRectangle); }
+            get
+            {
+                // drawn again only when the image or the colour changed
+                if (mShown == null || mShownFrom != Image || mShownColor != mSelectedColor)
+                {
+                    mShownFrom = Image;
+                    mShownColor = mSelectedColor;
+                    mShown = ColorImage.Draw(Image, mSelectedColor, SelectedColorImageRectangle);
+                }
+                return mShown;
+            }
         }
 
         /// <summary>Without sub-items a click opens the colour dialog.</summary>

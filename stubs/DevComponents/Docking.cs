@@ -46,6 +46,14 @@ namespace DevComponents.DotNetBar
             BarClosing?.Invoke(bar, e);
         }
 
+        /// <summary>Raised when a bar is about to close one of its tabs (sender: the bar); can be cancelled.</summary>
+        public event DockTabClosingEventHandler DockTabClosing;
+
+        internal void OnDockTabClosing(Bar bar, DockTabClosingEventArgs e)
+        {
+            DockTabClosing?.Invoke(bar, e);
+        }
+
         public void RemoveBar(Bar bar)
         {
             Bars.Remove(bar);
@@ -110,9 +118,10 @@ namespace DevComponents.DotNetBar
                 {
                     foreach (BaseItem item in bar.Items)
                     {
-                        if (item.Name == ei.GetAttribute("Name"))
+                        bool visible;
+                        if (item.Name == ei.GetAttribute("Name") && bool.TryParse(ei.GetAttribute("Visible"), out visible))
                         {
-                            item.Visible = bool.Parse(ei.GetAttribute("Visible"));
+                            item.Visible = visible;
                         }
                     }
                 }
@@ -147,13 +156,8 @@ namespace DevComponents.DotNetBar
             mOwner = owner;
         }
 
-        public Bar this[int index]
-        {
-            get { return (Bar)List[index]; }
-        }
-
         /// <summary>The bar with the given name, or null.</summary>
-        public Bar this[string name]
+        internal Bar this[string name]
         {
             get
             {
@@ -174,9 +178,10 @@ namespace DevComponents.DotNetBar
             return List.Add(bar);
         }
 
-        public bool Contains(Bar bar)
+        /// <summary>Enumerates a copy, so bars can be removed while the collection is walked.</summary>
+        public new IEnumerator GetEnumerator()
         {
-            return List.Contains(bar);
+            return ((ArrayList)InnerList.Clone()).GetEnumerator();
         }
 
         internal void Remove(Bar bar)
@@ -209,6 +214,19 @@ namespace DevComponents.DotNetBar
     /// <summary>Arguments of the closing of a bar.</summary>
     public class BarClosingEventArgs : CancelEventArgs
     {
+    }
+
+    public delegate void DockTabClosingEventHandler(object sender, DockTabClosingEventArgs e);
+
+    /// <summary>Arguments of the closing of a dock tab.</summary>
+    public class DockTabClosingEventArgs : CancelEventArgs
+    {
+        public DockTabClosingEventArgs(DockContainerItem item)
+        {
+            DockContainerItem = item;
+        }
+
+        public DockContainerItem DockContainerItem { get; private set; }
     }
 
     /// <summary>An area at an edge (or the middle: Fill = document area) of a window holding bars.</summary>
@@ -337,6 +355,10 @@ namespace DevComponents.DotNetBar
 
         public void Dock(Bar bar)
         {
+            if (mSite.Side == eDockSide.Document)
+            {
+                bar.Dock = DockStyle.Fill;
+            }
             mSite.Controls.Add(bar);
             mSite.Arrange();
         }
@@ -363,10 +385,6 @@ namespace DevComponents.DotNetBar
         private int mWidth;
 
         internal readonly TabPage Page = new TabPage();
-
-        public DockContainerItem()
-        {
-        }
 
         public DockContainerItem(string name, string text) : base(name, text)
         {

@@ -75,7 +75,7 @@ namespace DevComponents.DotNetBar
         public CheckState CheckState
         {
             get { return mState; }
-            set { mState = value; UpdateView(); }
+            set { if (mState != value) { mState = value; UpdateView(); } }
         }
 
         public eCheckBoxPosition CheckBoxPosition
@@ -314,7 +314,7 @@ namespace DevComponents.DotNetBar
         public int ItemSpacing
         {
             get { return mSpacing; }
-            set { mSpacing = value; mStrip.Padding = new Padding(0, 0, BackgroundStyle.PaddingRight, 0); ItemsChangedCore(); }
+            set { mSpacing = value; ItemsChangedCore(); }
         }
 
         public ElementStyle BackgroundStyle { get; private set; }
@@ -384,13 +384,23 @@ namespace DevComponents.DotNetBar
 
         protected override ToolStripItem CreateView(bool inMenu)
         {
-            mStrip.Show(SubItems);
+            ShowItems();
             return new ToolStripControlHost(mStrip);
+        }
+
+        /// <summary>Shows the sub-items; the row keeps their height and takes the width it is given.</summary>
+        private void ShowItems()
+        {
+            mStrip.AutoSize = true;
+            mStrip.Show(SubItems);
+            int height = mStrip.GetPreferredSize(Size.Empty).Height;
+            mStrip.AutoSize = false;
+            mStrip.Height = height;
         }
 
         internal override void OnSubItemsChanged()
         {
-            mStrip.Show(SubItems);
+            ShowItems();
             if (Host != null)
             {
                 Host.ItemsChanged();

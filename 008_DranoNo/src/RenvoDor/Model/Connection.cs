@@ -425,9 +425,8 @@ namespace RenvoDor.Model
         {
             if (mConnectionTemplate == null)
                 return false;
-            object version;
-            if (mProperties.TryGetValue(Brix.TemplateVersionProperty, out version) && version != null &&
-                version.Equals(mConnectionTemplate.TemplateVersion))
+            if (mProperties.ContainsKey(Brix.TemplateVersionProperty) &&
+                object.Equals(GetValue(Brix.TemplateVersionProperty), mConnectionTemplate.TemplateVersion))
                 return false;
             bool changed = false;
             object value;

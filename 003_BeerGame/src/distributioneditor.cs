@@ -13,6 +13,7 @@ using RenvoDor.Model;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
 using DevComponents.DotNetBar;
+using DranoNoDocView.Controls;
 using System.Windows.Forms.Design;
 using System.Drawing.Design;
 
@@ -464,83 +465,6 @@ namespace BeerGame
         }
     }
 
-
-
-    /// <summary>
-    /// Defines the event data that is used when the user clicks/ends editing a subitem.
-    /// </summary>
-    public class SubItemEventArgs : System.EventArgs
-    {
-        private ListViewItem _item;
-        private int _subItemIndex = -1;
-
-        /// <summary>
-        /// Creates a new instance
-        /// </summary>
-        /// <param name="item"></param>
-        /// <param name="subItem"></param>
-        public SubItemEventArgs(ListViewItem item, int subItem)
-        {
-            _subItemIndex = subItem;
-            _item = item;
-        }
-
-        /// <summary>
-        /// Gets the sub item index
-        /// </summary>
-        public int SubItem
-        {
-            get { return _subItemIndex; }
-        }
-
-        /// <summary>
-        /// Gets the item or row from the list view
-        /// </summary>
-        public ListViewItem Item
-        {
-            get { return _item; }
-        }
-    }
-
-    /// <summary>
-    /// Defines the event data that is used when the user ends editing a cell in the ListView.
-    /// </summary>
-    public class SubItemEndEditingEventArgs : SubItemEventArgs
-    {
-        private string _text = string.Empty;
-        private bool _cancel = true;
-
-        /// <summary>
-        /// Creates a new instance
-        /// </summary>
-        /// <param name="item"></param>
-        /// <param name="subItem"></param>
-        /// <param name="display"></param>
-        /// <param name="cancel"></param>
-        public SubItemEndEditingEventArgs(ListViewItem item, int subItem, string display, bool cancel) : base(item, subItem)
-        {
-            _text = display;
-            _cancel = cancel;
-        }
-
-        /// <summary>
-        /// Gets the text to display
-        /// </summary>
-        public string DisplayText
-        {
-            get { return _text; }
-            set { _text = value; }
-        }
-
-        /// <summary>
-        /// Gets whether the event should be canceled
-        /// </summary>
-        public bool Cancel
-        {
-            get { return _cancel; }
-            set { _cancel = value; }
-        }
-    }
 
 
     /// <summary>

@@ -6,6 +6,8 @@ using System.Xml.Serialization;
 
 using RenvoDor.Platform;
 using RenvoDor.Platform.Serialization;
+using ClassInfo = RenvoDor.Platform.Serialization.ClassInfo;
+using Template = RenvoDor.Platform.Serialization.Template;
 
 
 

@@ -19,8 +19,7 @@ namespace DranoNoDocView
         public DocContentsView()
             : base()
         {
-            // Navigating to about:blank gives the browser a document object that Refresh can write
-            // into.
+            // The browser shows an empty page until Refresh sets the generated text.
             Browser.Navigate("about:blank");
         }
 
@@ -45,7 +44,7 @@ namespace DranoNoDocView
             if (Document != null && !mGenerated)
             {
                 DocWriter writer = new DocWriter();
-                Browser.Document.Write(writer.Generate(Document));
+                Browser.DocumentText = writer.Generate(Document);
                 mGenerated = true;
             }
         }

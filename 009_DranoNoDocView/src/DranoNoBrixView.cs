@@ -7,7 +7,6 @@ using DranoNo.Platform.Events;
 using DranoNo.Views;
 
 using RenvoDor;
-using RenvoDor.Drawing.View;
 using RenvoDor.Model;
 using RenvoDor.Platform;
 
@@ -74,7 +73,7 @@ namespace DranoNoDocView
                 mActiveBrix = value;
                 if (BrixOpened != null)
                 {
-                    BrixOpened(this, new BrixEventArgs(BrixEventArgs.BrixEventType.OPEN, Document, mActiveBrix, mSelBrix));
+                    BrixOpened(this, new BrixEventArgs(BrixEventArgs.BrixEventType.Opened, Document, mActiveBrix, mSelBrix));
                 }
             }
         }

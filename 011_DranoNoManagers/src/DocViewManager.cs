@@ -107,11 +107,11 @@ namespace DranoNo.Managers {
         /// Keeps only views whose template is registered and supports the document's active
         /// context.
         /// </summary>
-        public IList<ViewInfo> AvailableViews(IDocument doc) {
-			List<ViewInfo> found = new List<ViewInfo>();
+        public IList<DranoNo.Views.ViewInfo> AvailableViews(IDocument doc) {
+			List<DranoNo.Views.ViewInfo> found = new List<DranoNo.Views.ViewInfo>();
 			if (doc != null && doc.DocTemplate != null) {
 				if (doc.DocTemplate.Views != null) {
-                    foreach (ViewInfo vi in doc.DocTemplate.Views) {
+                    foreach (DranoNo.Views.ViewInfo vi in doc.DocTemplate.Views) {
                         IViewTemplate vwt = GetViewTemplate(vi.ViewId);
                         if (vwt != null && vwt.SupportsContext(doc.ActiveContext) == true) {
                             found.Add(vi);
@@ -132,8 +132,8 @@ namespace DranoNo.Managers {
             return id;
 		}
 
-        public IList<ViewInfo> AvailableViews(IBrix brix) {
-            List<ViewInfo> found = new List<ViewInfo>();
+        public IList<DranoNo.Views.ViewInfo> AvailableViews(IBrix brix) {
+            List<DranoNo.Views.ViewInfo> found = new List<DranoNo.Views.ViewInfo>();
             if (brix != null && brix.BrixTemplate != null) {
                 if (brix.BrixTemplate.Views != null) {
                     found.AddRange(brix.BrixTemplate.Views);
@@ -609,7 +609,7 @@ namespace DranoNo.Managers {
             }
             // A change to the "Model.Context" property of the active view's document refreshes the
             // frame's context in the UI.
-            if (e.Type == DocModifiedType.Property && mActiveView != null && mActiveView.Document == e.Document && e.PropertyName == "Model.Context") {
+            if (e.Type == DocModifiedType.PropertyModified && mActiveView != null && mActiveView.Document == e.Document && e.PropertyName == "Model.Context") {
                 DranoNoBrixView brixView = mActiveView as DranoNoBrixView;
                 if (brixView != null) {
                     ViewFrame frame = brixView.ParentForm as ViewFrame;

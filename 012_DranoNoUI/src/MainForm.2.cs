@@ -6,9 +6,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
-using DranoNo.CAD.Commands;
-using DranoNo.CAD.Controls;
-using DranoNo.CAD.FrameworkInit;
 using DranoNo.Documents;
 using DranoNo.Platform;
 using DranoNo.Platform.Events;
@@ -16,7 +13,6 @@ using DranoNoDocView;
 using DranoNoDocView.Controls;
 using RenvoDor.Platform;
 using DranoNoUI.Properties;
-using RenvoDor.Platform.PackageModel;
 
 namespace DranoNoUI
 {
@@ -465,39 +461,7 @@ namespace DranoNoUI
             // persist the qat layout
             Settings.Default.qatLayout = ribbonBar.QatLayout;
 
-            // persist the MRU list
-            Settings.Default.mruList = new System.Collections.Specialized.StringCollection();
-            foreach (object o in recentDocsItemPanel.Items)
-            {
-                MruEntryItem mruItem = o as MruEntryItem;
-                if (mruItem != null)
-                {
-                    // The MRU entries are stored as "fullpath,pinned". A Pinned value of true is
-                    // written as "True".
-                    Settings.Default.mruList.Add(string.Format("{0},{1}", Path.Combine(mruItem.FullPath, mruItem.Name), mruItem.Pinned));
-                }
-
-                if (Settings.Default.mruList.Count > Settings.Default.mruCount)
-                {
-                    break;
-                }
-            }
-
-            Settings.Default.mruPlaces = new System.Collections.Specialized.StringCollection();
-            foreach (object o in recentPlacesItemsPanel.Items)
-            {
-                MruEntryItem mruItem = o as MruEntryItem;
-                if (mruItem != null)
-                {
-                    // Recent places combine Name and Description into the stored path.
-                    Settings.Default.mruPlaces.Add(string.Format("{0},{1}", Path.Combine(mruItem.Name, mruItem.Description), mruItem.Pinned));
-                }
-
-                if (Settings.Default.mruPlaces.Count > Settings.Default.mruCount)
-                {
-                    break;
-                }
-            }
+            SaveMruSettings();
 
             // persist the disabled templates
             if (Settings.Default.templates == null)
@@ -535,6 +499,47 @@ namespace DranoNoUI
             }
 
             Settings.Default.Save();
+        }
+
+        /// <summary>
+        /// Stores the recent documents and places as the File menu shows them, so that a reload
+        /// of the menu (SetupRecentTab) keeps this session's entries and pins.
+        /// </summary>
+        private void SaveMruSettings()
+        {
+            // persist the MRU list
+            Settings.Default.mruList = new System.Collections.Specialized.StringCollection();
+            foreach (object o in recentDocsItemPanel.Items)
+            {
+                MruEntryItem mruItem = o as MruEntryItem;
+                if (mruItem != null)
+                {
+                    // The MRU entries are stored as "fullpath,pinned". A Pinned value of true is
+                    // written as "True".
+                    Settings.Default.mruList.Add(string.Format("{0},{1}", Path.Combine(mruItem.FullPath, mruItem.Name), mruItem.Pinned));
+                }
+
+                if (Settings.Default.mruList.Count >= Settings.Default.mruCount)
+                {
+                    break;
+                }
+            }
+
+            Settings.Default.mruPlaces = new System.Collections.Specialized.StringCollection();
+            foreach (object o in recentPlacesItemsPanel.Items)
+            {
+                MruEntryItem mruItem = o as MruEntryItem;
+                if (mruItem != null)
+                {
+                    // Recent places are stored by their full path.
+                    Settings.Default.mruPlaces.Add(string.Format("{0},{1}", mruItem.FullPath, mruItem.Pinned));
+                }
+
+                if (Settings.Default.mruPlaces.Count >= Settings.Default.mruCount)
+                {
+                    break;
+                }
+            }
         }
 
         /// <summary>

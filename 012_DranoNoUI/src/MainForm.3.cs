@@ -668,7 +668,8 @@ namespace DranoNoUI
                     {
                         if (bar.Items != null && bar.Items.Count > 0)
                         {
-                            foreach (DockContainerItem c in viewBar.Items)
+                            DockContainerItem c = ActiveDockContainerItem;
+                            if (c != null && bar.Items.Contains(c))
                             {
                                 bar.CloseDockTab(c);
                                 return;
@@ -810,10 +811,14 @@ namespace DranoNoUI
                             {
                                 OnSave(null, null);
                             }
-                            frame.BrixManager.TemplateRegistered -= frame.BrixManager_TemplateRegistered;
+                            mBrixManager.TemplateRegistered -= frame.BrixManager_TemplateRegistered;
                         }
                     }
-                    frame.View.Close();
+                    // A cancelled close keeps the view working.
+                    if (!e.Cancel)
+                    {
+                        frame.View.Close();
+                    }
                     
                 }
             }
@@ -926,7 +931,7 @@ namespace DranoNoUI
                     RibbonPanel panel = null;
                     if (tab == null)
                     {
-                        tab = RibbonControl.CreateRibbonTab(viewTab.Name, viewTab.Name, tabPosition++);
+                        tab = ribbonBar.CreateRibbonTab(viewTab.Name, viewTab.Name, tabPosition++);
                         panel = new RibbonPanel();
                         panel.ColorSchemeStyle = eDotNetBarStyle.Office2007;
                         panel.Dock = DockStyle.Fill;

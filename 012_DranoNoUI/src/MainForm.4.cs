@@ -205,7 +205,7 @@ namespace DranoNoUI
 
         void InitAnalysisTab(IView view)
         {
-            // The tab starts hidden and is shown only when at least one AnalysisResult template
+            // The tab starts hidden and is shown only when at least one Analysis template
             // applies. With no active document, the template list is empty.
             ribbonTabAnalysis.Visible = false;
             IList<IDocTemplate> templates = new List<IDocTemplate>();
@@ -216,7 +216,7 @@ namespace DranoNoUI
             int count = 0;
             foreach (var template in templates)
             {
-                if (template.Type == DocType.AnalysisResult)
+                if (template.Type == DocType.Analysis)
                 {
                     count++;
                 }
@@ -234,7 +234,7 @@ namespace DranoNoUI
 
                 foreach (var docTemplate in templates)
                 {
-                    if (docTemplate.Type == DocType.AnalysisResult)
+                    if (docTemplate.Type == DocType.Analysis)
                     {
                         // Each analysis template becomes a drop-down holding New and Open entries,
                         // with the template kept in the parent button's Tag.
@@ -422,7 +422,7 @@ namespace DranoNoUI
                             // gallery's own default.
                             gallery.DefaultSize = new Size(icn.Width, gallery.DefaultSize.Height);
                             gallery.EnableGalleryPopup = icn.EnableGalleryPopup;
-                            gallery.GalleryPopupClose += new EventHandler(icn.GalleryPopupClose);
+                            gallery.GalleryPopupClose += icn.GalleryPopupClose;
 
                             retBi = gallery;
                         }
@@ -450,7 +450,7 @@ namespace DranoNoUI
                             if (iclr.Width > 0)
                                 colorPicker.PopupWidth = iclr.Width;
 
-                            colorPicker.SelectedColorChanged += new EventHandler(iclr.SelectedColorChanged);
+                            colorPicker.SelectedColorChanged += iclr.SelectedColorChanged;
 
                             retBi = colorPicker;
                         }
@@ -496,9 +496,9 @@ namespace DranoNoUI
                             // one of the added entries.
                             combo.SelectedItem = icp.SelectedItem;
 
-                            combo.SelectedIndexChanged += new EventHandler(icp.ItemSelectedEventHandler);
-                            combo.TextChanged += new EventHandler(icp.TextBoxChangedEventHandler);
-                            combo.Click += new EventHandler(icp.ClickEventHandler);
+                            combo.SelectedIndexChanged += icp.ItemSelectedEventHandler;
+                            combo.TextChanged += icp.TextBoxChangedEventHandler;
+                            combo.Click += icp.ClickEventHandler;
                             combo.UserObject = icp.UserObject;
 
                             retBi = combo;
@@ -518,8 +518,8 @@ namespace DranoNoUI
                             nume.Increment = iip.Increment;
                             nume.Value = iip.InitValue;
                             nume.ShowUpDown = iip.ShowUpDown;
-                            nume.Click += new EventHandler(iip.ClickEventHandler);
-                            nume.ValueChanged += new EventHandler(iip.ValueChanged);
+                            nume.Click += iip.ClickEventHandler;
+                            nume.ValueChanged += iip.ValueChanged;
                             nume.UserObject = iip.UserObject;
                             // The numeric editors are Windows Forms controls, so each is hosted in
                             // a ControlContainerItem to sit in the ribbon. The tooltip goes on the
@@ -545,8 +545,8 @@ namespace DranoNoUI
                             dite.Value = idp.InitValue;
                             dite.DisplayFormat = idp.Format;
                             dite.ShowUpDown = idp.ShowUpDown;
-                            dite.Click += new EventHandler(idp.ClickEventHandler);
-                            dite.ValueChanged += new EventHandler(idp.ValueChanged);
+                            dite.Click += idp.ClickEventHandler;
+                            dite.ValueChanged += idp.ValueChanged;
                             dite.UserObject = idp.UserObject;
                             ControlContainerItem ci = new ControlContainerItem();
                             ci.Tooltip = idp.ToolTipText;
@@ -595,10 +595,10 @@ namespace DranoNoUI
                                     check.CheckBoxPosition = DevComponents.DotNetBar.eCheckBoxPosition.Top;
                                     break;
                                 case global::DranoNoDocView.Controls.CheckBoxPosition.Right:
-                                    check.CheckBoxPosition = DevComponents.DotNetBar.eCheckBoxPosition.Bottom;
+                                    check.CheckBoxPosition = DevComponents.DotNetBar.eCheckBoxPosition.Right;
                                     break;
                                 case global::DranoNoDocView.Controls.CheckBoxPosition.Bottom:
-                                    check.CheckBoxPosition = DevComponents.DotNetBar.eCheckBoxPosition.Right;
+                                    check.CheckBoxPosition = DevComponents.DotNetBar.eCheckBoxPosition.Bottom;
                                     break;
                                 default:
                                     break;
@@ -620,7 +620,7 @@ namespace DranoNoUI
                             // Only CheckState.Checked maps to checked; Indeterminate shows as
                             // unchecked.
                             check.Checked = icb.State == System.Windows.Forms.CheckState.Checked ? true : false;
-                            check.Click += new EventHandler(icb.ClickEventHandler);
+                            check.Click += icb.ClickEventHandler;
                             check.Tooltip = icb.ToolTipText;
                             check.UserObject = icb.UserObject;
 
@@ -682,7 +682,7 @@ namespace DranoNoUI
                                         button.ButtonStyle = eButtonStyle.ImageAndText;
                                         break;
                                     case global::DranoNoDocView.Controls.ButtonStyle.ImageOnly:
-                                        button.ButtonStyle = eButtonStyle.TextOnlyAlways;
+                                        button.ButtonStyle = eButtonStyle.Default;
                                         break;
                                     default:
                                         break;

@@ -13,10 +13,8 @@ namespace DranoNoUI
     using DevComponents.DotNetBar;
     using DranoNo;
     using DranoNo.Documents;
-    using DranoNo.Explorers;
     using DranoNoDocView;
-    using DevComponents.DotNetBar.Ribbon;
-    using FileTreeView = DranoNo.Explorers.FileTreeView;
+    using DranoNo.Licensing;
     using System.Runtime.InteropServices;
 
     /// <summary>
@@ -58,7 +56,7 @@ namespace DranoNoUI
 
             // Analysis templates come from SupportTemplates for the active view's document, not
             // from AddTemplates. With no active view or document, none are added.
-            if (this.tsbAnalysis.Visible && this.tsbAnalysis.Checked)
+            if (this.tsbAnalysis.Available && this.tsbAnalysis.Checked)
             {
                 // First add templates that support the given model
                 IList<IDocTemplate> templates = null;
@@ -77,10 +75,10 @@ namespace DranoNoUI
 
             if (this.tsbViewer.Checked)
             {
-                AddTemplates(DocType.Results);
+                AddTemplates(DocType.Viewer);
             }
 
-            if (this.tsbEditors.Visible && this.tsbEditors.Checked)
+            if (this.tsbEditors.Available && this.tsbEditors.Checked)
             {
                 AddTemplates(DocType.Editor);
             }
@@ -99,7 +97,7 @@ namespace DranoNoUI
             IEnumerable<IDocTemplate> iterator = this.mDocManager.DocumentTemplates.Where(t => t.Type == type).OrderBy(t => t.Name);
             foreach (var template in iterator)
             {
-                IList<IView> views = template.Views;
+                IList<DranoNo.Views.ViewInfo> views = template.Views;
 
                 if (!template.Singleton && template.Accessible && views.Count > 0)
                 {
@@ -221,6 +219,10 @@ namespace DranoNoUI
 
         private void SetupRecentTab()
         {
+            // The lists as shown (this session's files and pins included) are stored first, so
+            // the reload below keeps them.
+            SaveMruSettings();
+
             // Places must be read before documents, because GetMruFiles appends each document's
             // folder that is not yet listed.
             this.recentDocsItemPanel.Items.Clear();

@@ -29,7 +29,7 @@ namespace DranoNoUI
 {
     public partial class MainForm : DevComponents.DotNetBar.Office2007RibbonForm, IDranoNoAppUI, IDranoNoApp
     {
-        private ILicenseInfo mLicense = new TempLicenseInfo() { Edition = Edition.Pipeline, IsTrial = true };
+        private ILicenseInfo mLicense = new TempLicenseInfo() { Edition = Edition.AnalysisLaboratory, IsTrial = true };
         private IDocViewManager mDocManager;
         private IExtensionManager mExtensionManager;
         private IProcessManager mProcessManager;
@@ -108,7 +108,7 @@ namespace DranoNoUI
         private ButtonItem buttonItem5;
         private ButtonItem buttonItem6;
         private ButtonItem buttonItem7;
-        private ColorPickerDropDown colorPickerDropDown1;
+        private DevComponents.DotNetBar.ColorPickerDropDown colorPickerDropDown1;
         private StyleManager styleManager1;
         private ButtonItem buttonChangeStyle;
         private ButtonItem buttonStyleOffice2010Blue;
@@ -117,7 +117,7 @@ namespace DranoNoUI
         private ButtonItem buttonStyleVS2010;
         private ButtonItem buttonStyleWindows7Blue;
         private ButtonItem buttonStyleVistaGlass;
-        private ColorPickerDropDown buttonStyleCustom;
+        private DevComponents.DotNetBar.ColorPickerDropDown buttonStyleCustom;
         private SuperTabControl superTabControl1;
         private SuperTabControlPanel superTabCPRecent;
         private PanelEx panelEx2;
@@ -311,10 +311,10 @@ namespace DranoNoUI
         {
             get
             {
-                // With no licence the edition is reported as Invalid.
+                // With no licence the edition is reported as Unknown.
                 if (mLicense == null)
                 {
-                    return Edition.Invalid;
+                    return Edition.Unknown;
                 }
                 return mLicense.Edition;
             }
@@ -555,7 +555,7 @@ namespace DranoNoUI
             if(this.mAppSpecialization != null)
             {
                 // A specialization replaces the whole title, with a trailing space. Otherwise only
-                // Pipeline and Enterprise add a suffix to the designer title, and other editions
+                // AnalysisLaboratory and ModelCreator add a suffix to the designer title, and other editions
                 // keep it as is.
                 this.Text = this.mAppSpecialization.Name + " ";
             }
@@ -563,10 +563,10 @@ namespace DranoNoUI
             {
                 switch (this.Edition)
                 {
-                    case Edition.Pipeline :
+                    case Edition.AnalysisLaboratory :
                         this.Text = this.Text + " Analysis Laboratory";
                         break;
-                    case Edition.Enterprise :
+                    case Edition.ModelCreator :
                         this.Text = this.Text + " Model Creator";
                         break;
                 }
@@ -608,6 +608,10 @@ namespace DranoNoUI
                 this.OnNewDocument(this, null);
             }
             this.mBrixManager.GetIdsFromClass("HelloDranoNo.Account, HelloDranoNo");
+
+            // The recent lists are loaded now, so files opened before the File menu is first
+            // shown join the stored lists instead of replacing them.
+            this.SetupRecentTab();
 
             // Only the first argument is used, and only when it names an existing file.
             if (mRunArgs != null && mRunArgs.Length > 0 && File.Exists(mRunArgs[0]))

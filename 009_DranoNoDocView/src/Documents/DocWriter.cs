@@ -255,7 +255,7 @@ namespace DranoNoDocView.Documents
             {
                 // This filter must stay the same as the one in the second loop, otherwise an empty
                 // table or missing rows can result.
-                if ((p.MetaProperty.Visibility != RenvoDor.Properties.Visibility.Internal) &&
+                if ((p.MetaProperty.Visibility != RenvoDor.Properties.Visibility.Hidden) &&
                     (p.MetaProperty.Key != Brix.ImageProperty) &&
                     (p.MetaProperty.Key != Brix.LocationProperty) &&
                     (p.MetaProperty.Key != Brix.NameProperty))
@@ -288,8 +288,8 @@ namespace DranoNoDocView.Documents
                 this.mWriter.RenderBeginTag(HtmlTextWriterTag.Tbody);
                 foreach (IPropertyInfo p in properties)
                 {
-                    //skip Visibility.Internal and Name, Location, and Image properties
-                    if ((p.MetaProperty.Visibility != RenvoDor.Properties.Visibility.Internal) &&
+                    //skip Visibility.Hidden and Name, Location, and Image properties
+                    if ((p.MetaProperty.Visibility != RenvoDor.Properties.Visibility.Hidden) &&
                         (p.MetaProperty.Key != Brix.ImageProperty) &&
                         (p.MetaProperty.Key != Brix.LocationProperty) &&
                         (p.MetaProperty.Key != Brix.NameProperty))                       
@@ -324,11 +324,11 @@ namespace DranoNoDocView.Documents
                     if (pi.Value != null)
                     {
                         DateTime dt = (DateTime)pi.Value;
-                        if (dtProp.Format == RenvoDor.Properties.DateTimeFormat.ShortDate)
+                        if (dtProp.Format == RenvoDor.Properties.DateTimeFormat.Date)
                         {
                             value.Append(dt.ToShortDateString());
                         }
-                        else if (dtProp.Format == RenvoDor.Properties.DateTimeFormat.ShortTime)
+                        else if (dtProp.Format == RenvoDor.Properties.DateTimeFormat.Time)
                         {
                             value.Append(dt.ToShortTimeString());
                         }
@@ -346,11 +346,11 @@ namespace DranoNoDocView.Documents
                     {
                         foreach (DateTime val in dtv)
                         {
-                            if (dtvProp.Format == RenvoDor.Properties.DateTimeFormat.ShortDate)
+                            if (dtvProp.Format == RenvoDor.Properties.DateTimeFormat.Date)
                             {
                                 value.Append(val.ToShortDateString() + "<br/>");
                             }
-                            else if (dtvProp.Format == RenvoDor.Properties.DateTimeFormat.ShortTime)
+                            else if (dtvProp.Format == RenvoDor.Properties.DateTimeFormat.Time)
                             {
                                 value.Append(val.ToShortTimeString() + "<br/>");    
                             }
@@ -361,7 +361,7 @@ namespace DranoNoDocView.Documents
                         }
                     }
                     break;
-                case RenvoDor.Properties.PropertyType.Reference:
+                case RenvoDor.Properties.PropertyType.ReferenceBrix:
                     // The unboxing cast assumes a non-null value is a Guid; any other type throws.
                     if (brixDoc != null && (pi.Value != null && (Guid)pi.Value != Guid.Empty))
                     {
@@ -370,7 +370,7 @@ namespace DranoNoDocView.Documents
                         value.Append(brixDoc.GetBrixFromId((Guid)pi.Value).Name);
                     }
                     break;
-                case RenvoDor.Properties.PropertyType.ReferenceVector:
+                case RenvoDor.Properties.PropertyType.ReferenceBrixVector:
                     ReferenceBrixDataCollection tableRef = pi.Value as ReferenceBrixDataCollection;
                     if (tableRef != null && brixDoc != null)
                     {
@@ -380,7 +380,7 @@ namespace DranoNoDocView.Documents
                         }
                     }
                     break;
-                case RenvoDor.Properties.PropertyType.TableFunctionReferenceVector:
+                case RenvoDor.Properties.PropertyType.CalendarSeries:
                     CalendarSeriesDataCollection dateTable = pi.Value as CalendarSeriesDataCollection;
                     if (dateTable != null)
                     {
@@ -390,7 +390,7 @@ namespace DranoNoDocView.Documents
                         }
                     }
                     break;
-                case RenvoDor.Properties.PropertyType.TableFunctionRefBrixVector:
+                case RenvoDor.Properties.PropertyType.RefBrixDoubleMatrix:
                     RefBrixDoubleDataCollection refTable = pi.Value as RefBrixDoubleDataCollection;
                     if (refTable != null && brixDoc != null)
                     {
@@ -400,7 +400,7 @@ namespace DranoNoDocView.Documents
                         }
                     }
                     break;
-                case RenvoDor.Properties.PropertyType.TableFunctionIntDouble:
+                case RenvoDor.Properties.PropertyType.IntDoubleMatrix:
                     IntDoublePairDataCollection intTable = pi.Value as IntDoublePairDataCollection;
                     if (intTable != null)
                     {
@@ -410,7 +410,7 @@ namespace DranoNoDocView.Documents
                         }
                     }
                     break;
-                case RenvoDor.Properties.PropertyType.DoubleTableFunction:
+                case RenvoDor.Properties.PropertyType.DoubleMatrix:
                     DoublePairDataCollection doubletable = pi.Value as DoublePairDataCollection;
                     if (doubletable != null)
                     {
@@ -420,7 +420,7 @@ namespace DranoNoDocView.Documents
                         }
                     }
                     break;
-                case RenvoDor.Properties.PropertyType.IntTableFunction:
+                case RenvoDor.Properties.PropertyType.IntMatrix:
                     IntPairDataCollection intInttable = pi.Value as IntPairDataCollection;
                     if (intInttable != null)
                     {
@@ -430,7 +430,7 @@ namespace DranoNoDocView.Documents
                         }
                     }
                     break;
-                case RenvoDor.Properties.PropertyType.TableFunctionTimeIntDouble:
+                case RenvoDor.Properties.PropertyType.TimeSeries:
                     TimeSeriesDataCollection timept = pi.Value as TimeSeriesDataCollection;
                     if (timept != null)
                     {
@@ -440,7 +440,7 @@ namespace DranoNoDocView.Documents
                         }
                     }
                     break;
-                case RenvoDor.Properties.PropertyType.TableFunctionVector:
+                case RenvoDor.Properties.PropertyType.TableFunction:
                     TableFunctionDataCollection table = pi.Value as TableFunctionDataCollection;
                     if (table != null)
                     {

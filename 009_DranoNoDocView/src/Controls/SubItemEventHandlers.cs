@@ -1,4 +1,4 @@
-namespace BeerGame
+namespace DranoNoDocView.Controls
 {
   /// <summary>
   /// Handlers for sub-item editing events.

@@ -4,6 +4,8 @@ using System.Collections.Specialized;
 using DranoNo.Documents;
 using DranoNo.Licensing;
 using DranoNo.Platform;
+using DranoNoDocView;
+using DranoNoDocView.Controls;
 using RenvoDor.Platform;
 using Xunit;
 
@@ -14,9 +16,10 @@ namespace DranoNo.Tests
 {
     /// <summary>
     /// Test double of the program (012's MainForm, not built yet): loads the tests' add-ins and
-    /// initialises the core's managers in the program's order.
+    /// initialises the core's managers in the program's order. As the views' host it has no window:
+    /// no view manager, active view or user controls.
     /// </summary>
-    internal sealed class TestApp : IDranoNoApp
+    internal sealed class TestApp : IDranoNoAppUI
     {
         public static readonly Guid Tank = new Guid("11111111-0000-0000-0000-000000000001");
         public static readonly Guid BigTank = new Guid("11111111-0000-0000-0000-000000000002");
@@ -65,5 +68,14 @@ namespace DranoNo.Tests
         public StringCollection BrixLocations { get { return null; } }
         public StringCollection UserBrixLocations { get { return null; } }
         public string SupportEmail { get { return null; } }
+        public IDocViewManager DocViewManager { get { return null; } }
+        public IView ActiveView { get { return null; } }
+        public ICollection<IUIObserver> Observers { get { return null; } }
+        public void AddObserver(IUIObserver observer) { }
+        public void RemoveObserver(IUIObserver observer) { }
+        public IDranoNoUIControl GetUserControl(int id) { return null; }
+        public void RegisterUserTemplate(string path) { }
+        public void ActivateView(ViewFrame frame, bool floating, bool rebuildRibbon) { }
+        public void UpdateContext(ViewFrame frame) { }
     }
 }

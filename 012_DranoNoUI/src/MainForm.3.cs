@@ -223,7 +223,7 @@ namespace DranoNoUI
                 }
                 else
                 {
-                    lblActiveDocVw.Text = string.Format("Active Document: {0}\\{1}:{2}", ActiveView.Document.FilePath, ((IPropertyOwner)ActiveView.Document).Name, ActiveView.Template.Name);
+                    lblActiveDocVw.Text = string.Format("Active Document: {0}\\{1}:{2}", ActiveView.Document.Directory, ((IPropertyOwner)ActiveView.Document).Name, ActiveView.Template.Name);
                 }
             }
         }
@@ -809,6 +809,8 @@ namespace DranoNoUI
                             }
                             else if (result == DialogResult.Yes)
                             {
+                                // Save works on the active frame: the closing one becomes it.
+                                SetActiveViewFrame(frame, false);
                                 OnSave(null, null);
                             }
                             mBrixManager.TemplateRegistered -= frame.BrixManager_TemplateRegistered;

@@ -217,11 +217,24 @@ namespace DranoNoUI
             SetupNewTab();
         }
 
+        private bool mMruLoaded;
+
         private void SetupRecentTab()
         {
             // The lists as shown (this session's files and pins included) are stored first, so
-            // the reload below keeps them.
-            SaveMruSettings();
+            // the reload below keeps them; before the first load the panels are still empty. The
+            // old entries are disposed, because Clear only detaches them; the separators are kept.
+            if (mMruLoaded)
+                SaveMruSettings();
+            mMruLoaded = true;
+            foreach (BaseItem item in this.recentDocsItemPanel.Items)
+            {
+                if (item is MruEntryItem) item.Dispose();
+            }
+            foreach (BaseItem item in this.recentPlacesItemsPanel.Items)
+            {
+                if (item is MruEntryItem) item.Dispose();
+            }
 
             // Places must be read before documents, because GetMruFiles appends each document's
             // folder that is not yet listed.

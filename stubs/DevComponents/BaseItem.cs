@@ -155,6 +155,8 @@ namespace DevComponents.DotNetBar
                 }
                 mViewInMenu = inMenu;
                 mView = CreateView(inMenu);
+                // disposed with its strip or its item; a finalizer would run after the window system shut down
+                GC.SuppressFinalize(mView);
                 mView.Tag = this;
                 mView.Click += (s, e) => OnClick(EventArgs.Empty);
                 mView.DoubleClickEnabled = true;
@@ -397,6 +399,20 @@ namespace DevComponents.DotNetBar
             SuspendLayout();
             Fill(Items, items, false);
             ResumeLayout(true);
+        }
+
+        /// <summary>Size that shows all items (Mono gives a horizontal strip a fixed height).</summary>
+        internal Size ItemsSize()
+        {
+            Size size = GetPreferredSize(Size.Empty);
+            foreach (ToolStripItem view in Items)
+            {
+                if (view.Available)
+                {
+                    size.Height = Math.Max(size.Height, view.GetPreferredSize(Size.Empty).Height + view.Margin.Vertical + Padding.Vertical);
+                }
+            }
+            return size;
         }
     }
 

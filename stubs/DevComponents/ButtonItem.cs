@@ -58,7 +58,16 @@ namespace DevComponents.DotNetBar
         public Image Image
         {
             get { return mImage; }
-            set { if (mImage != value) { mImage = value; UpdateView(); } }
+            set
+            {
+                if (mImage != value)
+                {
+                    mImage = value;
+                    UpdateView();
+                    // the item changed size: what holds it fits it again
+                    Host?.ItemsChanged();
+                }
+            }
         }
 
         public virtual bool Checked

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -99,6 +100,7 @@ namespace DevComponents.DotNetBar
                 }
                 root.AppendChild(eb);
             }
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
             doc.Save(fileName);
         }
 

@@ -346,6 +346,12 @@ namespace DevComponents.DotNetBar
             {
                 view.Margin = new Padding(0, 0, mSpacing, mSpacing);
             }
+            if (mStrip.AutoSize)
+            {
+                // Mono fits a hosted strip into its host (empty while hidden) and never grows it back
+                mStrip.MinimumSize = Size.Empty;
+                mStrip.MinimumSize = mStrip.ItemsSize();
+            }
         }
     }
 
@@ -357,7 +363,7 @@ namespace DevComponents.DotNetBar
         public Size DefaultSize
         {
             get { return mDefaultSize; }
-            set { mDefaultSize = value; Strip.AutoSize = false; Strip.Size = value; }
+            set { mDefaultSize = value; Strip.AutoSize = false; Strip.MinimumSize = value; Strip.Size = value; }
         }
 
         public bool EnableGalleryPopup { get; set; }
@@ -392,9 +398,11 @@ namespace DevComponents.DotNetBar
         private void ShowItems()
         {
             mStrip.AutoSize = true;
+            mStrip.MinimumSize = Size.Empty;
             mStrip.Show(SubItems);
-            int height = mStrip.GetPreferredSize(Size.Empty).Height;
+            int height = mStrip.ItemsSize().Height;
             mStrip.AutoSize = false;
+            mStrip.MinimumSize = new Size(0, height);
             mStrip.Height = height;
         }
 

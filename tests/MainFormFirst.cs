@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using Xunit.Abstractions;
+
+[assembly: TestCollectionOrderer("DranoNo.Tests.MainFormFirst", "DranoNo.Tests")]
+
+namespace DranoNo.Tests
+{
+    /// <summary>
+    /// Runs the main window's tests first: Mono's Windows Forms keep the program's timers and
+    /// dialogs working only when its UI thread is the first to use them.
+    /// </summary>
+    public sealed class MainFormFirst : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+        {
+            return collections.OrderBy(c => c.DisplayName.Contains(nameof(MainFormTests)) ? 0 : 1);
+        }
+    }
+}

@@ -110,5 +110,25 @@ namespace DranoNo.Tests
                 Assert.Equal(9.0, w.Form.DocManager.LoadDocument(path).GetValue("Simulation.EndTime"));
             });
         }
+
+        [Fact]
+        public void ExitAsksToSaveAModifiedDocumentAndCancelKeepsItOpenAndAsking()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame frame = w.NewDocument(Model);
+                frame.View.Document.SetValue("Simulation.EndTime", 9.0);
+                int prompts = w.Prompts.Count;
+                w.Answer(DialogResult.Cancel);
+                w.Click("btnFileExit");
+                Assert.Equal(prompts + 1, w.Prompts.Count);
+                Assert.Contains(frame, w.Frames);
+
+                w.Answer(DialogResult.Cancel);
+                w.Click("btnFileClose");
+                Assert.Equal(prompts + 2, w.Prompts.Count);
+                Assert.Contains(frame, w.Frames);
+            });
+        }
     }
 }

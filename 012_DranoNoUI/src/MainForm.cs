@@ -672,7 +672,10 @@ namespace DranoNoUI
                             frame.Close();
                             if (frame.CancelClose)
                             {
+                                // The program stays open: its documents ask again when closed.
                                 e.Cancel = true;
+                                this.mClosingApp = false;
+                                this.mDocsThatClosed.Clear();
                                 return;
                             }
                             item.Control = null;

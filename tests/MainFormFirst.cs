@@ -8,14 +8,14 @@ using Xunit.Abstractions;
 namespace DranoNo.Tests
 {
     /// <summary>
-    /// Runs the main window's tests first: Mono's Windows Forms keep the program's timers and
+    /// Runs the tests that drive the main window first: Mono's Windows Forms keep the program's timers and
     /// dialogs working only when its UI thread is the first to use them.
     /// </summary>
     public sealed class MainFormFirst : ITestCollectionOrderer
     {
         public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
         {
-            return collections.OrderBy(c => c.DisplayName.Contains(nameof(MainFormTests)) ? 0 : 1);
+            return collections.OrderBy(c => c.DisplayName.Contains(nameof(MainFormTests)) || c.DisplayName.Contains(nameof(ModelViewTests)) ? 0 : 1);
         }
     }
 }

@@ -66,6 +66,13 @@ namespace DranoNo.Tests
             string home = TestData.NewFolder();
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, "config"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, "data"));
+            // The tests' Plant add-in, loaded as a user's add-in.
+            string addin = Path.Combine(home, "config", "DranoNo", "Model");
+            Directory.CreateDirectory(addin);
+            foreach (string file in Directory.GetFiles(TestData.Path(Path.Combine("Addins", "Model"))))
+            {
+                File.Copy(file, Path.Combine(addin, Path.GetFileName(file)));
+            }
             MethodInfo main = typeof(MainForm).Assembly.GetType("DranoNoUI.Program").GetMethod("Main", Any);
             Thread ui = new Thread(() => main.Invoke(null, new object[] { new string[0] })) { IsBackground = true };
             ui.SetApartmentState(ApartmentState.STA);
@@ -94,7 +101,8 @@ namespace DranoNo.Tests
 
         /// <summary>
         /// Answers the next modal dialogs in turn: a path is typed into a file dialog and its OK
-        /// button pressed; a DialogResult closes a message box with that button.
+        /// button pressed; a DialogResult closes a message box with that button; an action is
+        /// handed the dialog.
         /// </summary>
         public void Answer(params object[] answers)
         {
@@ -107,7 +115,7 @@ namespace DranoNo.Tests
         private void OnTick(object sender, EventArgs e)
         {
             // Progress dialogs close themselves; error dialogs are noted and closed.
-            Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && (f is AppErrorDlg || f.GetType().Name == "MessageBoxForm" || f.GetType().Name == "DialogForm"));
+            Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && (f is AppErrorDlg || f.GetType().Name == "MessageBoxForm" || f.GetType().Name == "DialogForm" || mAnswers.Count > 0 && mAnswers.Peek() is Action<Form>));
             if (dialog == null)
             {
                 return;
@@ -120,7 +128,11 @@ namespace DranoNo.Tests
             }
             // An unexpected question is cancelled, so that a test fails instead of waiting.
             object answer = mAnswers.Count > 0 ? mAnswers.Dequeue() : DialogResult.Cancel;
-            if (answer is string)
+            if (answer is Action<Form>)
+            {
+                ((Action<Form>)answer)(dialog);
+            }
+            else if (answer is string)
             {
                 object owner = Field(dialog, "owner");
                 ((Control)Field(owner, "fileNameComboBox")).Text = (string)answer;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Northwoods.Go;
 using DranoNo.Documents;
-using DranoNo.GoDiagram;
 using DranoNo.Platform;
 using RenvoDor.Model;
 
@@ -52,19 +51,19 @@ namespace DranoNo.ModelView
                 // pattern. An unlisted value leaves the previous Style in place.
                 switch (style.LineStyle)
                 {
-                    case RenvoDor.Model.LineStyle.Solid:
+                    case RenvoDor.Model.LineStyle.Line:
                         link.Style = GoStrokeStyle.Line;
                         break;
 
-                    case RenvoDor.Model.LineStyle.Dash:
+                    case RenvoDor.Model.LineStyle.Bezier:
                         link.Style = GoStrokeStyle.Bezier;
                         break;
 
-                    case RenvoDor.Model.LineStyle.Dot:
+                    case RenvoDor.Model.LineStyle.RoundedWithCrossover:
                         link.Style = GoStrokeStyle.RoundedLineWithJumpOvers;
                         break;
 
-                    case RenvoDor.Model.LineStyle.DashDot:
+                    case RenvoDor.Model.LineStyle.RoundedLine:
                         link.Style = GoStrokeStyle.RoundedLine;
                         break;
                 }
@@ -81,23 +80,23 @@ namespace DranoNo.ModelView
                     // Display values not listed here leave FromArrowStyle unchanged.
                     switch (style.Arrow1Style.Display)
                     {
-                        case RenvoDor.Model.ArrowDisplay.ArrowDisplayStandardArrow:
+                        case RenvoDor.Model.ArrowDisplay.Polygon:
                             link.FromArrowStyle = GoStrokeArrowheadStyle.Polygon;
                             break;
 
-                        case RenvoDor.Model.ArrowDisplay.ArrowDisplayCircle:
+                        case RenvoDor.Model.ArrowDisplay.Circle:
                             link.FromArrowStyle = GoStrokeArrowheadStyle.Circle;
                             break;
 
-                        case RenvoDor.Model.ArrowDisplay.ArrowDisplayOpenArrow:
+                        case RenvoDor.Model.ArrowDisplay.Cross:
                             link.FromArrowStyle = GoStrokeArrowheadStyle.Cross;
                             break;
 
-                        case RenvoDor.Model.ArrowDisplay.ArrowDisplayOpenShaftArrow:
+                        case RenvoDor.Model.ArrowDisplay.Slash:
                             link.FromArrowStyle = GoStrokeArrowheadStyle.Slash;
                             break;
 
-                        case RenvoDor.Model.ArrowDisplay.ArrowDisplaySquare:
+                        case RenvoDor.Model.ArrowDisplay.Backslash:
                             link.FromArrowStyle = GoStrokeArrowheadStyle.BackSlash;
                             break;
                     }
@@ -113,23 +112,23 @@ namespace DranoNo.ModelView
                     // Display values not listed here leave ToArrowStyle unchanged.
                     switch (style.Arrow2Style.Display)
                     {
-                        case RenvoDor.Model.ArrowDisplay.ArrowDisplayStandardArrow:
+                        case RenvoDor.Model.ArrowDisplay.Polygon:
                             link.ToArrowStyle = GoStrokeArrowheadStyle.Polygon;
                             break;
 
-                        case RenvoDor.Model.ArrowDisplay.ArrowDisplayCircle:
+                        case RenvoDor.Model.ArrowDisplay.Circle:
                             link.ToArrowStyle = GoStrokeArrowheadStyle.Circle;
                             break;
 
-                        case RenvoDor.Model.ArrowDisplay.ArrowDisplayOpenArrow:
+                        case RenvoDor.Model.ArrowDisplay.Cross:
                             link.ToArrowStyle = GoStrokeArrowheadStyle.Cross;
                             break;
 
-                        case RenvoDor.Model.ArrowDisplay.ArrowDisplayOpenShaftArrow:
+                        case RenvoDor.Model.ArrowDisplay.Slash:
                             link.ToArrowStyle = GoStrokeArrowheadStyle.Slash;
                             break;
 
-                        case RenvoDor.Model.ArrowDisplay.ArrowDisplaySquare:
+                        case RenvoDor.Model.ArrowDisplay.Backslash:
                             link.ToArrowStyle = GoStrokeArrowheadStyle.BackSlash;
                             break;
                     }

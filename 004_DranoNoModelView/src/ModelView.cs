@@ -18,8 +18,6 @@ using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
 using DranoNoDocView;
 using DranoNoDocView.Controls;
-using DranoNoDocView.Controls.ToolWindows;
-using DranoNoDocView.Resource;
 using Northwoods.Go;
 using Orientation = DranoNoDocView.Controls.Orientation;
 using HorizontalAlignment = DranoNoDocView.Controls.HorizontalAlignment;
@@ -445,6 +443,8 @@ namespace DranoNo.ModelView
 																Resource1.ResetProperties, ImagePosition.Top,
 																new EventHandler(this.OnResetProperties));
 			cntnr.AddSubItem(btnResetProperties);
+			// Nothing else offers OnExportBrix, which the ExportBrix control state already serves.
+			cntnr.AddSubItem(new ButtonPanelItem("&Export", (Int32)ViewCtrls.ExportBrix, new EventHandler(this.OnExportBrix)));
 			viewPanel.AddItem(cntnr);
 			viewTab.AddPanel(viewPanel);
 
@@ -789,6 +789,8 @@ namespace DranoNo.ModelView
 				try
 				{
 					this.mLayout.IsPasting = true;
+					// Mono's clipboard hands back the stream that OnCopy left at its end.
+					ms.Position = 0;
 					BinaryFormatter bf = new BinaryFormatter();
 					bf.Binder = new DranoNoSerializationBinder();
 					IList<IPropertyOwner> items = bf.Deserialize(ms) as IList<IPropertyOwner>;
@@ -884,7 +886,7 @@ namespace DranoNo.ModelView
 			{
 				IBrix brix = node.UserObject as IBrix;
 				if (brix != null)
-					this.ExportBrix(brix);
+					Dialogs.ShowExportWizard(this.ParentApp, brix);
 			}
 		}
 
@@ -963,7 +965,7 @@ namespace DranoNo.ModelView
 				{
 					if (this.IgnoredTemplates.Contains(cur.TemplateId) == false)
 					{
-						if (cur.Type == BrixType.Primitive || cur.Type == BrixType.Composite)
+						if (cur.Type == BrixType.Data || cur.Type == BrixType.Variable)
 						{
 							DrawBrix(cur, nodeMap);
 						}
@@ -1013,20 +1015,20 @@ namespace DranoNo.ModelView
 					{
 						foreach (IAssociation assoc in cur.BrixTemplate.Associations)
 						{
-							if (assoc.Type == AssociationType.Output)
+							if (assoc.Type == AssociationType.Reference)
 							{
 								if (assoc.Name != "Reference Link")
 								{
 									IRenvoDorPort port = node.GetPort(assoc.Name);
 									ReferenceBrixDataCollection references = null;
-									if (assoc.Meta.Type == PropertyType.Reference)
+									if (assoc.Meta.Type == PropertyType.ReferenceBrix)
 									{
 										references = new ReferenceBrixDataCollection();
 										Object value = cur.GetValue(assoc.Name);
 										if (value != null && (Guid)value != Guid.Empty)
 											references.Add((Guid)value);
 									}
-									else if (assoc.Meta.Type == PropertyType.ReferenceColl)
+									else if (assoc.Meta.Type == PropertyType.ReferenceBrixVector)
 									{
 										references = cur.GetValue(assoc.Name) as ReferenceBrixDataCollection;
 									}

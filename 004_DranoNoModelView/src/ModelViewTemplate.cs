@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 
 using RenvoDor.Platform;
-using DranoNo.Gui;
 using RenvoDor.Model;
 using DranoNo.Platform;
 using DranoNo.Documents;
-using DranoNo.Shapes;
 using DranoNo.Views;
 
 namespace DranoNo.ModelView

@@ -108,9 +108,9 @@ namespace DranoNo.ModelView
         /// </summary>
         private void InitDefaultStyle()
         {
-            mStyle = new ConnectionStyle(LineStyle.Polyline, System.Drawing.Drawing2D.DashStyle.Solid, Color.Black, 1, true);
+            mStyle = new ConnectionStyle(LineStyle.RoundedWithCrossover, System.Drawing.Drawing2D.DashStyle.Solid, Color.Black, 1, true);
             mStyle.Arrow1Style = new ArrowStyle(ArrowDisplay.Circle, false, false, 0, 0, 0);
-            mStyle.Arrow2Style = new ArrowStyle(ArrowDisplay.Triangle, true, true, 8, 4, 4);
+            mStyle.Arrow2Style = new ArrowStyle(ArrowDisplay.Polygon, true, true, 8, 4, 4);
         }
 
         public override string GetToolTip(GoView view)
@@ -244,16 +244,16 @@ namespace DranoNo.ModelView
                 Orthogonal = mStyle.Orthogonal;
                 switch (mStyle.LineStyle)
                 {
-                    case LineStyle.StraightLine:
+                    case LineStyle.Line:
                         Style = GoStrokeStyle.Line;
                         break;
-                    case LineStyle.CurvedLine:
+                    case LineStyle.Bezier:
                         Style = GoStrokeStyle.Bezier;
                         break;
-                    case LineStyle.Polyline:
+                    case LineStyle.RoundedWithCrossover:
                         Style = GoStrokeStyle.RoundedLineWithJumpOvers;
                         break;
-                    case LineStyle.Mixed:
+                    case LineStyle.RoundedLine:
                         Style = GoStrokeStyle.RoundedLine;
                         break;
                 }
@@ -265,7 +265,7 @@ namespace DranoNo.ModelView
                 FromArrowShaftLength = mStyle.Arrow1Style.ShaftLength;
                 switch (mStyle.Arrow1Style.Display)
                 {
-                    case ArrowDisplay.Triangle:
+                    case ArrowDisplay.Polygon:
                         FromArrowStyle = GoStrokeArrowheadStyle.Polygon;
                         break;
                     case ArrowDisplay.Circle:
@@ -277,7 +277,7 @@ namespace DranoNo.ModelView
                     case ArrowDisplay.Slash:
                         FromArrowStyle = GoStrokeArrowheadStyle.Slash;
                         break;
-                    case ArrowDisplay.BackSlash:
+                    case ArrowDisplay.Backslash:
                         FromArrowStyle = GoStrokeArrowheadStyle.BackSlash;
                         break;
                 }
@@ -289,7 +289,7 @@ namespace DranoNo.ModelView
                 ToArrowShaftLength = mStyle.Arrow2Style.ShaftLength;
                 switch (mStyle.Arrow2Style.Display)
                 {
-                    case ArrowDisplay.Triangle:
+                    case ArrowDisplay.Polygon:
                         ToArrowStyle = GoStrokeArrowheadStyle.Polygon;
                         break;
                     case ArrowDisplay.Circle:
@@ -301,7 +301,7 @@ namespace DranoNo.ModelView
                     case ArrowDisplay.Slash:
                         ToArrowStyle = GoStrokeArrowheadStyle.Slash;
                         break;
-                    case ArrowDisplay.BackSlash:
+                    case ArrowDisplay.Backslash:
                         ToArrowStyle = GoStrokeArrowheadStyle.BackSlash;
                         break;
                 }

@@ -253,7 +253,7 @@ namespace DranoNo.ModelView
 					{
                         brixFrom.SetValue(mAssociation.Name, newId);                    
 					}
-					else if (mAssociation.Meta.Type == RenvoDor.Properties.PropertyType.ReferenceBrixCollection)
+					else if (mAssociation.Meta.Type == RenvoDor.Properties.PropertyType.ReferenceBrixVector)
 					{
 						RenvoDor.Properties.Value.ReferenceBrixDataCollection list =
 							brixFrom.GetValue(mAssociation.Name) as RenvoDor.Properties.Value.ReferenceBrixDataCollection;
@@ -375,7 +375,7 @@ namespace DranoNo.ModelView
 							brixFrom.SetValue(mAssociation.Name, System.Guid.Empty);
 						}
                     }
-					else if (mAssociation.Meta.Type == RenvoDor.Properties.PropertyType.ReferenceBrixCollection)
+					else if (mAssociation.Meta.Type == RenvoDor.Properties.PropertyType.ReferenceBrixVector)
 					{
 						RenvoDor.Properties.Value.ReferenceBrixDataCollection list = new RenvoDor.Properties.Value.ReferenceBrixDataCollection();
 						foreach (IGoLink link in Links)
@@ -410,7 +410,7 @@ namespace DranoNo.ModelView
                     {
                         brixFrom.SetValue(mAssociation.Name, System.Guid.Empty);
                     }
-                    else if (mAssociation.Meta.Type == RenvoDor.Properties.PropertyType.ReferenceBrixCollection)
+                    else if (mAssociation.Meta.Type == RenvoDor.Properties.PropertyType.ReferenceBrixVector)
                     {
                         RenvoDor.Properties.Value.ReferenceBrixDataCollection list =
                             brixFrom.GetValue(mAssociation.Name) as RenvoDor.Properties.Value.ReferenceBrixDataCollection;

@@ -31,8 +31,20 @@ namespace DranoNo.Managers
 
         private void OnDoWork(object sender, DoWorkEventArgs e)
         {
+            // Mono keeps a dialog on a second thread only unreliably, so work done within a second
+            // shows none.
+            for (int i = 0; i < 20 && !Complete; i++)
+            {
+                System.Threading.Thread.Sleep(50);
+            }
+            if (Complete)
+            {
+                return;
+            }
             mDlg = new DranoNoDocView.Controls.FileIOProgressDlg();
             mDlg.Text = mTxt;
+            // The last report may come before the dialog can take it; then the dialog closes as it shows.
+            mDlg.Shown += (s, a) => { if (Complete) ((System.Windows.Forms.Form)s).Close(); };
             // ShowDialog blocks until the dialog is closed, so this worker's DoWork runs for as
             // long as the dialog is open.
             mDlg.ShowDialog();
@@ -55,6 +67,10 @@ namespace DranoNo.Managers
         }
         private void OnProgressChanged(object sender, ProgressChangedEventArgs e)
         {
+            if (e.ProgressPercentage == 100)
+            {
+                this.Complete = true;
+            }
             // Reports arriving before the dialog exists, or when no cross-thread call is needed,
             // are dropped.
             if (mDlg != null && mDlg.InvokeRequired)
@@ -72,21 +88,20 @@ namespace DranoNo.Managers
                     // throws.
                     evt = e.UserState as DocIOEventArgs;
                     msgCallback = new SetTextCallback(UpdateMessage);
-                    mDlg.Invoke(msgCallback, new object[] { evt.Message });
+                    mDlg.BeginInvoke(msgCallback, new object[] { evt.Message });
                 }
                 else if (e.ProgressPercentage == 100)
                 {
                     closeCallback = new SetVoidCallback(CloseDialog);
-                    // Invoke waits for the dialog thread, so Complete is set only after the dialog
-                    // has closed.
-                    mDlg.Invoke(closeCallback);
-                    this.Complete = true;
+                    // Queued, not waited for: under Mono a wait for the dialog's thread from inside
+                    // this thread's message loop never ends.
+                    mDlg.BeginInvoke(closeCallback);
                 }
                 else
                 {
                     evt = e.UserState as DocIOEventArgs;
                     intCallback = new SetIntCallback(UpdatePercent);
-                    mDlg.Invoke(intCallback, new object[] { e.ProgressPercentage });
+                    mDlg.BeginInvoke(intCallback, new object[] { e.ProgressPercentage });
                 }
             }
         }

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using DranoNo.Documents;
@@ -56,6 +57,14 @@ namespace DranoNoUI
             {
                 mSplashDlg.SetLabel("Initializing brix...");
                 mBrixManager.Initialize(this);
+                // The user templates exported in earlier sessions, which RegisterUserTemplate keeps.
+                if (DranoNoUI.Properties.Settings.Default.userBrixFiles != null)
+                {
+                    foreach (string path in new List<string>(DranoNoUI.Properties.Settings.Default.userBrixFiles.Cast<string>()))
+                    {
+                        if (File.Exists(path)) mBrixManager.RegisterUserTemplate(path);
+                    }
+                }
                 mSplashDlg.SetPercent(30);
             }
             catch (Exception ex)

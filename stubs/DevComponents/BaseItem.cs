@@ -390,7 +390,13 @@ namespace DevComponents.DotNetBar
                 {
                     target.Add(new ToolStripSeparator());
                 }
-                target.Add(item.GetView(inMenu));
+                ToolStripItem view = item.GetView(inMenu);
+                // Mono leaves a moved view in its old strip too, which then disposes it with itself.
+                if (view.Owner != null && view.Owner.Items != target)
+                {
+                    view.Owner.Items.Remove(view);
+                }
+                target.Add(view);
             }
         }
 

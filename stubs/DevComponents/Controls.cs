@@ -2,6 +2,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace DevComponents.DotNetBar
@@ -84,6 +85,9 @@ namespace DevComponents.DotNetBar
                 }
                 ItemStrip strip = new ItemStrip { Dock = DockStyle.Top, LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow, AutoSize = true };
                 strip.Show(panel.SubItems);
+                // Mono sizes a vertical strip docked at the top to no height, so its height is set here.
+                strip.AutoSize = false;
+                strip.Height = strip.Padding.Vertical + 2 + strip.Items.Cast<ToolStripItem>().Sum(v => v.GetPreferredSize(Size.Empty).Height + v.Margin.Vertical);
                 strip.MouseDown += OnStripMouseDown;
                 strip.MouseMove += OnStripMouseMove;
                 Button header = new Button { Dock = DockStyle.Top, Text = panel.Text, FlatStyle = FlatStyle.Flat, TextAlign = ContentAlignment.MiddleLeft };

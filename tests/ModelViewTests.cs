@@ -33,6 +33,7 @@ namespace DranoNo.Tests
             {
                 ViewFrame frame = w.NewDocument(TestApp.Plant);
                 Assert.IsType<ModelView>(frame.View);
+                Assert.Equal(ControlStates.Enabled, frame.View.GetControlState(FrameworkControl.FileSaveAs));
                 Assert.Equal(new[] { "Tank", "BigTank" }, Palette(frame).Take(2).Select(b => b.Text));
             });
         }
@@ -212,7 +213,7 @@ namespace DranoNo.Tests
         }
 
         [Fact]
-        public void PrintPreviewDrawsTheDiagram()
+        public void FilePrintPreviewsTheDiagram()
         {
             Workbench.Run(w =>
             {
@@ -220,7 +221,7 @@ namespace DranoNo.Tests
                 Drop(frame, "Tank", new Point(100, 100));
                 string dialog = null;
                 w.Answer((Action<Form>)(f => { dialog = f.GetType().Name; f.DialogResult = DialogResult.OK; }));
-                View(frame).GetEventHandler(FrameworkControl.Print)(null, EventArgs.Empty);
+                w.Click("btnFilePrintView");
                 Assert.Equal("PrintPreviewDialog", dialog);
 
                 // The page the preview draws (this machine has no printer to lay it out).

@@ -315,7 +315,8 @@ namespace DranoNo.ModelView
 						return ControlStates.Disabled;
 					return ControlStates.Enabled;
 				default:
-					return ControlStates.NotFound;
+					// Save and Save As follow the brix view.
+					return base.GetControlState(ctrlId);
 			}
 		}
 

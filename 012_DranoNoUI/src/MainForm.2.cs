@@ -139,6 +139,7 @@ namespace DranoNoUI
             mFrameworkControls.Add(FrameworkControl.Save, btnFileSave);
             mFrameworkControls.Add(FrameworkControl.SaveAs, btnFileSaveAs);
             mFrameworkControls.Add(FrameworkControl.Close, btnFileClose);
+            mFrameworkControls.Add(FrameworkControl.Print, btnFilePrintView);
             mSplashDlg.SetLabel("Loading user settings");
             // User settings must load before ConfigureComponents, because that step only lists
             // templates whose Accessible flag ConfigureUserSettings has just set from the saved

@@ -83,6 +83,8 @@ namespace DranoNoUI
             this.btnFileSave = new ButtonItem("btnFileSave", "Save");
             this.btnFileSaveAs = new ButtonItem("btnFileSaveAs", "Save As");
             this.btnFileClose = new ButtonItem("btnFileClose", "Close");
+            // Runs the active view's print command (FrameworkControl.Print).
+            this.btnFilePrintView = new ButtonItem("btnFilePrintView", "Print");
             this.btnFileExit = new ButtonItem("btnFileExit", "Exit");
             this.controlContainerItem1 = new ControlContainerItem();
             this.superTabControl1 = new SuperTabControl();
@@ -389,7 +391,7 @@ namespace DranoNoUI
             this.controlContainerItem1.BeginGroup = true;
             this.buttonItem2.BeginGroup = true;
             this.buttonFile.SubItems.AddRange(new BaseItem[] {
-                this.buttonItem72, this.btnFileOpen, this.btnFileSave, this.btnFileSaveAs, this.btnFileClose,
+                this.buttonItem72, this.btnFileOpen, this.btnFileSave, this.btnFileSaveAs, this.btnFilePrintView, this.btnFileClose,
                 this.controlContainerItem1, this.buttonItem2, this.buttonItem3, this.btnFileExit });
             this.qatButtonSave.Click += new EventHandler(this.OnSave);
             //

@@ -146,6 +146,7 @@ namespace DranoNoUI
         private ButtonItem btnFileSave;
         private ButtonItem btnFileOpen;
         private ButtonItem btnFileClose;
+        private ButtonItem btnFilePrintView;
         private ButtonItem btnFileExit;
         private ButtonItem qatButtonSave;
         private ButtonItem btnFileSaveAs;
@@ -732,6 +733,7 @@ namespace DranoNoUI
                 // The ribbon and quick-access Save buttons share one state.
                 UpdateControl(frame.View.GetControlState(FrameworkControl.FileSave), this.qatButtonSave);
                 UpdateControl(frame.View.GetControlState(FrameworkControl.FileSaveAs), this.btnFileSaveAs);
+                UpdateControl(frame.View.GetControlState(FrameworkControl.Print), this.btnFilePrintView);
                 // Close is always enabled while a frame with a view is active.
                 UpdateControl(ControlStates.ControlEnabled, this.btnFileClose);
                 UpdateControl(frame.View.GetControlState(FrameworkControl.Undo), this.ribbonBtnUndo);
@@ -776,6 +778,7 @@ namespace DranoNoUI
                 UpdateControl(ControlStates.ControlDisabled, this.btnFileSave);
                 UpdateControl(ControlStates.ControlDisabled, this.qatButtonSave);
                 UpdateControl(ControlStates.ControlDisabled, this.btnFileSaveAs);
+                UpdateControl(ControlStates.ControlDisabled, this.btnFilePrintView);
                 UpdateControl(ControlStates.ControlDisabled, this.btnFileClose);
                 UpdateControl(ControlStates.ControlDisabled, this.ribbonBtnUndo);
                 UpdateControl(ControlStates.ControlDisabled, this.ribbonBtnRedo);

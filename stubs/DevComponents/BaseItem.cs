@@ -1,5 +1,7 @@
 // Stand-in for the DevComponents DotNetBar UI library, written from the callers.
 using System;
+using System.Linq;
+using System.Collections.Generic;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
@@ -383,6 +385,12 @@ namespace DevComponents.DotNetBar
         /// <summary>Fills a strip's item list with the views of the items, separating groups.</summary>
         internal static void Fill(ToolStripItemCollection target, SubItemsCollection items, bool inMenu)
         {
+            List<ToolStripItem> views = items.Cast<BaseItem>().Select(i => i.GetView(inMenu)).ToList();
+            // Unchanged items stay: Mono loses a hosted control that is taken out and put back.
+            if (views.SequenceEqual(target.Cast<ToolStripItem>().Where(v => !(v is ToolStripSeparator))))
+            {
+                return;
+            }
             target.Clear();
             foreach (BaseItem item in items)
             {

@@ -178,9 +178,14 @@ namespace DevComponents.DotNetBar
             set
             {
                 mLayout = value;
+                // Vertical items fill a column, then the next one.
                 mStrip.LayoutStyle = value == eOrientation.Vertical
-                    ? ToolStripLayoutStyle.VerticalStackWithOverflow
+                    ? ToolStripLayoutStyle.Flow
                     : ToolStripLayoutStyle.HorizontalStackWithOverflow;
+                if (value == eOrientation.Vertical)
+                {
+                    ((FlowLayoutSettings)mStrip.LayoutSettings).FlowDirection = FlowDirection.TopDown;
+                }
             }
         }
 
@@ -207,8 +212,35 @@ namespace DevComponents.DotNetBar
 
         public void RecalcLayout()
         {
-            Width = Math.Max(mStrip.GetPreferredSize(Size.Empty).Width, TextRenderer.MeasureText(Text, Font).Width + 24) + 6;
+            Width = Math.Max(mLayout == eOrientation.Vertical ? ColumnsWidth() : mStrip.GetPreferredSize(Size.Empty).Width, TextRenderer.MeasureText(Text, Font).Width + 24) + 6;
             PerformLayout();
+        }
+
+        /// <summary>The width of the columns the vertical items need at the bar's height.</summary>
+        private int ColumnsWidth()
+        {
+            int room = Math.Max(1, Height - mCaption.Height - mStrip.Padding.Vertical), width = mStrip.Padding.Horizontal, column = 0, used = 0;
+            foreach (ToolStripItem view in mStrip.Items)
+            {
+                Size size = view.GetPreferredSize(Size.Empty) + view.Margin.Size;
+                if (used > 0 && used + size.Height > room)
+                {
+                    width += column;
+                    column = used = 0;
+                }
+                used += size.Height;
+                column = Math.Max(column, size.Width);
+            }
+            return width + column;
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            if (mLayout == eOrientation.Vertical && Width != ColumnsWidth() + 6)
+            {
+                RecalcLayout();
+            }
         }
 
         void IItemHost.ItemsChanged()

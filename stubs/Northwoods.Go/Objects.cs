@@ -61,6 +61,7 @@ namespace Northwoods.Go
             get { return mBounds; }
             set
             {
+                if (mBounds == value) return;
                 mBounds = value;
                 if (Parent != null) Parent.OnChildBoundsChanged(this);
                 InvalidateViews();
@@ -304,6 +305,12 @@ namespace Northwoods.Go
         {
             using (Bitmap bmp = new Bitmap(1, 1))
             using (Graphics g = Graphics.FromImage(bmp))
+                Measure(g);
+        }
+
+        /// <summary>Sets the size from the text as the graphics will draw it.</summary>
+        public void Measure(Graphics g)
+        {
             using (Font font = CreateFont())
             {
                 SizeF size = Wrapping ? g.MeasureString(mText, font, (int)WrappingWidth) : g.MeasureString(mText, font);
@@ -714,7 +721,7 @@ namespace Northwoods.Go
 
         public override void Paint(Graphics g, GoView view)
         {
-            Label.Measure();
+            Label.Measure(g);
             LayoutChildren(Label);
             if (Shadowed)
             {

@@ -95,6 +95,9 @@ namespace DranoNo.Tests
                 timer.Tick += w.OnTick;
                 timer.Start();
             });
+            // The window is let go on its own thread before the runner unloads the tests, so no
+            // control is left for the finalizer once the display is gone.
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => w.mForm.Invoke((MethodInvoker)w.mForm.Dispose);
             sInstance = w;
             return w;
         }

@@ -44,5 +44,10 @@ namespace DranoNoDocView
         /// Applies settings kept for the user.
         /// </summary>
         void ApplyUserSettings(string settings);
+
+        /// <summary>
+        /// Lets the extension go of the application when the program ends.
+        /// </summary>
+        void Shutdown(IDranoNoApp parentApp);
     }
 }

@@ -537,29 +537,29 @@ namespace DranoNo.Extensions
         {
             switch (pi.MetaProperty.Type)
             {
-                case PropertyType.Integer:
+                case PropertyType.Int:
                     return typeof(int);
 
                 case PropertyType.Double:
                     return typeof(double);
 
-                case PropertyType.ExternalBrix:
+                case PropertyType.ReferenceBrix:
                     return typeof(object);
 
-                case PropertyType.BrixList:
+                case PropertyType.BrixVector:
                     return typeof(BrixDataCollection);
 
                 case PropertyType.EnumVector:
                     return typeof(object);
 
-                case PropertyType.Choice:
+                case PropertyType.Enum:
                 case PropertyType.Pair:
                 case PropertyType.Triplet:
                 case PropertyType.Position:
-                case PropertyType.Distribution:
+                case PropertyType.RandGenerator:
                     return typeof(string);
 
-                case PropertyType.Vector:
+                case PropertyType.ConnectorVector:
                     return typeof(object);
 
                 default:
@@ -598,23 +598,23 @@ namespace DranoNo.Extensions
             {
                 switch (pi[0].MetaProperty.Type)
                 {
-                    case PropertyType.Date:
-                    case PropertyType.DoubleList:
+                    case PropertyType.DateTime:
+                    case PropertyType.DoubleMatrix:
                     case PropertyType.DoubleVector:
-                    case PropertyType.IntegerList:
-                    case PropertyType.IntegerVector:
-                    case PropertyType.StringList:
+                    case PropertyType.IntMatrix:
+                    case PropertyType.IntVector:
+                    case PropertyType.TimeSeries:
+                    case PropertyType.IntDoubleMatrix:
+                    case PropertyType.CalendarSeries:
+                    case PropertyType.DateTimeVector:
+                    case PropertyType.TableFunction:
                     case PropertyType.StringVector:
-                    case PropertyType.EnumList:
-                    case PropertyType.StringMatrix:
-                    case PropertyType.Function:
-                    case PropertyType.IntegerMatrix:
                     case PropertyType.FileList:
                     case PropertyType.EnumVector:
-                    case PropertyType.BrixVector:
-                    case PropertyType.ExternalBrixList:
-                    case PropertyType.DoubleMatrix:
-                    case PropertyType.Vector:
+                    case PropertyType.PositionVector:
+                    case PropertyType.ReferenceBrixVector:
+                    case PropertyType.RefBrixDoubleMatrix:
+                    case PropertyType.ConnectorVector:
                         rawValue = pi[0].MetaProperty.Default;
                         break;
                 }
@@ -637,7 +637,7 @@ namespace DranoNo.Extensions
             IBrixDocument host = this.HostDocument;
             switch (pi.MetaProperty.Type)
             {
-                case PropertyType.Integer:
+                case PropertyType.Int:
                      if(pi.Value is NumberUnit<int>)
                      {
                          value = ((NumberUnit<int>)pi.Value).Value;
@@ -653,16 +653,16 @@ namespace DranoNo.Extensions
                      }
                      value = Convert.ToDouble(pi.Value);
                      break;
-                case PropertyType.Choice:
+                case PropertyType.Enum:
                 case PropertyType.Pair:
                 case PropertyType.Triplet:
                 case PropertyType.Position:
-                case PropertyType.Distribution:
+                case PropertyType.RandGenerator:
                      value = pi.Value != null ? pi.Value.ToString() : string.Empty;
                      break;
                 // External references are stored as a Guid and shown as the brix found in the
                 // host; with no host document the value stays null.
-                case PropertyType.ExternalBrix:
+                case PropertyType.ReferenceBrix:
                      if (host != null)
                      {
                          value = host.GetBrixFromId((Guid)pi.Value);
@@ -723,7 +723,7 @@ namespace DranoNo.Extensions
                     {
                         // Only normal and read-only properties are listed for components;
                         // DisplayProperty also drops hidden or ignored ones.
-                        if (pi.MetaProperty.Visibility == Visibility.Normal || pi.MetaProperty.Visibility == Visibility.ReadOnly)
+                        if (pi.MetaProperty.Visibility == Visibility.Visible || pi.MetaProperty.Visibility == Visibility.VisibleIfEmbedded)
                         {
                             this.DisplayProperty(new List<IPropertyInfo>() {pi }, value.Value, fullKey);
                         }
@@ -768,27 +768,27 @@ namespace DranoNo.Extensions
             switch (meta.Type)
             {
                 case PropertyType.File:
-                case PropertyType.Choice:
+                case PropertyType.Enum:
                 case PropertyType.Space:
-                case PropertyType.RandomVariable:
                 case PropertyType.Distribution:
-                case PropertyType.ExternalBrix:
-                case PropertyType.DoubleList:
+                case PropertyType.RandGenerator:
+                case PropertyType.ReferenceBrix:
+                case PropertyType.DoubleMatrix:
                 case PropertyType.DoubleVector:
-                case PropertyType.IntegerList:
-                case PropertyType.IntegerVector:
-                case PropertyType.StringList:
+                case PropertyType.IntMatrix:
+                case PropertyType.IntVector:
+                case PropertyType.TimeSeries:
+                case PropertyType.IntDoubleMatrix:
+                case PropertyType.CalendarSeries:
+                case PropertyType.DateTimeVector:
+                case PropertyType.TableFunction:
                 case PropertyType.StringVector:
-                case PropertyType.EnumList:
-                case PropertyType.StringMatrix:
-                case PropertyType.Function:
-                case PropertyType.IntegerMatrix:
                 case PropertyType.FileList:
                 case PropertyType.EnumVector:
-                case PropertyType.BrixList:
                 case PropertyType.BrixVector:
-                case PropertyType.ExternalBrixList:
-                case PropertyType.DoubleMatrix:
+                case PropertyType.PositionVector:
+                case PropertyType.ReferenceBrixVector:
+                case PropertyType.RefBrixDoubleMatrix:
                     // A custom editor takes the place of the type's own editor, so only one editor
                     // attribute is counted.
                     if (!meta.UsesCustomEditor)
@@ -816,19 +816,19 @@ namespace DranoNo.Extensions
                 {
                     switch (meta.Type)
                     {
-                        case PropertyType.Choice:
+                        case PropertyType.Enum:
                             attributes[index++] = new PropertyValueDisplayedAsAttribute(true);
                             break;
 
-                        case PropertyType.Distribution:
+                        case PropertyType.RandGenerator:
                             attributes[index++] = new PropertyValueDisplayedAsAttribute(false, (meta as IRandGeneratorProperty) != null ? ((IRandGeneratorProperty)meta).GetValues() : null);
                             break;
 
-                        case PropertyType.ExternalBrix:
+                        case PropertyType.ReferenceBrix:
                             attributes[index++] = new EditorAttribute(typeof(RefBrixEditor), typeof(UITypeEditor));
                             break;
 
-                        case PropertyType.RandomVariable:
+                        case PropertyType.Distribution:
                             attributes[index++] = new EditorAttribute(typeof(Editors.DistributionEditor), typeof(UITypeEditor));
                             break;
 
@@ -841,35 +841,35 @@ namespace DranoNo.Extensions
                         case PropertyType.Space:
                             attributes[index++] = new EditorAttribute(typeof(SpaceEditor), typeof(UITypeEditor));
                             break;
-                        case PropertyType.DoubleList:
+                        case PropertyType.DoubleMatrix:
                         case PropertyType.DoubleVector:
-                        case PropertyType.IntegerList:
-                        case PropertyType.IntegerVector:
-                        case PropertyType.StringList:
-                        case PropertyType.StringVector:
-                        case PropertyType.EnumList:
-                        case PropertyType.StringMatrix:
+                        case PropertyType.IntMatrix:
+                        case PropertyType.IntVector:
+                        case PropertyType.TimeSeries:
+                        case PropertyType.IntDoubleMatrix:
+                        case PropertyType.CalendarSeries:
+                        case PropertyType.DateTimeVector:
                             attributes[index++] = new EditorAttribute(typeof(VectorMatrixEditor), typeof(UITypeEditor));
                             break;
-                        case PropertyType.ExternalBrixList:
+                        case PropertyType.ReferenceBrixVector:
                             attributes[index++] = new EditorAttribute(typeof(ReferenceBrixVectorEditor), typeof(UITypeEditor));
                             break;
-                        case PropertyType.DoubleMatrix:
+                        case PropertyType.RefBrixDoubleMatrix:
                             attributes[index++] = new EditorAttribute(typeof(RefBrixDoubleMatrixEditor), typeof(UITypeEditor));
                             break;
-                        case PropertyType.Function:
+                        case PropertyType.TableFunction:
                             attributes[index++] = new EditorAttribute(typeof(TableFunctionEditor), typeof(UITypeEditor));
                             break;
-                        case PropertyType.IntegerMatrix:
+                        case PropertyType.StringVector:
                             attributes[index++] = new EditorAttribute(typeof(StringVectorEditor), typeof(UITypeEditor));
                             break;
                         case PropertyType.EnumVector:
                             attributes[index++] = new EditorAttribute(typeof(EnumVectorEditor), typeof(UITypeEditor));
                             break;
-                        case PropertyType.BrixList:
+                        case PropertyType.BrixVector:
                             attributes[index++] = new EditorAttribute(typeof(BrixVectorEditor), typeof(UITypeEditor));
                             break;
-                        case PropertyType.BrixVector:
+                        case PropertyType.PositionVector:
                             attributes[index++] = new EditorAttribute(typeof(PositionVectorEditor), typeof(UITypeEditor));
                             break;
                     }
@@ -891,13 +891,13 @@ namespace DranoNo.Extensions
 
             switch (meta.Type)
             {
-                case PropertyType.Integer:
+                case PropertyType.Int:
                 case PropertyType.Double:
                     this.SetNumericControls(propEnum, pi);
                     break;
 
-                case PropertyType.Choice:
-                case PropertyType.Distribution:
+                case PropertyType.Enum:
+                case PropertyType.RandGenerator:
                     propEnum.Property.Feel = this.GetRegisteredFeel("list");
                     break;
 
@@ -905,23 +905,23 @@ namespace DranoNo.Extensions
                     propEnum.Property.Look = new PropertyColorLook();
                     break;
 
-                case PropertyType.Date:
+                case PropertyType.DateTime:
                     IDateTimeProperty dime = meta as IDateTimeProperty;
                     if (dime != null)
                     {
-                        if (dime.Format == DateTimeFormat.DateTimeCombined)
+                        if (dime.Format == DateTimeFormat.DateTime)
                         {
                             VisualHint.SmartPropertyGrid.SpgSfpeAdapter.PropertyDateTimeLook pdtl = new VisualHint.SmartPropertyGrid.SpgSfpeAdapter.PropertyDateTimeLook();
                             pdtl.CustomFormat = "g";
                             propEnum.Property.Look = pdtl;
                             propEnum.Property.Feel = new VisualHint.SmartPropertyGrid.SpgSfpeAdapter.PropertyDateTimeFeel(this);
                         }
-                        else if (dime.Format == DateTimeFormat.DateOnly)
+                        else if (dime.Format == DateTimeFormat.Date)
                         {
                             propEnum.Property.Look = new VisualHint.SmartPropertyGrid.PropertyDateTimeLook(System.Windows.Forms.DateTimePickerFormat.Short);
                             propEnum.Property.Feel = this.GetRegisteredFeel("datetime");
                         }
-                        else if(dime.Format == DateTimeFormat.TimeOnly)
+                        else if(dime.Format == DateTimeFormat.Time)
                         {
                             propEnum.Property.Look = new VisualHint.SmartPropertyGrid.PropertyDateTimeLook(System.Windows.Forms.DateTimePickerFormat.Time);
                             propEnum.Property.Feel = this.GetRegisteredFeel("datetime");
@@ -930,7 +930,7 @@ namespace DranoNo.Extensions
 
                     break;
 
-                case PropertyType.URL:
+                case PropertyType.Hyperlink:
                     IHyperlinkProperty href = meta as IHyperlinkProperty;
                     if (href != null)
                     {
@@ -976,14 +976,14 @@ namespace DranoNo.Extensions
                         // For a cylindrical position the Z coordinate follows the space's axes:
                         // added at the lower Z bound for XYZ, removed for XY. This changes the
                         // position object itself, not only the grid.
-                        if (position.Format == PositionFormat.Cylindrical && position.Space != null)
+                        if (position.Format == PositionFormat.Space && position.Space != null)
                         {
                             // Populate the z-value
-                            if (position.Space.Axes == SpaceAxes.XYZCartesian && position.CoordZ == null)
+                            if (position.Space.Axes == SpaceAxes.Three && position.CoordZ == null)
                             {
                                 position.CoordZ = new Coordinate(position.Space.LowerBoundZ);
                             }
-                            else if (position.Space.Axes == SpaceAxes.XYCartesian && position.CoordZ != null)
+                            else if (position.Space.Axes != SpaceAxes.Three && position.CoordZ != null)
                             {
                                 //Clear it out.
                                 position.CoordZ = null;
@@ -1095,8 +1095,8 @@ namespace DranoNo.Extensions
             {
                 // Degree and geographic formats, and cylindrical positions in an Earth-centric
                 // space, show X as latitude with its own editor and no unit row.
-                if (format == PositionFormat.DecimalDegrees || format == PositionFormat.Geographic ||
-                   (space != null && space.CoordinateSystem == SpaceCoordinates.EarthCentric && format == PositionFormat.Cylindrical)) 
+                if (format == PositionFormat.LatLong || format == PositionFormat.LatLongAltitude ||
+                   (space != null && space.CoordinateSystem == SpaceCoordinates.LLA && format == PositionFormat.Space)) 
                 {
                     pe = this.AppendManagedProperty(propEnum, this.mNdx++, "Latitude", typeof(double), coordinate.Position, string.Empty, null);
                     pe.Property.Feel = new PropertyLatLongFeel(this);
@@ -1107,12 +1107,12 @@ namespace DranoNo.Extensions
                     pe = this.AppendManagedProperty(propEnum, this.mNdx++, "X Coordinate", typeof(double), coordinate.Position, string.Empty, null);
                     // A cylindrical position in a space is forced to the space's X unit, the only
                     // choice offered.
-                    if (meta.Format == PositionFormat.Cylindrical && space != null)
+                    if (meta.Format == PositionFormat.Space && space != null)
                     {
                         units.Add(space.LowerBoundX.Units.ToString());
                         coordinate.Units = space.LowerBoundX.Units;
                     }
-                    else if (coordinate.Units != DistanceUnits.Unspecified && meta.LowerBound.CoordX.Units != DistanceUnits.Unspecified)
+                    else if (coordinate.Units != DistanceUnits.None && meta.LowerBound.CoordX.Units != DistanceUnits.None)
                     {
                         // The lower bound's unit is read as flags: every DistanceUnits value
                         // sharing a bit with it is offered.
@@ -1137,7 +1137,7 @@ namespace DranoNo.Extensions
                 lower = meta.LowerBound.CoordX.Position;
                 upper = meta.UpperBound.CoordX.Position;
                 // In a space the space's X bounds replace the meta bounds.
-                if (meta.Format == PositionFormat.Cylindrical && space != null)
+                if (meta.Format == PositionFormat.Space && space != null)
                 {
                     // If we have a space then those ranges are used.
                     lower = space.LowerBoundX.Position;
@@ -1148,8 +1148,8 @@ namespace DranoNo.Extensions
             }
             else if (axis == 'y')
             {
-                if (format == PositionFormat.DecimalDegrees || format == PositionFormat.Geographic ||
-                   (space != null && space.CoordinateSystem == SpaceCoordinates.EarthCentric && format == PositionFormat.Cylindrical))
+                if (format == PositionFormat.LatLong || format == PositionFormat.LatLongAltitude ||
+                   (space != null && space.CoordinateSystem == SpaceCoordinates.LLA && format == PositionFormat.Space))
                 {
                     pe = this.AppendManagedProperty(propEnum, this.mNdx++, "Longitude", typeof(double), coordinate.Position, string.Empty, null);
                     pe.Property.Feel = new PropertyLatLongFeel(this);
@@ -1158,12 +1158,12 @@ namespace DranoNo.Extensions
                 else
                 {
                     pe = this.AppendManagedProperty(propEnum, this.mNdx++, "Y Coordinate", typeof(double), coordinate.Position, string.Empty, null);
-                    if (meta.Format == PositionFormat.Cylindrical && space != null)
+                    if (meta.Format == PositionFormat.Space && space != null)
                     {
                         units.Add(space.LowerBoundY.Units.ToString());
                         coordinate.Units = space.LowerBoundY.Units;
                     }
-                    else if (coordinate.Units != DistanceUnits.Unspecified && meta.LowerBound.CoordY.Units != DistanceUnits.Unspecified)
+                    else if (coordinate.Units != DistanceUnits.None && meta.LowerBound.CoordY.Units != DistanceUnits.None)
                     {
                         foreach (DistanceUnits units1 in Enum.GetValues(typeof(DistanceUnits)))
                         {
@@ -1185,7 +1185,7 @@ namespace DranoNo.Extensions
 
                 lower = meta.LowerBound.CoordY.Position;
                 upper = meta.UpperBound.CoordY.Position;
-                if (meta.Format == PositionFormat.Cylindrical && space != null)
+                if (meta.Format == PositionFormat.Space && space != null)
                 {
                     // If we have a space then those ranges are used.
                     lower = space.LowerBoundY.Position;
@@ -1198,16 +1198,16 @@ namespace DranoNo.Extensions
             {
                 // Z shows as altitude for geographic or Earth-centric cylindrical positions, and
                 // as Z for Cartesian or universal XYZ cylindrical ones.
-                if (format == PositionFormat.Geographic || (space != null && format == PositionFormat.Cylindrical && space.CoordinateSystem == SpaceCoordinates.EarthCentric))
+                if (format == PositionFormat.LatLongAltitude || (space != null && format == PositionFormat.Space && space.CoordinateSystem == SpaceCoordinates.LLA))
                 {
                     pe = this.AppendManagedProperty(propEnum, this.mNdx++, "Altitude", typeof(double), coordinate.Position, string.Empty, null);
                 }
-                else if (format == PositionFormat.Cartesian || (space != null && format == PositionFormat.Cylindrical && space.CoordinateSystem == SpaceCoordinates.Universal && space.Axes == SpaceAxes.XYZCartesian))
+                else if (format == PositionFormat.Cartesian3D || (space != null && format == PositionFormat.Space && space.CoordinateSystem == SpaceCoordinates.Cartesian && space.Axes == SpaceAxes.Three))
                 {
                     pe = this.AppendManagedProperty(propEnum, this.mNdx++, "Z Coordinate", typeof(double), coordinate.Position, string.Empty, null);
                 }
 
-                if (meta.Format == PositionFormat.Cylindrical && space != null)
+                if (meta.Format == PositionFormat.Space && space != null)
                 {
                     units.Add(space.LowerBoundZ.Units.ToString());
                     coordinate.Units = space.LowerBoundZ.Units;
@@ -1236,7 +1236,7 @@ namespace DranoNo.Extensions
                 // A missing Z bound means no limit on that side.
                 lower = meta.LowerBound.CoordZ == null ? double.MinValue : meta.LowerBound.CoordZ.Position;
                 upper = meta.UpperBound.CoordZ == null ? double.MaxValue : meta.UpperBound.CoordZ.Position;
-                if (meta.Format == PositionFormat.Cylindrical && space != null)
+                if (meta.Format == PositionFormat.Space && space != null)
                 {
                     // If we have a space then those ranges are used.
                     lower = space.LowerBoundZ.Position;
@@ -1254,7 +1254,7 @@ namespace DranoNo.Extensions
                 IMetaProperty meta = (e.PropertyEnum.Property.Tag as OwnerInfo).Property;
                 switch (meta.Type)
                 {
-                    case PropertyType.Integer:
+                    case PropertyType.Int:
                         IIntProperty iMeta = meta as IIntProperty;
                         if (iMeta != null)
                         {
@@ -1330,7 +1330,7 @@ namespace DranoNo.Extensions
             object units = null;
             switch (type)
             {
-                case PropertyType.Integer:
+                case PropertyType.Int:
                     if (propEnum.Property.Look != null && propEnum.Property.Look is PropertyUnitLook)
                     {
                         units = propEnum.Property.GetValue("unit").GetValue();
@@ -1421,7 +1421,7 @@ namespace DranoNo.Extensions
                             Position position = new Position(x, y, z, posProp.Format);
                             // A cylindrical position carries the host's "Model.Space" so its
                             // bounds and units match the ones used to build the rows.
-                            if (posProp.Format == PositionFormat.Cylindrical)
+                            if (posProp.Format == PositionFormat.Space)
                             {
                                 position.Space = this.GetHostSpace();
                             }
@@ -1481,13 +1481,13 @@ namespace DranoNo.Extensions
 
                     break;
 
-                case PropertyType.Distribution:
+                case PropertyType.RandGenerator:
                     // Distribution rows hold the generator name as text; parsing ignores case and
                     // throws if the text names no GeneratorType.
                     value = Enum.Parse(typeof(GeneratorType), propEnum.Property.Value.GetValue().ToString(), true);
                     break;
 
-                case PropertyType.ExternalBrix:
+                case PropertyType.ReferenceBrix:
                     IBrix brixValue = propEnum.Property.Value.GetValue() as IBrix;
                     if (brixValue == null)
                     {
@@ -1517,14 +1517,14 @@ namespace DranoNo.Extensions
             {
                 // Latitude and longitude have no unit row, so only the raw double is read; every
                 // other axis reads the unit chosen in its unit row, or Unspecified.
-                if ((axis == 'x' || axis == 'y') && (format == PositionFormat.DecimalDegrees || format == PositionFormat.Geographic))
+                if ((axis == 'x' || axis == 'y') && (format == PositionFormat.LatLong || format == PositionFormat.LatLongAltitude))
                 {
                     coordinate = new Coordinate((double)propEnum.Property.Value.GetValue());
                 }
                 else
                 {
                     object units = null;
-                    DistanceUnits unitType = DistanceUnits.Unspecified;
+                    DistanceUnits unitType = DistanceUnits.None;
                     if (propEnum.Property.Look != null && propEnum.Property.Look is PropertyUnitLook)
                     {
                         units = propEnum.Property.GetValue("unit").GetValue();
@@ -1548,7 +1548,7 @@ namespace DranoNo.Extensions
             {
                 OwnerInfo oi = e.PropertyEnum.Property.Tag as OwnerInfo;
                 IMetaProperty meta = oi.Property;
-                if (meta.Type == PropertyType.Choice)
+                if (meta.Type == PropertyType.Enum)
                 {
                     // Choice rows get their list from the owner at the moment the list is opened,
                     // so it can change between openings.
@@ -1608,7 +1608,7 @@ namespace DranoNo.Extensions
                 if (this.mKeyToIdMap.TryGetValue(keyName, out propId))
                 {
                     PropertyEnumerator pe = this.FindProperty(propId);
-                    if (e.Property.Type == PropertyType.ExternalBrix)
+                    if (e.Property.Type == PropertyType.ReferenceBrix)
                     {
                         // We want the actual external brix. We need to get the brix from the
                         // host itself, not the one contained in e.AffectBrixs.
@@ -1646,8 +1646,8 @@ namespace DranoNo.Extensions
                                     pe.Property.Value.SetValue(e.Value.ToString());
                                     this.UpdateTripletValue(e.Property as ITripletProperty, pe, e.Value as ITriplet);
                                     break;
-                                case PropertyType.Choice:
-                                case PropertyType.Distribution:
+                                case PropertyType.Enum:
+                                case PropertyType.RandGenerator:
                                     pe.Property.Value.SetValue(e.Value.ToString());
                                     break;
 
@@ -1678,7 +1678,7 @@ namespace DranoNo.Extensions
             }
 
             // Only geographic and Cartesian formats have a third child row to update here.
-            if (meta.Format == PositionFormat.Geographic || meta.Format == PositionFormat.Cartesian)
+            if (meta.Format == PositionFormat.LatLongAltitude || meta.Format == PositionFormat.Cartesian3D)
             {
                 cenum = pe.Children.MoveNext();
                 if (cenum != null && cenum.Property != null && !cenum.Property.Value.GetValue().Equals(pos.CoordZ))
@@ -1765,7 +1765,7 @@ namespace DranoNo.Extensions
                     object vkind = oi.PropertyInfo.Value;
                     switch (oi.Property.Type)
                     {
-                        case PropertyType.Integer:
+                        case PropertyType.Int:
                             NumberUnit<int> iu = vkind as NumberUnit<int>;
                             if (iu != null)
                             {
@@ -1781,11 +1781,11 @@ namespace DranoNo.Extensions
                             }
 
                             break;
-                        case PropertyType.Choice:
+                        case PropertyType.Enum:
                         case PropertyType.Pair:
                         case PropertyType.Triplet:
                         case PropertyType.Position:
-                        case PropertyType.Distribution:
+                        case PropertyType.RandGenerator:
                             vkind = vkind != null ? vkind.ToString() : string.Empty;
                             break;
                     }

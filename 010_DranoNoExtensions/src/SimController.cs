@@ -171,7 +171,7 @@ namespace DranoNo.Extensions
 
 		private void DocViewManager_DocOpened(object sender, DocEventArgs e)
 		{
-			if (e.Document.Type == DocType.Simulation || 
+			if (e.Document.Type == DocType.Model || 
 				e.Document.Type == DocType.BrixFunction)
 			{
 				cmbModels.Items.Add(e.Document);
@@ -421,7 +421,7 @@ namespace DranoNo.Extensions
 
             mnuShowErrors.Checked = (mMessagesToShow & MessageTypes.Error) != 0;
             mnuShowWarnings.Checked = (mMessagesToShow & MessageTypes.Warning) != 0;
-            mnuShowInfo.Checked = (mMessagesToShow & MessageTypes.Info) != 0;
+            mnuShowInfo.Checked = (mMessagesToShow & MessageTypes.Information) != 0;
             mnuShowDebug.Checked = (mMessagesToShow & MessageTypes.Debug) != 0;
         }
 
@@ -684,7 +684,7 @@ namespace DranoNo.Extensions
             }
             else if (sender == mnuShowInfo)
             {
-                mMessagesToShow ^= MessageTypes.Info;
+                mMessagesToShow ^= MessageTypes.Information;
             }
             else if (sender == mnuShowDebug)
             {

@@ -53,6 +53,9 @@ namespace DranoNo.Managers {
 			}
 		}
 		public void Shutdown() {
+			foreach (IExtension ext in this.mExtensions) {
+				ext.Shutdown(this.mParentApp);
+			}
 		}
 		#endregion Methods
 

@@ -200,7 +200,7 @@ namespace DranoNo.Extensions.Editors
 
 			foreach (RenvoDor.Properties.IMetaProperty prop in template.Properties)
 			{
-				if (prop.Visibility == RenvoDor.Properties.Visibility.Read || prop.Visibility == RenvoDor.Properties.Visibility.ReadWrite)
+				if (prop.Visibility == RenvoDor.Properties.Visibility.Visible || prop.Visibility == RenvoDor.Properties.Visibility.VisibleIfEmbedded)
 				{
 					// Same exclusions as SupportsGrid, so every shown column has a type the grid
 					// can edit.
@@ -650,7 +650,7 @@ namespace DranoNo.Extensions.Editors
 				RenvoDor.Model.IBrixTemplate brixTemplate = tmpl as RenvoDor.Model.IBrixTemplate;
 				if (brixTemplate != null && brixTemplate.TemplateIds.Contains(refId))
 				{
-					if (brixTemplate.TemplateType == RenvoDor.Platform.TemplateType.Master || brixTemplate.TemplateType == RenvoDor.Platform.TemplateType.Single)
+					if (brixTemplate.TemplateType == RenvoDor.Platform.TemplateType.Standard || brixTemplate.TemplateType == RenvoDor.Platform.TemplateType.User)
 					{
 						count++;
 					}

@@ -59,7 +59,7 @@ namespace DranoNo.Extensions.Editors
 			{
 				// Local-space positions take the collection's space before they are copied and
 				// labelled, so the copy and its text use that space.
-				if (pos.Format == PositionFormat.LocalSpace)
+				if (pos.Format == PositionFormat.Space)
 					pos.Space = mSpace;
 
 				var treeNode = new TreeNode(pos.ToString());
@@ -74,18 +74,17 @@ namespace DranoNo.Extensions.Editors
 			// space's coordinate system, and with no space neither group is set up.
 			switch (mMeta.Format)
 			{
-				case PositionFormat.LatLon:
-				case PositionFormat.LatLonAlt:
+				case PositionFormat.LatLong:
+				case PositionFormat.LatLongAltitude:
 					InitLatLongCtrls();
 					break;
-				case PositionFormat.Cartesian2d:
-				case PositionFormat.Cartesian3d:
+				case PositionFormat.Cartesian3D:
 					InitCartesianCtrls();
 					break;
-				case PositionFormat.LocalSpace:
+				case PositionFormat.Space:
 					if (positions.Space != null)
 					{
-						if (positions.Space.CoordinateSystem == SpaceCoordinates.LatLonAlt)
+						if (positions.Space.CoordinateSystem == SpaceCoordinates.LLA)
 							InitLatLongCtrls();
 						else
 							InitCartesianCtrls();
@@ -106,7 +105,7 @@ namespace DranoNo.Extensions.Editors
 
 			// Lat/lon formats take their bounds from the property's metadata, and local space
 			// takes them from the space. X bounds latitude and Y bounds longitude.
-			if (mMeta.Format == PositionFormat.LatLon || mMeta.Format == PositionFormat.LatLonAlt)
+			if (mMeta.Format == PositionFormat.LatLong || mMeta.Format == PositionFormat.LatLongAltitude)
 			{
 				latEditor.GetFieldPack(LatitudeFieldPack.FieldPackName).MinValue = (decimal)mMeta.LowerBound.CoordX.Position;
 				latEditor.GetFieldPack(LatitudeFieldPack.FieldPackName).MaxValue = (decimal)mMeta.UpperBound.CoordX.Position;
@@ -125,8 +124,8 @@ namespace DranoNo.Extensions.Editors
 
 			// Two-axis positions have no altitude, so its controls are hidden rather than given
 			// bounds.
-			if (mMeta.Format == PositionFormat.LatLon || 
-					(mMeta.Format == PositionFormat.LocalSpace && mSpace.Axes == SpaceAxes._2))
+			if (mMeta.Format == PositionFormat.LatLong || 
+					(mMeta.Format == PositionFormat.Space && mSpace.Axes != SpaceAxes.Three))
 			{
 				numAlt.Visible = false;
 				cmbUnits.Visible = false;
@@ -134,7 +133,7 @@ namespace DranoNo.Extensions.Editors
 			}
 			else
 			{
-				if (mMeta.Format == PositionFormat.LocalSpace && mSpace != null)
+				if (mMeta.Format == PositionFormat.Space && mSpace != null)
 				{
 					InitBounds(numAlt, mSpace.LowerBoundZ.Position, mSpace.UpperBoundZ.Position);
 					InitUnits(cmbUnits, mSpace.LowerBoundZ.Units);
@@ -152,7 +151,7 @@ namespace DranoNo.Extensions.Editors
 		{
 			grpLLA.Visible = false;
 
-			if (mMeta.Format == PositionFormat.Cartesian2d || mMeta.Format == PositionFormat.Cartesian3d)
+			if (mMeta.Format == PositionFormat.Cartesian3D)
 			{
 				InitBounds(numX, mMeta.LowerBound.CoordX.Position, mMeta.UpperBound.CoordX.Position);
 				InitUnits(unitsX, mMeta.LowerBound.CoordX.Units);
@@ -160,7 +159,7 @@ namespace DranoNo.Extensions.Editors
 				InitBounds(numY, mMeta.LowerBound.CoordY.Position, mMeta.UpperBound.CoordY.Position);
 				InitUnits(unitsY, mMeta.LowerBound.CoordY.Units);
 
-				if (mMeta.Format == PositionFormat.Cartesian3d)
+				if (mMeta.Format == PositionFormat.Cartesian3D)
 				{
 					InitBounds(numZ, mMeta.LowerBound.CoordZ.Position, mMeta.UpperBound.CoordZ.Position);
 					InitUnits(unitsZ, mMeta.LowerBound.CoordZ.Units);
@@ -172,7 +171,7 @@ namespace DranoNo.Extensions.Editors
 					label5.Visible = false;
 				}
 			}
-			else if (mMeta.Format == PositionFormat.LocalSpace && mSpace != null)
+			else if (mMeta.Format == PositionFormat.Space && mSpace != null)
 			{
 				InitBounds(numX, mSpace.LowerBoundX.Position, mSpace.UpperBoundX.Position);
 				InitUnits(unitsX, mSpace.LowerBoundX.Units);
@@ -180,7 +179,7 @@ namespace DranoNo.Extensions.Editors
 				InitBounds(numY, mSpace.LowerBoundY.Position, mSpace.UpperBoundY.Position);
 				InitUnits(unitsY, mSpace.LowerBoundY.Units);
 
-				if (mSpace.Axes == SpaceAxes._3)
+				if (mSpace.Axes == SpaceAxes.Three)
 				{
 					InitBounds(numZ, mSpace.LowerBoundZ.Position, mSpace.UpperBoundZ.Position);
 					InitUnits(unitsZ, mSpace.LowerBoundZ.Units);
@@ -253,7 +252,7 @@ namespace DranoNo.Extensions.Editors
 						positions.Add(new Position(pos));
 				}
 				// Only local-space collections carry the space back to the caller.
-				if (mMeta.Format == PositionFormat.LocalSpace)
+				if (mMeta.Format == PositionFormat.Space)
 					positions.Space = mSpace;
 				return positions;
 			}
@@ -320,40 +319,40 @@ namespace DranoNo.Extensions.Editors
 			mInitializing = true;
 			// The branch order matters: each test pairs a fixed format with the matching
 			// local-space coordinate system and axis count.
-			if (mMeta.Format == PositionFormat.LatLon ||
-					(mMeta.Format == PositionFormat.LocalSpace && 
-					mSpace.CoordinateSystem == SpaceCoordinates.LatLonAlt &&
-					mSpace.Axes == SpaceAxes._2))
+			if (mMeta.Format == PositionFormat.LatLong ||
+					(mMeta.Format == PositionFormat.Space && 
+					mSpace.CoordinateSystem == SpaceCoordinates.LLA &&
+					mSpace.Axes != SpaceAxes.Three))
 			{
-				latEditor.Latitude = pos.CoordX.Position;
-				longEditor.Longitude = pos.CoordY.Position;
+				latEditor.Latitude = (decimal)pos.CoordX.Position;
+				longEditor.Longitude = (decimal)pos.CoordY.Position;
 			}
-			else if (mMeta.Format == PositionFormat.LatLonAlt ||
-					 (mMeta.Format == PositionFormat.LocalSpace &&
-					 mSpace.CoordinateSystem == SpaceCoordinates.LatLonAlt &&
-					 mSpace.Axes == SpaceAxes._3))
+			else if (mMeta.Format == PositionFormat.LatLongAltitude ||
+					 (mMeta.Format == PositionFormat.Space &&
+					 mSpace.CoordinateSystem == SpaceCoordinates.LLA &&
+					 mSpace.Axes == SpaceAxes.Three))
 			{
-				latEditor.Latitude = pos.CoordX.Position;
-				longEditor.Longitude = pos.CoordY.Position;
+				latEditor.Latitude = (decimal)pos.CoordX.Position;
+				longEditor.Longitude = (decimal)pos.CoordY.Position;
 				// NumericUpDown requires the value to lie between the Minimum and Maximum set in
 				// InitBounds.
 				numAlt.Value = (decimal)pos.CoordZ.Position;
 				cmbUnits.SelectedItem = pos.CoordZ.Units;
 			}
-			else if (mMeta.Format == PositionFormat.Cartesian2d ||
-					(mMeta.Format == PositionFormat.LocalSpace &&
+			else if (
+					(mMeta.Format == PositionFormat.Space &&
 					mSpace.CoordinateSystem == SpaceCoordinates.Cartesian &&
-					mSpace.Axes == SpaceAxes._2))
+					mSpace.Axes != SpaceAxes.Three))
 			{
 				numX.Value = (decimal)pos.CoordX.Position;
 				unitsX.SelectedItem = pos.CoordX.Units;
 				numY.Value = (decimal)pos.CoordY.Position;
 				unitsY.SelectedItem = pos.CoordY.Units;
 			}
-			else if (mMeta.Format == PositionFormat.Cartesian3d ||
-				(mMeta.Format == PositionFormat.LocalSpace &&
+			else if (mMeta.Format == PositionFormat.Cartesian3D ||
+				(mMeta.Format == PositionFormat.Space &&
 				mSpace.CoordinateSystem == SpaceCoordinates.Cartesian &&
-				mSpace.Axes == SpaceAxes._3))
+				mSpace.Axes == SpaceAxes.Three))
 			{
 				numX.Value = (decimal)pos.CoordX.Position;
 				unitsX.SelectedItem = pos.CoordX.Units;
@@ -370,7 +369,7 @@ namespace DranoNo.Extensions.Editors
 			Position pos = null;
 			// Local-space entries start from the space's default, and other formats start from a
 			// copy of the metadata default.
-			if (mMeta.Format == PositionFormat.LocalSpace)
+			if (mMeta.Format == PositionFormat.Space)
 				pos = mSpace.GetDefaultPosition();
 			else
 				pos = new Position(mMeta.DefaultPosition);

@@ -60,8 +60,8 @@ namespace DranoNo.Extensions.Editors
             FillUnitCombo(unitX, meta.AllowedUnits(AxisId.X), mSpace.LowerBoundX.Units);
             FillUnitCombo(unitY, meta.AllowedUnits(AxisId.Y), mSpace.LowerBoundY.Units);
             // Z bounds are null for a planar space, so metres are preselected in that case.
-            FillUnitCombo(unitZ, meta.AllowedUnits(AxisId.Z), (mSpace.LowerBoundZ != null ? mSpace.LowerBoundZ.Units : DistanceUnits.M));
-            FillUnitCombo(cmbAltUnits, meta.AllowedUnits(AxisId.Z), (mSpace.LowerBoundZ != null ? mSpace.LowerBoundZ.Units : DistanceUnits.M));
+            FillUnitCombo(unitZ, meta.AllowedUnits(AxisId.Z), (mSpace.LowerBoundZ != null ? mSpace.LowerBoundZ.Units : DistanceUnits.Meters));
+            FillUnitCombo(cmbAltUnits, meta.AllowedUnits(AxisId.Z), (mSpace.LowerBoundZ != null ? mSpace.LowerBoundZ.Units : DistanceUnits.Meters));
 
             Reset();
             mInitializing = false;
@@ -119,22 +119,22 @@ namespace DranoNo.Extensions.Editors
         {
             mInitializing = true;
             if (mSpace.CoordinateSystem == SpaceCoordinates.LLA &&
-                 mSpace.Axes == SpaceAxes.Planar)
+                 mSpace.Axes != SpaceAxes.Three)
             {
                 DisplayLatLong();
             }
             else if (mSpace.CoordinateSystem == SpaceCoordinates.LLA &&
-                     mSpace.Axes == SpaceAxes.Volumetric)
+                     mSpace.Axes == SpaceAxes.Three)
             {
                 DisplayLatLongAlt();
             }
             else if (mSpace.CoordinateSystem == SpaceCoordinates.Cartesian &&
-                     mSpace.Axes == SpaceAxes.Planar)
+                     mSpace.Axes != SpaceAxes.Three)
             {
                 DisplayCartesian2D();
             }
             else if (mSpace.CoordinateSystem == SpaceCoordinates.Cartesian &&
-                     mSpace.Axes == SpaceAxes.Volumetric)
+                     mSpace.Axes == SpaceAxes.Three)
             {
                 DisplayCartesian3D();
             }
@@ -156,13 +156,13 @@ namespace DranoNo.Extensions.Editors
 
             Coordinate lowerLim = mMeta.LowerLimit(SpaceCoordinates.LLA, AxisId.X);
             Coordinate upperLim = mMeta.UpperLimit(SpaceCoordinates.LLA, AxisId.X);
-            latLower.Latitude = Math.Max(lowerLim.Position, mSpace.LowerBoundX.Position);
-            latUpper.Latitude = Math.Min(upperLim.Position, mSpace.UpperBoundX.Position);
+            latLower.Latitude = (decimal)Math.Max(lowerLim.Position, mSpace.LowerBoundX.Position);
+            latUpper.Latitude = (decimal)Math.Min(upperLim.Position, mSpace.UpperBoundX.Position);
 
             lowerLim = mMeta.LowerLimit(SpaceCoordinates.LLA, AxisId.Y);
             upperLim = mMeta.UpperLimit(SpaceCoordinates.LLA, AxisId.Y);
-            longLower.Longitude = Math.Max(lowerLim.Position, mSpace.LowerBoundY.Position);
-            longUpper.Longitude = Math.Min(upperLim.Position, mSpace.UpperBoundY.Position);
+            longLower.Longitude = (decimal)Math.Max(lowerLim.Position, mSpace.LowerBoundY.Position);
+            longUpper.Longitude = (decimal)Math.Min(upperLim.Position, mSpace.UpperBoundY.Position);
             mInitializing = false;
         }
 
@@ -178,13 +178,13 @@ namespace DranoNo.Extensions.Editors
 
             Coordinate lowerLim = mMeta.LowerLimit(SpaceCoordinates.LLA, AxisId.X);
             Coordinate upperLim = mMeta.UpperLimit(SpaceCoordinates.LLA, AxisId.X);
-            latLower.Latitude = Math.Max(lowerLim.Position, mSpace.LowerBoundX.Position);
-            latUpper.Latitude = Math.Min(upperLim.Position, mSpace.UpperBoundX.Position);
+            latLower.Latitude = (decimal)Math.Max(lowerLim.Position, mSpace.LowerBoundX.Position);
+            latUpper.Latitude = (decimal)Math.Min(upperLim.Position, mSpace.UpperBoundX.Position);
 
             lowerLim = mMeta.LowerLimit(SpaceCoordinates.LLA, AxisId.Y);
             upperLim = mMeta.UpperLimit(SpaceCoordinates.LLA, AxisId.Y);
-            longLower.Longitude = Math.Max(lowerLim.Position, mSpace.LowerBoundY.Position);
-            longUpper.Longitude = Math.Min(upperLim.Position, mSpace.UpperBoundY.Position);
+            longLower.Longitude = (decimal)Math.Max(lowerLim.Position, mSpace.LowerBoundY.Position);
+            longUpper.Longitude = (decimal)Math.Min(upperLim.Position, mSpace.UpperBoundY.Position);
 
             // LowerBoundZ and UpperBoundZ are null for a planar space, so each one is checked
             // before use.
@@ -311,7 +311,7 @@ namespace DranoNo.Extensions.Editors
                     mSpace.UpperBoundX = new Coordinate(mMeta.UpperDefault(mSpace.CoordinateSystem, AxisId.X));
                     mSpace.LowerBoundY = new Coordinate(mMeta.LowerDefault(mSpace.CoordinateSystem, AxisId.Y));
                     mSpace.UpperBoundY = new Coordinate(mMeta.UpperDefault(mSpace.CoordinateSystem, AxisId.Y));
-                    if (mSpace.Axes == SpaceAxes.Planar)
+                    if (mSpace.Axes != SpaceAxes.Three)
                     {
                         mSpace.LowerBoundZ = null;
                         mSpace.UpperBoundZ = null;
@@ -324,7 +324,7 @@ namespace DranoNo.Extensions.Editors
                 }
                 if (oldAxes != mSpace.Axes)
                 {
-                    if (mSpace.Axes == SpaceAxes.Planar)
+                    if (mSpace.Axes != SpaceAxes.Three)
                     {
                         mSpace.LowerBoundZ = null;
                         mSpace.UpperBoundZ = null;
@@ -442,7 +442,7 @@ namespace DranoNo.Extensions.Editors
 
                 // With no unit selected, metres are used, and both Z bounds always get the same
                 // unit.
-                DistanceUnits units = (cmbAltUnits.SelectedIndex == -1) ? DistanceUnits.M :
+                DistanceUnits units = (cmbAltUnits.SelectedIndex == -1) ? DistanceUnits.Meters :
                                                 (DistanceUnits)cmbAltUnits.SelectedItem;
                 mSpace.LowerBoundZ.Position = lower;
                 mSpace.LowerBoundZ.Units = units;
@@ -475,7 +475,7 @@ namespace DranoNo.Extensions.Editors
                 }
                 else
                 {
-                    mSpace.LowerBoundZ.Units = DistanceUnits.M;
+                    mSpace.LowerBoundZ.Units = DistanceUnits.Meters;
                 }
                 mSpace.UpperBoundZ.Units = mSpace.LowerBoundZ.Units;
             }
@@ -492,7 +492,7 @@ namespace DranoNo.Extensions.Editors
             {
                 double lower = (double)lowerX.Value;
                 double upper = (double)upperX.Value;
-                DistanceUnits units = (unitX.SelectedIndex == -1) ? DistanceUnits.M : (DistanceUnits)unitX.SelectedItem;
+                DistanceUnits units = (unitX.SelectedIndex == -1) ? DistanceUnits.Meters : (DistanceUnits)unitX.SelectedItem;
                 if (lower > upper)
                 {
                     lower = upper;
@@ -523,7 +523,7 @@ namespace DranoNo.Extensions.Editors
             {
                 double lower = (double)lowerY.Value;
                 double upper = (double)upperY.Value;
-                DistanceUnits units = (unitY.SelectedIndex == -1) ? DistanceUnits.M : (DistanceUnits)unitY.SelectedItem;
+                DistanceUnits units = (unitY.SelectedIndex == -1) ? DistanceUnits.Meters : (DistanceUnits)unitY.SelectedItem;
                 if (lower > upper)
                 {
                     lower = upper;
@@ -553,7 +553,7 @@ namespace DranoNo.Extensions.Editors
             {
                 double lower = (double)lowerZ.Value;
                 double upper = (double)upperZ.Value;
-                DistanceUnits units = (unitZ.SelectedIndex == -1) ? DistanceUnits.M : (DistanceUnits)unitZ.SelectedItem;
+                DistanceUnits units = (unitZ.SelectedIndex == -1) ? DistanceUnits.Meters : (DistanceUnits)unitZ.SelectedItem;
                 if (lower > upper)
                 {
                     lower = upper;

@@ -413,7 +413,7 @@ namespace DranoNo.Extensions.Editors
             // 
             btnSmooth.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             btnSmooth.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
-            btnSmooth.Image = Properties.Resources.smoothtable;
+            btnSmooth.Image = Resources.smoothtable;
             btnSmooth.Location = new System.Drawing.Point(45, 297);
             btnSmooth.Name = "btnSmooth";
             btnSmooth.Size = new System.Drawing.Size(30, 30);
@@ -425,7 +425,7 @@ namespace DranoNo.Extensions.Editors
             // 
             btnStep.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             btnStep.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
-            btnStep.Image = Properties.Resources.steptable;
+            btnStep.Image = Resources.steptable;
             btnStep.Location = new System.Drawing.Point(11, 297);
             btnStep.Name = "btnStep";
             btnStep.Size = new System.Drawing.Size(30, 30);

@@ -99,7 +99,7 @@ namespace DranoNo.Extensions.Editors
                         TimeSeriesDataCollection tsdata = (data as TimeSeriesDataCollection) ?? new TimeSeriesDataCollection(
                                     meta is ITimeSeriesProperty ? 
                                     (TimeScales)Enum.Parse(typeof(TimeScales), (meta as ITimeSeriesProperty).DefaultUnitX) :
-                                    TimeScales.none);
+                                    TimeScales.None);
                         this.DisplayTimeSeries(meta,  tsdata); 
                     }
                     break;
@@ -111,7 +111,7 @@ namespace DranoNo.Extensions.Editors
                     }
                     break;
 
-                case PropertyType.DateVector:
+                case PropertyType.DateTimeVector:
                     {
                         // The meta for a date vector must implement IDateTimeProperty, or this
                         // cast throws InvalidCastException.
@@ -300,7 +300,7 @@ namespace DranoNo.Extensions.Editors
 
                     case PropertyType.TimeSeries:
                         {
-                            TimeScales scale = TimeScales.none;
+                            TimeScales scale = TimeScales.None;
 
                             if (spread_Sheet1.Cells[0, 0].Value != null)
                                 scale = (TimeScales)Enum.Parse(typeof(TimeScales), spread_Sheet1.Cells[0, 0].Value.ToString(), true);
@@ -366,7 +366,7 @@ namespace DranoNo.Extensions.Editors
                         }
                         break;
 
-                    case PropertyType.DateVector:
+                    case PropertyType.DateTimeVector:
                         {
                             IDateTimeVectorProperty meta = mMeta as IDateTimeVectorProperty;
                             DateTimeDataCollection dtdata = null;
@@ -803,7 +803,7 @@ namespace DranoNo.Extensions.Editors
             spread_Sheet1.ColumnCount = 2;
 
             // init units
-            InitColumnUnits(0, propMeta.UnitsX, (tsdata.TimeScale != TimeScales.none) ? tsdata.TimeScale.ToString() : 
+            InitColumnUnits(0, propMeta.UnitsX, (tsdata.TimeScale != TimeScales.None) ? tsdata.TimeScale.ToString() : 
                                                                                         propMeta.DefaultUnitX, 
                                                 string.Empty);
             InitColumnUnits(1, propMeta.UnitsY, (!String.IsNullOrEmpty(tsdata.UnitsY)) ? tsdata.UnitsY : propMeta.DefaultUnitY, 
@@ -939,13 +939,13 @@ namespace DranoNo.Extensions.Editors
             // Formats other than date, full and time keep the cell type's default format.
             switch (data.Format)
             {
-                case RenvoDor.Properties.DateTimeFormat.date:
+                case RenvoDor.Properties.DateTimeFormat.Date:
                     cell.DateTimeFormat = FarPoint.Win.Spread.CellType.DateTimeFormat.ShortDate;
                     break;
-                case RenvoDor.Properties.DateTimeFormat.full:
+                case RenvoDor.Properties.DateTimeFormat.DateTime:
                     cell.DateTimeFormat = FarPoint.Win.Spread.CellType.DateTimeFormat.ShortDateWithTime;
                     break;
-                case RenvoDor.Properties.DateTimeFormat.time:
+                case RenvoDor.Properties.DateTimeFormat.Time:
                     cell.DateTimeFormat = FarPoint.Win.Spread.CellType.DateTimeFormat.TimeOnly;
                     break;
             }

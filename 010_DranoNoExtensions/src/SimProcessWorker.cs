@@ -1,0 +1,95 @@
+using System;
+using System.ComponentModel;
+
+using DranoNo.Analysis;
+using DranoNo.Documents;
+using DranoNo.Platform;
+
+namespace DranoNo.Extensions
+{
+	/// <summary>
+	/// The background worker of one simulation run. SimController's DoWork handler calls
+	/// ProcessManager.InitProcess and Run on the worker thread and sets ProcessId; the run is
+	/// steered from the UI thread through the process manager with that id.
+	/// </summary>
+	internal sealed class SimProcessWorker : BackgroundWorker
+	{
+		public SimProcessWorker(IProcessManager pm, IDocument doc)
+		{
+			mProcessManager = pm;
+			mDocument = doc;
+		}
+
+		public IDocument Document
+		{
+			get { return mDocument; }
+		}
+
+		public Guid ProcessId
+		{
+			get { return mProcessId; }
+			set { mProcessId = value; }
+		}
+
+		/// <summary>
+		/// True while the process is paused (or not started yet).
+		/// </summary>
+		public bool IsStopped
+		{
+			get { return mProcessId == Guid.Empty || mProcessManager.IsStopped(mProcessId); }
+		}
+
+		public void PauseSim()
+		{
+			if (mProcessId != Guid.Empty)
+				mProcessManager.Stop(mProcessId);
+		}
+
+		public void RestartSim()
+		{
+			if (mProcessId != Guid.Empty)
+				mProcessManager.Resume(mProcessId);
+		}
+
+		public void StepSim()
+		{
+			if (mProcessId != Guid.Empty)
+				mProcessManager.Step(mProcessId);
+		}
+
+		public void ResetSim()
+		{
+			if (mProcessId != Guid.Empty)
+				mProcessManager.Reset(mProcessId);
+		}
+
+		/// <summary>
+		/// Ends the run: the process is told to finish (Kill sets it Done), so the blocking Run on
+		/// the worker thread returns and RunWorkerCompleted follows; the process manager forgets
+		/// the id only when SimController kills it there.
+		/// </summary>
+		public void CancelSim()
+		{
+			if (mProcessId != Guid.Empty)
+			{
+				foreach (IAnalysisProcess proc in mProcessManager.Processes)
+				{
+					if (proc != null && proc.Id == mProcessId)
+					{
+						proc.Kill();
+						// A paused run spins until restarted, so it is let go to see Done.
+						if (proc.IsStopped)
+							proc.Restart();
+						break;
+					}
+				}
+			}
+			if (WorkerSupportsCancellation && IsBusy)
+				CancelAsync();
+		}
+
+		private readonly IProcessManager mProcessManager;
+		private readonly IDocument mDocument;
+		private Guid mProcessId;
+	}
+}

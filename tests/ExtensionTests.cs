@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DevComponents.DotNetBar;
+using DranoNo.Documents;
+using DranoNo.Platform;
+using DranoNoDocView;
+using DranoNoDocView.Controls;
+using Northwoods.Go;
+using RenvoDor.Model;
+using Xunit;
+
+namespace DranoNo.Tests
+{
+    using ModelLayout = DranoNo.ModelView.ModelLayout;
+    using ModelView = DranoNo.ModelView.ModelView;
+
+    /// <summary>
+    /// 010's Properties panel and SimController, as the main window loads them from
+    /// Extensions.addin and docks them.
+    /// </summary>
+    public class ExtensionTests
+    {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        [Fact]
+        public void ThePropertiesPanelEditsTheSharedPropertiesOfTheSelectedBrixUntilUndone()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame frame = w.NewDocument(TestApp.Plant);
+                IBrix a = Drop(frame, "Tank", new Point(100, 100));
+                IBrix b = Drop(frame, "Tank", new Point(300, 100));
+                a.SetValue("Definition.Capacity", 20);
+                Layout(frame).Selection.Add(Node(frame, a));
+                Layout(frame).Selection.Add(Node(frame, b));
+
+                IExtension panel = Extension(w, "Properties");
+                object capacity = Row(panel, "Definition.Capacity");
+                Assert.Null(Value(capacity));
+                Assert.Equal(2.5, Value(Row(panel, "Definition.Rate")));
+
+                Edit(panel, capacity, "42");
+                Assert.Equal(new object[] { 42, 42 }, new[] { a.GetValue("Definition.Capacity"), b.GetValue("Definition.Capacity") });
+                // Out of Capacity's range 0..100: refused, nothing written.
+                Edit(panel, capacity, "142");
+                Assert.Equal(new object[] { 42, 42 }, new[] { a.GetValue("Definition.Capacity"), b.GetValue("Definition.Capacity") });
+
+                // The panel records one undo action per selected brix.
+                View(frame).UndoManager.Undo();
+                View(frame).UndoManager.Undo();
+                Assert.Equal(new object[] { 20, 10 }, new[] { a.GetValue("Definition.Capacity"), b.GetValue("Definition.Capacity") });
+            });
+        }
+
+        [Fact]
+        public void TheSimControllerRunsTheActiveModelToItsEndTimeWithProgress()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame frame = w.NewDocument(TestApp.Plant);
+                IBrixDocument doc = Doc(frame);
+                doc.AddBrix(null, ((IDranoNoApp)w.Form).BrixManager.GetBrixTemplate(TestApp.Ticker).CreateBrix(doc, null));
+                doc.SetValue("Simulation.EndTime", 3.0);
+
+                IExtension sim = Extension(w, "SimController");
+                ToolStripComboBox models = (ToolStripComboBox)Field(sim, "cmbModels");
+                Assert.Contains(doc, models.Items.Cast<object>());
+                Assert.Same(doc, models.SelectedItem);
+
+                ToolStripProgressBar bar = (ToolStripProgressBar)Field(sim, "progressBar");
+                Observer observer = new Observer(bar);
+                List<IUIObserver> observers = (List<IUIObserver>)w.Field("mObservers");
+                List<bool> early = new List<bool>();
+                ProcessCompletedDelegate completed = (p, d, end, ended) => { lock (early) { early.Add(ended); } };
+                IProcessManager processes = (IProcessManager)w.Field("mProcessManager");
+                observers.Add(observer);
+                processes.ProcessCompleted += completed;
+                Ticker.Fired.Clear();
+                try
+                {
+                    w.Answer(Path.Combine(TestData.NewFolder(), "run.tmd"));
+                    Workbench.Click(Field(sim, "tsbRun"));
+                    for (int i = 0; i < 200 && observer.Completed == 0; i++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(50);
+                    }
+                }
+                finally
+                {
+                    observers.Remove(observer);
+                    processes.ProcessCompleted -= completed;
+                }
+
+                // The bar as each report reached the observers, and back to 0 at the end.
+                Assert.Equal(1, observer.Completed);
+                Assert.Equal(new[] { false }, early);
+                Assert.Equal("second@3", Ticker.Fired.Last());
+                Assert.Equal(new[] { 0, 33, 66, 83, 100, 100 }, observer.Bar);
+                Assert.Equal(0, bar.Value);
+            });
+        }
+
+        [Fact]
+        public void ThePanelsSettingsRoundTrip()
+        {
+            Workbench.Run(w =>
+            {
+                IExtension panel = Extension(w, "Properties");
+                IExtension sim = Extension(w, "SimController");
+                string[] before = { panel.GetUserSettings(), sim.GetUserSettings() };
+                try
+                {
+                    panel.ApplyUserSettings("Alphabetical,False,60");
+                    Assert.Equal("Alphabetical,False,60", panel.GetUserSettings());
+                    sim.ApplyUserSettings("Messages=5;Debug=True");
+                    Assert.Equal("Messages=5;Debug=True", sim.GetUserSettings().TrimEnd());
+                    sim.ApplyUserSettings(sim.GetUserSettings());
+                    Assert.Equal("Messages=5;Debug=True", sim.GetUserSettings().TrimEnd());
+                }
+                finally
+                {
+                    panel.ApplyUserSettings(before[0]);
+                    sim.ApplyUserSettings(before[1]);
+                }
+
+                Assert.Equal(before, new[] { panel.GetUserSettings(), sim.GetUserSettings() });
+            });
+        }
+
+        #region Helpers
+
+        /// <summary>Records the progress bar as each report reaches the program's observers.</summary>
+        private sealed class Observer : IUIObserver
+        {
+            private readonly ToolStripProgressBar mBar;
+
+            public Observer(ToolStripProgressBar bar)
+            {
+                mBar = bar;
+            }
+
+            public List<int> Bar { get; } = new List<int>();
+
+            public int Completed { get; private set; }
+
+            public void BeforeProcessStarted(Guid documentId)
+            {
+            }
+
+            public void ProcessProgressed(Guid processId, Guid documentId, int percent)
+            {
+                Bar.Add(mBar.Value);
+            }
+
+            public void AfterProcessCompleted(Guid processId, Guid documentId)
+            {
+                Completed++;
+            }
+        }
+
+        private static IExtension Extension(Workbench w, string type)
+        {
+            return ((IExtensionManager)w.Field("mExtensionManager")).Extensions.Single(e => e.GetType().Name == type);
+        }
+
+        private static object Field(object target, string name)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any);
+                if (f != null)
+                {
+                    return f.GetValue(target);
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+
+        private static object Get(object target, string name)
+        {
+            return target.GetType().GetProperty(name, Any).GetValue(target);
+        }
+
+        /// <summary>The panel's row of the property (the grid's Property) for the first selected brix.</summary>
+        private static object Row(IExtension panel, string key)
+        {
+            Dictionary<string, int> ids = (Dictionary<string, int>)Field(panel, "mKeyToIdMap");
+            int id = ids.Single(k => k.Key.EndsWith("&" + key)).Value;
+            object row = panel.GetType().GetMethod("FindProperty").Invoke(panel, new object[] { id });
+            return Get(row, "Property");
+        }
+
+        private static object Value(object row)
+        {
+            object value = Get(row, "Value");
+            return value.GetType().GetMethod("GetValue", Type.EmptyTypes).Invoke(value, null);
+        }
+
+        /// <summary>Opens the row's in-place editor, types the text and presses Enter.</summary>
+        private static void Edit(IExtension panel, object row, string text)
+        {
+            panel.GetType().BaseType.GetMethod("Select", Any, null, new[] { row.GetType(), typeof(bool) }, null).Invoke(panel, new[] { row, true });
+            Control editor = (Control)Get(panel, "InPlaceControl");
+            ((TextBox)Get(editor, "TextBox")).Text = text;
+            editor.GetType().GetMethod("OnKeyDown", Any, null, new[] { typeof(object), typeof(KeyEventArgs) }, null).Invoke(editor, new object[] { editor, new KeyEventArgs(Keys.Enter) });
+        }
+
+        private static ModelView View(ViewFrame frame)
+        {
+            return (ModelView)frame.View;
+        }
+
+        private static IBrixDocument Doc(ViewFrame frame)
+        {
+            return (IBrixDocument)frame.View.Document;
+        }
+
+        private static ModelLayout Layout(ViewFrame frame)
+        {
+            return (ModelLayout)typeof(ModelView).GetField("mLayout", Any).GetValue(frame.View);
+        }
+
+        private static GoObject Node(ViewFrame frame, IBrix brix)
+        {
+            return Layout(frame).Document.OfType<GoNode>().SingleOrDefault(n => n.UserObject == brix);
+        }
+
+        private static ButtonItem[] Palette(ViewFrame frame)
+        {
+            return frame.Controls.OfType<Palette>().Single().Panels.Cast<SideBarPanelItem>().Single().SubItems.Cast<ButtonItem>().ToArray();
+        }
+
+        /// <summary>Drops the palette item on the diagram at the point; returns the brix it added.</summary>
+        private static IBrix Drop(ViewFrame frame, string item, Point at)
+        {
+            ModelLayout layout = Layout(frame);
+            IBrix[] before = Doc(frame).Brix.ToArray();
+            Point screen = layout.PointToScreen(at);
+            DragEventArgs e = new DragEventArgs(new DataObject(Palette(frame).Single(b => b.Text == item)), 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.Copy);
+            typeof(Control).GetMethod("OnDragDrop", Any).Invoke(layout, new object[] { e });
+            return Doc(frame).Brix.Except(before).Single();
+        }
+
+        #endregion
+    }
+}

@@ -13,6 +13,12 @@ using DranoNoDocView;
 using DranoNoDocView.Controls;
 using Northwoods.Go;
 using RenvoDor.Model;
+using CalendarSeriesDataCollection = RenvoDor.Properties.Value.CalendarSeriesDataCollection;
+using PositionDataCollection = RenvoDor.Properties.Value.PositionDataCollection;
+using Space = RenvoDor.Properties.Value.Space;
+using IntDataCollection = RenvoDor.Properties.Value.IntDataCollection;
+using ReferenceBrixDataCollection = RenvoDor.Properties.Value.ReferenceBrixDataCollection;
+using TableFunctionDataCollection = RenvoDor.Properties.Value.TableFunctionDataCollection;
 using Xunit;
 
 namespace DranoNo.Tests
@@ -108,6 +114,117 @@ namespace DranoNo.Tests
         }
 
         [Fact]
+        public void ThePropertyEditorsOfTheGridWriteTheDialogsValueBackToTheBrix()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame frame = w.NewDocument(TestApp.Plant);
+                // BigTank has the properties of the editors' types.
+                IBrix a = Drop(frame, "BigTank", new Point(100, 100));
+                IBrix b = Drop(frame, "Tank", new Point(300, 100));
+                Layout(frame).Selection.Add(Node(frame, a));
+                IExtension panel = Extension(w, "Properties");
+
+                // Table function: Step mode on.
+                w.Answer((Action<Form>)(d => { Workbench.Click(Field(d, "btnStep")); d.DialogResult = DialogResult.OK; }));
+                RunEditor(panel, "Definition.Curve");
+                Assert.True(((TableFunctionDataCollection)a.GetValue("Definition.Curve")).StepMode);
+
+                // Int vector: the first value (row 1; row 0 holds the units) set to 7.
+                w.Answer((Action<Form>)(d =>
+                {
+                    object sheet = Field(Controls(d).Single(c => c.GetType().Name == "UserSeriesInput"), "spread_Sheet1");
+                    sheet.GetType().GetMethod("SetValue", new[] { typeof(int), typeof(int), typeof(object) }).Invoke(sheet, new object[] { 1, 0, 7 });
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Levels");
+                Assert.Equal(new[] { 7, 2 }, ((IntDataCollection)a.GetValue("Definition.Levels")).ToArray());
+
+                // Calendar series: the first value (row 1, next to its date) set to 9.
+                w.Answer((Action<Form>)(d =>
+                {
+                    object sheet = Field(Controls(d).Single(c => c.GetType().Name == "UserSeriesInput"), "spread_Sheet1");
+                    sheet.GetType().GetMethod("SetValue", new[] { typeof(int), typeof(int), typeof(object) }).Invoke(sheet, new object[] { 1, 1, 9.0 });
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Schedule");
+                Assert.Equal(new[] { 9.0, 5.0 }, ((CalendarSeriesDataCollection)a.GetValue("Definition.Schedule")).Select(p => p.Second).ToArray());
+
+                // Position vector: Add appends the property's default position.
+                w.Answer((Action<Form>)(d => { Workbench.Click(Field(d, "btnAdd")); d.DialogResult = DialogResult.OK; }));
+                RunEditor(panel, "Definition.Route");
+                Assert.Equal(1.0, ((PositionDataCollection)a.GetValue("Definition.Route")).Single().CoordX.Position);
+
+                // Space: the upper X bound set to 50.
+                w.Answer((Action<Form>)(d => { ((NumericUpDown)Field(d, "upperX")).Value = 50; d.DialogResult = DialogResult.OK; }));
+                RunEditor(panel, "Definition.Area");
+                Assert.Equal(50.0, ((Space)a.GetValue("Definition.Area")).UpperBoundX.Position);
+
+                // Reference brix list: b checked.
+                w.Answer((Action<Form>)(d =>
+                {
+                    CheckedListBox list = Controls(d).OfType<CheckedListBox>().Single();
+                    for (int i = 0; i < list.Items.Count; i++)
+                    {
+                        list.SetItemChecked(i, Get(list.Items[i], "Brix") == b);
+                    }
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Sources");
+                Assert.Equal(new[] { b.Id }, ((ReferenceBrixDataCollection)a.GetValue("Definition.Sources")).ToArray());
+
+                // Reference brix: a drop-down list under the row; b picked, Enter closes it.
+                System.Windows.Forms.Timer pick = new System.Windows.Forms.Timer { Interval = 50 };
+                pick.Tick += (s, e) =>
+                {
+                    ListBox list = Application.OpenForms.Cast<Form>().SelectMany(f => Controls(f)).OfType<ListBox>().FirstOrDefault(l => l.Items.Contains(b));
+                    if (list != null)
+                    {
+                        pick.Stop();
+                        list.SelectedItem = b;
+                        list.GetType().GetMethod("OnKeyPress", Any).Invoke(list, new object[] { new KeyPressEventArgs('\r') });
+                    }
+                };
+                pick.Start();
+                RunEditor(panel, "Definition.Feeds");
+                pick.Dispose();
+                Assert.Equal(b.Id, a.GetValue("Definition.Feeds"));
+            });
+        }
+
+        [Fact]
+        public void TheSimControllersPauseHoldsTheRunAndStepAdvancesItOneStepUntilRunResumesIt()
+        {
+            SteerRun((w, sim, early) =>
+            {
+                // Paused after the first step: nothing more fires.
+                Assert.Equal(new[] { "start@0" }, Ticker.Fired);
+                Workbench.Click(Field(sim, "tsbStep"));
+                Assert.Equal(new[] { "start@0", "first@1", "second@1" }, Ticker.Fired);
+
+                Workbench.Click(Field(sim, "tsbRun"));
+                Wait(() => early.Count > 0);
+                Assert.Equal(new[] { "start@0", "first@1", "second@1", "first@2", "second@2", "mid@2.5", "end@3", "first@3", "second@3" }, Ticker.Fired);
+                Assert.Equal(new[] { false }, early);
+            });
+        }
+
+        [Fact]
+        public void TheSimControllersStopEndsAPausedRunEarly()
+        {
+            SteerRun((w, sim, early) =>
+            {
+                Workbench.Click(Field(sim, "tsbStep"));
+                Workbench.Click(Field(sim, "tsbKill"));
+                Wait(() => ((System.Collections.ICollection)Field(sim, "mSims")).Count == 0);
+                // Ended at time 1, the end time 3 not reached. (The doc process reports it as
+                // not early: it counts its killed simulation as run.)
+                Assert.Equal(1, early.Count);
+                Assert.Equal(new[] { "start@0", "first@1", "second@1" }, Ticker.Fired);
+            });
+        }
+
+        [Fact]
         public void ThePanelsSettingsRoundTrip()
         {
             Workbench.Run(w =>
@@ -135,6 +252,78 @@ namespace DranoNo.Tests
         }
 
         #region Helpers
+
+        /// <summary>Presses the "..." button of the row's in-place editor, as the grid runs the row's UITypeEditor.</summary>
+        private static void RunEditor(IExtension panel, string key)
+        {
+            object row = Row(panel, key);
+            panel.GetType().BaseType.GetMethod("Select", Any, null, new[] { row.GetType(), typeof(bool) }, null).Invoke(panel, new[] { row, true });
+            Control editor = (Control)Get(panel, "InPlaceControl");
+            Workbench.Click(editor.Controls.OfType<Button>().Last());
+        }
+
+        /// <summary>The control and all the controls inside it.</summary>
+        private static IEnumerable<Control> Controls(Control control)
+        {
+            return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Controls));
+        }
+
+        /// <summary>
+        /// Runs a Ticker model from the SimController and presses Pause at its first progress
+        /// report, after the first step (the worker waits there until then); the steps get the early flags of the
+        /// completed runs, and the step waits until the worker is done.
+        /// </summary>
+        private static void SteerRun(Action<Workbench, IExtension, List<bool>> steps)
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame frame = w.NewDocument(TestApp.Plant);
+                IBrixDocument doc = Doc(frame);
+                doc.AddBrix(null, ((IDranoNoApp)w.Form).BrixManager.GetBrixTemplate(TestApp.Ticker).CreateBrix(doc, null));
+                doc.SetValue("Simulation.EndTime", 3.0);
+                IExtension sim = Extension(w, "SimController");
+                IProcessManager processes = (IProcessManager)w.Field("mProcessManager");
+                List<bool> early = new List<bool>();
+                ManualResetEvent started = new ManualResetEvent(false), paused = new ManualResetEvent(false);
+                ProcessProgressedDelegate onStarted = (p, d, percent) => { if (!started.WaitOne(0)) { started.Set(); paused.WaitOne(10000); } };
+                ProcessCompletedDelegate completed = (p, d, end, ended) => { lock (early) { early.Add(ended); } };
+                processes.ProcessProgressed += onStarted;
+                processes.ProcessCompleted += completed;
+                Ticker.Fired.Clear();
+                try
+                {
+                    w.Answer(Path.Combine(TestData.NewFolder(), "run.tmd"));
+                    Workbench.Click(Field(sim, "tsbRun"));
+                    Wait(() => started.WaitOne(0));
+                    Workbench.Click(Field(sim, "tsbRun"));
+                    paused.Set();
+                    Thread.Sleep(200);
+                    steps(w, sim, early);
+                }
+                finally
+                {
+                    paused.Set();
+                    if (early.Count == 0)
+                    {
+                        Workbench.Click(Field(sim, "tsbKill"));
+                    }
+                    Wait(() => ((System.Collections.ICollection)Field(sim, "mSims")).Count == 0);
+                    processes.ProcessProgressed -= onStarted;
+                    processes.ProcessCompleted -= completed;
+                }
+            });
+        }
+
+        /// <summary>Lets the UI thread run until the condition holds (10 s at most).</summary>
+        private static void Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            Application.DoEvents();
+        }
 
         /// <summary>Records the progress bar as each report reaches the program's observers.</summary>
         private sealed class Observer : IUIObserver
@@ -185,7 +374,8 @@ namespace DranoNo.Tests
 
         private static object Get(object target, string name)
         {
-            return target.GetType().GetProperty(name, Any).GetValue(target);
+            PropertyInfo p = target.GetType().GetProperty(name, Any);
+            return p != null ? p.GetValue(target) : Field(target, name);
         }
 
         /// <summary>The panel's row of the property (the grid's Property) for the first selected brix.</summary>

@@ -317,14 +317,14 @@ namespace DranoNo.Extensions
 			else if (spw.IsStopped)
 			{
 				spw.RestartSim();
-				tsbRun.Image = Resources.StartSm;
+				tsbRun.Image = Resources.PauseSm;
 				tsbStep.Enabled = false;
 				tsbReset.Enabled = false;
 			}
 			else
 			{
 				spw.PauseSim();
-				tsbRun.Image = Resources.PauseSm;
+				tsbRun.Image = Resources.StartSm;
 				tsbStep.Enabled = true;
 				tsbReset.Enabled = true;
 			}

@@ -386,8 +386,9 @@ namespace DevComponents.DotNetBar
         internal static void Fill(ToolStripItemCollection target, SubItemsCollection items, bool inMenu)
         {
             List<ToolStripItem> views = items.Cast<BaseItem>().Select(i => i.GetView(inMenu)).ToList();
-            // Unchanged items stay: Mono loses a hosted control that is taken out and put back.
-            if (views.SequenceEqual(target.Cast<ToolStripItem>().Where(v => !(v is ToolStripSeparator))))
+            // Unchanged menu items stay: Mono loses a control hosted in a menu that is taken out and
+            // put back.
+            if (inMenu && views.SequenceEqual(target.Cast<ToolStripItem>().Where(v => !(v is ToolStripSeparator))))
             {
                 return;
             }

@@ -94,6 +94,8 @@ namespace DevComponents.DotNetBar
         {
             mBox = new CheckBox { AutoSize = true, BackColor = Color.Transparent, UseMnemonic = true };
             mBox.CheckStateChanged += (s, e) => mState = mBox.CheckState;
+            // Mono's host does not pass on a click on the box it holds.
+            mBox.Click += (s, e) => OnClick(EventArgs.Empty);
             return new ToolStripControlHost(mBox);
         }
 

@@ -188,7 +188,8 @@ namespace VisualHint.SmartPropertyGrid
             Type t = ea != null ? Type.GetType(ea.EditorTypeName) : null;
             if (t != null)
             {
-                return Activator.CreateInstance(t) as UITypeEditor;
+                // As TypeDescriptor creates editors: a non-public constructor will do (010's editors have internal ones).
+                return Activator.CreateInstance(t, true) as UITypeEditor;
             }
 
             return !typeEditor || value.ValueType == typeof(object) ? null : TypeDescriptor.GetEditor(value.ValueType, typeof(UITypeEditor)) as UITypeEditor;

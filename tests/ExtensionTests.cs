@@ -210,11 +210,28 @@ namespace DranoNo.Tests
         }
 
         [Fact]
+        public void TheSimControllersResetTakesAPausedRunBackToItsStart()
+        {
+            SteerRun((w, sim, early) =>
+            {
+                Workbench.Click(Field(sim, "tsbStep"));
+                Wait(() => Ticker.Fired.Count == 3);
+                Workbench.Click(Field(sim, "tsbReset"));
+                Ticker.Fired.Clear();
+                Workbench.Click(Field(sim, "tsbRun"));
+                Wait(() => early.Count > 0);
+                Assert.Equal(new[] { "first@1", "second@1", "first@2", "second@2", "mid@2.5", "end@3", "first@3", "second@3" }, Ticker.Fired.SkipWhile(f => f.StartsWith("start")));
+                Assert.Equal(new[] { false }, early);
+            });
+        }
+
+        [Fact]
         public void TheSimControllersStopEndsAPausedRunEarly()
         {
             SteerRun((w, sim, early) =>
             {
                 Workbench.Click(Field(sim, "tsbStep"));
+                Wait(() => Ticker.Fired.Count == 3);
                 Workbench.Click(Field(sim, "tsbKill"));
                 Wait(() => ((System.Collections.ICollection)Field(sim, "mSims")).Count == 0);
                 // Ended at time 1, the end time 3 not reached. (The doc process reports it as

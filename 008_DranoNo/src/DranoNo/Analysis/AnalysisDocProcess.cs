@@ -226,7 +226,8 @@ namespace DranoNo.Analysis
         {
             // Only the stopped state and the current child are reset. The run counters are kept.
             IsStopped = true;
-            ChildProcess = null;
+            if (ChildProcess != null)
+                ChildProcess.Reset();
         }
         //------------------------------------------------------------------------
         /// <summary>

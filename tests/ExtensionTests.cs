@@ -25,6 +25,7 @@ namespace DranoNo.Tests
 {
     using ModelLayout = DranoNo.ModelView.ModelLayout;
     using ModelView = DranoNo.ModelView.ModelView;
+    using static ModelViewTests;
 
     /// <summary>
     /// 010's Properties panel and SimController, as the main window loads them from
@@ -417,42 +418,6 @@ namespace DranoNo.Tests
             Control editor = (Control)Get(panel, "InPlaceControl");
             ((TextBox)Get(editor, "TextBox")).Text = text;
             editor.GetType().GetMethod("OnKeyDown", Any, null, new[] { typeof(object), typeof(KeyEventArgs) }, null).Invoke(editor, new object[] { editor, new KeyEventArgs(Keys.Enter) });
-        }
-
-        private static ModelView View(ViewFrame frame)
-        {
-            return (ModelView)frame.View;
-        }
-
-        private static IBrixDocument Doc(ViewFrame frame)
-        {
-            return (IBrixDocument)frame.View.Document;
-        }
-
-        private static ModelLayout Layout(ViewFrame frame)
-        {
-            return (ModelLayout)typeof(ModelView).GetField("mLayout", Any).GetValue(frame.View);
-        }
-
-        private static GoObject Node(ViewFrame frame, IBrix brix)
-        {
-            return Layout(frame).Document.OfType<GoNode>().SingleOrDefault(n => n.UserObject == brix);
-        }
-
-        private static ButtonItem[] Palette(ViewFrame frame)
-        {
-            return frame.Controls.OfType<Palette>().Single().Panels.Cast<SideBarPanelItem>().Single().SubItems.Cast<ButtonItem>().ToArray();
-        }
-
-        /// <summary>Drops the palette item on the diagram at the point; returns the brix it added.</summary>
-        private static IBrix Drop(ViewFrame frame, string item, Point at)
-        {
-            ModelLayout layout = Layout(frame);
-            IBrix[] before = Doc(frame).Brix.ToArray();
-            Point screen = layout.PointToScreen(at);
-            DragEventArgs e = new DragEventArgs(new DataObject(Palette(frame).Single(b => b.Text == item)), 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.Copy);
-            typeof(Control).GetMethod("OnDragDrop", Any).Invoke(layout, new object[] { e });
-            return Doc(frame).Brix.Except(before).Single();
         }
 
         #endregion

@@ -280,27 +280,27 @@ namespace DranoNo.Tests
 
         #region Helpers
 
-        private static ModelView View(ViewFrame frame)
+        internal static ModelView View(ViewFrame frame)
         {
             return (ModelView)frame.View;
         }
 
-        private static IBrixDocument Doc(ViewFrame frame)
+        internal static IBrixDocument Doc(ViewFrame frame)
         {
             return (IBrixDocument)frame.View.Document;
         }
 
-        private static ModelLayout Layout(ViewFrame frame)
+        internal static ModelLayout Layout(ViewFrame frame)
         {
             return (ModelLayout)typeof(ModelView).GetField("mLayout", Any).GetValue(frame.View);
         }
 
-        private static GoObject Node(ViewFrame frame, IBrix brix)
+        internal static GoObject Node(ViewFrame frame, IBrix brix)
         {
             return Layout(frame).Document.OfType<GoNode>().SingleOrDefault(n => n.UserObject == brix);
         }
 
-        private static ButtonItem[] Palette(ViewFrame frame)
+        internal static ButtonItem[] Palette(ViewFrame frame)
         {
             return frame.Controls.OfType<Palette>().Single().Panels.Cast<SideBarPanelItem>().Single().SubItems.Cast<ButtonItem>().ToArray();
         }
@@ -313,7 +313,7 @@ namespace DranoNo.Tests
         }
 
         /// <summary>Drops the palette item on the diagram at the point; returns the brix it added.</summary>
-        private static IBrix Drop(ViewFrame frame, string item, Point at)
+        internal static IBrix Drop(ViewFrame frame, string item, Point at)
         {
             ModelLayout layout = Layout(frame);
             IBrix[] before = (((DranoNoBrixView)frame.View).ActiveBrix?.ChildBrix ?? Doc(frame).Brix).ToArray();

@@ -304,9 +304,14 @@ namespace DevComponents.DotNetBar
             set
             {
                 mLayout = value;
+                // Mono stacks only the first item of a vertical strip; a top-down flow places them all.
                 mStrip.LayoutStyle = value == eOrientation.Vertical
-                    ? ToolStripLayoutStyle.VerticalStackWithOverflow
+                    ? ToolStripLayoutStyle.Flow
                     : ToolStripLayoutStyle.HorizontalStackWithOverflow;
+                if (value == eOrientation.Vertical)
+                {
+                    ((FlowLayoutSettings)mStrip.LayoutSettings).FlowDirection = FlowDirection.TopDown;
+                }
             }
         }
 

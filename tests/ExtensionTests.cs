@@ -19,6 +19,13 @@ using Space = RenvoDor.Properties.Value.Space;
 using IntDataCollection = RenvoDor.Properties.Value.IntDataCollection;
 using ReferenceBrixDataCollection = RenvoDor.Properties.Value.ReferenceBrixDataCollection;
 using TableFunctionDataCollection = RenvoDor.Properties.Value.TableFunctionDataCollection;
+using Distribution = RenvoDor.Properties.Value.Distribution;
+using DistributionTypes = RenvoDor.Properties.DistributionTypes;
+using StringDataCollection = RenvoDor.Properties.Value.StringDataCollection;
+using DateTimeDataCollection = RenvoDor.Properties.Value.DateTimeDataCollection;
+using TimeSeriesDataCollection = RenvoDor.Properties.Value.TimeSeriesDataCollection;
+using RefBrixDoubleDataCollection = RenvoDor.Properties.Value.RefBrixDoubleDataCollection;
+using BrixDataCollection = RenvoDor.Properties.Value.BrixDataCollection;
 using Xunit;
 
 namespace DranoNo.Tests
@@ -190,6 +197,133 @@ namespace DranoNo.Tests
                 RunEditor(panel, "Definition.Feeds");
                 pick.Dispose();
                 Assert.Equal(b.Id, a.GetValue("Definition.Feeds"));
+
+                // Distribution: ContinuousUniform chosen, its parameters 2 and 4.
+                w.Answer((Action<Form>)(d =>
+                {
+                    Controls(d).OfType<ComboBox>().Single().SelectedItem = DistributionTypes.ContinuousUniform;
+                    NumericUpDown[] values = Controls(d).OfType<NumericUpDown>().ToArray();
+                    values[0].Value = 2;
+                    values[1].Value = 4;
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Spread");
+                Distribution spread = (Distribution)a.GetValue("Definition.Spread");
+                Assert.Equal(new object[] { DistributionTypes.ContinuousUniform, 2.0, 4.0 }, new object[] { spread.DistributionType, spread.Alpha, spread.Beta });
+
+                // File: the open-file dialog's answer (the document has no folder yet: kept whole).
+                string file = Path.Combine(TestData.NewFolder(), "in.txt");
+                w.Answer(file);
+                RunEditor(panel, "Definition.Input");
+                Assert.Equal(file, a.GetValue("Definition.Input"));
+
+                // File list: Add opens the file dialog, its file is appended.
+                w.Answer((Action<Form>)(d => d.BeginInvoke((MethodInvoker)(() => Workbench.Click(Field(d, "btnAdd"))))),
+                    file,
+                    (Action<Form>)(d => d.DialogResult = DialogResult.OK));
+                RunEditor(panel, "Definition.Inputs");
+                Assert.Equal(new[] { file }, ((StringDataCollection)a.GetValue("Definition.Inputs")).ToArray());
+
+                // String vector: Add appends an entry, typed in the edit box.
+                w.Answer((Action<Form>)(d =>
+                {
+                    Workbench.Click(Field(d, "btnAdd"));
+                    ((TextBox)Field(d, "txtEdit")).Text = "c";
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Tags");
+                Assert.Equal(new[] { "a", "b", "c" }, ((StringDataCollection)a.GetValue("Definition.Tags")).ToArray());
+
+                // Enum vector: a checked drop-down list under the row; Safe checked too, then closed.
+                System.Windows.Forms.Timer check = new System.Windows.Forms.Timer { Interval = 50 };
+                check.Tick += (s, e) =>
+                {
+                    CheckedListBox list = Application.OpenForms.Cast<Form>().SelectMany(f => Controls(f)).OfType<CheckedListBox>().FirstOrDefault(l => l.Items.Contains("Safe"));
+                    if (list != null)
+                    {
+                        check.Stop();
+                        list.SetItemChecked(list.Items.IndexOf("Safe"), true);
+                        list.FindForm().Hide();
+                    }
+                };
+                check.Start();
+                RunEditor(panel, "Definition.Modes");
+                check.Dispose();
+                Assert.Equal(new[] { "Fast", "Safe" }, ((StringDataCollection)a.GetValue("Definition.Modes")).ToArray());
+
+                // Date-time vector: the first date (row 0: dates have no units row) set to 2025-03-01.
+                w.Answer((Action<Form>)(d =>
+                {
+                    object sheet = Field(Controls(d).Single(c => c.GetType().Name == "UserSeriesInput"), "spread_Sheet1");
+                    sheet.GetType().GetMethod("SetValue", new[] { typeof(int), typeof(int), typeof(object) }).Invoke(sheet, new object[] { 0, 0, new DateTime(2025, 3, 1) });
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Dates");
+                Assert.Equal(new[] { new DateTime(2025, 3, 1), new DateTime(2024, 6, 1) }, ((DateTimeDataCollection)a.GetValue("Definition.Dates")).ToArray());
+
+                // Time series (in days): the first value (row 1, next to its "Init" time 0) set to 9.
+                w.Answer((Action<Form>)(d =>
+                {
+                    object sheet = Field(Controls(d).Single(c => c.GetType().Name == "UserSeriesInput"), "spread_Sheet1");
+                    sheet.GetType().GetMethod("SetValue", new[] { typeof(int), typeof(int), typeof(object) }).Invoke(sheet, new object[] { 1, 1, 9.0 });
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Inflow");
+                TimeSeriesDataCollection inflow = (TimeSeriesDataCollection)a.GetValue("Definition.Inflow");
+                Assert.Equal(new[] { 0, 1 }, inflow.Select(p => p.First).ToArray());
+                Assert.Equal(new[] { 9.0, 4.0 }, inflow.Select(p => p.Second).ToArray());
+
+                // Reference brix matrix: one row per Tank-based brix at the default 1. Each value
+                // cell clicked and Enter pressed (the spinner starts at the cell's value); b's set
+                // to 3 in the spinner first.
+                w.Answer((Action<Form>)(d =>
+                {
+                    ListView list = (ListView)Field(d, "lstVw");
+                    NumericUpDown spin = (NumericUpDown)Field(d, "numericUpDown1");
+                    foreach (ListViewItem row in list.Items.Cast<ListViewItem>().OrderBy(i => i.Tag == b))
+                    {
+                        row.Selected = true;
+                        d.GetType().GetMethod("lstVw_SubItemClicked", Any).Invoke(d, new object[] { list, new SubItemEventArgs(row, 1) });
+                        if (row.Tag == b)
+                        {
+                            spin.Value = 3;
+                        }
+                        spin.GetType().GetMethod("OnKeyPress", Any).Invoke(spin, new object[] { new KeyPressEventArgs('\r') });
+                    }
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Shares");
+                RefBrixDoubleDataCollection shares = (RefBrixDoubleDataCollection)a.GetValue("Definition.Shares");
+                Assert.Equal(3.0, shares.Single(p => p.First == b.Id).Second);
+                Assert.Contains(shares, p => p.First == a.Id);
+                Assert.All(shares.Where(p => p.First != b.Id), p => Assert.Equal(1.0, p.Second));
+
+                // Brix vector of Tanks (Tank and BigTank offered: the list dialog): Tank added
+                // and renamed, then added again under its own name.
+                w.Answer((Action<Form>)(d =>
+                {
+                    Assert.Equal("BrixVectorEditDlg", d.GetType().Name);
+                    Workbench.Click(Field(d, "tsbAdd"));
+                    ((TextBox)Field(d, "txtName")).Text = "P1";
+                    Workbench.Click(Field(d, "tsbAdd"));
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Parts");
+                BrixDataCollection parts = (BrixDataCollection)a.GetValue("Definition.Parts");
+                Assert.Equal(new[] { "P1", "Tank" }, parts.Select(p => p.Name).ToArray());
+                Assert.All(parts, p => Assert.Equal("Tank", p.BrixTemplate.Name));
+
+                // Brix vector of Tickers (one template with no properties of its own: the grid
+                // dialog): two added, the second under a unique name.
+                w.Answer((Action<Form>)(d =>
+                {
+                    Assert.Equal("BrixVectorEditGridDlg", d.GetType().Name);
+                    Workbench.Click(Field(d, "tsbAdd"));
+                    Workbench.Click(Field(d, "tsbAdd"));
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Crew");
+                Assert.Equal(new[] { "Ticker", "Ticker_1" }, ((BrixDataCollection)a.GetValue("Definition.Crew")).Select(p => p.Name).ToArray());
             });
         }
 
@@ -239,6 +373,86 @@ namespace DranoNo.Tests
                 // not early: it counts its killed simulation as run.)
                 Assert.Equal(1, early.Count);
                 Assert.Equal(new[] { "start@0", "first@1", "second@1" }, Ticker.Fired);
+            });
+        }
+
+        [Fact]
+        public void TheSimControllersMessageListShowsTheRunsMessagesOfTheKindsItsMenuLetThrough()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame frame = w.NewDocument(TestApp.Plant);
+                IBrixDocument doc = Doc(frame);
+                doc.AddBrix(null, ((IDranoNoApp)w.Form).BrixManager.GetBrixTemplate(TestApp.Ticker).CreateBrix(doc, null));
+                doc.SetValue("Simulation.EndTime", 3.0);
+                IExtension sim = Extension(w, "SimController");
+                IProcessManager processes = (IProcessManager)w.Field("mProcessManager");
+                ListView list = (ListView)Field(sim, "lstBrixInfo");
+                ContextMenuStrip menu = (ContextMenuStrip)Field(sim, "contextMenuStrip1");
+                ToolStripMenuItem warnings = (ToolStripMenuItem)Field(sim, "mnuShowWarnings"), info = (ToolStripMenuItem)Field(sim, "mnuShowInfo");
+                Func<bool[]> checks = () =>
+                {
+                    menu.GetType().GetMethod("OnOpening", Any).Invoke(menu, new object[] { new System.ComponentModel.CancelEventArgs() });
+                    return new[] { warnings.Checked, info.Checked };
+                };
+                Func<string[]> shown = () => list.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray();
+
+                // At the first report of each run the process's logger sends a warning, an
+                // information and a debug message.
+                int logged = 0;
+                ProcessProgressedDelegate log = (p, d, percent) =>
+                {
+                    if (Interlocked.Exchange(ref logged, 1) == 0)
+                    {
+                        DranoNo.Platform.ILogger logger = processes.GetLogger(p);
+                        logger.MessageTypes = MessageTypes.Warning | MessageTypes.Information | MessageTypes.Debug;
+                        logger.LogWarning("Level low");
+                        logger.LogInformation("Level read");
+                        logger.LogDebug("Tick");
+                    }
+                };
+                Action run = () =>
+                {
+                    logged = 0;
+                    Workbench.Click(Field(sim, "tsbRun"));
+                    Wait(() => logged == 1 && ((System.Collections.ICollection)Field(sim, "mSims")).Count == 0);
+                };
+                processes.ProcessProgressed += log;
+                try
+                {
+                    // Errors and warnings shown at first.
+                    Assert.Equal(new[] { true, false }, checks());
+                    w.Answer(Path.Combine(TestData.NewFolder(), "run.tmd"));
+                    run();
+                    Assert.Equal(new[] { "Level low" }, shown());
+
+                    // Warnings off, information on: the next run (which clears the list) shows
+                    // only the information, and the process's own note at its end.
+                    Workbench.Click(warnings);
+                    Workbench.Click(info);
+                    Assert.Equal(new[] { false, true }, checks());
+                    run();
+                    Assert.Equal(2, shown().Length);
+                    Assert.Equal("Level read", shown()[0]);
+                    Assert.StartsWith("The analysis completed in", shown()[1]);
+
+                    // Clear empties the list.
+                    menu.GetType().GetMethod("OnItemClicked", Any).Invoke(menu, new object[] { new ToolStripItemClickedEventArgs((ToolStripItem)Field(sim, "mnuClear")) });
+                    Assert.Empty(list.Items);
+                }
+                finally
+                {
+                    processes.ProcessProgressed -= log;
+                    if (!warnings.Checked)
+                    {
+                        Workbench.Click(warnings);
+                    }
+                    if (info.Checked)
+                    {
+                        Workbench.Click(info);
+                    }
+                }
+                Assert.Equal(new[] { true, false }, checks());
             });
         }
 

@@ -140,6 +140,7 @@ namespace DranoNo.Extensions.Editors
 					if (ctrl != null)
 					{
 						this.mEditRow = e.Item.Index;
+						this.numericUpDown1.Value = Math.Max(this.numericUpDown1.Minimum, Math.Min(this.numericUpDown1.Maximum, Convert.ToDecimal(e.Item.SubItems[1].Text)));
 						this.lstVw.StartEditing(ctrl, e.Item, e.SubItem);
 					}
 				}

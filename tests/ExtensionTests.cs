@@ -328,6 +328,20 @@ namespace DranoNo.Tests
         }
 
         [Fact]
+        public void ThePanelShowsAChangeMadeElsewhereToTheSelectedBrix()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame frame = w.NewDocument(TestApp.Plant);
+                IBrix tank = Drop(frame, "Tank", new Point(100, 100));
+                Layout(frame).Selection.Add(Node(frame, tank));
+                IExtension panel = Extension(w, "Properties");
+                tank.SetValue("Definition.Capacity", 30);
+                Assert.Equal(30, Value(Row(panel, "Definition.Capacity")));
+            });
+        }
+
+        [Fact]
         public void TheSimControllersPauseHoldsTheRunAndStepAdvancesItOneStepUntilRunResumesIt()
         {
             SteerRun((w, sim, early) =>

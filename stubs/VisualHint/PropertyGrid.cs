@@ -93,7 +93,8 @@ namespace VisualHint.SmartPropertyGrid
         /// <summary>The edit control shown over the selected value, or null.</summary>
         public Control InPlaceControl => mEditor;
 
-        public PropertyEnumerator SelectedPropertyEnumerator => mSelected != null ? mSelected.Enumerator : null;
+        /// <summary>The selected row; with none chosen, the grid's first row stands as current.</summary>
+        public PropertyEnumerator SelectedPropertyEnumerator => (mSelected ?? Roots.FirstOrDefault())?.Enumerator;
 
         /// <summary>An object whose browsable properties are listed by category and edited through their descriptors.</summary>
         public object SelectedObject

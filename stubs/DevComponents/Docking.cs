@@ -453,7 +453,7 @@ namespace DevComponents.DotNetBar
             }
         }
 
-        /// <summary>Width of the tab; applied to a left or right dock site.</summary>
+        /// <summary>Width of the tab; a left or right dock site is made at least this wide.</summary>
         public new int Width
         {
             get { return mWidth; }
@@ -463,7 +463,7 @@ namespace DevComponents.DotNetBar
                 DockSite site = Bar != null ? Bar.Parent as DockSite : null;
                 if (site != null && (site.Dock == DockStyle.Left || site.Dock == DockStyle.Right))
                 {
-                    site.Width = value;
+                    site.Width = Math.Max(site.Width, value);
                 }
             }
         }

@@ -160,7 +160,8 @@ namespace VisualHint.SmartPropertyGrid
             }
         }
 
-        private int LabelWidth => RowArea.Width * 45 / 100;
+        /// <summary>The names take 45% of the width, more on a narrow grid, leaving 60 pixels to the values.</summary>
+        private int LabelWidth => Math.Max(RowArea.Width * 45 / 100, Math.Min(RowArea.Width - 60, 140));
 
         void ISupportInitialize.BeginInit()
         {

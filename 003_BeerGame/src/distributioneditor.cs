@@ -62,7 +62,7 @@ namespace BeerGame
                 withs[0] = (conn.From as IPropertyOwner).Name;
 
                 // Copying the series keeps edits out of the model until they are confirmed.
-                timeseries = new TimeSeriesDataCollection(TimeScales.DAY);
+                timeseries = new TimeSeriesDataCollection(TimeScales.Days);
                 datadist = converter.GetTimeSeriesDataCollection(conn, "Def.Distribution");
 
                 for (int k = 0; k < datadist.Count; k++)

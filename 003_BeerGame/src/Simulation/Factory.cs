@@ -531,7 +531,7 @@ namespace BeerGame.Simulation
             get
             {
                 int depth = 0;
-                IAssociation association = ReferenceBrix.BrixTemplate.GetAssociation("Shipments", AssociationType.Target);
+                IAssociation association = ReferenceBrix.BrixTemplate.GetAssociationByName("Shipments");
                 IList<IConnection> connectionsFromAssociation = ReferenceBrix.GetConnectionsFromMyAssociation(association);
                 if (connectionsFromAssociation != null && connectionsFromAssociation.Count > 0)
                 {
@@ -726,7 +726,7 @@ namespace BeerGame.Simulation
             {
                 double cumulativeOrdersReceived = customer.MyOrdersToSupplier(this, currentTime);
                 totalOrders += cumulativeOrdersReceived;
-                mTotalBklg += cumulativeOrdersReceived;
+                mTotalBklg += mOrderBacklog[customer] + cumulativeOrdersReceived; // gap map section 4 item 11: the divisor of the shipment shares is the sum of the backlogs
                 mOrderBacklog[customer] += cumulativeOrdersReceived;
             }
             Orders = totalOrders;
@@ -831,14 +831,13 @@ namespace BeerGame.Simulation
 
             #region Aux
             double totalOrders = 0d;
-            // mTotalBklg is rebuilt from this step's orders alone. mOrderBacklog, by contrast,
-            // keeps adding to each customer's running balance.
+            // mTotalBklg is rebuilt as the sum of the customers' backlogs, this step's orders included.
             mTotalBklg = 0d;
             foreach (ISupplyAgent customer in mCustomers)
             {
                 double cumulativeOrdersReceived = customer.MyOrdersToSupplier(this, currentTime);
                 totalOrders += cumulativeOrdersReceived;
-                mTotalBklg += cumulativeOrdersReceived;
+                mTotalBklg += mOrderBacklog[customer] + cumulativeOrdersReceived; // gap map section 4 item 11: the divisor of the shipment shares is the sum of the backlogs
                 mOrderBacklog[customer] += cumulativeOrdersReceived;
             }
             Orders = totalOrders;

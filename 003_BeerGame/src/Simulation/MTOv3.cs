@@ -8,6 +8,7 @@ using DranoNo.Analysis;
 using RenvoDor.Model;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
+using PropertyInfo = System.Reflection.PropertyInfo;
 using BeerGame.Model;
 
 namespace BeerGame.Simulation
@@ -297,7 +298,7 @@ namespace BeerGame.Simulation
             MROOrdersBacklog = ArrivingMROOrders;
             ReplacementReturnOrdersBacklog = ArrivingNewOrders * (1 - AverageYield);
             TotalOrdersBacklog = NewOrdersBacklog + MROOrdersBacklog + ReplacementReturnOrdersBacklog;
-            if (mCalcMethod == CalculationMethod.Automatic)
+            if (mCalcMethod == CalculationMethod.Calculated)
                 ProductionCapacity = Math.Max(1, ProductionUnitsOrdered / mInitUtilization);
             else
                 ProductionCapacity = mUserProductionCapacityTS.Value(0);
@@ -490,7 +491,7 @@ namespace BeerGame.Simulation
             RawMaterialInventory += (ReceiveWorkPackages - ProductionAndTest) * World.TimeStep.Value;
             // In Automatic mode capacity drifts by the net add and remove rates. Otherwise it is
             // replaced each step by the user's capacity table at the current time.
-            if (mCalcMethod == CalculationMethod.Automatic)
+            if (mCalcMethod == CalculationMethod.Calculated)
                 ProductionCapacity += (mAddCapacity - mRemoveCapacity) * World.TimeStep.Value;
             else
                 ProductionCapacity = mUserProductionCapacityTS.Value(currentTime);

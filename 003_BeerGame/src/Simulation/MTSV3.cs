@@ -9,6 +9,7 @@ using RenvoDor;
 using RenvoDor.Model;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
+using PropertyInfo = System.Reflection.PropertyInfo;
 
 namespace BeerGame.Simulation
 {
@@ -297,7 +298,7 @@ namespace BeerGame.Simulation
             get
             {
                 int depth = 0;
-                IAssociation customers = ReferenceBrix.BrixTemplate.GetAssociation("Shipments", AssociationType.Out);
+                IAssociation customers = ReferenceBrix.BrixTemplate.GetAssociationByName("Shipments");
                 IList<IConnection> customerConnections = ReferenceBrix.GetConnectionsFromMyAssociation(customers);
                 // A null or empty connection list leaves depth at 0 before the increment.
                 if (customerConnections != null && customerConnections.Count > 0)

@@ -1,4 +1,3 @@
-using RenvoDor.Properties.Infrastructure;
 using RenvoDor.Properties.Value;
 
 namespace BeerGame.Simulation

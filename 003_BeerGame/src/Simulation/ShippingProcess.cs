@@ -94,7 +94,7 @@ namespace BeerGame.Simulation
 
 
         /// <summary>
-        /// Serves customers by priority level 1, 2, 3 and so on. Within a level, if supply exceeds
+        /// Serves customers by priority level, lowest first. Within a level, if supply exceeds
         /// the level's total backlog, each customer gets its full backlog. Otherwise the supply is
         /// split in proportion to backlog: with 60 available and backlogs of 40 and 80, they
         /// receive 20 and 40.
@@ -110,12 +110,14 @@ namespace BeerGame.Simulation
             int numTotal = mOrders.Count;
 
 
-            int priorityIndex = 1;
-            // Exits only once every customer has matched some level. A customer whose priority is
-            // never hit exactly by a consecutive integer from 1 upward, such as 0, 2.5 or a gap in
-            // levels, keeps this loop running forever.
+            double priorityIndex = double.NegativeInfinity;
+            // Exits once every customer has been served at its level.
             while (numLeft < numTotal)
             {
+                // gap map section 4 item 18: the next level is the smallest priority above the last one
+                // served (not 1, 2, 3...), so 0, 1.5 or gaps in the levels no longer loop forever.
+                priorityIndex = mShippingPriority.Values.Select(p => p.Value(time)).Where(p => p > priorityIndex).DefaultIfEmpty(double.NaN).Min();
+                if (double.IsNaN(priorityIndex)) break;
                 mCustomers.Clear();
                 double totalOrdersBacklog = 0;
                 double totalReplacementsBacklog = 0;
@@ -123,8 +125,7 @@ namespace BeerGame.Simulation
 
                 foreach (KeyValuePair<ISupplyAgent, TimeSeriesDataCollection> agentInstance in mShippingPriority)
                 {
-                    // Priority is compared for exact equality, so series values must be whole
-                    // numbers.
+                    // Every customer whose priority is this level is served in it.
                     if (agentInstance.Value.Value(time) == priorityIndex)
                     {
                         mCustomers.Add(agentInstance.Key);
@@ -185,8 +186,6 @@ namespace BeerGame.Simulation
                 remainingOrders -= actuallyShippedOrders;               // the remaining shipments we can play with
                 remainingReplacements -= actuallyShippedReplacements;    // the remaining replacements we can play with
                 remainingMRO -= actuallyShippedMRO;                         // the remaining MROs we can play with
-
-                priorityIndex++;   //go to next level of priority if there's any priority left to within go 
 
             }
 

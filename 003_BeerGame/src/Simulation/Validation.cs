@@ -6,8 +6,6 @@ using System.Text;
 using DranoNo.Platform;
 using RenvoDor.Model;
 using RenvoDor.Properties;
-using RenvoDor.Properties.Infrastructure;
-using RenvoDor.Properties.PropertyTypes;
 using RenvoDor.Properties.Value;
 
 namespace BeerGame.Simulation

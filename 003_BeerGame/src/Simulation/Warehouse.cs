@@ -4,7 +4,6 @@ using System.Reflection;
 using DranoNo.Analysis;
 using DranoNo.Simulation;
 using RenvoDor.Model;
-using RenvoDor.Properties.Schema;
 using RenvoDor.Properties.Value;
 
 namespace BeerGame.Simulation
@@ -176,7 +175,7 @@ namespace BeerGame.Simulation
 			{
 				double newOrders = customer.MyOrdersToSupplier(this, currentTime);
 				orders += newOrders;
-				this.mTotalBklg += newOrders;
+				this.mTotalBklg += mOrderBacklog[customer] + newOrders; // gap map section 4 item 11: the divisor of the shipment shares is the sum of the backlogs
 				mOrderBacklog[customer] += newOrders;
 			}
 			Orders = orders;
@@ -264,13 +263,13 @@ namespace BeerGame.Simulation
 
 			// Get orders from customers
 			double orders = 0;
-			// Only this step's orders count toward the total that divides the shipment shares.
+			// The total that divides the shipment shares is the sum of the customers' backlogs.
 			mTotalBklg = 0; // reset to zero
 			foreach (ISupplyAgent customer in mCustomers)
 			{
 				double newOrders = customer.MyOrdersToSupplier(this, currentTime);
 				orders += newOrders;
-				this.mTotalBklg += newOrders;
+				this.mTotalBklg += mOrderBacklog[customer] + newOrders; // gap map section 4 item 11: the divisor of the shipment shares is the sum of the backlogs
 				mOrderBacklog[customer] += newOrders;
 			}
 			Orders = orders;
@@ -927,7 +926,7 @@ namespace BeerGame.Simulation
 			get
 			{
 				int supplierDepth = 0;
-				IAssociation supply = ReferenceBrix.BrixTemplate.GetAssociation("Shipments", AssociationType.Outputs);
+				IAssociation supply = ReferenceBrix.BrixTemplate.GetAssociationByName("Shipments");
 				IList<IConnection> supplierConnections = ReferenceBrix.GetConnectionsFromMyAssociation(supply);
 				if (supplierConnections != null && supplierConnections.Count > 0)
 				{
@@ -973,9 +972,8 @@ namespace BeerGame.Simulation
 		{
 			// Fractional shipment logic based on customer backlog proportion
 			double customerBacklog = 0;
-			// mTotalBklg holds only the orders gathered in the latest step, while mOrderBacklog
-			// keeps adding up across steps, so the ratio can exceed 1 and the shares need not sum
-			// to 1.
+			// mTotalBklg is the sum of the backlogs taken in pass 1, so the shares sum to 1 and
+			// no more than ShipmentRate is shipped.
 			if (mOrderBacklog.TryGetValue(customer, out customerBacklog) && mTotalBklg != 0)
 			{
 				double shipmentAmount = ShipmentRate * (customerBacklog / mTotalBklg);

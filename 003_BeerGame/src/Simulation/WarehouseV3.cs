@@ -158,7 +158,7 @@ namespace BeerGame.Simulation
         int depth = 0;
 
         // If the Shipments connections form a cycle, this recursion never ends.
-        IAssociation assocOut = ReferenceBrix.BrixTemplate.GetAssociation("Shipments", AssociationType.Output);
+        IAssociation assocOut = ReferenceBrix.BrixTemplate.GetAssociationByName("Shipments");
         IList<IConnection> conns = ReferenceBrix.GetConnectionsFromMyAssociation(assocOut);
         if (conns != null && conns.Count > 0)
         {

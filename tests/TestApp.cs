@@ -41,13 +41,20 @@ namespace DranoNo.Tests
             {
                 if (sInstance == null)
                 {
-                    sInstance = new TestApp();
-                    PluginManager.LoadAddins(TestData.Path("Addins"), sInstance.mAddins, null);
-                    sInstance.mBrixManager.Initialize(sInstance);
-                    sInstance.mDocManager.Initialize(sInstance);
+                    sInstance = Load(TestData.Path("Addins"));
                 }
                 return sInstance;
             }
+        }
+
+        /// <summary>A program with the add-ins of the folder loaded.</summary>
+        public static TestApp Load(string addins)
+        {
+            TestApp app = new TestApp();
+            PluginManager.LoadAddins(addins, app.mAddins, null);
+            app.mBrixManager.Initialize(app);
+            app.mDocManager.Initialize(app);
+            return app;
         }
 
         /// <summary>A new document of the tests' model template.</summary>

@@ -33,6 +33,7 @@ namespace DranoNo.Tests
     using ModelLayout = DranoNo.ModelView.ModelLayout;
     using ModelView = DranoNo.ModelView.ModelView;
     using static ModelViewTests;
+    using static Workbench;
 
     /// <summary>
     /// 010's Properties panel and SimController, as the main window loads them from
@@ -603,19 +604,6 @@ namespace DranoNo.Tests
         private static IExtension Extension(Workbench w, string type)
         {
             return ((IExtensionManager)w.Field("mExtensionManager")).Extensions.Single(e => e.GetType().Name == type);
-        }
-
-        private static object Field(object target, string name)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any);
-                if (f != null)
-                {
-                    return f.GetValue(target);
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, name);
         }
 
         private static object Get(object target, string name)

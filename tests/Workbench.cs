@@ -155,7 +155,8 @@ namespace DranoNo.Tests
             return Field(mForm, name);
         }
 
-        private static object Field(object target, string name)
+        /// <summary>A private field of any object of the program.</summary>
+        internal static object Field(object target, string name)
         {
             for (Type t = target.GetType(); t != null; t = t.BaseType)
             {

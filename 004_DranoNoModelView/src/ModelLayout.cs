@@ -68,7 +68,7 @@ namespace DranoNo.ModelView
 		{
 			get
 			{
-				return Selection.Select(o => o is DranoNoComment ? ((DranoNoComment)o).UserObject : (o as IGoGraphPart)?.UserObject)
+				return Selection.Select(ModelObject)
 					.OfType<IPropertyOwner>().ToList();
 			}
 		}
@@ -207,7 +207,7 @@ namespace DranoNo.ModelView
 			if (IsModifying || e.Brix == null || e.Property == null)
 				return;
 			string key = e.Property.Key;
-			GoObject obj = Document.FirstOrDefault(o => (o is DranoNoComment ? ((DranoNoComment)o).UserObject : (o as IGoGraphPart)?.UserObject) == e.Brix);
+			GoObject obj = Document.FirstOrDefault(o => ModelObject(o) == e.Brix);
 			if (obj == null)
 				return;
 			if (key == Brix.LocationProperty && e.Value is PointF)
@@ -265,7 +265,7 @@ namespace DranoNo.ModelView
 		/// </summary>
 		protected override void OnSelectionMoved()
 		{
-			var moves = Selection.Select(o => new { Brix = (o is DranoNoComment ? ((DranoNoComment)o).UserObject : (o as RenvoDorNode)?.UserObject) as IBrix, To = o.Position })
+			var moves = Selection.Select(o => new { Brix = ModelObject(o) as IBrix, To = o.Position })
 				.Where(m => m.Brix != null).Select(m => new { m.Brix, m.To, From = m.Brix.Position }).ToArray();
 			if (moves.Length > 0)
 				Record(() => Array.ForEach(moves, m => m.Brix.SetValue(Brix.LocationProperty, m.To)),
@@ -298,7 +298,8 @@ namespace DranoNo.ModelView
 					Record(() => Change(() => Add(new object[] { connection })), () => Change(() => Delete(new object[] { connection })));
 				}
 			}
-			Change(() => link.Remove());
+			// The drawn link goes; a recorded change has redrawn the diagram already.
+			link.Remove();
 		}
 
 		/// <summary>
@@ -334,7 +335,7 @@ namespace DranoNo.ModelView
 		public override void EditDelete()
 		{
 			List<GoObject> doomed = Selection.Where(o => o.Deletable).ToList();
-			IBrix[] brix = doomed.Select(o => o is DranoNoComment ? ((DranoNoComment)o).UserObject : (o as RenvoDorNode)?.UserObject).OfType<IBrix>().ToArray();
+			IBrix[] brix = doomed.Select(ModelObject).OfType<IBrix>().ToArray();
 			object[] removed = brix.Cast<object>()
 				.Concat(doomed.OfType<RenvoDorLink>().Select(l => l.UserObject).OfType<IConnection>())
 				.Concat(LevelContents().OfType<IConnection>().Where(c => brix.Any(b => b.Id == c.FromId || b.Id == c.ToId)))
@@ -373,6 +374,14 @@ namespace DranoNo.ModelView
 		#endregion
 
 		#region Helpers
+
+		/// <summary>
+		/// The model object a drawn node, comment or link stands for.
+		/// </summary>
+		private static object ModelObject(GoObject obj)
+		{
+			return obj is DranoNoComment ? ((DranoNoComment)obj).UserObject : (obj as IGoGraphPart)?.UserObject;
+		}
 
 		/// <summary>
 		/// The brix and connections at the level the view shows.

@@ -45,13 +45,7 @@ namespace DranoNo.Extensions.Editors
 			txtName = new TextBox { Location = new System.Drawing.Point(60, 3), Width = 350, Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top };
 			namePanel.Controls.Add(txtName);
 
-			FlowLayoutPanel bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
-			Button btnCancel = new Button { Text = "&Cancel", DialogResult = DialogResult.Cancel };
-			Button btnOK = new Button { Text = "&OK", DialogResult = DialogResult.OK };
-			bottom.Controls.Add(btnCancel);
-			bottom.Controls.Add(btnOK);
-			AcceptButton = btnOK;
-			CancelButton = btnCancel;
+			FlowLayoutPanel bottom = ListEditDlg.OkCancelBar(this);
 
 			Controls.Add(lstEntries);
 			Controls.Add(namePanel);

@@ -34,12 +34,7 @@ namespace DranoNo.Extensions.Editors
 			btnDown = new Button { Text = "Do&wn", Width = 80 };
 			side.Controls.AddRange(new Control[] { btnAdd, btnRemove, btnUp, btnDown });
 
-			FlowLayoutPanel bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
-			Button btnCancel = new Button { Text = global::DranoNo.Extensions.Resources.strCancel ?? "&Cancel", DialogResult = DialogResult.Cancel };
-			Button btnOK = new Button { Text = global::DranoNo.Extensions.Resources.strOK ?? "&OK", DialogResult = DialogResult.OK };
-			bottom.Controls.AddRange(new Control[] { btnCancel, btnOK });
-			AcceptButton = btnOK;
-			CancelButton = btnCancel;
+			FlowLayoutPanel bottom = OkCancelBar(this);
 
 			Controls.Add(lstItems);
 			Controls.Add(txtEdit);
@@ -137,6 +132,21 @@ namespace DranoNo.Extensions.Editors
 			lstItems.Items.RemoveAt(index);
 			lstItems.Items.Insert(target, item);
 			lstItems.SelectedIndex = target;
+		}
+
+		/// <summary>
+		/// The OK and Cancel buttons of the editors' dialogs, in a bar docked at the bottom; they
+		/// become the dialog's accept and cancel buttons.
+		/// </summary>
+		internal static FlowLayoutPanel OkCancelBar(Form dialog)
+		{
+			FlowLayoutPanel bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
+			Button btnCancel = new Button { Text = global::DranoNo.Extensions.Resources.strCancel ?? "&Cancel", DialogResult = DialogResult.Cancel };
+			Button btnOK = new Button { Text = global::DranoNo.Extensions.Resources.strOK ?? "&OK", DialogResult = DialogResult.OK };
+			bottom.Controls.AddRange(new Control[] { btnCancel, btnOK });
+			dialog.AcceptButton = btnOK;
+			dialog.CancelButton = btnCancel;
+			return bottom;
 		}
 
 		private void UpdateButtons()

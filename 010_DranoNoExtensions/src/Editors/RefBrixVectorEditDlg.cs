@@ -31,13 +31,7 @@ namespace DranoNo.Extensions.Editors
 			Button btnDown = new Button { Text = "Do&wn", Width = 80 };
 			side.Controls.Add(btnUp);
 			side.Controls.Add(btnDown);
-			FlowLayoutPanel bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
-			Button btnCancel = new Button { Text = "&Cancel", DialogResult = DialogResult.Cancel };
-			Button btnOK = new Button { Text = "&OK", DialogResult = DialogResult.OK };
-			bottom.Controls.Add(btnCancel);
-			bottom.Controls.Add(btnOK);
-			AcceptButton = btnOK;
-			CancelButton = btnCancel;
+			FlowLayoutPanel bottom = ListEditDlg.OkCancelBar(this);
 			Controls.Add(lstBrix);
 			Controls.Add(side);
 			Controls.Add(bottom);

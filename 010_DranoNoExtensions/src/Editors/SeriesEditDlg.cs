@@ -41,13 +41,7 @@ namespace DranoNo.Extensions.Editors
 			tools.Items.Add(add);
 			tools.Items.Add(del);
 
-			FlowLayoutPanel bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
-			Button btnCancel = new Button { Text = global::DranoNo.Extensions.Resources.strCancel ?? "&Cancel", DialogResult = DialogResult.Cancel };
-			Button btnOK = new Button { Text = global::DranoNo.Extensions.Resources.strOK ?? "&OK", DialogResult = DialogResult.OK };
-			bottom.Controls.Add(btnCancel);
-			bottom.Controls.Add(btnOK);
-			AcceptButton = btnOK;
-			CancelButton = btnCancel;
+			FlowLayoutPanel bottom = ListEditDlg.OkCancelBar(this);
 
 			Controls.Add(mInput);
 			Controls.Add(tools);

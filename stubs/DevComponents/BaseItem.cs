@@ -393,13 +393,13 @@ namespace DevComponents.DotNetBar
                 return;
             }
             target.Clear();
-            foreach (BaseItem item in items)
+            for (int i = 0; i < views.Count; i++)
             {
-                if (item.BeginGroup && target.Count > 0)
+                if (items[i].BeginGroup && target.Count > 0)
                 {
                     target.Add(new ToolStripSeparator());
                 }
-                ToolStripItem view = item.GetView(inMenu);
+                ToolStripItem view = views[i];
                 // Mono leaves a moved view in its old strip too, which then disposes it with itself.
                 if (view.Owner != null && view.Owner.Items != target)
                 {

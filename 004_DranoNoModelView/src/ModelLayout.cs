@@ -227,8 +227,7 @@ namespace DranoNo.ModelView
 		protected override void OnDragOver(DragEventArgs e)
 		{
 			base.OnDragOver(e);
-			IPaletteItem item = e.Data.GetData(DranoNoView.PaletteDataFormat) as IPaletteItem;
-			e.Effect = (item != null && item.TemplateId != Guid.Empty && ParentView.AllowBrix(item.TemplateId)) ? DragDropEffects.Copy : DragDropEffects.None;
+			e.Effect = DroppedTemplate(e) != Guid.Empty ? DragDropEffects.Copy : DragDropEffects.None;
 		}
 
 		/// <summary>
@@ -237,13 +236,22 @@ namespace DranoNo.ModelView
 		protected override void OnDragDrop(DragEventArgs e)
 		{
 			base.OnDragDrop(e);
-			IPaletteItem item = e.Data.GetData(DranoNoView.PaletteDataFormat) as IPaletteItem;
-			if (item == null || item.TemplateId == Guid.Empty || !ParentView.AllowBrix(item.TemplateId))
+			Guid templateId = DroppedTemplate(e);
+			if (templateId == Guid.Empty)
 				return;
-			IBrixTemplate template = ParentView.ParentApp.BrixManager.GetBrixTemplate(item.TemplateId);
+			IBrixTemplate template = ParentView.ParentApp.BrixManager.GetBrixTemplate(templateId);
 			PointF at = ConvertViewToDoc(PointToClient(new Point(e.X, e.Y)));
 			IBrix brix = template.CreateBrix(ParentView.BrixDocument, ParentView.ActiveBrix, at);
 			ParentView.UndoManager.RecordAction(new AddBrixAction(ParentView.BrixDocument, ParentView.ActiveBrix, brix));
+		}
+
+		/// <summary>
+		/// The template of a dragged palette item that this level allows, or Guid.Empty.
+		/// </summary>
+		private Guid DroppedTemplate(DragEventArgs e)
+		{
+			IPaletteItem item = e.Data.GetData(DranoNoView.PaletteDataFormat) as IPaletteItem;
+			return item != null && item.TemplateId != Guid.Empty && ParentView.AllowBrix(item.TemplateId) ? item.TemplateId : Guid.Empty;
 		}
 
 		protected override void OnObjectDoubleClicked(GoObject obj)

@@ -562,7 +562,7 @@ namespace DranoNo.Tests
         }
 
         /// <summary>Lets the UI thread run until the condition holds (10 s at most).</summary>
-        private static void Wait(Func<bool> done)
+        internal static void Wait(Func<bool> done)
         {
             for (int i = 0; i < 200 && !done(); i++)
             {
@@ -601,7 +601,7 @@ namespace DranoNo.Tests
             }
         }
 
-        private static IExtension Extension(Workbench w, string type)
+        internal static IExtension Extension(Workbench w, string type)
         {
             return ((IExtensionManager)w.Field("mExtensionManager")).Extensions.Single(e => e.GetType().Name == type);
         }

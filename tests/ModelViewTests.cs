@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
@@ -345,9 +346,10 @@ namespace DranoNo.Tests
         }
 
         /// <summary>Clicks the view's ribbon button with that text.</summary>
-        private static void Click(Workbench w, ViewFrame frame, string text)
+        internal static void Click(Workbench w, ViewFrame frame, string text)
         {
-            IPanelItem button = View(frame).Tabs.SelectMany(t => t.Panels).SelectMany(p => p.Items).SelectMany(i => new[] { i }.Concat(i.SubItems ?? new IPanelItem[0])).Single(i => i.Name == text);
+            IEnumerable<IPanelItem> All(IPanelItem i) => new[] { i }.Concat((i.SubItems ?? new IPanelItem[0]).SelectMany(All));
+            IPanelItem button = ((DranoNoView)frame.View).Tabs.SelectMany(t => t.Panels).SelectMany(p => p.Items).SelectMany(All).Distinct().Single(i => i.Name == text);
             button.ClickEventHandler(button, EventArgs.Empty);
         }
 

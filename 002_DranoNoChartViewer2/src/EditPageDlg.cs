@@ -23,7 +23,7 @@ namespace DranoNo.ChartViewer2
 		private static int MaxVariables = 20;
 		private static string[] DefaultColors = new string[] {"Black","DarkRed","DarkGreen","DarkOrchid","DarkBlue","DarkMagenta"
 			,"DarkCyan","DarkGray","Red","Green","Blue","Yellow","Purple","LightGray","Orange","Cyan","LightBlue"
-			,"LighMagenta","LightGray","LightOrange"};
+			,"Violet","LightGray","LightSalmon"};
 
 		/// <summary>
 		/// Identifies one plotted variable: its document, the template of its owner, the owner
@@ -138,9 +138,9 @@ namespace DranoNo.ChartViewer2
 			foreach (IDocument doc in mMgr.Documents)
 			{
 				IBrixDocument bdoc = doc as IBrixDocument;
-				// Only documents that are brix documents with a simulation template can be chosen
+				// Only documents that are brix documents with a model template can be chosen
 				// as a source.
-				if (bdoc != null && doc.DocTemplate.Type == DocType.Simulation)
+				if (bdoc != null && doc.DocTemplate.Type == DocType.Model)
 				{
 					cmbDocs.Items.Add(bdoc);
 				}
@@ -492,7 +492,7 @@ namespace DranoNo.ChartViewer2
 			if (doc != null)
 			{
 				// The result is cast to List so it can be sorted in place by name.
-				var tempList = (List<IBrixTemplate>)doc.DocTemplate.GetAllBrixTypesAllowed(BrixType.Model, true);
+				var tempList = (List<IBrixTemplate>)doc.DocTemplate.GetAllBrixTypesAllowed(BrixType.Data, true);
 				tempList.Sort(new SortBrixByName());
 				foreach (IBrixTemplate template in tempList)
                 {
@@ -626,9 +626,9 @@ namespace DranoNo.ChartViewer2
 			{
 				foreach (IPublication publication in owner.Publications)
 				{
-					// Only Variable and Bool publications can be plotted, so other property types
+					// Only Double and Boolean publications can be plotted, so other property types
 					// are not listed.
-					if (publication.Type == PropertyType.Variable || publication.Type == PropertyType.Bool)
+					if (publication.Type == PropertyType.Double || publication.Type == PropertyType.Boolean)
 					{
 						ListViewItem item = new ListViewItem(publication.Name);
 						VarInfo v = new VarInfo();
@@ -691,9 +691,8 @@ namespace DranoNo.ChartViewer2
 			string[] values = new string[6];
 
 			// varCount is both the position in the template page's variable list and the index
-			// into DefaultColors. It starts one past the current row count and grows only on the
-			// default-colour path.
-			int varCount = listPageVars.Items.Count + 1;
+			// into DefaultColors: the index of the next row.
+			int varCount = listPageVars.Items.Count;
 			foreach (ListViewItem item in listVariables.SelectedItems)
 			{
 				values[0] = item.Text;
@@ -710,7 +709,7 @@ namespace DranoNo.ChartViewer2
                 {
 					values[3] = mTemplatePage.Variables[varCount].Color.Name;
 					values[4] = mTemplatePage.Variables[varCount].DashStyle.ToString();
-					values[5] = mTemplatePage.Variables[varCount].LineWidth.ToString();
+					values[5] = mTemplatePage.Variables[varCount++].LineWidth.ToString();
                 }
 				else
                 {
@@ -770,11 +769,12 @@ namespace DranoNo.ChartViewer2
 			}
 
 			// Keys are gathered first because removing entries from a dictionary while enumerating
-			// its keys throws.
+			// its keys throws. Only the units no remaining row uses lose their axis settings.
 			List<string> toRemove = new List<string>();
 			foreach (string unit in this.mAxes.Keys)
             {
-				toRemove.Add(unit);
+				if (!listPageVars.Items.Cast<ListViewItem>().Any(item => item.SubItems[2].Text == unit))
+					toRemove.Add(unit);
             }
 			foreach (string unit in toRemove)
 				this.mAxes.Remove(unit);

@@ -55,7 +55,7 @@ namespace DranoNo.ChartViewer2
         {
             mDoc = doc;
             mName = "New Page";
-            mDisplayScale = TimeScales.Minute;
+            mDisplayScale = TimeScales.Minutes;
             IsTemplate = false;
             mAxisSettings = new Dictionary<string, AxisSettings>();
             mVariables = new List<PlotVar>();

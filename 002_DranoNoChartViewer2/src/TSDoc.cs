@@ -174,7 +174,7 @@ namespace DranoNo.ChartViewer2
         void OnDocModified(object sender, DranoNo.Platform.Events.DocEventArgs e)
         {
             if(
-                e.Type == DranoNo.Platform.Events.DocModifiedType.NAME_CHANGED
+                e.Type == DranoNo.Platform.Events.DocModifiedType.NameChanged
                 && e.Document.Id != this.Id
               )
             {
@@ -302,7 +302,7 @@ namespace DranoNo.ChartViewer2
                 {
                     if (ValidPublication(var.Subscription, publication))
                     {
-                        var.AddData(time, caltime, Convert.ToDouble(value));
+                        var.AddData(time, caltime, System.Convert.ToDouble(value));
                         if (var.VariableUnits.Length == 0)
                         {
                             var.VariableUnits = publication.Units;

@@ -39,7 +39,7 @@ namespace DranoNo.ChartViewer2
           authorInformation.Description = "A document that allows users to display timeseries variables in tabular or graphic format.";
           Publisher = authorInformation;
 
-          Type = DocType.Intx;
+          Type = DocType.Viewer;
 
           // create the doc class info
           DocumentClass = new RenvoDor.Platform.ClassInfo("Chart Viewer2", "ChartViewer", "DranoNo.ChartViewer2", "TSDoc");
@@ -63,6 +63,6 @@ namespace DranoNo.ChartViewer2
         /// Shared by every instance; FileExtension returns this same object rather than a
         /// per-template copy.
         /// </summary>
-        private static IFileExtensionInfo Extension = new FileExtensionInfo("*.tvw", "Timeseries Document", DocFormats.Writer);
+        private static IFileExtensionInfo Extension = new FileExtensionInfo("*.tvw", "Timeseries Document", DocFormats.Binary);
     }
 }

@@ -878,8 +878,7 @@ namespace DranoNo.ChartViewer2
         {
             this.ViewDoc.RemovePage(this.currentPage);
             // Moves to the previous page, or stays at 0 when the first page was removed. The
-            // Delete button is disabled when only one page remains; the Ctrl+D shortcut has no
-            // such check.
+            // Delete button and the Ctrl+D shortcut are disabled when only one page remains.
             this.currentPage = Math.Max(this.currentPage - 1, 0);
             this.Refresh();
         }
@@ -1080,6 +1079,10 @@ namespace DranoNo.ChartViewer2
                 // entry, so a curve can be matched to its axis.
                 char yaxisName = 'A';
                 gpane.YAxisList.Clear();
+                // The X range is gathered across the variables of every axis, so the X scale set
+                // after the last unit group covers all the curves.
+                double maxrange = 0;
+                double minrange = double.MaxValue;
                 foreach (KeyValuePair<string, List<int>> item in map)
                 {
                     AxisSettings settings;
@@ -1123,11 +1126,6 @@ namespace DranoNo.ChartViewer2
                         axis.Type = (AxisType)settings.Scale;
                     }
 
-                    // The X range is gathered across the variables of this axis only. It is reset
-                    // for each unit group, so the X scale set last comes from the last unit's data
-                    // alone.
-                    double maxrange = 0;
-                    double minrange = double.MaxValue;
                     foreach (int i in item.Value)
                     {
                         PlotVar v = pg.Variables[i];
@@ -1968,6 +1966,13 @@ namespace DranoNo.ChartViewer2
                 path = string.Format("{0}\\{1}.{2}", dir, pg.Name, fmtCbo.SelectedItem);
                 try
                 {
+                    // Written by the managed file calls: the path has the program's backslashes, which
+                    // only they map under Mono.
+                    using (MemoryStream image = new MemoryStream())
+                    {
+                        ctrl.GetImage().Save(image, fmt ?? (ImageFormat)fmtCbo.SelectedItem);
+                        File.WriteAllBytes(path, image.ToArray());
+                    }
                     return true;
                 }
                 catch
@@ -2094,7 +2099,7 @@ namespace DranoNo.ChartViewer2
             {
                 this.OnEditPage(sender, null);
             }
-            else if (e.KeyCode == Keys.D && e.Control)
+            else if (e.KeyCode == Keys.D && e.Control && this.GetControlState((int)CtrlId.DeletePage) == DranoNoDocView.ControlStates.Enabled)
             {
                 this.OnDeletePage(sender, null);
             }

@@ -12,7 +12,7 @@ namespace DranoNo.ChartViewer2
             Id = new System.Guid("B77FF868-EFC0-4271-8725-CF77F5F66434");
             Description = "The view used to display timeseries results.";
             SupportsViewFilters = false;
-            PropertyFilterType = PropertyFilterType.Exclusive;
+            PropertyFilterType = PropertyFilterType.None;
             ViewClass = new ClassInfo("Chart Viewer2", "ChartViewer", "DranoNo.ChartViewer2", "TSView");
         }
         #endregion

@@ -276,7 +276,9 @@ namespace DevComponents.DotNetBar
 
         protected override ToolStripItem CreateView(bool inMenu)
         {
-            return new ToolStripControlHost(mControl ?? new Control());
+            // The host keeps the control's own size (Mono's preferred size of an up-down box is its arrows only).
+            Control control = mControl ?? new Control();
+            return new ToolStripControlHost(control) { AutoSize = false, Size = control.Size };
         }
 
         protected override bool ViewFits(ToolStripItem view, bool inMenu)

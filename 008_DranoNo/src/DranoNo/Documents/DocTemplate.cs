@@ -99,15 +99,8 @@ namespace DranoNo.Documents
                 foreach (Ser.ViewInfo view in definition.views)
                     mViews.Add(new ViewInfo(view));
             }
-            // An explicit default view wins over the view flagged as default.
             if (!string.IsNullOrEmpty(definition.defaultView))
                 mDefaultView = new Guid(definition.defaultView);
-            else
-            {
-                ViewInfo flagged = mViews.Find(v => v.IsDefault);
-                if (flagged != null)
-                    mDefaultView = flagged.ViewId;
-            }
             if (definition.viewlinks != null)
             {
                 foreach (Ser.WebReference link in definition.viewlinks)
@@ -334,9 +327,14 @@ namespace DranoNo.Documents
             get { return mMultiView; }
         }
 
+        /// <summary>An explicit default view wins over the view flagged as default (the one class-based templates add).</summary>
         public Guid DefaultView
         {
-            get { return mDefaultView; }
+            get
+            {
+                ViewInfo flagged = mViews.Find(v => v.IsDefault);
+                return mDefaultView != Guid.Empty || flagged == null ? mDefaultView : flagged.ViewId;
+            }
         }
 
         public IList<ViewInfo> Views

@@ -118,6 +118,12 @@ namespace RenvoDor.Platform
             }
         }
 
+		/// <summary>The name, as lists of templates show it.</summary>
+		public override string ToString()
+		{
+			return mName;
+		}
+
 		/// <summary>
 		/// Gets the name, or label, of this type.
 		/// </summary>

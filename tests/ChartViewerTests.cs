@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DranoNo.Analysis;
+using DranoNo.Documents;
+using DranoNo.Platform;
+using DranoNoDocView;
+using DranoNoDocView.Controls;
+using RenvoDor.Model;
+using Xunit;
+using ZedGraph;
+
+namespace DranoNo.Tests
+{
+    using static ExtensionTests;
+    using static ModelViewTests;
+    using static Workbench;
+
+    /// <summary>
+    /// The Timeseries Viewer (002) as File ▸ New opens it: a page of a BeerGame customer's published
+    /// orders (4 a week, 8 from week 5), picked in the Edit Page dialog and filled by a run of the model.
+    /// </summary>
+    public class ChartViewerTests
+    {
+        private static readonly Guid BeerGame = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
+        private static readonly Guid Customer = new Guid("3ee98ad3-6815-4a36-abe2-321f109ca224");
+        private static readonly Guid Viewer = new Guid("BBCFEAD5-7456-4c18-A76A-BC748DD2DEF1");
+        private static readonly double[] Orders = { 4, 4, 4, 4, 4, 8, 8 };
+
+        [Fact]
+        public void ARunFillsTheChartAndTheTableWithThePublishedValues()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame chart = Plot(w);
+                Assert.Empty(Points(chart));
+
+                chart.View.Document.IsDirty = false;
+                RunModel(w);
+                Assert.Equal(Orders, Points(chart).Select(p => p.Y));
+                Assert.Equal(Enumerable.Range(0, Orders.Length).Select(t => (double)t), Points(chart).Select(p => p.X));
+                Assert.Equal("A: Orders", Curve(chart).Label.Text);
+                Assert.True(chart.View.Document.IsDirty);
+
+                // The table: four header rows, then one row a week with the value in the variable's column.
+                Workbench.Click(Ribbon(w, chart, "SplitVertical"));
+                DevComponents.DotNetBar.SuperGrid.GridPanel grid = Grid(chart);
+                Assert.Equal("Orders", grid.Rows[2].Cells[1].Value);
+                Assert.Equal(Orders, Enumerable.Range(4, Orders.Length).Select(r => Convert.ToDouble(grid.Rows[r].Cells[1].Value)));
+            });
+        }
+
+        [Fact]
+        public void TheChartDocumentSavesAndReopensWithItsVariablesAndSettings()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame chart = Plot(w, "Weekly orders");
+                Workbench.Click(Ribbon(w, chart, "ShowGrid"));
+                string path = Path.Combine(TestData.NewFolder(), "orders.tvw");
+                w.SaveAs(path);
+                w.Click("btnFileClose");
+
+                w.Answer(path);
+                w.Click("btnFileOpen");
+                ViewFrame back = w.Frames.Last();
+                Assert.Equal(path, back.View.Document.FilePath);
+                Assert.True(((Control)Field(back.View, "gridResults")).Visible);
+                Assert.False(((Control)Field(back.View, "graphCtrl")).Visible);
+                Assert.Equal("Weekly orders", Pane(back).Title.Text);
+                Assert.Equal(new[] { "A: Orders" }, Pane(back).CurveList.Select(c => c.Label.Text));
+                Assert.Equal(Color.Blue.ToArgb(), Curve(back).Color.ToArgb());
+
+                // The reopened page still subscribes: a run fills it.
+                RunModel(w);
+                Assert.Equal(Orders, Points(back).Select(p => p.Y));
+            });
+        }
+
+        [Fact]
+        public void ExportWritesThePagesChartToAnImageFile()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame chart = Plot(w);
+                RunModel(w);
+                string folder = TestData.NewFolder();
+                ((IDranoNoComboControl)Ribbon(w, chart, "ExportFormat")).SelectedIndex = 1;
+                w.Answer((Action<Form>)(dialog => { FolderBrowserDialog browser = (FolderBrowserDialog)Field(dialog, "owner"); browser.SelectedPath = folder; ((Button)Field(browser, "okButton")).PerformClick(); }));
+                Click(w, chart, "&Export");
+
+                using (Bitmap image = new Bitmap(Path.Combine(folder, "New Page.Png")))
+                {
+                    Assert.Equal(new Size(1200, 800), image.Size);
+                    // The curve is drawn in its colour, at two heights (the step of week 5).
+                    List<int> blue = Enumerable.Range(0, image.Width).SelectMany(x => Enumerable.Range(0, image.Height).Where(y => image.GetPixel(x, y).ToArgb() == Color.Blue.ToArgb())).ToList();
+                    Assert.True(blue.Count > 0 && blue.Max() - blue.Min() > 100, "no step of the curve in the image");
+                }
+            });
+        }
+
+        /// <summary>
+        /// A BeerGame model holding one customer, then a chart document whose page shows the customer's
+        /// Orders, picked in the Edit Page dialog (document, Show All, the customer, Orders, Add) and drawn blue.
+        /// </summary>
+        private static ViewFrame Plot(Workbench w, string title = null)
+        {
+            ViewFrame model = w.NewDocument(BeerGame);
+            IBrixDocument doc = Doc(model);
+            doc.AddBrix(null, ((IDranoNoApp)w.Form).BrixManager.GetBrixTemplate(Customer).CreateBrix(doc, null));
+            doc.SetValue("Simulation.EndTime", (double)Orders.Length - 1);
+            sModel = doc;
+
+            ((ToolStripButton)w.Field("tsbViewer")).Checked = true;
+            ViewFrame chart = w.NewDocument(Viewer);
+            w.Answer((Action<Form>)(dialog =>
+            {
+                ComboBox docs = (ComboBox)Field(dialog, "cmbDocs");
+                docs.SelectedItem = doc;
+                ((ComboBox)Field(dialog, "cmbBrixType")).SelectedIndex = 0;
+                TreeView owners = (TreeView)Field(dialog, "treeOwners");
+                owners.SelectedNode = owners.Nodes[0];
+                ListView variables = (ListView)Field(dialog, "listVariables");
+                variables.Items.Cast<ListViewItem>().Single(i => i.Text == "Orders").Selected = true;
+                ((Button)Field(dialog, "btnAdd")).PerformClick();
+                ListViewItem row = ((ListView)Field(dialog, "listPageVars")).Items.Cast<ListViewItem>().Single();
+                Assert.Equal("Black", row.SubItems[3].Text);
+                row.SubItems[3].Text = "Blue";
+                if (title != null)
+                    ((Control)Field(dialog, "txtPageTitle")).Text = title;
+                ((Button)Field(dialog, "btnOK")).PerformClick();
+            }));
+            Click(w, chart, "&Edit Page");
+            return chart;
+        }
+
+        private static IBrixDocument sModel;
+
+        /// <summary>Runs the model in the Simulation Control, as its Run button does (saving it first).</summary>
+        private static void RunModel(Workbench w)
+        {
+            IExtension sim = Extension(w, "SimController");
+            ((ToolStripComboBox)Field(sim, "cmbModels")).SelectedItem = sModel;
+            int done = 0;
+            ProcessCompletedDelegate completed = (p, d, end, ended) => done++;
+            IProcessManager processes = (IProcessManager)w.Field("mProcessManager");
+            processes.ProcessCompleted += completed;
+            try
+            {
+                if (sModel.FilePath == null || !File.Exists(sModel.FilePath))
+                    w.Answer(Path.Combine(TestData.NewFolder(), "beer.mdl"));
+                Workbench.Click(Field(sim, "tsbRun"));
+                Wait(() => done > 0 && ((System.Collections.ICollection)Field(sim, "mSims")).Count == 0);
+            }
+            finally
+            {
+                processes.ProcessCompleted -= completed;
+            }
+        }
+
+        private static GraphPane Pane(ViewFrame frame)
+        {
+            return ((ZedGraphControl)Field(frame.View, "graphCtrl")).GraphPane;
+        }
+
+        private static CurveItem Curve(ViewFrame frame)
+        {
+            return Pane(frame).CurveList.Single();
+        }
+
+        private static IEnumerable<PointPair> Points(ViewFrame frame)
+        {
+            IPointList points = Curve(frame).Points;
+            return Enumerable.Range(0, points.Count).Select(i => points[i]).ToList();
+        }
+
+        private static DevComponents.DotNetBar.SuperGrid.GridPanel Grid(ViewFrame frame)
+        {
+            return ((DevComponents.DotNetBar.SuperGrid.SuperGridControl)Field(frame.View, "gridResults")).PrimaryGrid;
+        }
+
+        /// <summary>The ribbon control the view's CtrlId names.</summary>
+        private static object Ribbon(Workbench w, ViewFrame frame, string id)
+        {
+            Type ids = frame.View.GetType().GetNestedType("CtrlId", System.Reflection.BindingFlags.NonPublic);
+            return ((IDranoNoAppUI)w.Form).GetUserControl((int)Enum.Parse(ids, id));
+        }
+    }
+}

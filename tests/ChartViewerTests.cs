@@ -102,11 +102,45 @@ namespace DranoNo.Tests
             });
         }
 
+        [Fact]
+        public void EditingAPageKeepsTheAxisOfAUnitStillShownAndTheLastPage()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame chart = Plot(w, null, "Receipts");
+                RunModel(w);
+                w.Answer((Action<Form>)(dialog =>
+                {
+                    ((ComboBox)Field(dialog, "cmbAxes")).SelectedItem = "Units";
+                    ((Control)Field(dialog, "txtYAxisUserLabel")).Text = "Beer";
+                    ((ListView)Field(dialog, "listPageVars")).Items[0].Selected = true;
+                    ((Button)Field(dialog, "btnDelete")).PerformClick();
+                    ((Button)Field(dialog, "btnOK")).PerformClick();
+                }));
+                Click(w, chart, "&Edit Page");
+                Assert.Equal(new[] { "A: Receipts" }, Pane(chart).CurveList.Select(c => c.Label.Text));
+                Assert.Equal(new[] { "A. Beer" }, Pane(chart).YAxisList.Select(a => a.Title.Text));
+
+                // Ctrl+D deletes a page only while another is left.
+                Control graph = (Control)Field(chart.View, "graphCtrl");
+                Action<Keys> key = k => typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(graph, new object[] { new KeyEventArgs(k) });
+                Func<int> pages = () => ((System.Collections.ICollection)chart.View.Document.GetType().GetProperty("Pages", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(chart.View.Document)).Count;
+                key(Keys.Control | Keys.D);
+                Assert.Equal(1, pages());
+                key(Keys.Control | Keys.A);
+                Assert.Equal(2, pages());
+                key(Keys.Control | Keys.D);
+                key(Keys.Control | Keys.D);
+                Assert.Equal(1, pages());
+                Assert.Equal(new[] { "A: Receipts" }, Pane(chart).CurveList.Select(c => c.Label.Text));
+            });
+        }
+
         /// <summary>
         /// A BeerGame model holding one customer, then a chart document whose page shows the customer's
         /// Orders, picked in the Edit Page dialog (document, Show All, the customer, Orders, Add) and drawn blue.
         /// </summary>
-        private static ViewFrame Plot(Workbench w, string title = null)
+        private static ViewFrame Plot(Workbench w, string title = null, params string[] names)
         {
             ViewFrame model = w.NewDocument(BeerGame);
             IBrixDocument doc = Doc(model);
@@ -124,9 +158,10 @@ namespace DranoNo.Tests
                 TreeView owners = (TreeView)Field(dialog, "treeOwners");
                 owners.SelectedNode = owners.Nodes[0];
                 ListView variables = (ListView)Field(dialog, "listVariables");
-                variables.Items.Cast<ListViewItem>().Single(i => i.Text == "Orders").Selected = true;
+                foreach (ListViewItem item in variables.Items)
+                    item.Selected = item.Text == "Orders" || names.Contains(item.Text);
                 ((Button)Field(dialog, "btnAdd")).PerformClick();
-                ListViewItem row = ((ListView)Field(dialog, "listPageVars")).Items.Cast<ListViewItem>().Single();
+                ListViewItem row = ((ListView)Field(dialog, "listPageVars")).Items[0];
                 Assert.Equal("Black", row.SubItems[3].Text);
                 row.SubItems[3].Text = "Blue";
                 if (title != null)

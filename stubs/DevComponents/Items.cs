@@ -276,9 +276,7 @@ namespace DevComponents.DotNetBar
 
         protected override ToolStripItem CreateView(bool inMenu)
         {
-            // The host keeps the control's own size (Mono's preferred size of an up-down box is its arrows only).
-            Control control = mControl ?? new Control();
-            return new ToolStripControlHost(control) { AutoSize = false, Size = control.Size };
+            return new ToolStripControlHost(mControl ?? new Control());
         }
 
         protected override bool ViewFits(ToolStripItem view, bool inMenu)

@@ -32,8 +32,9 @@ namespace PackageSetup
 						try
 						{
 							// The unpack folder serves as both the application path and the root
-							// that all installed files must stay within.
-							InstallPackage( sbpkgFile, unpackDir, unpackDir );
+							// that all installed files must stay within. Paths are made relative to
+							// the folder itself, so the application path ends in a separator.
+							InstallPackage( sbpkgFile, unpackDir.TrimEnd( Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar ) + Path.DirectorySeparatorChar, unpackDir );
 
 							// The package is renamed only when InstallPackage returns without
 							// error, so the next run will not install it again. If a ".installed"
@@ -201,9 +202,6 @@ namespace PackageSetup
 				///// Change all absolute paths to relative
 				UpdateRelativePaths( appPath );
 			}
-			catch
-			{
-			}
 			finally
 			{
 				zipFile.Close();
@@ -320,10 +318,9 @@ namespace PackageSetup
 			string[] dirs = Directory.GetDirectories( path );
 			foreach ( string dir in dirs )
 			{
-				// When the match lies deeper, this returns the child folder at this level, not the
-				// deeper folder that actually holds the DLL.
-				if ( GetClassPath( assembly, dir ) != null )
-					return dir;
+				string found = GetClassPath( assembly, dir );
+				if ( found != null )
+					return found;
 
 			}
 

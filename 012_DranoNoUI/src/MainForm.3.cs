@@ -858,7 +858,7 @@ namespace DranoNoUI
         }
 
         /// <summary>
-        /// Removes the view-defined ribbon tabs and detaches the framework control handlers of the active view.
+        /// Removes the view-defined ribbon tabs and detaches the framework control handlers that InitViewRibbonTabs attached.
         /// </summary>
         void ClearRibbonTabs()
         {
@@ -894,7 +894,7 @@ namespace DranoNoUI
             mViewTabs.Clear();
             mUserControls.Clear();
 
-            IView view = ActiveView;
+            IView view = mRibbonView;
             if (view != null)
             {
                 // Detaches exactly the pairs InitViewRibbonTabs attached. The two loops must stay
@@ -1002,6 +1002,7 @@ namespace DranoNoUI
                     pair.Value.Click += handler;
                 }
             }
+            mRibbonView = view;
 
             IDranoNoUIControl uiControl = null;
             // A user control is either hosted inside a ControlContainerItem or is the ribbon item

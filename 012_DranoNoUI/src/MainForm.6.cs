@@ -22,6 +22,12 @@ namespace DranoNoUI
         #region View activation
 
         /// <summary>
+        /// The view whose framework control handlers the ribbon holds. A frame that is reused for
+        /// another view already holds the new one when its ribbon is cleared.
+        /// </summary>
+        private IView mRibbonView;
+
+        /// <summary>
         /// Makes the frame's view the active view. The ribbon tabs of the outgoing view are
         /// cleared while it is still the active one; then the frame becomes active, its tab is
         /// selected, and the ribbon, the filter label and the managers follow the new view.

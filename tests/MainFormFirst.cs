@@ -15,7 +15,7 @@ namespace DranoNo.Tests
     {
         public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
         {
-            return collections.OrderBy(c => c.DisplayName.Contains(nameof(MainFormTests)) || c.DisplayName.Contains(nameof(ModelViewTests)) || c.DisplayName.Contains(nameof(ExtensionTests)) ? 0 : 1);
+            return collections.OrderBy(c => c.DisplayName.Contains(nameof(MainFormTests)) || c.DisplayName.Contains(nameof(ModelViewTests)) || c.DisplayName.Contains(nameof(ExtensionTests)) || c.DisplayName.Contains(nameof(DocViewTests)) ? 0 : 1);
         }
     }
 }

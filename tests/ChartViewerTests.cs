@@ -61,12 +61,7 @@ namespace DranoNo.Tests
                 ViewFrame chart = Plot(w, "Weekly orders");
                 Workbench.Click(Ribbon(w, chart, "ShowGrid"));
                 string path = Path.Combine(TestData.NewFolder(), "orders.tvw");
-                w.SaveAs(path);
-                w.Click("btnFileClose");
-
-                w.Answer(path);
-                w.Click("btnFileOpen");
-                ViewFrame back = w.Frames.Last();
+                ViewFrame back = w.Reopen(path);
                 Assert.Equal(path, back.View.Document.FilePath);
                 Assert.True(((Control)Field(back.View, "gridResults")).Visible);
                 Assert.False(((Control)Field(back.View, "graphCtrl")).Visible);

@@ -120,11 +120,7 @@ namespace DranoNo.Tests
                 View(frame).UndoManager.Redo();
 
                 string path = Path.Combine(TestData.NewFolder(), "moved.tmd");
-                w.SaveAs(path);
-                w.Click("btnFileClose");
-                w.Answer(path);
-                w.Click("btnFileOpen");
-                ViewFrame back = w.Frames.Last();
+                ViewFrame back = w.Reopen(path);
                 Assert.Equal(new PointF(200, 140), Node(back, Doc(back).Brix.Single()).Position);
             });
         }

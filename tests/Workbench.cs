@@ -209,5 +209,15 @@ namespace DranoNo.Tests
             Answer(path);
             Click("btnFileSaveAs");
         }
+
+        /// <summary>File ▸ Save As to the path, Close, then File ▸ Open of it: the reopened document's frame.</summary>
+        public ViewFrame Reopen(string path)
+        {
+            SaveAs(path);
+            Click("btnFileClose");
+            Answer(path);
+            Click("btnFileOpen");
+            return Frames.Last();
+        }
     }
 }

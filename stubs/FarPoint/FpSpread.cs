@@ -11,7 +11,7 @@ using FarPoint.Win.Spread.Model;
 namespace FarPoint.Win.Spread
 {
     /// <summary>A spreadsheet control: a DataGridView showing the active (first) sheet.</summary>
-    public class FpSpread : Control, ISupportInitialize
+    public partial class FpSpread : Control, ISupportInitialize
     {
         private readonly DataGridView mGrid = new DataGridView
         {
@@ -145,6 +145,7 @@ namespace FarPoint.Win.Spread
                     for (int c = 0; c < s.ColumnCount; c++) UpdateCell(s, r, c);
                 }
                 ApplyOptions();
+                if (s.DataAutoSizeColumns && rows > 0) mGrid.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
             });
         }
 
@@ -289,7 +290,7 @@ namespace FarPoint.Win.Spread
         }
 
         /// <summary>Copies the selected block's texts, tab-separated.</summary>
-        private void Copy()
+        internal void Copy()
         {
             SheetView s = ActiveSheet;
             CellRange[] ranges = Selections(s);
@@ -475,5 +476,13 @@ namespace FarPoint.Win
             if (lines.Count > 0 && lines[lines.Count - 1].Length == 0) lines.RemoveAt(lines.Count - 1);
             return lines.Select(l => l.Split('\t')).ToList();
         }
+    }
+}
+
+namespace FarPoint.Win.Spread
+{
+    /// <summary>A column's new width (the spread raises no such event here).</summary>
+    public class ColumnWidthChangedEventArgs : EventArgs
+    {
     }
 }

@@ -17,7 +17,7 @@ namespace FarPoint.Win.Spread
     }
 
     /// <summary>One sheet: a table of cells with column and row headers.</summary>
-    public class SheetView : ISupportInitialize
+    public partial class SheetView : ISupportInitialize
     {
         private readonly List<CellData[]> mRows = new List<CellData[]>();
         private readonly List<Column> mColumns = new List<Column>();
@@ -197,10 +197,12 @@ namespace FarPoint.Win.Spread
 
         internal Cell(Func<int, int, CellData> at, Action<int, int> changed, int row, int column, int row2, int column2)
         {
-            if (row2 < row || column2 < column) throw new ArgumentOutOfRangeException(nameof(row2));
+            // A block that ends just before it starts (no rows or no columns) holds no cells.
+            if (row2 < row - 1 || column2 < column - 1) throw new ArgumentOutOfRangeException(nameof(row2));
             mAt = at;
             mChanged = changed;
             mRow = row; mColumn = column; mRow2 = row2; mColumn2 = column2;
+            if (row2 < row || column2 < column) return;
             mAt(row, column);
             mAt(row2, column2);
         }

@@ -41,8 +41,8 @@ namespace AnalysisDocView.Editors
         void DisplayValue(IIntProperty ip, MetaValueSet mvs)
         {
             mIsInt = true;
-            cmbDistributions.Items.Add(DistributionTypes.Equal);
-            cmbDistributions.Items.Add(DistributionTypes.Gaussian);
+            cmbDistributions.Items.Add(DistributionTypes.DiscreteUniform);
+            cmbDistributions.Items.Add(DistributionTypes.Normal);
             // Ranges are set before any Value, because a NumericUpDown rejects a value outside
             // Minimum..Maximum.
             numLower.Minimum = ip.LowerBound;
@@ -57,24 +57,24 @@ namespace AnalysisDocView.Editors
             chkRandomUnits.Visible = (ip.Units != null && ip.Units.Count > 0);
             if (mvs != null)
             {
-                DistributionTypes dist = (DistributionTypes)mvs[MetaValueSetKeys.DistributionType];
+                DistributionTypes dist = (DistributionTypes)mvs[MetaValueSetKeys.Distribution];
                 // Setting SelectedItem raises SelectedIndexChanged, which sets which spread
                 // controls are visible and mUseDelta, so the items must already be in the list.
                 cmbDistributions.SelectedItem = dist;
                 if (chkRandomUnits.Visible)
                 {
-                    chkRandomUnits.Checked = (bool)mvs[MetaValueSetKeys.RandomUnits];
+                    chkRandomUnits.Checked = (bool)mvs[MetaValueSetKeys.RandomizeUnits];
                 }
-                numLower.Value = (int)mvs[MetaValueSetKeys.Lower];
-                numUpper.Value = (int)mvs[MetaValueSetKeys.Upper];
-                numDelta.Value = (int)mvs[MetaValueSetKeys.Delta];
+                numLower.Value = (int)mvs[MetaValueSetKeys.First];
+                numUpper.Value = (int)mvs[MetaValueSetKeys.Last];
+                numDelta.Value = (int)mvs[MetaValueSetKeys.Sigma];
                 // The slider only covers 0..100 percent, so a stored delta is clamped into it: 250
                 // gives 100, -5 gives 0, 30 gives 30.
                 sliderSigma.Value = ((int)numDelta.Value < 0 ? 0 : (int)numDelta.Value > 100 ? 100 : (int)numDelta.Value);
             }
             else
             {
-                cmbDistributions.SelectedItem = DistributionTypes.Equal;
+                cmbDistributions.SelectedItem = DistributionTypes.DiscreteUniform;
                 numLower.Value = ip.LowerBound;
                 numUpper.Value = ip.UpperBound;
                 numDelta.Value = 0;
@@ -86,8 +86,8 @@ namespace AnalysisDocView.Editors
 
         void DisplayValue(IDoubleProperty dp, MetaValueSet mvs)
         {
-            cmbDistributions.Items.Add(DistributionTypes.Equal);
-            cmbDistributions.Items.Add(DistributionTypes.GaussianPercent);
+            cmbDistributions.Items.Add(DistributionTypes.ContinuousUniform);
+            cmbDistributions.Items.Add(DistributionTypes.Normal);
             // Double bounds become decimal because NumericUpDown holds decimal values.
             numLower.Minimum = Convert.ToDecimal(dp.LowerBound);
             numLower.Maximum = Convert.ToDecimal(dp.UpperBound);
@@ -98,22 +98,22 @@ namespace AnalysisDocView.Editors
             chkRandomUnits.Visible = (dp.Units != null && dp.Units.Count > 0);
             if (mvs!=null)
             {
-                DistributionTypes dist = (DistributionTypes)mvs[MetaValueSetKeys.DistributionType];
+                DistributionTypes dist = (DistributionTypes)mvs[MetaValueSetKeys.Distribution];
                 cmbDistributions.SelectedItem = dist;
                 if (chkRandomUnits.Visible)
                 {
-                    chkRandomUnits.Checked = (bool)mvs[MetaValueSetKeys.RandomUnits];
+                    chkRandomUnits.Checked = (bool)mvs[MetaValueSetKeys.RandomizeUnits];
                 }
-                numLower.Value = Convert.ToDecimal(mvs[MetaValueSetKeys.Lower]);
-                numUpper.Value = Convert.ToDecimal(mvs[MetaValueSetKeys.Upper]);
-                numDelta.Value = Convert.ToDecimal(mvs[MetaValueSetKeys.Delta]);
+                numLower.Value = Convert.ToDecimal(mvs[MetaValueSetKeys.First]);
+                numUpper.Value = Convert.ToDecimal(mvs[MetaValueSetKeys.Last]);
+                numDelta.Value = Convert.ToDecimal(mvs[MetaValueSetKeys.Sigma]);
                 // Same 0..100 clamp as the whole-number case; the fraction is dropped first, so
                 // 12.9 gives 12.
                 sliderSigma.Value = ((int)numDelta.Value < 0 ? 0 : (int)numDelta.Value > 100 ? 100 : (int)numDelta.Value);
             }
             else
             {
-                cmbDistributions.SelectedItem = DistributionTypes.Equal;
+                cmbDistributions.SelectedItem = DistributionTypes.ContinuousUniform;
                 numLower.Value = Convert.ToDecimal(dp.LowerBound);
                 numUpper.Value = Convert.ToDecimal(dp.UpperBound);
                 numDelta.Value = 0;
@@ -122,13 +122,13 @@ namespace AnalysisDocView.Editors
         }
 
         /// <summary>
-        /// Only Gaussian shows the choice between a fixed delta and a percentage; any other
+        /// Only Normal (Gaussian) shows the choice between a fixed delta and a percentage; any other
         /// distribution hides the delta entry and clears mUseDelta.
         /// </summary>
         private void cmbDistributions_SelectedIndexChanged(object sender, EventArgs e)
         {
             DistributionTypes dist = (DistributionTypes)cmbDistributions.SelectedItem;
-            if (dist == DistributionTypes.Gaussian)
+            if (dist == DistributionTypes.Normal)
             {
                 chkSigmaAsPct.Visible = true;
                 if (chkSigmaAsPct.Checked)
@@ -170,26 +170,26 @@ namespace AnalysisDocView.Editors
                 MetaValueSet rv = null;
                 if (mIsInt)
                 {
-                rv = new MetaValueSet(PropertyType.IntProperty);
+                rv = new MetaValueSet(PropertyType.Int);
 
                     rv[MetaValueSetKeys.Mode] = mMode;
-                    rv[MetaValueSetKeys.Lower] = (int)numLower.Value;
-                    rv[MetaValueSetKeys.Upper] = (int)numUpper.Value;
-                    rv[MetaValueSetKeys.Delta] = delta;
-                    rv[MetaValueSetKeys.SigmaAsPercentOfInitialValue] = chkSigmaAsPct.Checked;
-                    rv[MetaValueSetKeys.RandomUnits] = chkRandomUnits.Checked;
-                    rv[MetaValueSetKeys.DistributionType] = cmbDistributions.SelectedItem;
+                    rv[MetaValueSetKeys.First] = (int)numLower.Value;
+                    rv[MetaValueSetKeys.Last] = (int)numUpper.Value;
+                    rv[MetaValueSetKeys.Sigma] = delta;
+                    rv[MetaValueSetKeys.SigmaAsPct] = chkSigmaAsPct.Checked;
+                    rv[MetaValueSetKeys.RandomizeUnits] = chkRandomUnits.Checked;
+                    rv[MetaValueSetKeys.Distribution] = cmbDistributions.SelectedItem;
                 }
                 else
                 {
-                    rv = new MetaValueSet(PropertyType.DoubleProperty);
+                    rv = new MetaValueSet(PropertyType.Double);
                     rv[MetaValueSetKeys.Mode] = mMode;
-                    rv[MetaValueSetKeys.Lower] = (Double)numLower.Value;
-                    rv[MetaValueSetKeys.Upper] = (Double)numUpper.Value;
-                    rv[MetaValueSetKeys.Delta] = delta;
-                    rv[MetaValueSetKeys.SigmaAsPercentOfInitialValue] = chkSigmaAsPct.Checked;
-                    rv[MetaValueSetKeys.RandomUnits] = chkRandomUnits.Checked;
-                    rv[MetaValueSetKeys.DistributionType] = cmbDistributions.SelectedItem;
+                    rv[MetaValueSetKeys.First] = (Double)numLower.Value;
+                    rv[MetaValueSetKeys.Last] = (Double)numUpper.Value;
+                    rv[MetaValueSetKeys.Sigma] = delta;
+                    rv[MetaValueSetKeys.SigmaAsPct] = chkSigmaAsPct.Checked;
+                    rv[MetaValueSetKeys.RandomizeUnits] = chkRandomUnits.Checked;
+                    rv[MetaValueSetKeys.Distribution] = cmbDistributions.SelectedItem;
                 }
                 
                 return rv;

@@ -46,37 +46,37 @@ namespace AnalysisDocView.Editors
             get
             {
                 MetaValueSet set = new MetaValueSet(mType);
-                set[MetaValueSetKeys.eVariableMode] = VariableMode.eRandomInRange;
-                set[MetaValueSetKeys.eUseX] = chkUse1.Checked;
+                set[MetaValueSetKeys.Mode] = VariableMode.DeltaValue;
+                set[MetaValueSetKeys.Randomize] = chkUse1.Checked;
                 // Limit keys for an axis are present only when its Use flag is true, so readers
-                // must check eUseX or eUseY first.
+                // must check Randomize or Randomize2 first.
                 if(chkUse1.Checked)
                 {
                     // For any other mType no X limits are written, only the distribution and the
                     // sigma.
-                    if(mType == PropertyType.ePairOfInt)
+                    if(mType == PropertyType.TimeSeries)
                     {
-                        set[MetaValueSetKeys.eLowerInt] = Convert.ToInt32(numLowerX.Value);
-                        set[MetaValueSetKeys.eUpperInt] = Convert.ToInt32(numUpperX.Value);
+                        set[MetaValueSetKeys.First] = Convert.ToInt32(numLowerX.Value);
+                        set[MetaValueSetKeys.Last] = Convert.ToInt32(numUpperX.Value);
                     }
-                    else if(mType == PropertyType.ePairOfDate)
+                    else if(mType == PropertyType.CalendarSeries)
                     {
                         // Date limits reuse the int limit keys, so these entries hold DateTime
                         // values, not ints.
-                        set[MetaValueSetKeys.eLowerInt] = lowerDateX.Value;
-                        set[MetaValueSetKeys.eUpperInt] = upperDateX.Value;
+                        set[MetaValueSetKeys.First] = lowerDateX.Value;
+                        set[MetaValueSetKeys.Last] = upperDateX.Value;
                     }
                     // SelectedItem is null if nothing was chosen, and that null is stored.
-                    set[MetaValueSetKeys.eDistributionTypeX] = cmbDistX.SelectedItem;
-                    set[MetaValueSetKeys.eSigmaVariationX] = slideSigmaX.Value;
+                    set[MetaValueSetKeys.Distribution] = cmbDistX.SelectedItem;
+                    set[MetaValueSetKeys.Sigma] = slideSigmaX.Value;
                 }
-                set[MetaValueSetKeys.eUseY] = chkUse2.Checked;
+                set[MetaValueSetKeys.Randomize2] = chkUse2.Checked;
                 if(chkUse2.Checked)
                 {
-                    set[MetaValueSetKeys.eLowerDouble] = Convert.ToDouble(numLowerY.Value);
-                    set[MetaValueSetKeys.eUpperDouble] = Convert.ToDouble(numUpperY.Value);
-                    set[MetaValueSetKeys.eDistributionTypeY] = cmbDistY.SelectedItem;
-                    set[MetaValueSetKeys.eSigmaVariationY] = slideSigmaY.Value;
+                    set[MetaValueSetKeys.First2] = Convert.ToDouble(numLowerY.Value);
+                    set[MetaValueSetKeys.Last2] = Convert.ToDouble(numUpperY.Value);
+                    set[MetaValueSetKeys.Distribution2] = cmbDistY.SelectedItem;
+                    set[MetaValueSetKeys.Sigma2] = slideSigmaY.Value;
                 }
 
                 return set;

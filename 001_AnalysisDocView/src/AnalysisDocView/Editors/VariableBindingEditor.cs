@@ -52,7 +52,7 @@ namespace AnalysisDocView.Editors {
 				// The dialog opens only when the application, host document and bound property
 				// info are all present; a missing owner alone does not prevent it.
 				if (iAppUI != null && vbi != null && vbPropInfo != null) {
-					Type propType = vb != null ? vb.BoundPropertyType : null;
+					var propType = vb != null ? vb.BoundPropertyType : RenvoDor.Properties.PropertyType.None;
 					dlg = new VariableBindEditDlg(iAppUI, vbi, vbPropInfo);
 					if (dlg.ShowDialog() == DialogResult.OK) {
 						return dlg.PropertyInfo;

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using DranoNo.Analysis;
+using DranoNo.Analysis.Value;
+using DranoNo.Documents;
+using DranoNo.Platform;
+using RenvoDor.Model;
+using RenvoDor.Platform;
+using RenvoDor.Properties.Value;
+using Xunit;
+
+namespace DranoNo.Tests
+{
+    /// <summary>
+    /// Monte Carlo and solution-matrix analyses (001) of a small BeerGame chain, made from the
+    /// add-ins' own templates and run by the process manager as the Simulation Control runs them.
+    /// </summary>
+    public class AnalysisTests
+    {
+        /// <summary>The program with the add-ins of its folder loaded (core, BeerGame, analysis).</summary>
+        private static readonly TestApp App = TestApp.Load(AppDomain.CurrentDomain.BaseDirectory);
+
+        private static readonly Guid MonteCarlo = new Guid("95a81baf-e0cd-4d6b-8a24-3dabf5851c32");
+        private static readonly Guid BeerGameDoc = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
+        private static readonly Guid WarehouseId = new Guid("57ac0921-fc3d-4076-9fef-c028b314d2f3");
+        private static readonly Guid CustomerId = new Guid("3ee98ad3-6815-4a36-abe2-321f109ca224");
+        private static readonly Guid LinkId = new Guid("f3fd3a5e-8840-4b30-afe8-00d5024ddc0a");
+        private const int Inventory = 1, DesiredCoverage = 12;
+        private const double End = 10, MinOrderProcTime = 2;
+
+        [Fact]
+        public void AMonteCarloRunGivesTheStatisticsOfItsCasesWithTheDrawnValuesInTheirRange()
+        {
+            IBrix warehouse;
+            DranoNoAnalysisDoc analysis = NewAnalysis(MonteCarlo, out warehouse);
+            analysis.SetValue("Definition.Iterations", 6);
+            AddVariable(analysis, warehouse, "Definition.SafetyStockCoverage", VariableMode.ContinuousRange, 1.0, 5.0, null);
+            ISubscriptionBrix inventory = AddSubscription(analysis, warehouse, Inventory);
+            ISubscriptionBrix coverage = AddSubscription(analysis, warehouse, DesiredCoverage);
+
+            List<List<double>>[] cases = Run(analysis, inventory, coverage);
+
+            // Each case keeps one drawn coverage (1 to 5, plus the 2 weeks of order processing).
+            Assert.Equal(6, cases[1].Count);
+            foreach (List<double> run in cases[1])
+            {
+                Assert.All(run, v => Assert.InRange(v, 1 + MinOrderProcTime, 5 + MinOrderProcTime));
+                Assert.Single(run.Distinct());
+            }
+            Assert.True(cases[1].Select(r => r[0]).Distinct().Count() > 1, "every case drew the same value");
+
+            DataTable stats = inventory.SubscriptionData.Tables["Statistics"];
+            Assert.Equal((int)End + 1, stats.Rows.Count);
+            foreach (DataRow row in stats.Rows)
+            {
+                int t = (int)(double)row["Time"];
+                double[] values = cases[0].Select(r => r[t]).ToArray();
+                double avg = values.Average();
+                Assert.Equal(values.Min(), (double)row["Min"], 9);
+                Assert.Equal(values.Max(), (double)row["Max"], 9);
+                Assert.Equal(avg, (double)row["Avg"], 9);
+                Assert.Equal(Math.Sqrt(values.Sum(v => (v - avg) * (v - avg)) / (values.Length - 1)), (double)row["StdDev"], 9);
+            }
+            Assert.True(stats.Rows.Cast<DataRow>().Any(r => (double)r["StdDev"] > 0), "the cases did not differ");
+            Assert.Equal((int)End + 1, coverage.SubscriptionData.Tables["Statistics"].Rows.Count);
+        }
+
+        /// <summary>A saved BeerGame chain (warehouse supplying a customer) and a new analysis document of the template on it.</summary>
+        private static DranoNoAnalysisDoc NewAnalysis(Guid template, out IBrix warehouse)
+        {
+            DranoNoBrixDoc model = (DranoNoBrixDoc)App.DocManager.NewDocument(App.DocManager.GetDocTemplate(BeerGameDoc));
+            warehouse = App.BrixManager.GetBrixTemplate(WarehouseId).CreateBrix(model, null);
+            IBrix customer = App.BrixManager.GetBrixTemplate(CustomerId).CreateBrix(model, null);
+            model.AddBrix(null, warehouse);
+            model.AddBrix(null, customer);
+            IConnection link = App.BrixManager.GetConnectionTemplate(LinkId).CreateConnection(model, null);
+            link.From = warehouse;
+            link.FromAssociation = "Shipments";
+            link.To = customer;
+            link.ToAssociation = "Orders";
+            model.AddConnection(null, link);
+            model.SetValue("Simulation.EndTime", End);
+
+            DranoNoAnalysisDoc analysis = (DranoNoAnalysisDoc)App.DocManager.NewDocument(App.DocManager.GetDocTemplate(template));
+            analysis.ReferenceDocumentId = model.Id;
+            analysis.ReferenceDocTemplateId = model.TemplateId;
+            return analysis;
+        }
+
+        private static void AddVariable(DranoNoAnalysisDoc analysis, IBrix target, string property, VariableMode mode, double first, double last, double? step)
+        {
+            IBrix variable = App.BrixManager.GetBrixTemplate(VariableBrixTemplate.ReferenceTemplateId).CreateBrix(analysis, null);
+            Assert.True(analysis.AddBrix(null, variable));
+            BoundPropertyInfo bind = new BoundPropertyInfo();
+            bind.SetInfo(target.Template, target.Template.GetProperty(property));
+            variable.SetValue("Configuration.Bind", bind);
+            variable.SetValue("Configuration.Instance", new ReferenceBrixDataCollection { target.Id });
+            variable.SetValue("Configuration.Mode", mode.ToString());
+            MetaValueSet settings = new MetaValueSet(RenvoDor.Properties.PropertyType.Double);
+            settings[MetaValueSetKeys.Mode] = mode;
+            settings[MetaValueSetKeys.First] = first;
+            settings[MetaValueSetKeys.Last] = last;
+            if (step.HasValue)
+                settings[MetaValueSetKeys.Step] = step.Value;
+            variable.SetValue("Configuration.Var", settings);
+        }
+
+        private static ISubscriptionBrix AddSubscription(DranoNoAnalysisDoc analysis, IBrix target, int publication)
+        {
+            IBrix subscription = App.BrixManager.GetBrixTemplate(SubscriptionBrixTemplate.ReferenceTemplateId).CreateBrix(analysis, null);
+            Assert.True(analysis.AddBrix(null, subscription));
+            subscription.SetValue("Configuration.Bind", new BoundResultInfo(target.Template, publication));
+            subscription.SetValue("Configuration.Instance", new ReferenceBrixDataCollection { target.Id });
+            return (ISubscriptionBrix)subscription;
+        }
+
+        /// <summary>
+        /// Runs the analysis; the values that each subscription brix recorded, per case (solution)
+        /// by time step, as they stand once the cases have run and before their statistics replace them.
+        /// </summary>
+        private static List<List<double>>[] Run(DranoNoAnalysisDoc analysis, params ISubscriptionBrix[] subscriptions)
+        {
+            DataSet[] recorded = new DataSet[subscriptions.Length];
+            ProcessProgressedDelegate progressed = (p, d, pct) =>
+            {
+                for (int i = 0; i < subscriptions.Length; i++)
+                    if (subscriptions[i].SubscriptionData.Tables["Results"] != null)
+                        recorded[i] = subscriptions[i].SubscriptionData.Copy();
+            };
+            IProcessManager processes = App.ProcessManager;
+            processes.ProcessProgressed += progressed;
+            try
+            {
+                Guid id = processes.InitProcess(App.DocManager, analysis);
+                processes.Run(id);
+                processes.Kill(id);
+            }
+            finally
+            {
+                processes.ProcessProgressed -= progressed;
+            }
+            return recorded.Select(data => data.Tables["Results"].Rows.Cast<DataRow>().GroupBy(r => (int)r["Key"])
+                .Select(g => g.OrderBy(r => (double)r["Time"]).Select(r => Convert.ToDouble(r["Values"])).ToList()).ToList()).ToArray();
+        }
+
+    }
+}

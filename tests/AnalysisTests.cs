@@ -24,6 +24,7 @@ namespace DranoNo.Tests
         private static readonly TestApp App = TestApp.Load(AppDomain.CurrentDomain.BaseDirectory);
 
         private static readonly Guid MonteCarlo = new Guid("95a81baf-e0cd-4d6b-8a24-3dabf5851c32");
+        private static readonly Guid SolutionMatrix = new Guid("c2fb63dc-5513-4352-9b5a-870b18521b0b");
         private static readonly Guid BeerGameDoc = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
         private static readonly Guid WarehouseId = new Guid("57ac0921-fc3d-4076-9fef-c028b314d2f3");
         private static readonly Guid CustomerId = new Guid("3ee98ad3-6815-4a36-abe2-321f109ca224");
@@ -66,6 +67,21 @@ namespace DranoNo.Tests
             }
             Assert.True(stats.Rows.Cast<DataRow>().Any(r => (double)r["StdDev"] > 0), "the cases did not differ");
             Assert.Equal((int)End + 1, coverage.SubscriptionData.Tables["Statistics"].Rows.Count);
+        }
+
+        [Fact]
+        public void ASolutionMatrixRunsOneCasePerCombinationOfTheVariablesValues()
+        {
+            IBrix warehouse;
+            DranoNoAnalysisDoc analysis = NewAnalysis(SolutionMatrix, out warehouse);
+            AddVariable(analysis, warehouse, "Definition.SafetyStockCoverage", VariableMode.DiscreteRange, 1.0, 3.0, 1.0);
+            AddVariable(analysis, warehouse, "Definition.MinOrderProcTime", VariableMode.DiscreteRange, 1.0, 2.0, 1.0);
+            ISubscriptionBrix coverage = AddSubscription(analysis, warehouse, DesiredCoverage);
+
+            List<List<double>> cases = Run(analysis, coverage)[0];
+
+            // Coverage = order processing time + safety stock: 1..3 + 1..2, each pair once.
+            Assert.Equal(new[] { 2.0, 3, 3, 4, 4, 5 }, cases.Select(r => r[0]).OrderBy(v => v));
         }
 
         /// <summary>A saved BeerGame chain (warehouse supplying a customer) and a new analysis document of the template on it.</summary>

@@ -1,5 +1,7 @@
 using DranoNo.Analysis;
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
@@ -78,7 +80,7 @@ namespace DranoNo.Analysis.SolutionMatrix
             }
             else
             {
-                for (int i = 1, n = 0; n < i; n++)
+                foreach (object value in Values(vs))
                 {
                     Solution cpy = new Solution();
                     cpy.SolutionDecoderId = mSpace.SolutionDecoderId;
@@ -91,7 +93,42 @@ namespace DranoNo.Analysis.SolutionMatrix
                             cpy.Values.Add(val);
                         }
                     }
+                    cpy.Values.Add(value);
+                    AppendValueToCase(cpy, callerVSIndex);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The values a value set takes: each item of a collection; First to Last by Step (1 when
+        /// not set) for a range; otherwise the reference value alone.
+        /// </summary>
+        private static IEnumerable<object> Values(IValueSet vs)
+        {
+            VariableMode mode = vs[MetaValueSetKeys.Mode] is VariableMode ? (VariableMode)vs[MetaValueSetKeys.Mode] : VariableMode.None;
+            IEnumerable items = vs[MetaValueSetKeys.Collection] as IEnumerable;
+            if (mode == VariableMode.Collection && items != null)
+            {
+                foreach (object item in items)
+                    yield return item;
+            }
+            else if ((mode == VariableMode.ContinuousRange || mode == VariableMode.DiscreteRange) && vs[MetaValueSetKeys.First] != null && vs[MetaValueSetKeys.Last] != null)
+            {
+                double first = Convert.ToDouble(vs[MetaValueSetKeys.First]);
+                double last = Convert.ToDouble(vs[MetaValueSetKeys.Last]);
+                double step = vs[MetaValueSetKeys.Step] != null ? Convert.ToDouble(vs[MetaValueSetKeys.Step]) : 1.0;
+                int count = step > 0 ? (int)Math.Floor((last - first) / step + 1e-9) + 1 : 1;
+                for (int i = 0; i < count; i++)
+                {
+                    if (vs.Type == RenvoDor.Properties.PropertyType.Int)
+                        yield return (int)Math.Round(first + i * step);
+                    else
+                        yield return first + i * step;
+                }
+            }
+            else
+            {
+                yield return vs.ReferenceValue;
             }
         }
 

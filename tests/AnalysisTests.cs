@@ -84,6 +84,29 @@ namespace DranoNo.Tests
             Assert.Equal(new[] { 2.0, 3, 3, 4, 4, 5 }, cases.Select(r => r[0]).OrderBy(v => v));
         }
 
+        [Fact]
+        public void AnAnalysisSavesAndReopensWithItsSettingsAndResults()
+        {
+            IBrix warehouse;
+            DranoNoAnalysisDoc analysis = NewAnalysis(MonteCarlo, out warehouse);
+            analysis.SetValue("Definition.Iterations", 3);
+            AddVariable(analysis, warehouse, "Definition.SafetyStockCoverage", VariableMode.ContinuousRange, 1.0, 5.0, null);
+            AddSubscription(analysis, warehouse, Inventory);
+            Run(analysis, analysis.SubscriptionBrix.ToArray());
+            string path = Path.Combine(TestData.NewFolder(), "analysis.mca");
+            App.DocManager.SaveDocumentAs(analysis, path);
+            App.DocManager.ReleaseDocument(analysis);
+
+            DranoNoAnalysisDoc reopened = (DranoNoAnalysisDoc)App.DocManager.LoadDocument(path);
+            Assert.Equal(analysis.ReferenceDocumentId, reopened.ReferenceDocumentId);
+            Assert.Equal(3, reopened.GetValue("Definition.Iterations"));
+            IVariableBrix variable = reopened.Variables.Single();
+            Assert.Equal(5.0, variable.VariableSettings[MetaValueSetKeys.Last]);
+            Assert.Equal("Definition.SafetyStockCoverage", variable.BoundProperty);
+            DataTable stats = reopened.SubscriptionBrix.Single().SubscriptionData.Tables["Statistics"];
+            Assert.Equal((int)End + 1, stats.Rows.Count);
+        }
+
         /// <summary>A saved BeerGame chain (warehouse supplying a customer) and a new analysis document of the template on it.</summary>
         private static DranoNoAnalysisDoc NewAnalysis(Guid template, out IBrix warehouse)
         {

@@ -171,8 +171,10 @@ namespace DranoNo.Extensions
 
 		private void DocViewManager_DocOpened(object sender, DocEventArgs e)
 		{
+			// Analysis documents run their template's processes on their reference model.
 			if (e.Document.Type == DocType.Model || 
-				e.Document.Type == DocType.BrixFunction)
+				e.Document.Type == DocType.BrixFunction ||
+				e.Document.Type == DocType.Analysis)
 			{
 				cmbModels.Items.Add(e.Document);
 			}

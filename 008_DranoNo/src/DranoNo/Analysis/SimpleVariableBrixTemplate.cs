@@ -58,6 +58,7 @@ namespace DranoNo.Analysis
 
 			// Name
 			Name = "Simple Variable";
+			TemplateType = RenvoDor.Platform.TemplateType.Standard;
 
 			// Description
 			Description = "Represents a simple variable definition that is not bound to any element of a data model.";

@@ -65,14 +65,15 @@ namespace DranoNo.Analysis
         }
 
         /// <summary>
-        /// Does not call base.InitCore, so TemplateType and BrixInstance come from elsewhere rather
-        /// than being set to the abstract values.
+        /// Does not call base.InitCore, so BrixInstance comes from the parent template rather than
+        /// being set here.
         /// </summary>
         protected override void InitCore()
         {
             Id = RefTemplateId;
             ParentId = SubscriptionBaseTemplate.ReferenceTemplateId;
             Name = "Template Subscription";
+            TemplateType = RenvoDor.Platform.TemplateType.Standard;
             Description = "This BRIX is used to establish a connection to an observable property contained in a model or analysis. It is applied to all instances of the bound template.";
 
             Platform.AuthorInformation author = new Platform.AuthorInformation();

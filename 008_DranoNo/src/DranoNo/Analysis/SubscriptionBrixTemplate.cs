@@ -21,6 +21,7 @@ namespace DranoNo.Analysis
 			Id = SubscriptionBrixTemplate.ReferenceTemplateId;
 			ParentId = SubscriptionBaseTemplate.ReferenceTemplateId;
 			Name = "Subscription";
+			TemplateType = RenvoDor.Platform.TemplateType.Standard;
 			Description = "This BRIX is used to establish a connection to an observable property contained in a model or analysis.";
 			Publisher = new AuthorInformation()
 			{

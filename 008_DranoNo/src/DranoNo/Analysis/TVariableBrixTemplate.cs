@@ -25,6 +25,7 @@ namespace DranoNo.Analysis
 			Id = TVariableBrixTemplate.ReferenceTemplateId;
 			ParentId = VariableBaseTemplate.ReferenceTemplateId;
 			Name = "Template Variable";
+			TemplateType = RenvoDor.Platform.TemplateType.Standard;
 			Description = "Represents a variable that defines how a value in a brix template can be modified.";
 			Publisher = new AuthorInformation()
 			{

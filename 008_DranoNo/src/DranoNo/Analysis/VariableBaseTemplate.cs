@@ -117,6 +117,10 @@ namespace DranoNo.Analysis
                                                     null, false,
                                                     Visibility.Visible, true);
 
+            // Stamps the publisher's version on new variables: a brix without it is converted on
+            // load, which drops its settings (a value set is no EmptyValue, the declared type).
+            TemplateVersion = TemplateVersion;
+
             AddProperty(boundprop);
             AddProperty(mode);
             AddProperty(notes);

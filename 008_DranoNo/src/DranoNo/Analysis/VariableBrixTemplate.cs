@@ -27,6 +27,7 @@ namespace DranoNo.Analysis
 			Id = VariableBrixTemplate.ReferenceTemplateId;
 			ParentId = VariableBaseTemplate.ReferenceTemplateId;
 			Name = "Variable";
+			TemplateType = RenvoDor.Platform.TemplateType.Standard;
 			Description = "Represents a variable that defines how a value in a brix instance can be modified as part of an analysis.";
 			Publisher = new AuthorInformation()
 			{

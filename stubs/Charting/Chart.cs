@@ -31,6 +31,13 @@ namespace System.Windows.Forms.DataVisualization.Charting
             Controls.Add(mSurface);
         }
 
+        /// <summary>The drawing fills the chart, also where Mono's layout leaves it at its first size.</summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            mSurface.Bounds = ClientRectangle;
+        }
+
         public ChartItems<ChartArea> ChartAreas { get; private set; }
         public ChartItems<Legend> Legends { get; private set; }
         public ChartItems<Series> Series { get; private set; }

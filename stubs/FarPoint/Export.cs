@@ -39,11 +39,11 @@ namespace FarPoint.Win.Spread
             if (Owner != null) Owner.Copy();
         }
 
-        /// <summary>Writes the cells' texts: cells joined by columnDelimiter, rows ended by rowDelimiter.</summary>
+        /// <summary>Writes the cells' texts: cells joined by columnDelimiter, rows ended by rowDelimiter; the column labels first when set and asked for.</summary>
         public bool SaveTextFile(string fileName, bool unformatted, IncludeHeaders headers, string rowDelimiter, string columnDelimiter, string cellDelimiter)
         {
             StringBuilder text = new StringBuilder();
-            if (headers == IncludeHeaders.ColumnHeadersCustomOnly || headers == IncludeHeaders.BothCustomOnly)
+            if ((headers == IncludeHeaders.ColumnHeadersCustomOnly || headers == IncludeHeaders.BothCustomOnly) && ColumnHeader.HasCustomLabels)
                 text.Append(string.Join(columnDelimiter, Enumerable.Range(0, ColumnCount).Select(c => ColumnHeader.Caption(c)))).Append(rowDelimiter);
             for (int r = 0; r < RowCount; r++)
                 text.Append(string.Join(columnDelimiter, Enumerable.Range(0, ColumnCount).Select(c => unformatted ? Convert.ToString(GetValue(r, c)) : GetText(r, c)))).Append(rowDelimiter);

@@ -309,6 +309,12 @@ namespace FarPoint.Win.Spread
             return d;
         }
 
+        /// <summary>Whether any label was set (rather than shown automatically).</summary>
+        internal bool HasCustomLabels
+        {
+            get { foreach (CellData d in mLabels.Values) if (d.Value != null) return true; return false; }
+        }
+
         /// <summary>The label shown: the one set, else letters for columns and numbers for rows unless blank.</summary>
         internal string Caption(int index)
         {

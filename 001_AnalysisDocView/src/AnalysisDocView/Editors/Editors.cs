@@ -17,17 +17,23 @@ using RenvoDor.Properties.Value;
 namespace AnalysisDocView.Editors
 {
 	/// <summary>
-	/// Opens the variable's settings dialog for its bound property: limits, distribution and spread
-	/// of a number (<see cref="RandomScalarEditDlg"/>), or of the times and values of a series
-	/// (<see cref="RandomValueSeriesDlg"/>), in the variable's generation method.
+	/// An editor that opens a dialog for the property of a brix in the grid.
 	/// </summary>
-	public class VariableSettingsEditor : DranoNoEditor
+	public abstract class ModalEditor : DranoNoEditor
 	{
 		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
 		{
 			return context != null && context.Instance != null ? UITypeEditorEditStyle.Modal : base.GetEditStyle(context);
 		}
+	}
 
+	/// <summary>
+	/// Opens the variable's settings dialog for its bound property: limits, distribution and spread
+	/// of a number (<see cref="RandomScalarEditDlg"/>), or of the times and values of a series
+	/// (<see cref="RandomValueSeriesDlg"/>), in the variable's generation method.
+	/// </summary>
+	public class VariableSettingsEditor : ModalEditor
+	{
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
 			VariableBrix vb = GetOwner(context) as VariableBrix;
@@ -65,13 +71,8 @@ namespace AnalysisDocView.Editors
 	/// Picks the instances of the bound template in the reference model that a variable changes or
 	/// a subscription records.
 	/// </summary>
-	public class InstancesEditor : DranoNoEditor
+	public class InstancesEditor : ModalEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
-		{
-			return context != null && context.Instance != null ? UITypeEditorEditStyle.Modal : base.GetEditStyle(context);
-		}
-
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
 			IPropertyOwner owner = GetOwner(context);
@@ -98,13 +99,8 @@ namespace AnalysisDocView.Editors
 	/// <summary>
 	/// Binds a subscription to a publication of a template of the reference model.
 	/// </summary>
-	public class SubscriptionBindingEditor : DranoNoEditor
+	public class SubscriptionBindingEditor : ModalEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
-		{
-			return context != null && context.Instance != null ? UITypeEditorEditStyle.Modal : base.GetEditStyle(context);
-		}
-
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
 			IAnalysisDocument doc = GetHost(context) as IAnalysisDocument;
@@ -126,13 +122,8 @@ namespace AnalysisDocView.Editors
 	/// Sets the property type of a variable bound to no model property (a simple variable), from the
 	/// types the analysis document supports.
 	/// </summary>
-	public class VariableTypeEditor : DranoNoEditor
+	public class VariableTypeEditor : ModalEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
-		{
-			return context != null && context.Instance != null ? UITypeEditorEditStyle.Modal : base.GetEditStyle(context);
-		}
-
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
 			IAnalysisDocument doc = GetHost(context) as IAnalysisDocument;
@@ -154,13 +145,8 @@ namespace AnalysisDocView.Editors
 	/// <summary>
 	/// Edits a variable's notes as multi-line text.
 	/// </summary>
-	public class NotesEditor : DranoNoEditor
+	public class NotesEditor : ModalEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
-		{
-			return context != null && context.Instance != null ? UITypeEditorEditStyle.Modal : base.GetEditStyle(context);
-		}
-
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
 			CDataValue notes = value as CDataValue;

@@ -129,6 +129,23 @@ namespace DranoNo.Tests
             return analysis;
         }
 
+        [Fact]
+        public void AnIntVariablesDeltaAsTheSettingsDialogStoresItDrawsAroundItsValue()
+        {
+            // The dialog stores the delta as an int for every property type.
+            MetaValueSet settings = new MetaValueSet(RenvoDor.Properties.PropertyType.Int);
+            settings[MetaValueSetKeys.Mode] = VariableMode.DeltaValue;
+            settings[MetaValueSetKeys.First] = 0;
+            settings[MetaValueSetKeys.Last] = 100;
+            settings[MetaValueSetKeys.Sigma] = 3;
+            settings[MetaValueSetKeys.SigmaAsPct] = false;
+            settings[MetaValueSetKeys.RandomizeUnits] = false;
+            settings[MetaValueSetKeys.Distribution] = RenvoDor.Properties.DistributionTypes.DiscreteUniform;
+            int[] drawn = Enumerable.Range(0, 50).Select(i => (int)ValueGenerator.GetRandomValue(new ValueSet(settings, 20))).ToArray();
+            Assert.All(drawn, v => Assert.InRange(v, 17, 23));
+            Assert.True(drawn.Distinct().Count() > 1);
+        }
+
         private static void AddVariable(DranoNoAnalysisDoc analysis, IBrix target, string property, VariableMode mode, double first, double last, double? step)
         {
             IBrix variable = App.BrixManager.GetBrixTemplate(VariableBrixTemplate.ReferenceTemplateId).CreateBrix(analysis, null);

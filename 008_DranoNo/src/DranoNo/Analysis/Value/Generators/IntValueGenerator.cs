@@ -100,7 +100,7 @@ namespace DranoNo.Analysis.Value.Generators
             int min = (int)valueset[MetaValueSetKeys.First];
             int max = (int)valueset[MetaValueSetKeys.Last];
             var dist = (DistributionTypes)valueset[MetaValueSetKeys.Distribution];
-            double sigma = (double)valueset[MetaValueSetKeys.Sigma];
+            double sigma = Convert.ToDouble(valueset[MetaValueSetKeys.Sigma]);
             // These keys are required here; null values fail the unboxing and surface as the
             // caller's exception.
             bool sigPct = (bool)valueset[MetaValueSetKeys.SigmaAsPct];

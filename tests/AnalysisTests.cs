@@ -130,6 +130,36 @@ namespace DranoNo.Tests
         }
 
         [Fact]
+        public void ASeriesVariableDrawsItsValuesWithinTheLimitsOfItsSettingsDialog()
+        {
+            IBrix warehouse;
+            DranoNoAnalysisDoc analysis = NewAnalysis(MonteCarlo, out warehouse);
+            analysis.SetValue("Definition.Iterations", 4);
+            IBrix customer = ((IBrixDocument)App.DocManager.GetDocument(analysis.ReferenceDocumentId)).Brix.Single(b => b.TemplateId == CustomerId);
+            IBrix variable = App.BrixManager.GetBrixTemplate(VariableBrixTemplate.ReferenceTemplateId).CreateBrix(analysis, null);
+            Assert.True(analysis.AddBrix(null, variable));
+            BoundPropertyInfo bind = new BoundPropertyInfo();
+            bind.SetInfo(customer.Template, customer.Template.GetProperty("Definition.Orders"));
+            variable.SetValue("Configuration.Bind", bind);
+            variable.SetValue("Configuration.Instance", new ReferenceBrixDataCollection { customer.Id });
+            variable.SetValue("Configuration.Mode", VariableMode.DeltaValue.ToString());
+            // The orders (4, then 8) vary by the dialog's spread and are kept within 3 to 8.5.
+            using (var dialog = new global::AnalysisDocView.Editors.RandomValueSeriesDlg(customer.Template.GetProperty("Definition.Orders"), null))
+            {
+                System.Windows.Forms.Control[] controls = { (System.Windows.Forms.Control)Workbench.Field(dialog, "chkUse2"), (System.Windows.Forms.Control)Workbench.Field(dialog, "numLowerY"), (System.Windows.Forms.Control)Workbench.Field(dialog, "numUpperY") };
+                ((System.Windows.Forms.CheckBox)controls[0]).Checked = true;
+                ((System.Windows.Forms.NumericUpDown)controls[1]).Value = 3;
+                ((System.Windows.Forms.NumericUpDown)controls[2]).Value = 8.5m;
+                variable.SetValue("Configuration.Var", dialog.GetType().GetInterface("IVariableSettingDlg").GetProperty("Value").GetValue(dialog));
+            }
+            List<List<double>> orders = Run(analysis, AddSubscription(analysis, customer, 1))[0];
+
+            Assert.Equal(4, orders.Count);
+            Assert.All(orders.SelectMany(r => r), v => Assert.InRange(v, 3, 8.5));
+            Assert.True(orders.Select(r => r[0]).Distinct().Count() > 1, "every case drew the same orders");
+        }
+
+        [Fact]
         public void AnIntVariablesDeltaAsTheSettingsDialogStoresItDrawsAroundItsValue()
         {
             // The dialog stores the delta as an int for every property type.
@@ -141,7 +171,8 @@ namespace DranoNo.Tests
             settings[MetaValueSetKeys.SigmaAsPct] = false;
             settings[MetaValueSetKeys.RandomizeUnits] = false;
             settings[MetaValueSetKeys.Distribution] = RenvoDor.Properties.DistributionTypes.DiscreteUniform;
-            int[] drawn = Enumerable.Range(0, 50).Select(i => (int)ValueGenerator.GetRandomValue(new ValueSet(settings, 20))).ToArray();
+            var rng = new DranoNo.Simulation.Random.MT19937Generator();
+            int[] drawn = Enumerable.Range(0, 50).Select(i => (int)ValueGenerator.GetRandomValue(new ValueSet(settings, 20), rng)).ToArray();
             Assert.All(drawn, v => Assert.InRange(v, 17, 23));
             Assert.True(drawn.Distinct().Count() > 1);
         }

@@ -51,7 +51,7 @@ namespace AnalysisDocView.Editors
 					break;
 				case PropertyType.TimeSeries:
 				case PropertyType.CalendarSeries:
-					dlg = new RandomValueSeriesDlg();
+					dlg = new RandomValueSeriesDlg(meta, value as ICustomValue);
 					break;
 			}
 			if (dlg == null)

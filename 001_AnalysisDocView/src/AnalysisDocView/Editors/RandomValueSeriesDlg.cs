@@ -14,6 +14,65 @@ namespace AnalysisDocView.Editors
             InitializeComponent();
         }
 
+        /// <summary>
+        /// Settings of a time or calendar series variable: the times (numbers, or dates for a
+        /// calendar series) and the values each get limits, a distribution and a spread.
+        /// </summary>
+        public RandomValueSeriesDlg(IMetaProperty meta, ICustomValue value)
+            : this()
+        {
+            mType = meta.Type;
+            foreach (DistributionTypes type in new[] { DistributionTypes.Normal, DistributionTypes.ContinuousUniform, DistributionTypes.DiscreteUniform })
+            {
+                cmbDistX.Items.Add(type);
+                cmbDistY.Items.Add(type);
+            }
+            bool dates = mType == PropertyType.CalendarSeries;
+            lowerDateX.Visible = upperDateX.Visible = dates;
+            numLowerX.Visible = numUpperX.Visible = !dates;
+            foreach (NumericUpDown box in new[] { numLowerX, numUpperX, numLowerY, numUpperY })
+            {
+                box.Minimum = int.MinValue;
+                box.Maximum = int.MaxValue;
+            }
+            numLowerY.DecimalPlaces = numUpperY.DecimalPlaces = 2;
+            MetaValueSet set = value as MetaValueSet;
+            if (set == null || set.Type != mType)
+            {
+                cmbDistX.SelectedIndex = cmbDistY.SelectedIndex = 0;
+                numUpperX.Value = numUpperY.Value = int.MaxValue;
+            }
+            else
+            {
+                chkUse1.Checked = set[MetaValueSetKeys.Randomize] as bool? == true;
+                if (chkUse1.Checked)
+                {
+                    if (dates)
+                    {
+                        lowerDateX.Value = (DateTime)set[MetaValueSetKeys.First];
+                        upperDateX.Value = (DateTime)set[MetaValueSetKeys.Last];
+                    }
+                    else
+                    {
+                        SetValue(numLowerX, Convert.ToDouble(set[MetaValueSetKeys.First]), 0);
+                        SetValue(numUpperX, Convert.ToDouble(set[MetaValueSetKeys.Last]), int.MaxValue);
+                    }
+                    cmbDistX.SelectedItem = set[MetaValueSetKeys.Distribution];
+                    slideSigmaX.Value = Convert.ToInt32(set[MetaValueSetKeys.Sigma]);
+                }
+                chkUse2.Checked = set[MetaValueSetKeys.Randomize2] as bool? == true;
+                if (chkUse2.Checked)
+                {
+                    SetValue(numLowerY, Convert.ToDouble(set[MetaValueSetKeys.First2]), 0);
+                    SetValue(numUpperY, Convert.ToDouble(set[MetaValueSetKeys.Last2]), int.MaxValue);
+                    cmbDistY.SelectedItem = set[MetaValueSetKeys.Distribution2];
+                    slideSigmaY.Value = Convert.ToInt32(set[MetaValueSetKeys.Sigma2]);
+                }
+            }
+            group1.Enabled = chkUse1.Checked;
+            group2.Enabled = chkUse2.Checked;
+        }
+
         PropertyType mType;
         /// <summary>
         /// Falls back to errorVal when val does not fit a decimal (NaN, infinity, too large) or

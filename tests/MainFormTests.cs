@@ -130,5 +130,21 @@ namespace DranoNo.Tests
                 Assert.Contains(frame, w.Frames);
             });
         }
+
+        [Fact]
+        public void TheAnalysisTabMakesAnAnalysisOfTheSavedModelAndShowsAgainWithTheModel()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame model = w.NewDocument(Model);
+                w.SaveAs(Path.Combine(TestData.NewFolder(), "analysed.mdl"));
+                BaseItem monteCarlo = ((RibbonBar)w.Field("ribbonBarAnalysisDocs")).Items.Cast<BaseItem>().Single(i => i.Text == "Monte Carlo");
+                Workbench.Click(monteCarlo.SubItems.Cast<object>().First());
+                Assert.Equal(model.View.Document.Id, ((DranoNo.Analysis.IAnalysisDocument)w.Frames.Last().View.Document).ReferenceDocumentId);
+
+                ((Bar)w.Field("viewBar")).Items.OfType<DockContainerItem>().Single(d => d.Control == model).Selected = true;
+                Assert.True(((ToolStripItem)Workbench.Field(w.Field("ribbonTabAnalysis"), "mView")).Visible);
+            });
+        }
     }
 }

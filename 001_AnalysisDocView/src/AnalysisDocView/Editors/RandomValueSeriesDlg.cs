@@ -36,13 +36,10 @@ namespace AnalysisDocView.Editors
                 box.Maximum = int.MaxValue;
             }
             numLowerY.DecimalPlaces = numUpperY.DecimalPlaces = 2;
+            cmbDistX.SelectedIndex = cmbDistY.SelectedIndex = 0;
+            numUpperX.Value = numUpperY.Value = int.MaxValue;
             MetaValueSet set = value as MetaValueSet;
-            if (set == null || set.Type != mType)
-            {
-                cmbDistX.SelectedIndex = cmbDistY.SelectedIndex = 0;
-                numUpperX.Value = numUpperY.Value = int.MaxValue;
-            }
-            else
+            if (set != null && set.Type == mType)
             {
                 chkUse1.Checked = set[MetaValueSetKeys.Randomize] as bool? == true;
                 if (chkUse1.Checked)

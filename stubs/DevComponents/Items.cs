@@ -276,7 +276,10 @@ namespace DevComponents.DotNetBar
 
         protected override ToolStripItem CreateView(bool inMenu)
         {
-            return new ToolStripControlHost(mControl ?? new Control());
+            // The host keeps the control's own size: Mono sizes an up-down box by a preferred size of its arrows only.
+            Control control = mControl ?? new Control();
+            control.MinimumSize = control.Size;
+            return new ToolStripControlHost(control) { AutoSize = false, Size = control.Size };
         }
 
         protected override bool ViewFits(ToolStripItem view, bool inMenu)

@@ -1,7 +1,6 @@
 using System;
 using RenvoDor.Model;
 using RenvoDor.Platform;
-using RenvoDor.Platform.Serialization;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
 using DranoNo.Platform;
@@ -54,7 +53,7 @@ namespace DranoNo.Analysis.Optimization
         /// Creates a new EvaluatorTemplate through a dom.
         /// </summary>
         /// <param name="definition"></param>
-        public EvaluatorTemplate(Brix definition) : base(definition)
+        public EvaluatorTemplate(RenvoDor.Platform.Serialization.Brix definition) : base(definition)
         {
         }
         #endregion

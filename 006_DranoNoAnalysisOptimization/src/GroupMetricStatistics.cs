@@ -100,7 +100,7 @@ namespace DranoNo.Analysis.Optimization
     }
 
 
-    public class GroupMetricStatistics : RenvoDor, IStatsCollector
+    public class GroupMetricStatistics : DranoNo.Simulation.RenvoDor, IStatsCollector
     {
         private ISolver mSolver;
         private List<IOptSolution> mBestSolution;

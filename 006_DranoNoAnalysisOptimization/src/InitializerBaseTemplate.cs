@@ -4,7 +4,6 @@ namespace DranoNo.Analysis.Optimization
     using DranoNo.Platform;
     using RenvoDor.Model;
     using RenvoDor.Platform;
-    using RenvoDor.Platform.Serialization;
 
     /// <summary>
     /// Represents an Initializer Base Template.
@@ -30,14 +29,14 @@ namespace DranoNo.Analysis.Optimization
             Name = "Initializer";
             Id = ReferenceTemplateId;
             Description = "This template defines the base initializer template type.";
-            // Class type marks this as a base template, not one placed directly in a model.
-            TemplateType = TemplateType.Class;
+            // Abstract: a base template, not one placed directly in a model.
+            TemplateType = TemplateType.Abstract;
         }
 
         /// <summary>
         /// Initializes a new instance of the InitializerBaseTemplate class from a definition.
         /// </summary>
-        public InitializerBaseTemplate(Brix definition)
+        public InitializerBaseTemplate(RenvoDor.Platform.Serialization.Brix definition)
             : base(definition)
         {
         }

@@ -12,7 +12,7 @@ using DranoNo.Simulation.Logging;
 
 namespace DranoNo.Analysis.Optimization
 {
-    public class MonteCarloConstraint : RenvoDor
+    public class MonteCarloConstraint : DranoNo.Simulation.RenvoDor
     {
         private SolutionDecoder mDecoder;
         private SolutionSpace mSolutionSpace;

@@ -34,7 +34,7 @@ namespace DranoNo.Analysis.Optimization
         /// </summary>
         protected virtual void InitCore()
         {
-            TemplateType = TemplateType.Class;
+            TemplateType = TemplateType.Standard;
             Id = ReferenceTemplateId;
             Name = "Monte Carlo Settings";
             Description = "This Brix is used to include stochastice properties within an optimization problem.";
@@ -61,11 +61,11 @@ namespace DranoNo.Analysis.Optimization
             // Each key is split at the dot, so "Definition.Iterations" passes "Iterations" as
             // keys[1] and "Definition" as keys[0]. Renaming a key constant changes the property's
             // identity in stored definitions.
-            AddProperty(new IntProperty(keys[1], keys[0], null, "The number of random iterations to run for each individual.", null, false, Visibility.Developer, 10,1,100000,1,null,null));
+            AddProperty(new IntProperty(keys[1], keys[0], null, "The number of random iterations to run for each individual.", null, false, Visibility.Visible, 10,1,100000,1,null,null));
             keys = VariablesKey.Split('.');
             // The variables list only accepts Brix derived from VariableBaseTemplate, which ties
             // the stochastic behaviour to the same variable types the solvers use.
-            AddProperty(new ReferenceBrixVectorProperty(keys[1], keys[0], "Variables", "Specifies the variables used to define the stochastic behavior for the optimization.", null, false, Visibility.Developer, VariableBaseTemplate.ReferenceTemplateId, false));
+            AddProperty(new ReferenceBrixVectorProperty(keys[1], keys[0], "Variables", "Specifies the variables used to define the stochastic behavior for the optimization.", null, false, Visibility.Visible, VariableBaseTemplate.ReferenceTemplateId, false));
         }
     }
 }

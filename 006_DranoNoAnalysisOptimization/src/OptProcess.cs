@@ -74,6 +74,18 @@ namespace DranoNo.Analysis.Optimization
       }
     }
 
+    /// <summary>
+    /// The analysis document is a subscriber of the process that runs this one, so its requests
+    /// reach the solver's publications through that process.
+    /// </summary>
+    public override void InitSubscriptionManagers()
+    {
+      base.InitSubscriptionManagers();
+      ISubscriptionManager parent = ParentProcess as ISubscriptionManager;
+      if (parent != null && !SubscriptionManagers.Contains(parent))
+        SubscriptionManagers.Add(parent);
+    }
+
     public override void Run()
     {
       try

@@ -6,7 +6,6 @@ using DranoNo.Simulation;
 using DranoNo.Platform;
 using RenvoDor.Model;
 using RenvoDor.Platform;
-using RenvoDor.Platform.Serialization;
 using RenvoDor.Platform.Value;
 using RenvoDor.Properties;
 using RenvoDor.Units;
@@ -34,7 +33,7 @@ public class OptSolutionGroupTemplate : BrixTemplate {
   /// the specified definition data.
   /// </summary>
   /// <param name="definition">The definition data used to configure the group.</param>
-  public OptSolutionGroupTemplate(Brix definition) : base(definition) {
+  public OptSolutionGroupTemplate(RenvoDor.Platform.Serialization.Brix definition) : base(definition) {
   }
 
   public override void Initialize(IBrixManager mgr, IList<ITemplate> registeredTemplates) {
@@ -45,8 +44,8 @@ public class OptSolutionGroupTemplate : BrixTemplate {
   /// Sets the core template data of the OptSolutionGroup template.
   /// </summary>
   protected virtual void InitCore() {
-    // Marked Core and keeps its own Id; derived templates overwrite Id and point ParentId here.
-    TemplateType = TemplateType.Core;
+    // Marked Standard and keeps its own Id; derived templates overwrite Id and point ParentId here.
+    TemplateType = TemplateType.Standard;
     Id = ReferenceTemplateId;
   }
 
@@ -63,7 +62,7 @@ public class OptSolutionGroupTemplate : BrixTemplate {
 		  MaxSizeKey.Split(new char[] { '.' })[0],
 			"Max Size",
 			"The maximum number of solutions in this group.",
-			null, false, Visibility.Public, 10, 1, 100000, 1, null, null);
+			null, false, Visibility.Visible, 10, 1, 100000, 1, null, null);
 		// Max Size defaults to 10 and is limited to 1 through 100000 with a step of 1, so a group
 		// never has zero capacity.
 		AddProperty(p);

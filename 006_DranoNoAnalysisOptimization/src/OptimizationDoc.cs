@@ -440,7 +440,11 @@ namespace DranoNo.Analysis.Optimization
 				if (data != null)
 				{
 					double waitInterval = this.PopulationInterval;
-					double isItTime = waitInterval % time;
+					double isItTime = time % waitInterval;
+					// Copies are kept: the solver goes on breeding into the groups it published.
+					if (isItTime == 0)
+						for (int i = 0; i < data.Count; ++i)
+							mPopulations[new DoublePair(time, i)] = (IOptSolutionGroup)data[i].Clone();
 				}
 			}
 		}

@@ -7,7 +7,6 @@ namespace DranoNo.Analysis.Optimization
     using DranoNo.Platform;
     using RenvoDor.Model;
     using RenvoDor.Platform;
-    using RenvoDor.Platform.Serialization;
     using RenvoDor.Properties;
 
     /// <summary>
@@ -38,7 +37,7 @@ namespace DranoNo.Analysis.Optimization
         /// <summary>
         /// Initializes a new instance of the RandomInitlaizerTemplate class.
         /// </summary>
-        public RandomInitializerTemplate(Brix definition)
+        public RandomInitializerTemplate(RenvoDor.Platform.Serialization.Brix definition)
             : base(definition)
         {
         }
@@ -58,7 +57,7 @@ namespace DranoNo.Analysis.Optimization
             ParentId = InitializerBaseTemplate.ReferenceTemplateId;
 
             // Brix properties.
-            TemplateType = TemplateType.Instance;
+            TemplateType = TemplateType.Standard;
 
             // General Brix properties.
             Name = "Random Initializer";

@@ -18,7 +18,7 @@ namespace DranoNo.Analysis.Optimization
     /// Scores a solution by folding values received from subscribed simulation publications into an
     /// average, minimum or maximum.
     /// </summary>
-    public class Scorer : RenvoDor, IScorer, ISubscriber
+    public class Scorer : DranoNo.Simulation.RenvoDor, IScorer, ISubscriber
     {
         private enum ScoreMode
         {

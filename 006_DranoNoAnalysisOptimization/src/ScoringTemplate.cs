@@ -56,19 +56,19 @@ public class ScoringTemplate : BrixTemplate {
     keyArray = BoundPropertyKey.Split(new char[] { '.' });
     AddProperty(new CustomProperty(keyArray[1], keyArray[0], "Active Binding",
       "Establishes the type of property the this brix is bound to.",
-      null, false, Visibility.Public, typeof(BoundResultInfo), "Description=Undefined"));
+      null, false, Visibility.Visible, typeof(BoundResultInfo), "Description=Undefined"));
 
     keyArray = BoundInstancesKey.Split(new char[] { '.' });
     AddProperty(new ReferenceBrixVectorProperty(keyArray[1], keyArray[0], "Bound Instances",
       "Identifies the specific instances the variable will be modifying",
-      null, false, Visibility.Public, Guid.Empty, true));
+      null, false, Visibility.Visible, Guid.Empty, true));
 
     keyArray = EvalModeKey.Split(new char[] { '.' });
     // Evaluation choices are fixed to these three strings, and "Average" is the default, so the
     // default must stay one of the listed values.
     AddProperty(new EnumProperty(keyArray[1], keyArray[0], "Evaluation Method",
       "Specifies how the values returned by the simulation are to be scored.",
-      null, false, Visibility.Public, new string[] { "Average", "Maximum", "Minimum" }, "Average"));
+      null, false, Visibility.Visible, new string[] { "Average", "Maximum", "Minimum" }, "Average"));
   }
 }
 }

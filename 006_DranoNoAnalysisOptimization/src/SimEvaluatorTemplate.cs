@@ -1,6 +1,5 @@
 using System;
 using RenvoDor.Model;
-using RenvoDor.Platform.Serialization;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Value;
 using DranoNo.Platform;
@@ -34,7 +33,7 @@ namespace DranoNo.Analysis.Optimization
         /// Creates a new SimEvaluatorTemplate through a dom.
         /// </summary>
         /// <param name="definition"></param>
-        public SimEvaluatorTemplate(Brix definition) : base(definition) {
+        public SimEvaluatorTemplate(RenvoDor.Platform.Serialization.Brix definition) : base(definition) {
             // Loaded from a definition, identity comes from the DOM, but properties are still
             // added here.
             InitProperties();
@@ -45,7 +44,7 @@ namespace DranoNo.Analysis.Optimization
         #region Core methods
 
         private void InitCore() {
-            TemplateType = TemplateType.BRIX;
+            TemplateType = TemplateType.Standard;
             Id = ReferenceTemplateId;
             ParentId = EvaluatorTemplate.ReferenceTemplateId;
             Name = "Sim Evaluator";

@@ -5,7 +5,6 @@ namespace DranoNo.Analysis.Optimization
     using DranoNo.Platform;
     using RenvoDor.Model;
     using RenvoDor.Platform;
-    using RenvoDor.Platform.Serialization;
     using RenvoDor.Properties;
 
     /// <summary>
@@ -33,7 +32,7 @@ namespace DranoNo.Analysis.Optimization
         /// A template built from a definition skips InitCore and InitProperties; its id and
         /// properties come from the definition.
         /// </summary>
-        public SolverTemplate(Brix definition)
+        public SolverTemplate(RenvoDor.Platform.Serialization.Brix definition)
             : base(definition)
         {
         }
@@ -55,8 +54,8 @@ namespace DranoNo.Analysis.Optimization
 
         protected virtual void InitCore()
         {
-            // Class type marks this as a base template that concrete solver templates derive from.
-            TemplateType = TemplateType.Class;
+            // Abstract: a base template that concrete solver templates derive from.
+            TemplateType = TemplateType.Abstract;
 
             // Brix properties.
             Id = ReferenceTemplateId;

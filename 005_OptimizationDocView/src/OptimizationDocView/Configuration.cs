@@ -60,7 +60,7 @@ namespace OptimizationDocView
                 {
                     temp.CustomEditor = new VariableBindingEditor();
                     // Visibility.Data is set together with each custom editor.
-                    temp.Visibility = Visibility.Data;
+                    temp.Visibility = Visibility.Visible;
                 }
                 // Only this variable template gets an Instances editor; the other two set Bind,
                 // Var and Notes only.
@@ -68,20 +68,20 @@ namespace OptimizationDocView
                 if (temp != null)
                 {
                     temp.CustomEditor = new InstancesEditor();
-                    temp.Visibility = Visibility.Data;
+                    temp.Visibility = Visibility.Visible;
                 }
 
                 temp = template.GetProperty("Configuration.Var");
                 if (temp != null)
                 {
                     temp.CustomEditor = new VariableSettingsEditor();
-                    temp.Visibility = Visibility.Data;
+                    temp.Visibility = Visibility.Visible;
                 }
                 temp = template.GetProperty("General.Notes");
                 if (temp != null)
                 {
                     temp.CustomEditor = new NotesEditor();
-                    temp.Visibility = Visibility.Data;
+                    temp.Visibility = Visibility.Visible;
                 }
             }
         }
@@ -98,19 +98,19 @@ namespace OptimizationDocView
                 if (temp != null)
                 {
                     temp.CustomEditor = new VariableBindingEditor();
-                    temp.Visibility = Visibility.Data;
+                    temp.Visibility = Visibility.Visible;
                 }
                 temp = template.GetProperty("Configuration.Var");
                 if (temp != null)
                 {
                     temp.CustomEditor = new VariableSettingsEditor();
-                    temp.Visibility = Visibility.Data;
+                    temp.Visibility = Visibility.Visible;
                 }
                 temp = template.GetProperty("General.Notes");
                 if (temp != null)
                 {
                     temp.CustomEditor = new NotesEditor();
-                    temp.Visibility = Visibility.Data;
+                    temp.Visibility = Visibility.Visible;
                 }
             }
         }
@@ -129,19 +129,19 @@ namespace OptimizationDocView
                     // The simple variable uses a type editor on Bind in place of the binding
                     // editor used by the other two templates.
                     temp.CustomEditor = new VariableTypeEditor();
-                    temp.Visibility = Visibility.Data;
+                    temp.Visibility = Visibility.Visible;
                 }
                 temp = template.GetProperty("Configuration.Var");
                 if (temp != null)
                 {
                     temp.CustomEditor = new VariableSettingsEditor();
-                    temp.Visibility = Visibility.Data;
+                    temp.Visibility = Visibility.Visible;
                 }
                 temp = template.GetProperty("General.Notes");
                 if (temp != null)
                 {
                     temp.CustomEditor = new NotesEditor();
-                    temp.Visibility = Visibility.Data;
+                    temp.Visibility = Visibility.Visible;
                 }
             }
         }

@@ -32,6 +32,7 @@ namespace DranoNo.Analysis.Optimization.EA
         protected override void InitCore()
         {
             Id = ReferenceTemplateId;
+            TemplateType = RenvoDor.Platform.TemplateType.Standard;
 
             // Links this entry under the recombinator entry as its parent.
             ParentId = RecombinatorTemplate.ReferenceTemplateId;
@@ -50,7 +51,7 @@ namespace DranoNo.Analysis.Optimization.EA
 
             // Names the assembly, namespace and class to instantiate from the install directory.
             RenvoDorInstance = new RenvoDor.Platform.ClassInfo(
-                Properties.Settings.Default.InstallDirectory,
+                DranoNo.Analysis.Optimization.Properties.Settings.Default.InstallDirectory,
                 "OptimizationSDK",
                 "DranoNo.Analysis.Optimization.EA",
                 "ArithmeticalCrossover");

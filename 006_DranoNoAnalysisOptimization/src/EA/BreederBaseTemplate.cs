@@ -6,7 +6,6 @@ namespace DranoNo.Analysis.Optimization.EA
     using DranoNo.Analysis.Optimization.Properties;
     using RenvoDor.Properties;
     using RenvoDor.Platform;
-    using RenvoDor.Platform.Serialization;
     using RenvoDor.Model;
 
     /// <summary>
@@ -41,7 +40,7 @@ namespace DranoNo.Analysis.Optimization.EA
             // Brix properties.
             Name = "Breeder";
             Id = ReferenceTemplateId;
-            TemplateType = TemplateType.Class;
+            TemplateType = TemplateType.Abstract;
             Description = "This template defines the base breeder template type.";
              
             // Called after Id and TemplateType are set, so the properties are added to a template
@@ -59,17 +58,17 @@ namespace DranoNo.Analysis.Optimization.EA
             arr = RecombinatorKey.Split('.');
             // The reference property accepts only templates of the recombinator type id, so any
             // breeder built on this base can point only at a recombinator here.
-            AddProperty(new ReferenceBrixProperty(arr[1], arr[0], null, "Specifies the recombinator to use.", null, false, Visibility.Preferred, RecombinatorTemplate.ReferenceTemplateId, false));
+            AddProperty(new ReferenceBrixProperty(arr[1], arr[0], null, "Specifies the recombinator to use.", null, false, Visibility.Visible, RecombinatorTemplate.ReferenceTemplateId, false));
 
             // Mutator.
             arr = MutatorKey.Split('.');
-            AddProperty(new ReferenceBrixProperty(arr[1], arr[0], null, "Specifies the mutator to use.", null, false, Visibility.Preferred, MutatorTemplate.ReferenceTemplateId, false));
+            AddProperty(new ReferenceBrixProperty(arr[1], arr[0], null, "Specifies the mutator to use.", null, false, Visibility.Visible, MutatorTemplate.ReferenceTemplateId, false));
 
             // Selector.
             arr = SelectorKey.Split('.');
             // The selector reference is limited to templates deriving from the base selector
             // template id.
-            AddProperty(new ReferenceBrixProperty(arr[1], arr[0], null, "Specifies the selector to use.", null, false, Visibility.Preferred, BaseSelectorTemplate.ReferenceTemplateId, false));
+            AddProperty(new ReferenceBrixProperty(arr[1], arr[0], null, "Specifies the selector to use.", null, false, Visibility.Visible, BaseSelectorTemplate.ReferenceTemplateId, false));
         }
     }
 }

@@ -40,8 +40,8 @@ namespace DranoNo.Analysis.Optimization.EA
             // The parent id is the mutator template's id, while the Id field itself is replaced by
             // this template's own id.
             base.ParentId = MutatorTemplate.ReferenceTemplateId;
-            // Changes the base template type from SimulationBrix to AnalysisBrix.
-            base.TemplateType = TemplateType.AnalysisBrix;
+            // Changes the base template type from Abstract to Standard.
+            base.TemplateType = TemplateType.Standard;
             base.Name = "Distribution Mutator";
             base.Description = "Distribution mutation operator.";
 

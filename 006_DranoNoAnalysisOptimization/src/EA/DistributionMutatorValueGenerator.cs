@@ -35,12 +35,12 @@ namespace DranoNo.Analysis.Optimization.EA
 
             // Get the current value
             double curVal = Double.NaN;
-            if (valueset.Type == PropertyType.Integer)
+            if (valueset.Type == PropertyType.Int)
             {
                 NumberUnit<int> currIN = valueset.ReferenceValue as NumberUnit<int>;
                 curVal = (currIN != null) ? Convert.ToDouble(currIN.Value) : Convert.ToDouble(valueset.ReferenceValue);
             }
-            else if (valueset.Type == PropertyType.Float)
+            else if (valueset.Type == PropertyType.Double)
             {
                 NumberUnit<double> currIN = valueset.ReferenceValue as NumberUnit<double>;
                 curVal = (currIN != null) ? currIN.Value : Convert.ToDouble(valueset.ReferenceValue);
@@ -51,9 +51,9 @@ namespace DranoNo.Analysis.Optimization.EA
 
             double first = Convert.ToDouble(valueset[MetaValueSetKeys.First]);
             double last = Convert.ToDouble(valueset[MetaValueSetKeys.Last]);
-            double inc = Convert.ToDouble(valueset[MetaValueSetKeys.Increment]);
+            double inc = Convert.ToDouble(valueset[MetaValueSetKeys.Step]);
             // nv is used as the number of decimal places when rounding; absent means 0.
-            int nv = (valueset[MetaValueSetKeys.Value] != null) ? Convert.ToInt32(valueset[MetaValueSetKeys.Value]) : 0;
+            int nv = (valueset[MetaValueSetKeys.Decimals] != null) ? Convert.ToInt32(valueset[MetaValueSetKeys.Decimals]) : 0;
             string units = (valueset[MetaValueSetKeys.Units] != null) ? valueset[MetaValueSetKeys.Units].ToString() : string.Empty;
 
             // Count of grid points, e.g. first 0, last 10, inc 2 gives 6.
@@ -68,7 +68,7 @@ namespace DranoNo.Analysis.Optimization.EA
             {
                 // In Set mode the draw is treated as a step index, capped at nVals-1 and then
                 // clamped to the first..last bounds.
-                if (varMode == VariableMode.Set)
+                if (varMode == VariableMode.DiscreteRange)
                 {
                     double tVal = gene.Distribution.NextDouble();
                     int newStep = Math.Min((int)Math.Round(tVal), nVals - 1);
@@ -81,7 +81,7 @@ namespace DranoNo.Analysis.Optimization.EA
                 IDistribution d = DranoNo.Simulation.Random.Distribution.GetIDistribution(dist, OptiLib.MT);
 
 
-                if (gene.Type == PropertyType.Integer)
+                if (gene.Type == PropertyType.Int)
                 {
                     if (string.IsNullOrEmpty(units))
                     {
@@ -111,7 +111,7 @@ namespace DranoNo.Analysis.Optimization.EA
             }
             else if (disuni != null) // Discrete Uniform Distribution
             {
-                if (gene.Type == PropertyType.Integer)
+                if (gene.Type == PropertyType.Int)
                 {
                     int r = disuni.Next();
                     if (string.IsNullOrEmpty(units))
@@ -120,7 +120,7 @@ namespace DranoNo.Analysis.Optimization.EA
                     }
                     return new NumberUnit<int>(r, units);
                 }
-                else if (gene.Type == PropertyType.Float)
+                else if (gene.Type == PropertyType.Double)
                 {
                     double d = Math.Round(Math.Max(first, Math.Min(last, disuni.NextDouble())), nv);
                     if (string.IsNullOrEmpty(units))

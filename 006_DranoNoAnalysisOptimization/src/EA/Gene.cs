@@ -41,8 +41,8 @@ namespace DranoNo.Analysis.Optimization.EA
             // By default values are drawn uniformly between the gene's Min and Max metadata, using
             // the shared OptiLib.MT generator.
             Distribution = new ContinuousUniformDistribution(
-              Convert.ToDouble(this[MetaValueSetKeys.Min]), 
-              Convert.ToDouble(this[MetaValueSetKeys.Max]),
+              Convert.ToDouble(this[MetaValueSetKeys.First]), 
+              Convert.ToDouble(this[MetaValueSetKeys.Last]),
               OptiLib.MT);
         }
 

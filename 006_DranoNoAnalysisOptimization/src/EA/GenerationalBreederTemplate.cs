@@ -7,7 +7,6 @@ namespace DranoNo.Analysis.Optimization.EA
     using DranoNo.Analysis.Optimization.Properties;
     using RenvoDor.Properties;
     using RenvoDor.Platform;
-    using RenvoDor.Platform.Serialization;
     using RenvoDor.Model;
 
     /// <summary>
@@ -43,9 +42,9 @@ namespace DranoNo.Analysis.Optimization.EA
             // General Brix properties.
             Name = "Generational Breeder";
             Description = "A generational GA breeder.";
-            // Instance, unlike the Class type of the base, marks this as a concrete breeder that
+            // Standard, unlike the Abstract type of the base, marks this as a concrete breeder that
             // can be placed in a model.
-            TemplateType = TemplateType.Instance;
+            TemplateType = TemplateType.Standard;
 
             // Author /Publisher section in BrixManager.
             AuthorInformation pub = new AuthorInformation();

@@ -32,8 +32,9 @@ namespace DranoNo.Analysis.Optimization.EA
       // against the space.
       Values.Clear();
 
-      // A new generator per call, independent of the shared OptiLib.MT stream.
-      MT19937Generator rg = new MT19937Generator();
+      // The shared OptiLib.MT stream: a generator made per call is seeded from the clock's
+      // millisecond, so the individuals of one population came out identical.
+      MT19937Generator rg = OptiLib.MT;
 
       // Set the decoder Id from the search space.
       SolutionDecoderId = solutionSpace.SolutionDecoderId;

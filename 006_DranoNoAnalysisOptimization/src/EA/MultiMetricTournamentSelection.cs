@@ -14,7 +14,7 @@ namespace DranoNo.Analysis.Optimization.EA
     /// <summary>
     /// The MultiMetricTournamentSelection allows a Solution to select another Solution which has an equal or better fitness.
     /// </summary>
-    public class MultiMetricTournamentSelection : RenvoDor, ISelector
+    public class MultiMetricTournamentSelection : DranoNo.Simulation.RenvoDor, ISelector
 	{
         #region Constants
 
@@ -36,7 +36,7 @@ namespace DranoNo.Analysis.Optimization.EA
         /// The map is static, so it is shared by all instances and built only by the first
         /// constructor.
         /// </summary>
-        private static Dictionary<String, PropertyInfo> mKeyPropertyMap;
+        private static Dictionary<String, System.Reflection.PropertyInfo> mKeyPropertyMap;
         
 
         private int mTournamentSize;
@@ -82,7 +82,7 @@ namespace DranoNo.Analysis.Optimization.EA
         {
             if (mKeyPropertyMap == null)
             {
-                mKeyPropertyMap = new Dictionary<String, PropertyInfo>();
+                mKeyPropertyMap = new Dictionary<String, System.Reflection.PropertyInfo>();
 
                 // Tournament Size
                 Type type = GetType();

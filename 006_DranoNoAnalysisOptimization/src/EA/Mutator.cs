@@ -13,7 +13,7 @@ namespace DranoNo.Analysis.Optimization.EA
   ///
   /// A Brix representing a Mutatation
   ///
-  public abstract class Mutator : RenvoDor, IMutator
+  public abstract class Mutator : DranoNo.Simulation.RenvoDor, IMutator
   {
     private const string MutatorProbMutation = "Mutator.ProbMutation";
     private static Dictionary<string, PropertyInfo> mKeyPropertyMap = null;

@@ -27,7 +27,7 @@ namespace DranoNo.Analysis.Optimization.EA
         protected virtual void InitCore()
         {
             base.Id = ReferenceTemplateId;
-            base.TemplateType = TemplateType.SimulationBrix;
+            base.TemplateType = TemplateType.Abstract;
             base.Name = "Mutator";
         }
 
@@ -39,7 +39,7 @@ namespace DranoNo.Analysis.Optimization.EA
             // category, so the key must contain exactly one dot.
             string[] Splits = ProbMutationKey.Split('.');
             // Default 0.01, limited to the range 0 to 1, step 0.01.
-            IMetaProperty attrib = new DoubleProperty(Splits[1], Splits[0], "Probability of Mutation", "The probability that a gene will be mutated during breeding.", null, false, Visibility.Active, 0.01, 0, 1, 0.01);
+            IMetaProperty attrib = new DoubleProperty(Splits[1], Splits[0], "Probability of Mutation", "The probability that a gene will be mutated during breeding.", null, false, Visibility.Visible, 0.01, 0, 1, 0.01);
 
             base.AddProperty(attrib);
         }

@@ -95,7 +95,7 @@ namespace DranoNo.Analysis.Optimization.EA
 
               IValueSet valueSet = solutionSpace.ValueSets[g];
 
-              if (valueSet.Type == PropertyType.dbl)
+              if (valueSet.Type == RenvoDor.Properties.PropertyType.Double)
               {
                 // The valueSet identifies the Dbl bounds for this solution decoding
                 double val = (double)solution.Values[g];
@@ -103,21 +103,21 @@ namespace DranoNo.Analysis.Optimization.EA
                 // Moving a fraction of the distance toward High or Low keeps the value inside the
                 // bounds when it started inside them.
                 if (OptiLib.MT.NextDouble() < 0.5)
-                  val += per * ((double)valueSet[MetaValueSetKeys.High] - val);
+                  val += per * ((double)valueSet[MetaValueSetKeys.Last] - val);
                 else
-                  val += per * ((double)valueSet[MetaValueSetKeys.Low] - val);
+                  val += per * ((double)valueSet[MetaValueSetKeys.First] - val);
 
                 solution.Values[g] = val;
                 solution.Evaluated = false;
               }
-              else if (valueSet.Type == PropertyType.integer)
+              else if (valueSet.Type == RenvoDor.Properties.PropertyType.Int)
               {
                 int val = (int)solution.Values[g];
 
                 if (OptiLib.MT.NextDouble() < 0.5)
-                  val += (int)(per * ((int)valueSet[MetaValueSetKeys.High] - val));
+                  val += (int)(per * ((int)valueSet[MetaValueSetKeys.Last] - val));
                 else
-                  val += (int)(per * ((int)valueSet[MetaValueSetKeys.Low] - val));
+                  val += (int)(per * ((int)valueSet[MetaValueSetKeys.First] - val));
 
                 solution.Values[g] = val;
                 solution.Evaluated = false;

@@ -36,7 +36,7 @@ namespace DranoNo.Analysis.Optimization.EA
             Id = ReferenceTemplateId;
             ParentId = MutatorTemplate.ReferenceTemplateId;
             Name = "NonUniform Mutator";
-            TemplateType = TemplateType.Core;
+            TemplateType = TemplateType.Standard;
             Description = "NonUniform mutation operator.";
             AuthorInformation info = new AuthorInformation();
             info.Firm = Resources.strCompanyName;
@@ -56,7 +56,7 @@ namespace DranoNo.Analysis.Optimization.EA
             // "Mutator.Exponent" splits into category "Mutator" and name "Exponent", the order
             // DoubleProperty takes them in.
             string[] kval = ExponentKey.Split('.');
-            IMetaProperty prop = new DoubleProperty(kval[1], kval[0], "NonUniform Exponent", "Influences the rate at which mutation increases or decreases (See Michaeliwicz).", null, false, Visibility.Inherit, 1, 0, 19, 0.25, 2, null, null);
+            IMetaProperty prop = new DoubleProperty(kval[1], kval[0], "NonUniform Exponent", "Influences the rate at which mutation increases or decreases (See Michaeliwicz).", null, false, Visibility.Visible, 1, 0, 19, 0.25, 2, null, null);
             AddProperty(prop);
         }
 

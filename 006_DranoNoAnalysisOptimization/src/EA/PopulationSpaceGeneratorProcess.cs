@@ -166,9 +166,9 @@ namespace DranoNo.Analysis.Optimization.EA
       }
     }
 
-    private IGene CreateGene(IVariableBrix var, IValueSet vs)
+    private Gene CreateGene(IVariableBrix var, IValueSet vs)
     {
-      IGene gene = new Gene(vs.MetaValue, vs.ReferenceValue);
+      Gene gene = new Gene(vs.MetaValue, vs.ReferenceValue);
 
       return gene;
     }

@@ -9,7 +9,6 @@ using DranoNo.Platform;
 using DranoNo.SLX;
 using RenvoDor.Model;
 using RenvoDor.Platform;
-using RenvoDor.Platform.Serialization;
 using RenvoDor.Platform.Value;
 using RenvoDor.Properties;
 
@@ -41,11 +40,12 @@ public class PopulationTemplate : OptSolutionGroupTemplate {
   /// the specified definition data.
   /// </summary>
   /// <param name="definition">The definition data used to configure the population.</param>
-  public PopulationTemplate(Brix definition) : base(definition) {
+  public PopulationTemplate(RenvoDor.Platform.Serialization.Brix definition) : base(definition) {
   }
 
   protected override void InitCore() {
     Id          = ReferenceTemplateId;
+    TemplateType = RenvoDor.Platform.TemplateType.Standard;
     // ParentId links this template to the solution group template, which it derives from.
     ParentId    = OptSolutionGroupTemplate.ReferenceTemplateId;
     Name        = "Population";
@@ -78,19 +78,19 @@ public class PopulationTemplate : OptSolutionGroupTemplate {
     AddProperty(new ReferenceBrixVectorProperty(
       VariablesKey.Split(new char[] { '.' })[1], VariablesKey.Split(new char[] { '.' })[0],
       "Problem Space", "Specifies the variables used to represent the problem space.",
-      null, false, Visibility.Public, VariableBaseTemplate.ReferenceTemplateId, false));
+      null, false, Visibility.Visible, VariableBaseTemplate.ReferenceTemplateId, false));
 
     // Single reference, limited to brixes of the initializer base template.
     AddProperty(new ReferenceBrixProperty(
       InitializerKey.Split(new char[] { '.' })[1], InitializerKey.Split(new char[] { '.' })[0],
       "Initializer", "Identifies the initializer used by the solver.",
-      null, false, Visibility.Public, InitializerBaseTemplate.ReferenceTemplateId, false));
+      null, false, Visibility.Visible, InitializerBaseTemplate.ReferenceTemplateId, false));
 
     // Single reference, limited to brixes of the breeder base template.
     AddProperty(new ReferenceBrixProperty(
       BreederKey.Split(new char[] { '.' })[1], BreederKey.Split(new char[] { '.' })[0],
       "Breeder", "Identifies the breeder used by the solver.",
-      null, false, Visibility.Public, BreederBaseTemplate.ReferenceTemplateId, false));
+      null, false, Visibility.Visible, BreederBaseTemplate.ReferenceTemplateId, false));
   }
 }
 }

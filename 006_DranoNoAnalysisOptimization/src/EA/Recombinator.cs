@@ -12,7 +12,7 @@ namespace DranoNo.Analysis.Optimization.EA {
 /// Base for crossover operators; holds the recombination probability and maps its property key to
 /// the matching property.
 /// </summary>
-public abstract class Recombinator : RenvoDor , IRecombinator {
+public abstract class Recombinator : DranoNo.Simulation.RenvoDor , IRecombinator {
 	// constants
 	private const string RecombinatorProbRecombination = "Recombinator.ProbRecombination";
 

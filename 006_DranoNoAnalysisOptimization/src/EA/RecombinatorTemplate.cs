@@ -6,7 +6,6 @@ using DranoNo.Analysis.Optimization;
 using DranoNo.Platform;
 using RenvoDor.Model;
 using RenvoDor.Platform;
-using RenvoDor.Platform.Serialization;
 using RenvoDor.Platform.Value;
 using RenvoDor.Properties;
 
@@ -36,7 +35,7 @@ public class RecombinatorTemplate : BrixTemplate {
   /// the specified definition data..
   /// </summary>
   /// <param name="definition">The definition data used to configure the template.</param>
-  public RecombinatorTemplate(Brix definition) : base(definition) {
+  public RecombinatorTemplate(RenvoDor.Platform.Serialization.Brix definition) : base(definition) {
   }
 
   public override void Initialize(IBrixManager mgr, IList<ITemplate> registeredTemplates) {
@@ -44,7 +43,7 @@ public class RecombinatorTemplate : BrixTemplate {
   }
 
 	protected virtual void InitCore() {
-		TemplateType = TemplateType.Core;
+		TemplateType = TemplateType.Standard;
     Id = ReferenceTemplateId;
 		// Runtime class named here is OptSolutionGroup; derived crossover templates replace it
 		// with their own.
@@ -64,7 +63,7 @@ public class RecombinatorTemplate : BrixTemplate {
 				ProbRecombinationKey.Split(new char[] { '.' })[0],
 				"Probability of Recombination",
 				"The probability that two parents will undergo the recombination operation to produce new children.",
-				null, false, Visibility.Public, 1.0, 0.0, 1.0, 0.1, 2, null, null);
+				null, false, Visibility.Visible, 1.0, 0.0, 1.0, 0.1, 2, null, null);
 		AddProperty(p);
 	}
 }

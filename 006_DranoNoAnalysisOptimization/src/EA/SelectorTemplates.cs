@@ -5,6 +5,7 @@ using RenvoDor;
 using RenvoDor.Model;
 using RenvoDor.Platform;
 using RenvoDor.Properties;
+using DranoNo.Platform;
 
 namespace DranoNo.Analysis.Optimization.EA
 {
@@ -31,7 +32,7 @@ namespace DranoNo.Analysis.Optimization.EA
         // Initializes only the core, or 'intrinsic' properties of the brix file
         protected virtual void InitCore()
         {
-            TemplateType = RenvoDor.Platform.TemplateType.ABSTRACT;
+            TemplateType = RenvoDor.Platform.TemplateType.Abstract;
             // hardcoded here
             Id = ReferenceTemplateId;
             Name = "Selector";
@@ -71,7 +72,7 @@ namespace DranoNo.Analysis.Optimization.EA
             ParentId = BaseSelectorTemplate.ReferenceTemplateId;
             Name = "Tournament Selection Operator";
             Description = "A selector which implements basic tournament selection.";
-            TemplateType = RenvoDor.Platform.TemplateType.SELF;
+            TemplateType = RenvoDor.Platform.TemplateType.Standard;
             // setup publisher
             AuthorInformation publisher = new AuthorInformation();
             publisher.Firm = Resources.strCompanyName;
@@ -150,7 +151,7 @@ namespace DranoNo.Analysis.Optimization.EA
             // hardcoded here
             Id = ReferenceTemplateId;
             ParentId = BaseSelectorTemplate.ReferenceTemplateId;
-            TemplateType = RenvoDor.Platform.TemplateType.SELF;
+            TemplateType = RenvoDor.Platform.TemplateType.Standard;
             Name = "Multi-Metric Tournament Selection Operator";
             Description = "A selector which implements tournament selection sequentially over all metrics.";
             // setup publisher
@@ -160,7 +161,7 @@ namespace DranoNo.Analysis.Optimization.EA
             publisher.Web = Resources.strCompanyUrl;
             Publisher = publisher;
             Image = Resources.Selection;
-            RenvoDorInstance = new ClassInfo(Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.EA", "MultiMetricTournamentSelection");
+            RenvoDorInstance = new ClassInfo(DranoNo.Analysis.Optimization.Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.EA", "MultiMetricTournamentSelection");
         }
 
         protected override void InitProperties()

@@ -40,8 +40,8 @@ namespace DranoNo.Analysis.Optimization.EA
         /// </summary>
         private void InitCore()
         {
-            TemplateType = TemplateType.Class;
-            Type = BrixType.Model;
+            TemplateType = TemplateType.Standard;
+            Type = BrixType.Data;
             Id = ReferenceTemplateId;
 		    Name = "Simple GA Solver";
             // The parent is the generic solver template, so this template appears wherever a
@@ -55,7 +55,7 @@ namespace DranoNo.Analysis.Optimization.EA
             Publisher = info;
 
             Image = Resources.Solver;
-            RenvoDorInstance = new ClassInfo(Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.EA", "SimpleGASolver");
+            RenvoDorInstance = new ClassInfo(DranoNo.Analysis.Optimization.Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.EA", "SimpleGASolver");
         }
 
         /// <summary>
@@ -66,15 +66,15 @@ namespace DranoNo.Analysis.Optimization.EA
             base.InitProperties();
             string[] keys = ElitistKey.Split('.');
             // Elitism is off by default. MaxElites defaults to 100, and the value 0 is accepted.
-            AddProperty(new BooleanProperty(keys[1], keys[0], null, "Sets the elitist flag for this solver.", null, false, Visibility.Developer, false));
+            AddProperty(new BooleanProperty(keys[1], keys[0], null, "Sets the elitist flag for this solver.", null, false, Visibility.Visible, false));
             keys = MaxElitesKey.Split('.');
-            AddProperty(new IntProperty(keys[1], keys[0], "Maximum Elites", "Sets the maximum number of elites.", null, false, Visibility.Developer, 100, 0, 1000000, 1, null, null));
+            AddProperty(new IntProperty(keys[1], keys[0], "Maximum Elites", "Sets the maximum number of elites.", null, false, Visibility.Visible, 100, 0, 1000000, 1, null, null));
             keys = EvaluatorKey.Split('.');
-            AddProperty(new ReferenceBrixProperty(keys[1], keys[0], "Evaluator", "Identifies the evaluator used by the solver.", null, false, Visibility.Developer, EvaluatorTemplate.ReferenceTemplateId, false));
+            AddProperty(new ReferenceBrixProperty(keys[1], keys[0], "Evaluator", "Identifies the evaluator used by the solver.", null, false, Visibility.Visible, EvaluatorTemplate.ReferenceTemplateId, false));
             keys = PopulationKey.Split('.');
             // The evaluator and population are optional references (the false flag). The solver
             // instance has to handle either one being absent.
-            AddProperty(new ReferenceBrixProperty(keys[1], keys[0], "Population", "Identifies the population used by the solver.", null, false, Visibility.Developer, PopulationTemplate.ReferenceTemplateId, false));
+            AddProperty(new ReferenceBrixProperty(keys[1], keys[0], "Population", "Identifies the population used by the solver.", null, false, Visibility.Visible, PopulationTemplate.ReferenceTemplateId, false));
         }
 
     }

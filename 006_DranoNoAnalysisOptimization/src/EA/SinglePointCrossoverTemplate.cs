@@ -3,7 +3,7 @@ using System.Drawing;
 
 
 using RenvoDor;
-using RenvoDor.Platform.Serialization;
+using RenvoDor.Platform;
 using RenvoDor.Properties;
 using RenvoDor.Properties.Serialization;
 
@@ -32,7 +32,7 @@ namespace DranoNo.Analysis.Optimization.EA
         /// This constructor skips InitCore and InitProperties, so the template takes its data from
         /// the given definition only.
         /// </summary>
-        public SinglePointCrossoverTemplate( Brix definition ) : base( definition )
+        public SinglePointCrossoverTemplate(RenvoDor.Platform.Serialization.Brix definition) : base( definition )
         {
         }
         #endregion
@@ -41,6 +41,7 @@ namespace DranoNo.Analysis.Optimization.EA
         protected override void InitCore()
         {
             Id = ReferenceTemplateId;
+            TemplateType = RenvoDor.Platform.TemplateType.Standard;
             ParentId = RecombinatorTemplate.ReferenceTemplateId;
             Name = "Single Point Crossover";
             Description = "Single point crossover operator.";
@@ -51,7 +52,7 @@ namespace DranoNo.Analysis.Optimization.EA
             publisher.Web = Resources.strCompanyUrl;
             Publisher = publisher;
             Image = Resources.Crossover;
-            RenvoDorInstance = new ClassInfo(Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.EA", "SinglePointCrossover" );
+            RenvoDorInstance = new ClassInfo(DranoNo.Analysis.Optimization.Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.EA", "SinglePointCrossover" );
         }
     }
 }

@@ -16,7 +16,7 @@ namespace DranoNo.Analysis.Optimization.EA
     /// the lowest objective metric, each improvement being accepted only with probability
     /// ProbBestSelected.
     /// </summary>
-    public class TournamentSelection : RenvoDor, ISelector
+    public class TournamentSelection : DranoNo.Simulation.RenvoDor, ISelector
     {
         #region private const string SelectorTournamentSize = "Selector.TournamentSize";
         private const string SelectorTournamentSize = "Selector.TournamentSize";

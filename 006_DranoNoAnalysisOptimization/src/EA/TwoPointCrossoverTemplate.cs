@@ -8,7 +8,6 @@ using DranoNo.Platform;
 using DranoNo.Simulation;
 
 using RenvoDor.Platform;
-using RenvoDor.Platform.Serialization;
 
 namespace DranoNo.Analysis.Optimization.EA {
 /// <summary>
@@ -33,11 +32,12 @@ public class TwoPointCrossoverTemplate : RecombinatorTemplate {
   /// the specified definition data..
   /// </summary>
   /// <param name="definition">The definition data used to configure the template.</param>
-  public TwoPointCrossoverTemplate(Brix definition) : base(definition) {
+  public TwoPointCrossoverTemplate(RenvoDor.Platform.Serialization.Brix definition) : base(definition) {
   }
 
   protected override void InitCore() {
     Id = ReferenceTemplateId;
+    TemplateType = RenvoDor.Platform.TemplateType.Standard;
 
 		// ParentId links this template to the recombinator template so it counts as a
 		// recombinator.

@@ -6,7 +6,6 @@ namespace DranoNo.Analysis.Optimization.EA
     using DranoNo.Analysis.Value;
     using RenvoDor.Model;
     using RenvoDor.Platform;
-    using RenvoDor.Platform.Serialization;
     using RenvoDor.Properties;
     using DranoNo.Analysis.Optimization.Properties;
 
@@ -35,7 +34,7 @@ namespace DranoNo.Analysis.Optimization.EA
         /// Creates the template from a serialized definition.  Saving or Exporting the template will preserve the original serialization.
         /// </summary>
         /// <param name="definition">The serialized data that defines the Brix</param>
-        public UniformCrossoverTemplate(Brix definition) : base(definition)
+        public UniformCrossoverTemplate(RenvoDor.Platform.Serialization.Brix definition) : base(definition)
         {
         }
 
@@ -46,6 +45,7 @@ namespace DranoNo.Analysis.Optimization.EA
         {
             // Overrides the recombinator's identity with this template's id, name and publisher.
             base.Id = ReferenceTemplateId;
+            base.TemplateType = RenvoDor.Platform.TemplateType.Standard;
             base.ParentId = RecombinatorTemplate.ReferenceTemplateId;
             base.Name = "Uniform Crossover";
             base.Description = "Uniform crossover operator.";

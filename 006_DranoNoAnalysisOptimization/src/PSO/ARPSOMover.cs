@@ -16,7 +16,7 @@ namespace DranoNo.Analysis.Optimization.PSO
     /// below LowDiversity particles are pushed away from their guides, and when it rises above
     /// HighDiversity they are pulled back.
     /// </summary>
-    public class ARPSOMover :  RenvoDor, ISolutionCreator
+    public class ARPSOMover :  DranoNo.Simulation.RenvoDor, ISolutionCreator
     {
         //Following PSO guidelines suggested by: Shi, Y. Eberhart, R. "A modified Particle Swarm Optimizer".
         #region private const string MoverStartWeight = "Mover.StartingWeight";

@@ -38,6 +38,7 @@ namespace DranoNo.Analysis.Optimization.PSO
         protected virtual void InitCore()
         {
             Id = ReferenceTemplateId;
+            TemplateType = RenvoDor.Platform.TemplateType.Standard;
             ParentId = MoverBaseTemplate.ReferenceTemplateId;
             Name = "Attractive Repulsive PSO (ARPSO) Mover";
             Description = "A mover which implements attractive-repulsive PSO kinematics.";
@@ -68,7 +69,7 @@ namespace DranoNo.Analysis.Optimization.PSO
             string[] key = StartWeightKey.Split('.');
             IMetaProperty prop = new DoubleProperty(key[1], key[0], "Starting Inertia Weight",
                 "The weight assigned to inertia at the beginning of the optimization.  Higher values of weight bias toward global search (more appropriate at the beginning of optimization), while lower values bias toward local search (more appropriate toward the end of optimization).",
-                null, false, Visibility.Expert, 0.9, 0.0, 1.0, 0.1, 2, null, null);
+                null, false, Visibility.Visible, 0.9, 0.0, 1.0, 0.1, 2, null, null);
             AddProperty(prop);
 
             key = EndingWeightKey.Split('.');
@@ -76,20 +77,20 @@ namespace DranoNo.Analysis.Optimization.PSO
             // over the run.
             prop = new DoubleProperty(key[1], key[0], "Ending Inertia Weight",
                 "The weight assigned to inertia at the end of the optimization.  Higher values of weight bias toward global search (more appropriate at the beginning of optimization), while lower values bias toward local search (more appropriate toward the end of optimization).",
-                null, false, Visibility.Expert, 0.4, 0.0, 1.0, 0.1, 2, null, null);
+                null, false, Visibility.Visible, 0.4, 0.0, 1.0, 0.1, 2, null, null);
             AddProperty(prop);
 
             key = C1Key.Split('.');
             // C1 and C2 both default to 2.0 within the range 0 to 4.
             prop = new DoubleProperty(key[1], key[0], "C1",
                 "The relative weight given to a particle's personal best solution.",
-                null, false, Visibility.Expert, 2.0, 0.0, 4.0, 0.1, 2, null, null);
+                null, false, Visibility.Visible, 2.0, 0.0, 4.0, 0.1, 2, null, null);
             AddProperty(prop);
 
             key = C2Key.Split('.');
             prop = new DoubleProperty(key[1], key[0], "C2",
                 "The relative weight given to a particle's neighborhood best solution.",
-                null, false, Visibility.Expert, 2.0, 0.0, 4.0, 0.1, 2, null, null);
+                null, false, Visibility.Visible, 2.0, 0.0, 4.0, 0.1, 2, null, null);
             AddProperty(prop);
 
             // Both diversity thresholds default to 1.0 and have no upper limit beyond
@@ -97,7 +98,7 @@ namespace DranoNo.Analysis.Optimization.PSO
             key = LowDiversityKey.Split('.');
             prop = new DoubleProperty(key[1], key[0], "Low Diversity",
                 "The threshold value of swarm diversity below which kinematics will flip to being repulsive (if currently attractive).",
-                null, false, Visibility.Expert, 1.0, 0.0, double.MaxValue, 0.1, 3, null, null);
+                null, false, Visibility.Visible, 1.0, 0.0, double.MaxValue, 0.1, 3, null, null);
             AddProperty(prop);
 
             key = HighDiversityKey.Split('.');
@@ -105,7 +106,7 @@ namespace DranoNo.Analysis.Optimization.PSO
             // enforces low below high.
             prop = new DoubleProperty(key[1], key[0], "High Diversity",
                 "The threshold value of swarm diversity above which kinematics will flip to being attractive (if currently repulsive).",
-                null, false, Visibility.Expert, 1.0, 0.0, double.MaxValue, 0.1, 3, null, null);
+                null, false, Visibility.Visible, 1.0, 0.0, double.MaxValue, 0.1, 3, null, null);
             AddProperty(prop);
         }
     }

@@ -12,14 +12,14 @@ using DranoNo.Simulation.Random;
 
 namespace DranoNo.Analysis.Optimization.PSO
 {
-    public class BasicMover : RenvoDor, ISolutionCreator
+    public class BasicMover : DranoNo.Simulation.RenvoDor, ISolutionCreator
     {
         private const string MoverStartWeight = "Mover.StartingWeight";
         private const string MoverEndWeight = "Mover.EndingWeight";
         private const string MoverParamC1 = "Mover.ParamC1";
         private const string MoverParamC2 = "Mover.ParamC2";
 
-        static Dictionary<string, PropertyInfo> mKeyPropertyMap;
+        static Dictionary<string, System.Reflection.PropertyInfo> mKeyPropertyMap;
 
         private double mWStart;
         private double mWEnd;
@@ -54,7 +54,7 @@ namespace DranoNo.Analysis.Optimization.PSO
         {
             if (mKeyPropertyMap == null)
             {
-                mKeyPropertyMap = new Dictionary<string, PropertyInfo>();
+                mKeyPropertyMap = new Dictionary<string, System.Reflection.PropertyInfo>();
 
                 Type type = this.GetType();
 

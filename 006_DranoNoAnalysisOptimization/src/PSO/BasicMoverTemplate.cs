@@ -47,6 +47,7 @@ namespace DranoNo.Analysis.Optimization.PSO
         protected virtual void InitCore()
         {
             base.Id = ReferenceTemplateId;
+            base.TemplateType = RenvoDor.Platform.TemplateType.Standard;
             base.ParentId = MoverBaseTemplate.ReferenceTemplateId;
             base.Name = "Classical PSO Mover";
             base.Description = "A mover which implements classical PSO kinematics.";
@@ -85,24 +86,24 @@ namespace DranoNo.Analysis.Optimization.PSO
             string[] Splits = StartWeightKey.Split('.');
             // Default 0.9, range 0 to 1, step 0.1. With the ending default of 0.4 the inertia
             // weight falls over the run, moving from broad search toward local search.
-            IMetaProperty attrib = new DoubleProperty(Splits[1], Splits[0], "Starting Inertia Weight", "The weight assigned to inertia at the beginning of the optimization.  Higher values of weight bias toward global search (more appropriate at the beginning of optimization), while lower values bias toward local search (more appropriate toward the end of optimization).", null, false, Visibility.Active, 0.9, 0, 1, .1);
+            IMetaProperty attrib = new DoubleProperty(Splits[1], Splits[0], "Starting Inertia Weight", "The weight assigned to inertia at the beginning of the optimization.  Higher values of weight bias toward global search (more appropriate at the beginning of optimization), while lower values bias toward local search (more appropriate toward the end of optimization).", null, false, Visibility.Visible, 0.9, 0, 1, .1);
             base.AddProperty(attrib);
 
             Splits = EndingWeightKey.Split('.');
             // Default 0.4, range 0 to 1, step 0.1. Nothing here forces it to stay below the
             // starting weight.
-            attrib = new DoubleProperty(Splits[1], Splits[0], "Ending Inertia Weight", "The weight assigned to inertia at the end of the optimization.  Higher values of weight bias toward global search (more appropriate at the beginning of optimization), while lower values bias toward local search (more appropriate toward the end of optimization).", null, false, Visibility.Active, 0.4, 0, 1, .1);
+            attrib = new DoubleProperty(Splits[1], Splits[0], "Ending Inertia Weight", "The weight assigned to inertia at the end of the optimization.  Higher values of weight bias toward global search (more appropriate at the beginning of optimization), while lower values bias toward local search (more appropriate toward the end of optimization).", null, false, Visibility.Visible, 0.4, 0, 1, .1);
             base.AddProperty(attrib);
 
             Splits = C1Key.Split('.');
             // Default 2.05, range 2 to 4, step 0.05. With C2 at its default, C1 + C2 = 4.1.
-            attrib = new DoubleProperty(Splits[1], Splits[0], "C1", "The relative weight given to a particle's personal best solution.", null, false, Visibility.Active, 2.05, 2, 4, .05);
+            attrib = new DoubleProperty(Splits[1], Splits[0], "C1", "The relative weight given to a particle's personal best solution.", null, false, Visibility.Visible, 2.05, 2, 4, .05);
             base.AddProperty(attrib);
 
             Splits = C2Key.Split('.');
             // Default 2.05, range 2 to 4, step 0.05; C2 weighs the neighbourhood best, as C1
             // weighs the personal best.
-            attrib = new DoubleProperty(Splits[1], Splits[0], "C2", "The relative weight given to a particle's neighborhood best solution.", null, false, Visibility.Active, 2.05, 2, 4, .05);
+            attrib = new DoubleProperty(Splits[1], Splits[0], "C2", "The relative weight given to a particle's neighborhood best solution.", null, false, Visibility.Visible, 2.05, 2, 4, .05);
             base.AddProperty(attrib);
         }
     }

@@ -29,7 +29,7 @@ namespace DranoNo.Analysis.Optimization.PSO
     /// </code>
     /// </p>
     /// </remarks>
-    public class CFMover : RenvoDor, ISolutionCreator
+    public class CFMover : DranoNo.Simulation.RenvoDor, ISolutionCreator
     {
         #region Core params
         /// <summary>

@@ -40,6 +40,7 @@ namespace DranoNo.Analysis.Optimization.PSO
         protected virtual void InitCore()
         {
             Id = ReferenceTemplateId;
+            TemplateType = RenvoDor.Platform.TemplateType.Standard;
             ParentId = MoverBaseTemplate.ReferenceTemplateId;
             Name = "Constriction Factor PSO Mover";
             Description = "A mover which implements Constriction Factor PSO kinematics.";
@@ -50,7 +51,7 @@ namespace DranoNo.Analysis.Optimization.PSO
             publisher.Web = Resources.strCompanyUrl;
             Publisher = publisher;
             Image = Resources.CFMover;
-            RenvoDorInstance = new ClassInfo(Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.PSO", "CFMover");
+            RenvoDorInstance = new ClassInfo(DranoNo.Analysis.Optimization.Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.PSO", "CFMover");
         }
 
         public override void Initialize( IBrixManager mgr, IList<ITemplate> registeredTemplates)

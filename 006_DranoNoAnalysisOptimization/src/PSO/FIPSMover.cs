@@ -13,7 +13,7 @@ namespace DranoNo.Analysis.Optimization.PSO
     /// Fully-informed swarm mover. Each particle is pulled toward the personal bests of all its
     /// neighbors, not just the single best one.
     /// </summary>
-    public class FIPSMover : RenvoDor, ISolutionCreator
+    public class FIPSMover : DranoNo.Simulation.RenvoDor, ISolutionCreator
     {
         private const string MoverPhi = "Mover.Phi";
         /// <summary>

@@ -28,6 +28,7 @@ namespace DranoNo.Analysis.Optimization.PSO
         protected virtual void InitCore()
         {
             Id = ReferenceTemplateId;
+            TemplateType = RenvoDor.Platform.TemplateType.Standard;
             ParentId = MoverBaseTemplate.ReferenceTemplateId;
             Name = "Fully Informed Particle Swarm (FIPS) Mover";
             Description = "A mover which implements the fully informed particle swarm of Rui Mendes.  The fully informed particle swarm should be used only with the Global Topology.";
@@ -38,7 +39,7 @@ namespace DranoNo.Analysis.Optimization.PSO
             Publisher = info;
 
             Image = Resources.FIPSMover;
-            RenvoDorInstance = new ClassInfo(Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.PSO", "FIPSMover");
+            RenvoDorInstance = new ClassInfo(DranoNo.Analysis.Optimization.Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.PSO", "FIPSMover");
         }
 
         /// <summary>
@@ -59,7 +60,7 @@ namespace DranoNo.Analysis.Optimization.PSO
             string[] keys = PhiKey.Split('.');
             // The default for Phi is 4.1, and 4 and 100 also appear among the arguments. It has
             // one decimal step of 0.1 and two display digits.
-            IMetaProperty prop_phi = new DoubleProperty(keys[1], keys[0], "Phi", "The FIPS phi parameter.", null, false, Visibility.Developer, 4.1, 4, 100, 0.1, 2, null, null);
+            IMetaProperty prop_phi = new DoubleProperty(keys[1], keys[0], "Phi", "The FIPS phi parameter.", null, false, Visibility.Visible, 4.1, 4, 100, 0.1, 2, null, null);
             AddProperty(prop_phi);
         }
     }

@@ -11,7 +11,7 @@ namespace DranoNo.Analysis.Optimization.PSO
     /// <summary>
     /// Neighbourhood in which every particle is a neighbour of every other particle.
     /// </summary>
-    public class GlobalTopology : RenvoDor, INeighborhoodTopology
+    public class GlobalTopology : DranoNo.Simulation.RenvoDor, INeighborhoodTopology
     {
         private IOptSolutionGroup mSwarm;
 

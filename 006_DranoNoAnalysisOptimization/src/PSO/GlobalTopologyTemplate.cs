@@ -8,7 +8,6 @@ using DranoNo.Platform;
 using DranoNo.SLX;
 using RenvoDor.Model;
 using RenvoDor.Platform;
-using RenvoDor.Platform.Serialization;
 
 namespace DranoNo.Analysis.Optimization.PSO {
 public class GlobalTopologyTemplate : TopologyBaseTemplate {
@@ -28,6 +27,7 @@ public class GlobalTopologyTemplate : TopologyBaseTemplate {
   /// </summary>
   protected virtual void InitCore() {
     Id = ReferenceTemplateId;
+    TemplateType = RenvoDor.Platform.TemplateType.Standard;
     // ParentId links this template to the topology base template so it is treated as a topology.
     ParentId = TopologyBaseTemplate.ReferenceTemplateId;
     Name = "Global Topology";

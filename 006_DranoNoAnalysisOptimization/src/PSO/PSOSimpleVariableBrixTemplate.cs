@@ -8,7 +8,6 @@ using DranoNo.Platform;
 using DranoNo.SLX;
 using RenvoDor.Model;
 using RenvoDor.Platform;
-using RenvoDor.Platform.Serialization;
 using RenvoDor.Platform.Value;
 using RenvoDor.Properties;
 
@@ -51,7 +50,7 @@ public class PSOSimpleVariableBrixTemplate : SimpleVariableBrixTemplate {
     // STICK is the default boundary handling.
     AddProperty(new EnumProperty(keyArray[1], keyArray[0], "Boundary Type",
       "Determines how the values operate when they reach a boundary condition.",
-      null, false, Visibility.Public, enumArray, BoundaryType.STICK.ToString()));
+      null, false, Visibility.Visible, enumArray, BoundaryType.STICK.ToString()));
   }
 }
 }

@@ -143,7 +143,7 @@ namespace DranoNo.Analysis.Optimization.PSO
             {
                 IStatsCollector stats = GetStatsCollector(0);
                 stats.CollectStats(GetSolutionGroup(0));
-                Dictionary<string, double> results = stats.Statistics;
+                object results = stats.Statistics;
                 PublishResult(OutStatistics, 1, results);
                 PublishResult(OutBestSolution, 2, stats.BestSolutions);
                 PublishResult(OutPopulation, 3, SolutionGroups);

@@ -8,7 +8,6 @@ using DranoNo;
 using RenvoDor;
 using RenvoDor.Model;
 using RenvoDor.Platform;
-using RenvoDor.Platform.Serialization;
 using RenvoDor.Properties;
 using DranoNo.Platform;
 using DranoNo.Analysis.Optimization;
@@ -32,7 +31,7 @@ namespace DranoNo.Analysis.Optimization.PSO
 	            this.InitProperties ();
 	        }
 	
-	        public PSOSolverTemplate (Brix definition) : 
+	        public PSOSolverTemplate (RenvoDor.Platform.Serialization.Brix definition) : 
 			base(definition)
 	        {
 	        }
@@ -47,7 +46,7 @@ namespace DranoNo.Analysis.Optimization.PSO
 	        {
 	            // Registers this template under the solver template, so the platform treats it as
 	            // a kind of solver.
-	            this.TemplateType = RenvoDor.Platform.TemplateType.Core;
+	            this.TemplateType = RenvoDor.Platform.TemplateType.Standard;
 	            this.Id = PSOSolverTemplate.ReferenceTemplateId;
 	            this.Name = "PSO Solver";
 	            this.ParentId = SolverTemplate.ReferenceTemplateId;
@@ -60,7 +59,7 @@ namespace DranoNo.Analysis.Optimization.PSO
 	            // Points the platform at the PSOSolver class in the OptimizationSDK assembly under
 	            // the install directory.
 	            this.RenvoDorInstance = new RenvoDor.Platform.ClassInfo (
-					Properties.Settings.Default.InstallDirectory,
+					DranoNo.Analysis.Optimization.Properties.Settings.Default.InstallDirectory,
 					"OptimizationSDK",
 					"DranoNo.Analysis.Optimization.PSO",
 					"PSOSolver");
@@ -81,7 +80,7 @@ namespace DranoNo.Analysis.Optimization.PSO
 					keyParts[0], 
 		            "Evaluator", 
 		            "Identifies the evaluator used by the solver.",
-		            null, false, Visibility.ReadWrite, EvaluatorTemplate.ReferenceTemplateId, false);
+		            null, false, Visibility.Visible, EvaluatorTemplate.ReferenceTemplateId, false);
 		        this.AddProperty(prop);
 				
 				keyParts = SwarmKey.Split('.');
@@ -91,7 +90,7 @@ namespace DranoNo.Analysis.Optimization.PSO
 					keyParts[0], 
 		            "Swarm", 
 		            "Identifies the swarm used by the solver.",
-		            null, false, Visibility.ReadWrite, SwarmTemplate.ReferenceTemplateId, false);
+		            null, false, Visibility.Visible, SwarmTemplate.ReferenceTemplateId, false);
 		        this.AddProperty(prop);
 		        
 	        }

@@ -41,7 +41,7 @@ namespace DranoNo.Analysis.Optimization.PSO
             // STICK is the default boundary behaviour shown to the user.
             AddProperty(new EnumProperty(boundaryKey[1], boundaryKey[0], "Boundary Type",
                 "Determines how the values operate when they reach a boundary condition.",
-                null, false, Visibility.Expert, boundaryWalls, BoundaryType.STICK.ToString()));
+                null, false, Visibility.Visible, boundaryWalls, BoundaryType.STICK.ToString()));
         }
     }
 }

@@ -4,7 +4,6 @@ using DranoNo;
 using DranoNo.Platform;
 using RenvoDor;
 using RenvoDor.Platform;
-using RenvoDor.Platform.Serialization;
 using RenvoDor.Model;
 using RenvoDor.Topology;
 using RenvoDor.Properties;
@@ -33,7 +32,7 @@ namespace DranoNo.Analysis.Optimization.PSO
 	        this.Id = PSOVariableBrixTemplate.ReferenceTemplateId;
 	        this.ParentId = VariableBrixTemplate.ReferenceTemplateId;
 	        // Points the platform at the PSOVariable class in the OptimizationSDK assembly.
-	        this.BrixInstance = new RenvoDor.Platform.ClassInfo(Properties.Settings.Default.InstallDirectory,
+	        this.BrixInstance = new RenvoDor.Platform.ClassInfo(DranoNo.Analysis.Optimization.Properties.Settings.Default.InstallDirectory,
 				"OptimizationSDK",
 				"DranoNo.Analysis.Optimization.PSO",
 				"PSOVariable");
@@ -63,7 +62,7 @@ namespace DranoNo.Analysis.Optimization.PSO
 	                "Determines how the values operate when they reach a boundary condition.",
 	                null, // class info
 	                false, // required
-	                Visibility.ReadWrite, 
+	                Visibility.Visible, 
 	                options,
 	                DranoNo.Analysis.Optimization.PSO.BoundaryType.STICK.ToString()));
 	    }

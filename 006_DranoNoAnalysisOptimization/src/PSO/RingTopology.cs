@@ -45,9 +45,8 @@ namespace DranoNo.Analysis.Optimization.PSO
       {
         int tsize = mSwarm.Solutions.Count;
         long i = 0;
-        // Precedence makes this particleId - (size % 2): the window starts one before the particle
-        // only for odd sizes.
-        long low = particleId - mNeighborhoodSize % 2;
+        // The window is centred on the particle: size 5 around 7 gives 5 to 9.
+        long low = particleId - mNeighborhoodSize / 2;
 
         for (; i < mNeighborhoodSize; i++)
         {

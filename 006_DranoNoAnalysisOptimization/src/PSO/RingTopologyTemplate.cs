@@ -50,6 +50,7 @@ namespace DranoNo.Analysis.Optimization.PSO
 		{
 			// ParentId ties this template to the topology base template in the platform hierarchy.
 			Id = ReferenceTemplateId;
+			TemplateType = RenvoDor.Platform.TemplateType.Standard;
 			ParentId = TopologyBaseTemplate.ReferenceTemplateId;
 			Name = "Ring Topology";
 			Description = "A neighborhood topology in which each particles is connected to its nearest "
@@ -96,7 +97,7 @@ namespace DranoNo.Analysis.Optimization.PSO
 			// The size defaults to 3 and is limited to 1..10001 in steps of 1.
 			RenvoDor.Properties.IMetaProperty prop = new RenvoDor.Properties.IntProperty(
 				rotler[1], rotler[0], "Neighborhood Size", "The number of particles in each neighborhood.",
-				null, false, RenvoDor.Properties.Visibility.Affects, 3, 1, 10001, 1);
+				null, false, RenvoDor.Properties.Visibility.Visible, 3, 1, 10001, 1);
 			AddProperty(prop);
 		}
 

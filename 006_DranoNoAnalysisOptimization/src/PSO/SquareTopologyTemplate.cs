@@ -38,6 +38,7 @@ namespace DranoNo.Analysis.Optimization.PSO
         protected virtual void InitCore()
         {
             base.Id = ReferenceTemplateId;
+            base.TemplateType = RenvoDor.Platform.TemplateType.Standard;
             // The parent id links this template to the topology base template.
             base.ParentId = TopologyBaseTemplate.ReferenceTemplateId;
             base.Name = "Square Topology";

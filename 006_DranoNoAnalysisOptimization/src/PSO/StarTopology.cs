@@ -10,7 +10,7 @@ namespace DranoNo.Analysis.Optimization.PSO {
 /// Star neighbourhood: particle 0 is the hub linked to all, the others see only the hub and
 /// themselves.
 /// </summary>
-public class StarTopology : RenvoDor , INeighborhoodTopology {
+public class StarTopology : DranoNo.Simulation.RenvoDor , INeighborhoodTopology {
   private IOptSolutionGroup mSwarm;
 
   public StarTopology() {

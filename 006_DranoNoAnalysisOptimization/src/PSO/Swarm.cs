@@ -32,6 +32,21 @@ namespace DranoNo.Analysis.Optimization.PSO
             mTopology = new RingTopology();
             mGuidIndexMap = new Dictionary<Guid, Int32>();
         }
+
+        /// <summary>
+        /// A copy with copies of the particles (the document keeps the swarm of a generation).
+        /// </summary>
+        public Swarm(Swarm src)
+            : base(src)
+        {
+            mTopology = src.mTopology;
+            mGuidIndexMap = new Dictionary<Guid, Int32>(src.mGuidIndexMap);
+        }
+
+        public override object Clone()
+        {
+            return new Swarm(this);
+        }
         #endregion
 
         #region Brix overrides
@@ -102,6 +117,14 @@ namespace DranoNo.Analysis.Optimization.PSO
                 // does not build up entries across swarms.
                 pcd.VariableBrix.Clear();
                 SolutionSpace = generator.SolutionSpace;
+
+                // The evaluators decode the particles with this space's decoder.
+                foreach (IRenvoDor bri in World.GetRenvoDorListFromTemplateId(EvaluatorTemplate.ReferenceTemplateId))
+                {
+                    GroupEvaluator groupEvaluator = bri as GroupEvaluator;
+                    if (groupEvaluator != null)
+                        groupEvaluator.Decoder = generator.Decoder;
+                }
 
                 // Create the prototype
                 Prototype = new Particle(0, 1);

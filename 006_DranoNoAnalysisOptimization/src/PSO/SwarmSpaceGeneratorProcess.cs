@@ -69,6 +69,33 @@ namespace DranoNo.Analysis.Optimization.PSO
         }
         #endregion
 
+        /// <summary>
+        /// Builds the swarm's space: one dimension, limited by the variable's first and last values
+        /// and its boundary (a plain variable's is STICK), per model brix each variable is bound to,
+        /// with the decoder entry that writes it; then publishes the decoder.
+        /// </summary>
+        public override void Run()
+        {
+            foreach (IVariableBrix var in mVariables)
+            {
+                if (!var.Use || var.IsNonModel)
+                    continue;
+                IPSOVariableBrix psoVar = var as IPSOVariableBrix;
+                BoundaryType boundary = psoVar != null ? psoVar.BoundaryType : BoundaryType.STICK;
+                foreach (IBrix brix in mRefBrix.Values)
+                {
+                    bool bound = var.AllowBindToInstances ? var.BoundInstanceIds.Contains(brix.Id) : brix.Template.TemplateIds.Contains(var.BoundTemplateId);
+                    IValueSet vs = bound ? var.GetValueSet(brix) : null;
+                    if (vs == null)
+                        continue;
+                    mSolutionSpace.ValueSets.Add(new PSOValueLimits(boundary, Convert.ToDouble(vs[MetaValueSetKeys.First]), Convert.ToDouble(vs[MetaValueSetKeys.Last])));
+                    mDecoder.AddEntry(brix.TemplateId, brix.Id, brix.Name, var.BoundProperty);
+                }
+            }
+            if (PublishDecoder != null)
+                PublishDecoder(new PublicationDetails(Guid.Empty, Guid.Empty, Guid.Empty, mParentProcId, -1, 0, "Decoder", String.Empty), 0, DateTime.MinValue, mDecoder);
+        }
+
         #region [  ISolutionSpaceGenerator  ]
 
         public SolutionDecoder Decoder

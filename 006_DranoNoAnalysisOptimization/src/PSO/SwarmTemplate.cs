@@ -45,6 +45,7 @@ namespace DranoNo.Analysis.Optimization.PSO
         protected override void InitCore()
         {
             Id = ReferenceTemplateId;
+            TemplateType = RenvoDor.Platform.TemplateType.Standard;
             // The parent is the solution group template, so a swarm can be used wherever an
             // optimization solution group is referenced.
             ParentId = OptSolutionGroupTemplate.ReferenceTemplateId;
@@ -57,7 +58,7 @@ namespace DranoNo.Analysis.Optimization.PSO
             Publisher = info;
 
             Image = Resources.Swarm;
-            RenvoDorInstance = new ClassInfo(Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.PSO", "Swarm");
+            RenvoDorInstance = new ClassInfo(DranoNo.Analysis.Optimization.Properties.Settings.Default.InstallDirectory, "OptimizationSDK", "DranoNo.Analysis.Optimization.PSO", "Swarm");
         }
         /// <summary>
         /// Specify meta properties for this template.
@@ -70,16 +71,16 @@ namespace DranoNo.Analysis.Optimization.PSO
             // supplies a random initializer when the initializer is absent, and it logs an error
             // when the mover is absent.
             string[] keys = InitializerKey.Split('.');
-            AddProperty(new ReferenceBrixProperty(keys[1], keys[0], "Initializer", "Identifies the initializer used by the solver.", null, false, Visibility.Developer, InitializerBaseTemplate.ReferenceTemplateId, false));
+            AddProperty(new ReferenceBrixProperty(keys[1], keys[0], "Initializer", "Identifies the initializer used by the solver.", null, false, Visibility.Visible, InitializerBaseTemplate.ReferenceTemplateId, false));
 
             keys = MoverKey.Split('.');
-            AddProperty(new ReferenceBrixProperty(keys[1], keys[0], "Mover", "Identifies the mover used by the solver.", null, false, Visibility.Developer, MoverBaseTemplate.ReferenceTemplateId, false));
+            AddProperty(new ReferenceBrixProperty(keys[1], keys[0], "Mover", "Identifies the mover used by the solver.", null, false, Visibility.Visible, MoverBaseTemplate.ReferenceTemplateId, false));
 
             keys = TopologyKey.Split('.');
-            AddProperty(new ReferenceBrixProperty(keys[1], keys[0], "Topology", "Defines the topology used by the swarm.", null, false, Visibility.Developer, TopologyBaseTemplate.ReferenceTemplateId, false));
+            AddProperty(new ReferenceBrixProperty(keys[1], keys[0], "Topology", "Defines the topology used by the swarm.", null, false, Visibility.Visible, TopologyBaseTemplate.ReferenceTemplateId, false));
 
             keys = VariablesKey.Split('.');
-            AddProperty(new ReferenceBrixVectorProperty(keys[1], keys[0], "Problem Space", "Specifies the variables used to represent the problem space.", null, false, Visibility.Developer, VariableBaseTemplate.ReferenceTemplateId, false));
+            AddProperty(new ReferenceBrixVectorProperty(keys[1], keys[0], "Problem Space", "Specifies the variables used to represent the problem space.", null, false, Visibility.Visible, VariableBaseTemplate.ReferenceTemplateId, false));
         }
     }
 }

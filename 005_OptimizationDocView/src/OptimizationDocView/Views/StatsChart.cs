@@ -89,7 +89,7 @@ namespace OptimizationDocView.Views
                 // dev 2 this gives 10, 8 and 12.
                 this.Series[(int)SeriesId.StdDev].Points.Add(new DataPoint(item.Generation, values));
             }
-            mLastNdx = fitness.Count - 1;
+            mLastNdx = fitness.Count;
 
         }
 
@@ -126,7 +126,7 @@ namespace OptimizationDocView.Views
                 values[2] = item.MeanError + item.ErrorStdDev;
                 this.Series[(int)SeriesId.StdDev].Points.Add(new DataPoint(item.Generation, values));
             }
-            mLastNdx = constraint.Count - 1;
+            mLastNdx = constraint.Count;
 
         }
 

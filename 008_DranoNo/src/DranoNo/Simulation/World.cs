@@ -406,8 +406,8 @@ namespace DranoNo.Simulation
         }
 
         /// <summary>
-        /// The requests of each subscriber known to the host process's subscription managers,
-        /// once per subscriber.
+        /// The requests of each subscriber known to the host process itself (an evaluator's own
+        /// run registers its scorer there) and to its subscription managers, once per subscriber.
         /// </summary>
         private List<ICollection<SubscriptionRequest>> GetSubscriptions()
         {
@@ -415,7 +415,10 @@ namespace DranoNo.Simulation
             if (mHostProcess == null || mHostProcess.SubscriptionManagers == null)
                 return list;
             List<ISubscriber> seen = new List<ISubscriber>();
-            foreach (ISubscriptionManager mgr in mHostProcess.SubscriptionManagers)
+            List<ISubscriptionManager> managers = new List<ISubscriptionManager>(mHostProcess.SubscriptionManagers);
+            if (mHostProcess is ISubscriptionManager)
+                managers.Insert(0, (ISubscriptionManager)mHostProcess);
+            foreach (ISubscriptionManager mgr in managers)
             {
                 foreach (ISubscriber subscriber in mgr.Subscribers)
                 {

@@ -1,0 +1,213 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DranoNo.Analysis;
+using DranoNo.Analysis.Optimization;
+using DranoNo.Analysis.Value;
+using DranoNo.Documents;
+using DranoNo.Platform;
+using DranoNo.Simulation.Random;
+using RenvoDor.Model;
+using RenvoDor.Properties.Value;
+using Xunit;
+
+namespace DranoNo.Tests
+{
+    /// <summary>
+    /// Optimisations (005, 006) of a small BeerGame chain, built from the add-ins' own templates and
+    /// run by the process manager as the Simulation Control runs them. The solvers look for the
+    /// safety stock coverage (0.5 to 5 weeks) that keeps the warehouse's average inventory lowest:
+    /// the lowest coverage, which a random first generation does not hold.
+    /// </summary>
+    public class OptimizationTests
+    {
+        private static readonly TestApp App = TestApp.Load(AppDomain.CurrentDomain.BaseDirectory);
+
+        private static readonly Guid Optimization = new Guid("6a0b5d1e-9c43-4f2a-8e76-0d3b2f1c9a47");
+        private static readonly Guid DefinitionView = new Guid("91F494C5-87B0-40de-B99C-29B74B0A8587");
+        private static readonly Guid BeerGameDoc = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
+        private static readonly Guid WarehouseId = new Guid("57ac0921-fc3d-4076-9fef-c028b314d2f3");
+        private static readonly Guid CustomerId = new Guid("3ee98ad3-6815-4a36-abe2-321f109ca224");
+        private static readonly Guid LinkId = new Guid("f3fd3a5e-8840-4b30-afe8-00d5024ddc0a");
+        private const string Coverage = "Definition.SafetyStockCoverage";
+        private const double Lower = 0.5, Upper = 5;
+        private const int Generations = 8, Size = 6;
+
+        // brix templates of 006
+        private static readonly Guid SimpleGA = new Guid("E80A5E65-9678-46f1-8FA4-D272CC4206AD");
+        private static readonly Guid Population = new Guid("153C668E-D70B-4233-AAD7-50DDE46D84E0");
+        private static readonly Guid RandomInit = new Guid("677F1031-0873-41ce-9414-CDFFB46DA43E");
+        private static readonly Guid Breeder = new Guid("5DDF2683-9A94-4de5-9F7C-30EBF0020079");
+        private static readonly Guid Tournament = new Guid("3C5F1594-9CF9-4d6e-A409-4B3575C3251C");
+        private static readonly Guid NonUniform = new Guid("C6B3B37A-F9FD-4ffe-BA7D-A0F0501F68F7");
+        private static readonly Guid SinglePoint = new Guid("B5B87434-CB1E-4c70-9924-861C0862C1A7");
+        private static readonly Guid SimEval = new Guid("6CC09F9D-34ED-434d-BB4B-BA7FEF6EA9DF");
+        private static readonly Guid Scorer = new Guid("4EAEF8E1-A237-46ae-97D2-36F8F6B7F6D7");
+        private static readonly Guid MultiPopulation = new Guid("A9BE0C2F-15A8-442f-BAD7-6FA5079E8BC5");
+        private static readonly Guid RingMigrator = new Guid("C2E5A7D4-3B19-4F6E-9A08-5D7C1B2E4F63");
+        private static readonly Guid PSOSolver = new Guid("3390ECF9-9D0F-4a8a-8668-59BF9E96D1CB");
+        private static readonly Guid Swarm = new Guid("53E1C90C-F4C2-4169-A7B8-E15BA940777B");
+        private static readonly Guid PSOVariable = new Guid("6D1B902D-A423-4849-8B65-2376D4C0A89A");
+
+        [Fact]
+        public void ASimpleGAKeepsItsBestSoFarAndImprovesOnItsFirstGeneration()
+        {
+            IBrix warehouse;
+            OptimizationDoc opt = NewOptimization(out warehouse);
+            // the Definition view's palette offers each brix that an optimisation is made of
+            Assert.Equal(33, App.BrixManager.Palettes(opt, DefinitionView, true).Single().Entries.Count);
+            IBrix var = AddVariable(opt, warehouse);
+            Add(opt, SimpleGA, ("Definition.Eval", AddEvaluator(opt, warehouse).Id), ("Definition.Population", AddPopulation(opt, var).Id));
+
+            Run(opt, 2);
+
+            IList<FitnessInformation> fitness = opt.GetFitnessInformation(0);
+            Assert.Equal(Enumerable.Range(0, Generations + 1).Select(g => (double)g), fitness.Select(f => f.Generation));
+            AssertImproves(opt);
+        }
+
+        [Fact]
+        public void AMultiPopulationGABreedsItsIslandsAndImprovesOverAll()
+        {
+            IBrix warehouse;
+            OptimizationDoc opt = NewOptimization(out warehouse);
+            opt.SetValue("Definition.SavePop", true);
+            IBrix var = AddVariable(opt, warehouse);
+            Add(opt, MultiPopulation, ("Definition.Eval", AddEvaluator(opt, warehouse).Id), ("Definition.Migrator", Add(opt, RingMigrator).Id),
+                ("Definition.Populations", new ReferenceBrixDataCollection { AddPopulation(opt, var).Id, AddPopulation(opt, var).Id }));
+
+            Run(opt, 3);
+
+            AssertImproves(opt);
+            for (int g = 0; g <= Generations; g++)
+                Assert.All(new[] { 0, 1 }, i => Assert.Equal(Size, opt.GetPopulation(g, i).CurrentSize));
+        }
+
+        [Theory]
+        [InlineData("EF515D84-AC05-4ebf-8ABD-5E9049A70612", "4CBB9D4C-805E-4ff9-A0C0-7A4368267E5D")] // classical, star
+        [InlineData("B39B8B77-75B8-464f-A6E8-625094869238", "51E4AA10-A91D-4e18-ACBB-163F87540AFB")] // constriction factor, ring
+        [InlineData("DE91CD75-99A4-495b-B8FA-4958164D901E", "1A8605AF-3F64-4f92-9589-7A5EF51C06C7")] // FIPS (global topology only), global
+        [InlineData("7E21660D-D515-465e-AB93-AF595F1B4EFE", "EDC95D98-34B8-43de-9DCE-6783E86F4413")] // ARPSO, square
+        public void APSOSolverKeepsItsBestSoFarAndItsParticlesInTheirBounds(string mover, string topology)
+        {
+            IBrix warehouse;
+            OptimizationDoc opt = NewOptimization(out warehouse);
+            opt.SetValue("Definition.SavePop", true);
+            IBrix var = AddVariable(opt, warehouse, PSOVariable);
+            IBrix eval = AddEvaluator(opt, warehouse);
+            IBrix swarm = Add(opt, Swarm, ("Properties.MaxSize", Size), ("Def.Var", new ReferenceBrixDataCollection { var.Id }),
+                ("Def.Init", Add(opt, RandomInit).Id), ("Def.Mover", Add(opt, new Guid(mover)).Id), ("Def.Topology", Add(opt, new Guid(topology)).Id));
+            Add(opt, PSOSolver, ("Def.Eval", eval.Id), ("Def.Swarm", swarm.Id));
+
+            Run(opt, 2);
+
+            AssertImproves(opt);
+            for (int g = 0; g <= Generations; g++)
+            {
+                IOptSolutionGroup particles = opt.GetPopulation(g, 0);
+                Assert.Equal(Size, particles.CurrentSize);
+                Assert.All(particles.Solutions, p => Assert.InRange((double)p.Values[0], Lower, Upper));
+            }
+        }
+
+        /// <summary>A saved BeerGame chain (warehouse supplying a customer) and a new optimisation document on it.</summary>
+        private static OptimizationDoc NewOptimization(out IBrix warehouse)
+        {
+            DranoNoBrixDoc model = (DranoNoBrixDoc)App.DocManager.NewDocument(App.DocManager.GetDocTemplate(BeerGameDoc));
+            warehouse = App.BrixManager.GetBrixTemplate(WarehouseId).CreateBrix(model, null);
+            IBrix customer = App.BrixManager.GetBrixTemplate(CustomerId).CreateBrix(model, null);
+            model.AddBrix(null, warehouse);
+            model.AddBrix(null, customer);
+            IConnection link = App.BrixManager.GetConnectionTemplate(LinkId).CreateConnection(model, null);
+            link.From = warehouse;
+            link.FromAssociation = "Shipments";
+            link.To = customer;
+            link.ToAssociation = "Orders";
+            model.AddConnection(null, link);
+            model.SetValue("Simulation.EndTime", 10.0);
+
+            OptimizationDoc opt = (OptimizationDoc)App.DocManager.NewDocument(App.DocManager.GetDocTemplate(Optimization));
+            opt.ReferenceDocumentId = model.Id;
+            opt.ReferenceDocTemplateId = model.TemplateId;
+            opt.SetValue("Definition.Generations", Generations);
+            return opt;
+        }
+
+        /// <summary>A brix of the template in the optimisation, with the property values given.</summary>
+        private static IBrix Add(OptimizationDoc opt, Guid template, params (string key, object value)[] values)
+        {
+            IBrix brix = App.BrixManager.GetBrixTemplate(template).CreateBrix(opt, null);
+            Assert.True(opt.AddBrix(null, brix));
+            foreach (var (key, value) in values)
+                brix.SetValue(key, value);
+            return brix;
+        }
+
+        /// <summary>A variable on the warehouse's safety stock coverage, from Lower to Upper.</summary>
+        private static IBrix AddVariable(OptimizationDoc opt, IBrix warehouse, Guid? template = null)
+        {
+            BoundPropertyInfo bind = new BoundPropertyInfo();
+            bind.SetInfo(warehouse.Template, warehouse.Template.GetProperty(Coverage));
+            MetaValueSet settings = new MetaValueSet(RenvoDor.Properties.PropertyType.Double);
+            settings[MetaValueSetKeys.Mode] = VariableMode.ContinuousRange;
+            settings[MetaValueSetKeys.First] = Lower;
+            settings[MetaValueSetKeys.Last] = Upper;
+            settings[MetaValueSetKeys.Decimals] = 3;
+            return Add(opt, template ?? VariableBrixTemplate.ReferenceTemplateId, ("Configuration.Bind", bind),
+                ("Configuration.Instance", new ReferenceBrixDataCollection { warehouse.Id }),
+                ("Configuration.Mode", VariableMode.ContinuousRange.ToString()), ("Configuration.Var", settings));
+        }
+
+        /// <summary>A simulation evaluator scoring the warehouse's average inventory.</summary>
+        private static IBrix AddEvaluator(OptimizationDoc opt, IBrix warehouse)
+        {
+            IBrix scorer = Add(opt, Scorer, ("Configuration.Bind", new BoundResultInfo(warehouse.Template, 1)),
+                ("Configuration.Instance", new ReferenceBrixDataCollection { warehouse.Id }), ("Configuration.Mode", "Average"));
+            return Add(opt, SimEval, ("Definition.Solver", scorer.Id));
+        }
+
+        /// <summary>Runs the optimisation with the solvers' random numbers drawn from the seed.</summary>
+        private static void Run(OptimizationDoc opt, int seed)
+        {
+            Type lib = typeof(OptimizationDoc).Assembly.GetType("DranoNo.Analysis.Optimization.OptiLib");
+            MT19937Generator mt = new MT19937Generator(seed);
+            lib.GetField("mt", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, mt);
+            lib.GetField("gaussian", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new NormalDistribution(0.0, 1.0, mt));
+            List<string> errors = new List<string>();
+            ProcessMessageDelegate logged = (p, m) => { if (m.Type != MessageTypes.Information) errors.Add(m.Title + ": " + m.Description); };
+            IProcessManager processes = App.ProcessManager;
+            processes.MessageRaised += logged;
+            try
+            {
+                Guid id = processes.InitProcess(App.DocManager, opt);
+                processes.Run(id);
+                processes.Kill(id);
+            }
+            finally
+            {
+                processes.MessageRaised -= logged;
+            }
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+        }
+
+        /// <summary>A population bred by tournament selection, single-point crossover and non-uniform mutation.</summary>
+        private static IBrix AddPopulation(OptimizationDoc opt, IBrix var)
+        {
+            IBrix breeder = Add(opt, Breeder, ("Definition.Selector", Add(opt, Tournament).Id),
+                ("Definition.Mutator", Add(opt, NonUniform, ("Mutator.ProbMutation", 0.5)).Id), ("Definition.Recombinator", Add(opt, SinglePoint).Id));
+            return Add(opt, Population, ("Properties.MaxSize", Size), ("Definition.Var", new ReferenceBrixDataCollection { var.Id }),
+                ("Definition.Init", Add(opt, RandomInit).Id), ("Definition.Breeder", breeder.Id));
+        }
+
+        /// <summary>The best score found up to each generation never worsens, and ends below the first generation's.</summary>
+        private static void AssertImproves(OptimizationDoc opt)
+        {
+            double[] best = Enumerable.Range(0, Generations + 1).Select(g => opt.GetBestSolution(g, 0).Metrics.Last()).ToArray();
+            for (int g = 1; g < best.Length; g++)
+                Assert.True(best[g] <= best[g - 1], "the best so far worsened at generation " + g);
+            Assert.True(best.Last() < best[0], "no improvement on the first generation");
+        }
+    }
+}

@@ -33,7 +33,7 @@ namespace DranoNo.Tests
         private static readonly Guid LinkId = new Guid("f3fd3a5e-8840-4b30-afe8-00d5024ddc0a");
         private const string Coverage = "Definition.SafetyStockCoverage";
         private const double Lower = 0.5, Upper = 5;
-        private const int Generations = 8, Size = 6;
+        private const int Generations = 8, Size = 6, SupplierHappiness = 101;
 
         // brix templates of 006
         private static readonly Guid SimpleGA = new Guid("E80A5E65-9678-46f1-8FA4-D272CC4206AD");
@@ -47,6 +47,7 @@ namespace DranoNo.Tests
         private static readonly Guid Scorer = new Guid("4EAEF8E1-A237-46ae-97D2-36F8F6B7F6D7");
         private static readonly Guid MultiPopulation = new Guid("A9BE0C2F-15A8-442f-BAD7-6FA5079E8BC5");
         private static readonly Guid RingMigrator = new Guid("C2E5A7D4-3B19-4F6E-9A08-5D7C1B2E4F63");
+        private static readonly Guid BeerEval = new Guid("3E2568B5-A147-480d-BC53-4F0D399DA19D");
         private static readonly Guid PSOSolver = new Guid("3390ECF9-9D0F-4a8a-8668-59BF9E96D1CB");
         private static readonly Guid Swarm = new Guid("53E1C90C-F4C2-4169-A7B8-E15BA940777B");
         private static readonly Guid PSOVariable = new Guid("6D1B902D-A423-4849-8B65-2376D4C0A89A");
@@ -56,8 +57,8 @@ namespace DranoNo.Tests
         {
             IBrix warehouse;
             OptimizationDoc opt = NewOptimization(out warehouse);
-            // the Definition view's palette offers each brix that an optimisation is made of
-            Assert.Equal(33, App.BrixManager.Palettes(opt, DefinitionView, true).Single().Entries.Count);
+            // the Definition view's palette offers each brix an optimisation is made of, with "Optimize BeerGame"
+            Assert.Equal(34, App.BrixManager.Palettes(opt, DefinitionView, true).Single().Entries.Count);
             IBrix var = AddVariable(opt, warehouse);
             Add(opt, SimpleGA, ("Definition.Eval", AddEvaluator(opt, warehouse).Id), ("Definition.Population", AddPopulation(opt, var).Id));
 
@@ -112,6 +113,30 @@ namespace DranoNo.Tests
             }
         }
 
+        [Fact]
+        public void TheBeerGameEvaluatorScoresBySummingTheFacilitiesHappiness()
+        {
+            // the same first generation, scored by "Optimize BeerGame" and by a scorer averaging the same publication
+            double[][] scores = new double[2][];
+            for (int run = 0; run < 2; run++)
+            {
+                IBrix warehouse;
+                OptimizationDoc opt = NewOptimization(out warehouse);
+                opt.SetValue("Definition.Generations", 1);
+                opt.SetValue("Definition.SavePop", true);
+                IBrix eval = run == 0
+                    ? Add(opt, BeerEval, ("Definition.Facilities", new ReferenceBrixDataCollection { warehouse.Id }), ("Definition.Mode", "SupplierHappiness"))
+                    : AddEvaluator(opt, warehouse, SupplierHappiness);
+                Add(opt, SimpleGA, ("Definition.Eval", eval.Id), ("Definition.Population", AddPopulation(opt, AddVariable(opt, warehouse)).Id));
+                Run(opt, 2);
+                scores[run] = opt.GetPopulation(0, 0).Solutions.Select(x => x.Metrics.Single()).ToArray();
+            }
+            double steps = scores[0][0] / scores[1][0];
+            Assert.True(steps >= 10, "not a sum over the run: " + steps);
+            Assert.All(scores[0].Zip(scores[1], (sum, avg) => sum - avg * steps), d => Assert.Equal(0, d, 6));
+            Assert.True(scores[1].Distinct().Count() > 1, "the solutions scored alike");
+        }
+
         /// <summary>A saved BeerGame chain (warehouse supplying a customer) and a new optimisation document on it.</summary>
         private static OptimizationDoc NewOptimization(out IBrix warehouse)
         {
@@ -160,10 +185,10 @@ namespace DranoNo.Tests
                 ("Configuration.Mode", VariableMode.ContinuousRange.ToString()), ("Configuration.Var", settings));
         }
 
-        /// <summary>A simulation evaluator scoring the warehouse's average inventory.</summary>
-        private static IBrix AddEvaluator(OptimizationDoc opt, IBrix warehouse)
+        /// <summary>A simulation evaluator scoring the warehouse's average inventory (or other publication).</summary>
+        private static IBrix AddEvaluator(OptimizationDoc opt, IBrix warehouse, int publication = 1)
         {
-            IBrix scorer = Add(opt, Scorer, ("Configuration.Bind", new BoundResultInfo(warehouse.Template, 1)),
+            IBrix scorer = Add(opt, Scorer, ("Configuration.Bind", new BoundResultInfo(warehouse.Template, publication)),
                 ("Configuration.Instance", new ReferenceBrixDataCollection { warehouse.Id }), ("Configuration.Mode", "Average"));
             return Add(opt, SimEval, ("Definition.Solver", scorer.Id));
         }

@@ -46,6 +46,7 @@ namespace BeerGame.Analysis
         private void InitCore()
         {
             base.Id = ReferenceTemplateId;
+            base.TemplateType = TemplateType.Standard;
             base.ParentId = EvaluatorTemplate.ReferenceTemplateId;
             base.Name = "Optimize BeerGame";
             base.Description = "This evaluator will either seek to ensure the highest rate of deliveries to customers (customer happiness) or seek to minimize inventory volatility (supplier happiness).";
@@ -80,13 +81,13 @@ namespace BeerGame.Analysis
             // same ids.
             val[0] = new Guid("57ac0921-fc3d-4076-9fef-c028b314d2f3");//template Guid is the IBrixTemplate.Id
             val[1] = new Guid("3ee98ad3-6815-4a36-abe2-321f109ca224");//template Guid is the IBrixTemplate.Id
-            AddProperty(new ReferenceBrixVectorProperty(keys[1], keys[0], "Facilities", "Lets you select which facilities are considered during the evaluation process.", new ClassInfo(".\\BeerGame", "BeerGame", "BeerGame.Views", "FacilityEditor"), false, Visibility.EvalReadWrite, val, false));
+            AddProperty(new ReferenceBrixVectorProperty(keys[1], keys[0], "Facilities", "Lets you select which facilities are considered during the evaluation process.", new ClassInfo(".\\BeerGame", "BeerGame", "BeerGame.Views", "FacilityEditor"), false, Visibility.Visible, val, false));
 
             keys = RefEvalModeKey.Split(new char[] { '.' });
             String[] vals = new String[2] { CustomerHappy, SupplierHappy };
             // The default is SupplierHappy; the strings must match what Evaluator compares
             // against, ignoring case.
-            AddProperty(new EnumProperty(keys[1], keys[0], "Happiness Mode", "Specifies if the evaluator is seeking customer happiness (minimize shipment volatility) or supplier happiness (minimize inventory volatility).", null, false, Visibility.EvalReadWrite, vals, SupplierHappy ) );
+            AddProperty(new EnumProperty(keys[1], keys[0], "Happiness Mode", "Specifies if the evaluator is seeking customer happiness (minimize shipment volatility) or supplier happiness (minimize inventory volatility).", null, false, Visibility.Visible, vals, SupplierHappy ) );
         }
         #endregion
     }

@@ -6,7 +6,6 @@ using DranoNo;
 using DranoNo.Analysis;
 using DranoNo.Analysis.Optimization;
 using DranoNo.Analysis.Optimization.EA;
-using DranoNo.Analysis.Optimization.EA.DES;
 using DranoNo.Platform;
 using DranoNo.Simulation;
 using RenvoDor.Model;

@@ -69,6 +69,29 @@ namespace DranoNo.Tests
             AssertImproves(opt);
         }
 
+        [Theory]
+        [InlineData("C88B3685-7A08-4b76-ABAD-6C882562CCD1", "C6B3B37A-F9FD-4ffe-BA7D-A0F0501F68F7", 0.5, "3C5F1594-9CF9-4d6e-A409-4B3575C3251C")] // two-point, non-uniform, tournament
+        [InlineData("05C52B10-496B-471b-B6D7-C6771E03C883", "C6B3B37A-F9FD-4ffe-BA7D-A0F0501F68F7", 0.0, "A7F1E132-3C4D-42e1-AC56-6087C0DEFA1C")] // arithmetical (no mutation), multi-metric tournament
+        [InlineData("4D0D02BE-B2A8-43ee-BD6B-3DAAB1F909B4", "9B3DE01B-8C6A-45f3-AF0F-3522440127D8", 0.5, "3C5F1594-9CF9-4d6e-A409-4B3575C3251C")] // uniform, distribution
+        public void TheBreedingOperatorsKeepTheGenesInTheirBoundsAndAnOddElitistPopulationItsSize(string recombinator, string mutator, double mutation, string selector)
+        {
+            IBrix warehouse;
+            OptimizationDoc opt = NewOptimization(out warehouse);
+            opt.SetValue("Definition.SavePop", true);
+            IBrix breeder = Add(opt, Breeder, ("Definition.Selector", Add(opt, new Guid(selector)).Id),
+                ("Definition.Mutator", Add(opt, new Guid(mutator), ("Mutator.ProbMutation", mutation)).Id), ("Definition.Recombinator", Add(opt, new Guid(recombinator)).Id));
+            IBrix pop = Add(opt, Population, ("Properties.MaxSize", Size - 1), ("Definition.Var", new ReferenceBrixDataCollection { AddVariable(opt, warehouse).Id }),
+                ("Definition.Init", Add(opt, RandomInit).Id), ("Definition.Breeder", breeder.Id));
+            Add(opt, SimpleGA, ("Definition.Eval", AddEvaluator(opt, warehouse).Id), ("Definition.Population", pop.Id), ("Definition.Elitist", true));
+
+            Run(opt, 4);
+
+            double[][] genes = Enumerable.Range(0, Generations + 1).Select(g => opt.GetPopulation(g, 0).Solutions.Select(x => Convert.ToDouble(x.Values.Single())).ToArray()).ToArray();
+            Assert.All(genes, generation => Assert.Equal(Size - 1, generation.Length));
+            Assert.All(genes.SelectMany(g => g), v => Assert.InRange(v, Lower, Upper));
+            Assert.True(genes.Skip(1).SelectMany(g => g).Except(genes[0]).Any(), "breeding made no new values");
+        }
+
         [Fact]
         public void AMultiPopulationGABreedsItsIslandsAndImprovesOverAll()
         {

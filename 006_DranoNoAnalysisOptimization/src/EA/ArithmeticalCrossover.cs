@@ -41,10 +41,11 @@ namespace DranoNo.Analysis.Optimization.EA
       }
       else
       {
-        IList<double> dmVals = mom.Values as IList<double>;
-        IList<double> dpVals = dad.Values as IList<double>;
-        IList<double> ddVals = daughter.Values as IList<double>;
-        IList<double> dsVals = son.Values as IList<double>;
+        // The values are objects (a list of doubles was never handed in, so nothing was crossed).
+        IList<object> dmVals = mom.Values;
+        IList<object> dpVals = dad.Values;
+        IList<object> ddVals = daughter.Values;
+        IList<object> dsVals = son.Values;
 
         // Recombination only happens when all four value lists are double lists.
         if (dmVals != null && dpVals != null && ddVals != null && dsVals != null)
@@ -67,8 +68,8 @@ namespace DranoNo.Analysis.Optimization.EA
           // Post-crossover
           for (i = cut; i < numGenes; i++)
           {
-            double valI = dmVals[i];
-            double valJ = dpVals[i];
+            double valI = System.Convert.ToDouble(dmVals[i]);
+            double valJ = System.Convert.ToDouble(dpVals[i]);
 
             double nValI;
             double nValJ;

@@ -43,7 +43,9 @@ namespace DranoNo.Analysis.Optimization.EA
                     IOptSolution parent2 = this.Selector.SelectSolution(solutionsIn);
 
                     IOptSolution child1 = solutionsOut.GetSolution(solutionsIn.CurrentSize - 1) as IOptSolution;
-                    IOptSolution child2 = null;
+                    // The second child of the last pair has no slot: a copy takes it and is dropped
+                    // (the crossovers write both children).
+                    IOptSolution child2 = (IOptSolution)child1.Clone();
 
                     this.Recombinator.Recombine(parent1, parent2, child1, child2);
 

@@ -359,11 +359,11 @@ namespace DranoNo.Analysis.Optimization.EA
                 pop.Elites.Clear();
 
                 //Find the new top elites
-                for (int idx = 0; idx < MaxElites; idx++)
+                for (int idx = 0; idx < Math.Min(MaxElites, pop.CurrentSize); idx++)
                 {
                     // Elites are clones, so later changes to the population's solutions do not
-                    // change them. With MaxElites larger than the population, GetSolution fails
-                    // and the exception is only logged.
+                    // change them. At most the whole population is kept: past it GetSolution
+                    // failed, and the population grew by its elites.
                     IOptSolution sol = (IOptSolution)pop.GetSolution(idx).Clone();
                     pop.Elites.Add(sol);
                 }

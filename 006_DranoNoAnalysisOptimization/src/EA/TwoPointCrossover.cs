@@ -73,14 +73,16 @@ namespace DranoNo.Analysis.Optimization.EA
 				int iNumMomVal = pMomVals.Count;
 								
 				// With the given number of real values, pick some index.
-                int iFirstIdx = OptiLib.MT.Next(iNumMomVal - 1);
+                // The split points lie between genes, 0 to iNumMomVal: two distinct ones exist for
+                // any number of genes (drawn below iNumMomVal - 1, one or two genes never ended).
+                int iFirstIdx = OptiLib.MT.Next(iNumMomVal + 1);
                 int iSecondIdx = iFirstIdx;
 
 				// Find a second random index that does not match the first.
 				while( iFirstIdx == iSecondIdx )
 				{
                     // Draws again until the second index differs from the first.
-                    iSecondIdx = OptiLib.MT.Next(iNumMomVal - 1);
+                    iSecondIdx = OptiLib.MT.Next(iNumMomVal + 1);
 				}
 					
 				// Put the smallest of the two in firstIndex

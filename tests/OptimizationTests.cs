@@ -11,6 +11,9 @@ using DranoNo.Platform;
 using DranoNo.Simulation.Random;
 using RenvoDor.Model;
 using RenvoDor.Properties.Value;
+using OptimizationDocView.Views;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
 using Xunit;
 
 namespace DranoNo.Tests
@@ -67,6 +70,40 @@ namespace DranoNo.Tests
             IList<FitnessInformation> fitness = opt.GetFitnessInformation(0);
             Assert.Equal(Enumerable.Range(0, Generations + 1).Select(g => (double)g), fitness.Select(f => f.Generation));
             AssertImproves(opt);
+        }
+
+        [Fact]
+        public void TheSolutionsViewChartsEachGenerationOnceAndTheSavedResultsApplyTheBestSolutionToTheModel()
+        {
+            IBrix warehouse;
+            OptimizationDoc opt = NewOptimization(out warehouse);
+            Add(opt, SimpleGA, ("Definition.Eval", AddEvaluator(opt, warehouse).Id), ("Definition.Population", AddPopulation(opt, AddVariable(opt, warehouse)).Id));
+            Run(opt, 2);
+
+            // the view follows a run's progress, and charts mean, best, worst and spread once per generation
+            StatsView view = new StatsView();
+            view.Document = opt;
+            view.Refresh();
+            view.ProcessProgressed(Guid.Empty, opt.Id, 50);
+            Chart chart = view.Controls.OfType<Chart>().Single();
+            Assert.All(chart.Series, series => Assert.Equal(Enumerable.Range(0, Generations + 1).Select(g => (double)g), series.Points.Select(p => p.XValue)));
+            Assert.Equal(opt.GetFitnessInformation(0).Select(f => f.BestFitness), chart.Series.Single(x => x.Name == "Best").Points.Select(p => p.YValues[0]));
+
+            string path = Path.Combine(TestData.NewFolder(), "optimisation.opt");
+            App.DocManager.SaveDocumentAs(opt, path);
+            App.DocManager.ReleaseDocument(opt);
+            OptimizationDoc reopened = (OptimizationDoc)App.DocManager.LoadDocument(path);
+            Assert.Equal(opt.GetFitnessInformation(0).Select(f => f.MeanFitness), reopened.GetFitnessInformation(0).Select(f => f.MeanFitness));
+            IOptSolution best = reopened.GetBestSolution(Generations, 0);
+            Assert.Equal(opt.GetBestSolution(Generations, 0).Values, best.Values);
+
+            using (SolutionViewDlg dlg = new SolutionViewDlg(best, reopened.Decoder, reopened.Variables, reopened.ReferenceDocument))
+            {
+                ListViewItem row = ((ListView)Workbench.Field(dlg, "listView1")).Items.Cast<ListViewItem>().Single();
+                Assert.Equal(new[] { warehouse.Name, best.Values[0].ToString() }, row.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text));
+                Workbench.Click(Workbench.Field(dlg, "btnApply"));
+            }
+            Assert.Equal((double)best.Values[0], ((NumberUnit<double>)warehouse.GetValue(Coverage)).Value);
         }
 
         [Theory]

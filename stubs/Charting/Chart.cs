@@ -27,7 +27,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
             Series = new ChartItems<Series>(this);
             Titles = new ChartItems<Title>(this);
             mSurface = new Surface(this) { Dock = DockStyle.Fill };
-            mSurface.MouseDown += (s, e) => OnMouseDown(e);
+            // ZedGraph raises no MouseDown for a click on its pane, only its own MouseDownEvent.
+            mSurface.MouseDownEvent += (s, e) => { OnMouseDown(e); return false; };
             Controls.Add(mSurface);
         }
 

@@ -4,6 +4,8 @@ using DranoNo.Simulation;
 using DranoNo.SLX;
 
 namespace DranoNo.Analysis.Optimization.PSO {
+  // Serializable like the genes: a saved swarm keeps its space.
+  [System.Serializable]
   public class PSOValueLimits : ValueSet , IBoundary 
 {
   /// <summary>

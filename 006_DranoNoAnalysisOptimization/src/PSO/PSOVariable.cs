@@ -3,6 +3,8 @@ using System;
 namespace DranoNo.Analysis.Optimization.PSO
 {
     // this variable exposes the particle swarm optimization specific settings
+    // Serializable like the variable it extends: a document holding one is saved with it.
+    [Serializable]
     public class PSOVariable : VariableBrix, IPSOVariableBrix
     {
         public PSOVariable()

@@ -12,8 +12,10 @@ namespace DranoNo.Analysis.Optimization.PSO
     {
         #region Core vars
         /// <summary>
-        /// Stores the particle topology of this swarm.
+        /// Stores the particle topology of this swarm: a brix of the run, like the group's solver, so a
+        /// saved swarm keeps its particles only.
         /// </summary>
+        [NonSerialized]
         private INeighborhoodTopology mTopology;
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace DranoNo.Tests
     public class AnalysisTests
     {
         /// <summary>The program with the add-ins of its folder loaded (core, BeerGame, analysis).</summary>
-        private static readonly TestApp App = TestApp.Load(AppDomain.CurrentDomain.BaseDirectory);
+        internal static readonly TestApp App = TestApp.Load(AppDomain.CurrentDomain.BaseDirectory);
 
         private static readonly Guid MonteCarlo = new Guid("95a81baf-e0cd-4d6b-8a24-3dabf5851c32");
         private static readonly Guid SolutionMatrix = new Guid("c2fb63dc-5513-4352-9b5a-870b18521b0b");
@@ -108,7 +108,7 @@ namespace DranoNo.Tests
         }
 
         /// <summary>A saved BeerGame chain (warehouse supplying a customer) and a new analysis document of the template on it.</summary>
-        private static DranoNoAnalysisDoc NewAnalysis(Guid template, out IBrix warehouse)
+        internal static DranoNoAnalysisDoc NewAnalysis(Guid template, out IBrix warehouse)
         {
             DranoNoBrixDoc model = (DranoNoBrixDoc)App.DocManager.NewDocument(App.DocManager.GetDocTemplate(BeerGameDoc));
             warehouse = App.BrixManager.GetBrixTemplate(WarehouseId).CreateBrix(model, null);

@@ -3,17 +3,16 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
 using DranoNo.Analysis;
 using DranoNo.Analysis.Optimization;
 using DranoNo.Analysis.Value;
-using DranoNo.Documents;
 using DranoNo.Platform;
 using DranoNo.Simulation.Random;
+using OptimizationDocView.Views;
 using RenvoDor.Model;
 using RenvoDor.Properties.Value;
-using OptimizationDocView.Views;
-using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
 using Xunit;
 
 namespace DranoNo.Tests
@@ -26,14 +25,10 @@ namespace DranoNo.Tests
     /// </summary>
     public class OptimizationTests
     {
-        private static readonly TestApp App = TestApp.Load(AppDomain.CurrentDomain.BaseDirectory);
+        private static readonly TestApp App = AnalysisTests.App;
 
         private static readonly Guid Optimization = new Guid("6a0b5d1e-9c43-4f2a-8e76-0d3b2f1c9a47");
         private static readonly Guid DefinitionView = new Guid("91F494C5-87B0-40de-B99C-29B74B0A8587");
-        private static readonly Guid BeerGameDoc = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
-        private static readonly Guid WarehouseId = new Guid("57ac0921-fc3d-4076-9fef-c028b314d2f3");
-        private static readonly Guid CustomerId = new Guid("3ee98ad3-6815-4a36-abe2-321f109ca224");
-        private static readonly Guid LinkId = new Guid("f3fd3a5e-8840-4b30-afe8-00d5024ddc0a");
         private const string Coverage = "Definition.SafetyStockCoverage";
         private const double Lower = 0.5, Upper = 5;
         private const int Generations = 8, Size = 6, SupplierHappiness = 101;
@@ -151,7 +146,7 @@ namespace DranoNo.Tests
         [InlineData("B39B8B77-75B8-464f-A6E8-625094869238", "51E4AA10-A91D-4e18-ACBB-163F87540AFB")] // constriction factor, ring
         [InlineData("DE91CD75-99A4-495b-B8FA-4958164D901E", "1A8605AF-3F64-4f92-9589-7A5EF51C06C7")] // FIPS (global topology only), global
         [InlineData("7E21660D-D515-465e-AB93-AF595F1B4EFE", "EDC95D98-34B8-43de-9DCE-6783E86F4413")] // ARPSO, square
-        public void APSOSolverKeepsItsBestSoFarAndItsParticlesInTheirBounds(string mover, string topology)
+        public void APSOSolverKeepsItsBestSoFarAndItsParticlesInTheirBoundsAndSavesItsSwarms(string mover, string topology)
         {
             IBrix warehouse;
             OptimizationDoc opt = NewOptimization(out warehouse);
@@ -171,6 +166,10 @@ namespace DranoNo.Tests
                 Assert.Equal(Size, particles.CurrentSize);
                 Assert.All(particles.Solutions, p => Assert.InRange((double)p.Values[0], Lower, Upper));
             }
+            string path = Path.Combine(TestData.NewFolder(), "swarm.opt");
+            App.DocManager.SaveDocumentAs(opt, path);
+            App.DocManager.ReleaseDocument(opt);
+            Assert.Equal(Size, ((OptimizationDoc)App.DocManager.LoadDocument(path)).GetPopulation(Generations, 0).CurrentSize);
         }
 
         [Fact]
@@ -200,22 +199,7 @@ namespace DranoNo.Tests
         /// <summary>A saved BeerGame chain (warehouse supplying a customer) and a new optimisation document on it.</summary>
         private static OptimizationDoc NewOptimization(out IBrix warehouse)
         {
-            DranoNoBrixDoc model = (DranoNoBrixDoc)App.DocManager.NewDocument(App.DocManager.GetDocTemplate(BeerGameDoc));
-            warehouse = App.BrixManager.GetBrixTemplate(WarehouseId).CreateBrix(model, null);
-            IBrix customer = App.BrixManager.GetBrixTemplate(CustomerId).CreateBrix(model, null);
-            model.AddBrix(null, warehouse);
-            model.AddBrix(null, customer);
-            IConnection link = App.BrixManager.GetConnectionTemplate(LinkId).CreateConnection(model, null);
-            link.From = warehouse;
-            link.FromAssociation = "Shipments";
-            link.To = customer;
-            link.ToAssociation = "Orders";
-            model.AddConnection(null, link);
-            model.SetValue("Simulation.EndTime", 10.0);
-
-            OptimizationDoc opt = (OptimizationDoc)App.DocManager.NewDocument(App.DocManager.GetDocTemplate(Optimization));
-            opt.ReferenceDocumentId = model.Id;
-            opt.ReferenceDocTemplateId = model.TemplateId;
+            OptimizationDoc opt = (OptimizationDoc)AnalysisTests.NewAnalysis(Optimization, out warehouse);
             opt.SetValue("Definition.Generations", Generations);
             return opt;
         }

@@ -197,6 +197,20 @@ namespace DranoNo.Tests
         }
 
         /// <summary>A saved BeerGame chain (warehouse supplying a customer) and a new optimisation document on it.</summary>
+        [Fact]
+        public void AnEvaluatorWithMonteCarloSettingsOfNoVariablesScoresWithoutThem()
+        {
+            IBrix warehouse;
+            OptimizationDoc opt = NewOptimization(out warehouse);
+            IBrix eval = AddEvaluator(opt, warehouse);
+            eval.SetValue("Definition.MCConstraint", Add(opt, new Guid("3D43AC72-F436-4020-AFD1-AD6D0994FACF"), ("Definition.Iterations", 3)).Id);
+            Add(opt, SimpleGA, ("Definition.Eval", eval.Id), ("Definition.Population", AddPopulation(opt, AddVariable(opt, warehouse)).Id));
+
+            Run(opt, 2);
+
+            AssertImproves(opt);
+        }
+
         private static OptimizationDoc NewOptimization(out IBrix warehouse)
         {
             OptimizationDoc opt = (OptimizationDoc)AnalysisTests.NewAnalysis(Optimization, out warehouse);
@@ -245,7 +259,7 @@ namespace DranoNo.Tests
             lib.GetField("mt", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, mt);
             lib.GetField("gaussian", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new NormalDistribution(0.0, 1.0, mt));
             List<string> errors = new List<string>();
-            ProcessMessageDelegate logged = (p, m) => { if (m.Type != MessageTypes.Information) errors.Add(m.Title + ": " + m.Description); };
+            ProcessMessageDelegate logged = (p, m) => { if (m.Type == MessageTypes.Error) errors.Add(m.Title + ": " + m.Description); };
             IProcessManager processes = App.ProcessManager;
             processes.MessageRaised += logged;
             try

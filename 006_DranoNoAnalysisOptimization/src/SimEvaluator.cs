@@ -150,7 +150,7 @@ namespace DranoNo.Analysis.Optimization
         public override void PreEvaluate(IOptSolutionGroup solutions)
         {
             // prepare monte carlo design space
-            if (mMCConstraint != null)
+            if (mMCConstraint != null && mMCConstraint.Valid)
             {
                 // The samples are drawn once per call and then shared by every solution in the
                 // group, so all solutions are compared on the same random scenarios.

@@ -221,9 +221,7 @@ namespace DranoNo.Tests
             processes.ProcessProgressed += progressed;
             try
             {
-                Guid id = processes.InitProcess(App.DocManager, analysis);
-                processes.Run(id);
-                processes.Kill(id);
+                App.Run(analysis);
             }
             finally
             {

@@ -98,9 +98,7 @@ namespace DranoNo.Tests
             ((ISubscriptionManager)processes).RegisterSubscriber(subscriber);
             try
             {
-                Guid id = processes.InitProcess(app.DocManager, doc);
-                processes.Run(id);
-                processes.Kill(id);
+                app.Run(doc);
             }
             finally
             {

@@ -264,9 +264,7 @@ namespace DranoNo.Tests
             processes.MessageRaised += logged;
             try
             {
-                Guid id = processes.InitProcess(App.DocManager, opt);
-                processes.Run(id);
-                processes.Kill(id);
+                App.Run(opt);
             }
             finally
             {

@@ -31,9 +31,7 @@ namespace DranoNo.Tests
             Ticker.Fired.Clear();
             try
             {
-                Guid id = processes.InitProcess(app.DocManager, doc);
-                processes.Run(id);
-                processes.Kill(id);
+                app.Run(doc);
             }
             finally
             {

@@ -63,6 +63,14 @@ namespace DranoNo.Tests
             return (DranoNoBrixDoc)Instance.DocManager.NewDocument(Instance.DocManager.GetDocTemplate(Plant));
         }
 
+        /// <summary>Runs the document's processes to their end, as the Simulation Control's Run does.</summary>
+        public void Run(IDocument document)
+        {
+            Guid id = mProcessManager.InitProcess(mDocManager, document);
+            mProcessManager.Run(id);
+            mProcessManager.Kill(id);
+        }
+
         public Edition Edition { get { return Edition.Unknown; } }
         public ILicenseInfo LicenseInfo { get { return null; } }
         public IDocManager DocManager { get { return mDocManager; } }

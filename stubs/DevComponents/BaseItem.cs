@@ -209,7 +209,12 @@ namespace DevComponents.DotNetBar
             {
                 mView.Text = Markup.Strip(mText);
             }
-            mView.Available = mVisible;
+            if (mView.Available != mVisible)
+            {
+                // An item shown again takes its place in its strip (Mono's strip keeps it hidden until laid out).
+                mView.Available = mVisible;
+                mView.Owner?.PerformLayout();
+            }
             mView.Enabled = mEnabled;
             mView.ToolTipText = mTooltip;
             if (mWidth > 0)

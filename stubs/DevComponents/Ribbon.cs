@@ -114,8 +114,6 @@ namespace DevComponents.DotNetBar
         /// <summary>Shows the panel of the selected tab, hides the others.</summary>
         internal void ShowSelected()
         {
-            // A tab shown again takes its place in the header (Mono's strip keeps it hidden until laid out).
-            mHeader.PerformLayout();
             if (mSelected != null && !mSelected.Visible)
             {
                 mSelected = null;

@@ -134,7 +134,7 @@ namespace DranoNo.Tests
         {
             IBrix warehouse;
             DranoNoAnalysisDoc analysis = NewAnalysis(MonteCarlo, out warehouse);
-            analysis.SetValue("Definition.Iterations", 4);
+            analysis.SetValue("Definition.Iterations", 8);
             IBrix customer = ((IBrixDocument)App.DocManager.GetDocument(analysis.ReferenceDocumentId)).Brix.Single(b => b.TemplateId == CustomerId);
             IBrix variable = App.BrixManager.GetBrixTemplate(VariableBrixTemplate.ReferenceTemplateId).CreateBrix(analysis, null);
             Assert.True(analysis.AddBrix(null, variable));
@@ -143,20 +143,23 @@ namespace DranoNo.Tests
             variable.SetValue("Configuration.Bind", bind);
             variable.SetValue("Configuration.Instance", new ReferenceBrixDataCollection { customer.Id });
             variable.SetValue("Configuration.Mode", VariableMode.DeltaValue.ToString());
-            // The orders (4, then 8) vary by the dialog's spread and are kept within 3 to 8.5.
+            // The orders (4, then 8) vary by the dialog's spread, +/- 200 %, and are kept within 3 to 8.5.
             using (var dialog = new global::AnalysisDocView.Editors.RandomValueSeriesDlg(customer.Template.GetProperty("Definition.Orders"), null))
             {
                 System.Windows.Forms.Control[] controls = { (System.Windows.Forms.Control)Workbench.Field(dialog, "chkUse2"), (System.Windows.Forms.Control)Workbench.Field(dialog, "numLowerY"), (System.Windows.Forms.Control)Workbench.Field(dialog, "numUpperY") };
                 ((System.Windows.Forms.CheckBox)controls[0]).Checked = true;
                 ((System.Windows.Forms.NumericUpDown)controls[1]).Value = 3;
                 ((System.Windows.Forms.NumericUpDown)controls[2]).Value = 8.5m;
+                ((DevComponents.DotNetBar.Controls.Slider)Workbench.Field(dialog, "slideSigmaY")).Value = 200;
                 variable.SetValue("Configuration.Var", dialog.GetType().GetInterface("IVariableSettingDlg").GetProperty("Value").GetValue(dialog));
             }
             List<List<double>> orders = Run(analysis, AddSubscription(analysis, customer, 1))[0];
 
-            Assert.Equal(4, orders.Count);
+            Assert.Equal(8, orders.Count);
             Assert.All(orders.SelectMany(r => r), v => Assert.InRange(v, 3, 8.5));
             Assert.True(orders.Select(r => r[0]).Distinct().Count() > 1, "every case drew the same orders");
+            // A 10 % spread would take the 4 down to 3 about once in 160 cases, 200 % in about every other.
+            Assert.True(orders.Count(r => r.Contains(3)) > 1, "the spread set in the dialog was not drawn");
         }
 
         [Fact]

@@ -343,6 +343,22 @@ namespace DranoNo.Tests
         }
 
         [Fact]
+        public void ThePanelOffersTheReferencesOfASimEvaluatorToSetItsScorer()
+        {
+            IBrix warehouse;
+            IBrixOwner optimization = AnalysisTests.NewAnalysis(new Guid("6a0b5d1e-9c43-4f2a-8e76-0d3b2f1c9a47"), out warehouse);
+            IBrix evaluator = AnalysisTests.App.BrixManager.GetBrixTemplate(new Guid("6CC09F9D-34ED-434d-BB4B-BA7FEF6EA9DF")).CreateBrix(optimization, null);
+            Workbench.Run(w =>
+            {
+                IExtension panel = Extension(w, "Properties");
+                panel.GetType().GetMethod("UpdateProperties", Any, null, new[] { typeof(IBrixOwner), typeof(IPropertyOwner), typeof(IList<string>) }, null)
+                    .Invoke(panel, new object[] { optimization, evaluator, new List<string>() });
+                Assert.NotNull(Row(panel, "Definition.Solver"));
+                Assert.NotNull(Row(panel, "Definition.MCConstraint"));
+            });
+        }
+
+        [Fact]
         public void TheSimControllersPauseHoldsTheRunAndStepAdvancesItOneStepUntilRunResumesIt()
         {
             SteerRun((w, sim, early) =>

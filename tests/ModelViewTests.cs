@@ -237,13 +237,15 @@ namespace DranoNo.Tests
         [Fact]
         public void ABrixExportedAsAUserTemplateIsOfferedInTheNextPalette()
         {
+            // The BeerGame palette names its facilities, as the program ships it.
+            Guid beerGame = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
             Workbench.Run(w =>
             {
-                ViewFrame frame = w.NewDocument(TestApp.Plant);
-                IBrix tank = Drop(frame, "Tank", new Point(100, 100));
-                tank.SetValue(Brix.NameProperty, "Tall tank");
-                Layout(frame).Selection.Add(Node(frame, tank));
-                string path = Path.Combine(TestData.NewFolder(), "tall.brix");
+                ViewFrame frame = w.NewDocument(beerGame);
+                IBrix warehouse = Drop(frame, "Warehouse", new Point(100, 100));
+                warehouse.SetValue(Brix.NameProperty, "Big warehouse");
+                Layout(frame).Selection.Add(Node(frame, warehouse));
+                string path = Path.Combine(TestData.NewFolder(), "big.brix");
                 w.Answer((Action<Form>)(f =>
                 {
                     f.Controls.OfType<TextBox>().Single().Text = path;
@@ -251,7 +253,7 @@ namespace DranoNo.Tests
                 }));
                 Click(w, frame, "&Export");
                 Assert.True(File.Exists(path));
-                Assert.Contains("Tall tank", Palette(w.NewDocument(TestApp.Plant)).Select(b => b.Text));
+                Assert.Contains("Big warehouse", Palette(w.NewDocument(beerGame)).Select(b => b.Text));
             });
         }
 

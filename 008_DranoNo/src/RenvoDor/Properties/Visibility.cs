@@ -5,8 +5,8 @@ namespace RenvoDor.Properties
     /// </summary>
     public enum Visibility
     {
-        Hidden,
         Visible,
+        Hidden,
         VisibleIfEmbedded,
         VisibleIfNotEmbedded,
     }

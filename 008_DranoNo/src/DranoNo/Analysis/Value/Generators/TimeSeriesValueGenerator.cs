@@ -82,13 +82,8 @@ namespace DranoNo.Analysis.Value.Generators
                 int sig = Convert.ToInt32(vs[MetaValueSetKeys.Sigma2]);
                 dist2 = GetDistribution(dist2Type, sig, rng);
             }
-            // The configured distributions only act as on/off switches; every perturbation uses
-            // dist3.
             if (tsdc != null)
             {
-                // Fixed 10% spread: a draw of 0.1 turns time 100 into 90.
-                double vr = 0.1;
-                var dist3 = new NormalDistribution(0.0, vr, rng);
                 // Keeps the source TimeScale so the times keep their meaning.
                 var newTSDC = new TimeSeriesDataCollection(tsdc.TimeScale);
                 foreach (var ip in tsdc)
@@ -97,15 +92,13 @@ namespace DranoNo.Analysis.Value.Generators
                     if (dist != null)
                     {
                         // Time is truncated to an int and then clamped into [First, Last].
-                        newTime = (int)((1d - dist3.NextDouble()) * ip.First);
+                        newTime = (int)((1d - dist.NextDouble()) * ip.First);
                         newTime = Math.Max(v1, Math.Min(v2, newTime));
                     }
                     double newVal = ip.Second;
                     if (dist2 != null)
                     {
-                        // The same dist3 is used for value draws, so its sigma settings are
-                        // ignored.
-                        newVal = (1d - dist3.NextDouble()) * ip.Second;
+                        newVal = (1d - dist2.NextDouble()) * ip.Second;
                         newVal = Math.Max(min2, Math.Min(max2, newVal));
                     }
                     newTSDC.Add(new IntDoublePair(newTime, newVal));

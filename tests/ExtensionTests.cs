@@ -113,11 +113,12 @@ namespace DranoNo.Tests
                     processes.ProcessCompleted -= completed;
                 }
 
-                // The bar as each report reached the observers, and back to 0 at the end.
+                // The bar as each new percent reached the observers (the doc process's own 100 at
+                // the end repeats its simulation's, so it is not reported again), and back to 0.
                 Assert.Equal(1, observer.Completed);
                 Assert.Equal(new[] { false }, early);
                 Assert.Equal("second@3", Ticker.Fired.Last());
-                Assert.Equal(new[] { 0, 33, 66, 83, 100, 100 }, observer.Bar);
+                Assert.Equal(new[] { 0, 33, 66, 83, 100 }, observer.Bar);
                 Assert.Equal(0, bar.Value);
             });
         }

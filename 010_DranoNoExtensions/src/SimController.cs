@@ -457,15 +457,15 @@ namespace DranoNo.Extensions
 
 		/// <summary>
 		/// ReportProgress raises SimProgressChanged on the thread that started the worker, so the
-		/// list and progress bar are only touched there. Ids that are not in mSimThreads are
-		/// ignored.
+		/// list and progress bar are only touched there; a percent equal to the last one is not
+		/// reported again. Ids that are not in mSimThreads are ignored.
 		/// </summary>
 		private void OnUpdateProgress(Guid processId, Guid documentId, int percent)
 		{
 			SimProcessWorker spw = null;
 			if (mSimThreads.TryGetValue(processId, out spw))
 			{
-				spw.ReportProgress(percent);
+				spw.ReportPercent(percent);
 			}
 		}
 

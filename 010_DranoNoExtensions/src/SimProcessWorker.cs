@@ -64,6 +64,20 @@ namespace DranoNo.Extensions
 		}
 
 		/// <summary>
+		/// Reports the run's percent to the window only when it differs from the last one reported:
+		/// the universe reports after every step, and a report per step flooded the window's queue
+		/// until the run ended (no click got through). Messages (ReportProgress(-1, message)) all go.
+		/// </summary>
+		public void ReportPercent(int percent)
+		{
+			if (percent != mLastPercent)
+			{
+				mLastPercent = percent;
+				ReportProgress(percent);
+			}
+		}
+
+		/// <summary>
 		/// Ends the run: the process is told to finish (Kill sets it Done), so the blocking Run on
 		/// the worker thread returns and RunWorkerCompleted follows; the process manager forgets
 		/// the id only when SimController kills it there.
@@ -91,5 +105,6 @@ namespace DranoNo.Extensions
 		private readonly IProcessManager mProcessManager;
 		private readonly IDocument mDocument;
 		private Guid mProcessId;
+		private int mLastPercent = -1;
 	}
 }

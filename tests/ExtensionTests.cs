@@ -368,6 +368,7 @@ namespace DranoNo.Tests
                 Workbench.Click(Field(sim, "tsbStep"));
                 Wait(() => Ticker.Fired.Count == 3);
                 Workbench.Click(Field(sim, "tsbReset"));
+                Assert.True(((ToolStripItem)Field(sim, "tsbKill")).Enabled);
                 Ticker.Fired.Clear();
                 Workbench.Click(Field(sim, "tsbRun"));
                 Wait(() => early.Count > 0);

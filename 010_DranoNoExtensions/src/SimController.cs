@@ -358,8 +358,8 @@ namespace DranoNo.Extensions
 			{
 				spw.ResetSim();
 
+				// The run stays (paused at its start), so Stop stays enabled to end it.
 				tsbRun.Image = Resources.StartSm;
-				tsbKill.Enabled = false;
 				tsbReset.Enabled = false;
 			}
 		}

@@ -498,6 +498,26 @@ namespace DranoNo.Tests
             });
         }
 
+        [Fact]
+        public void LettersTypedIntoTheMainWindowLeaveThePanelsAsTheirCheckBoxesSay()
+        {
+            Workbench.Run(w =>
+            {
+                // A Timeseries Viewer, whose ribbon has a "&Pages" drop-down; "&Properties" and "&Simulation Control" are the check boxes.
+                ((ToolStripButton)w.Field("tsbViewer")).Checked = true;
+                w.NewDocument(new Guid("BBCFEAD5-7456-4c18-A76A-BC748DD2DEF1"));
+                CheckBoxItem[] boxes = ((DotNetBarManager)w.Field("extensionUIManager")).Bars.Cast<Bar>().Select(b => b.Tag).OfType<CheckBoxItem>().ToArray();
+                bool[] shown = boxes.Select(b => b.Checked).ToArray();
+                foreach (char c in "Happi ps")
+                {
+                    Message key = Message.Create(w.Form.Handle, 0x102, (IntPtr)c, IntPtr.Zero); // WM_CHAR, as the message loop hands it on
+                    w.Form.PreProcessMessage(ref key);
+                }
+                Assert.Equal(shown, boxes.Select(b => b.Checked));
+                Assert.Equal(shown, boxes.Select(b => ((DockContainerItem)b.Tag).Visible));
+            });
+        }
+
         #region Helpers
 
         /// <summary>Presses the "..." button of the row's in-place editor, as the grid runs the row's UITypeEditor.</summary>

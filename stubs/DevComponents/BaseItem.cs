@@ -387,6 +387,12 @@ namespace DevComponents.DotNetBar
             CanOverflow = false;
         }
 
+        /// <summary>Takes a mnemonic only with Alt, as a DotNetBar bar does (Mono's strip takes a plain letter too).</summary>
+        protected override bool ProcessMnemonic(char charCode)
+        {
+            return (ModifierKeys & Keys.Alt) == Keys.Alt && base.ProcessMnemonic(charCode);
+        }
+
         /// <summary>Fills a strip's item list with the views of the items, separating groups.</summary>
         internal static void Fill(ToolStripItemCollection target, SubItemsCollection items, bool inMenu)
         {

@@ -92,11 +92,23 @@ namespace DevComponents.DotNetBar
 
         protected override ToolStripItem CreateView(bool inMenu)
         {
-            mBox = new CheckBox { AutoSize = true, BackColor = Color.Transparent, UseMnemonic = true };
+            mBox = new Box { AutoSize = true, BackColor = Color.Transparent, UseMnemonic = true };
             mBox.CheckStateChanged += (s, e) => mState = mBox.CheckState;
             // Mono's host does not pass on a click on the box it holds.
             mBox.Click += (s, e) => OnClick(EventArgs.Empty);
-            return new ToolStripControlHost(mBox);
+            ToolStripControlHost host = new ToolStripControlHost(mBox);
+            // The strip takes the box's mnemonic by clicking the host: the box is checked as a click on it would.
+            host.Click += (s, e) => mBox.Checked = !mBox.Checked;
+            return host;
+        }
+
+        /// <summary>Leaves its mnemonic to its strip (Mono's box takes a plain letter, without Alt).</summary>
+        private class Box : CheckBox
+        {
+            protected override bool ProcessMnemonic(char charCode)
+            {
+                return false;
+            }
         }
 
         protected override void UpdateView()

@@ -24,6 +24,7 @@ namespace DevComponents.DotNetBar
         private int mWidth;
         private ToolStripItem mView;
         private bool mViewInMenu;
+        private bool mOpening;
 
         internal IItemHost Host;
         internal eItemDock ItemDock = eItemDock.Left;
@@ -166,7 +167,19 @@ namespace DevComponents.DotNetBar
                 ToolStripDropDownItem dd = mView as ToolStripDropDownItem;
                 if (dd != null)
                 {
-                    dd.DropDownOpening += (s, e) => OnPopupOpening();
+                    dd.DropDownOpening += (s, e) =>
+                    {
+                        // The opening view stays while a popup handler rebuilds the sub-items: a new one would leave it without a strip to drop down from.
+                        mOpening = true;
+                        try
+                        {
+                            OnPopupOpening();
+                        }
+                        finally
+                        {
+                            mOpening = false;
+                        }
+                    };
                 }
             }
             UpdateView();
@@ -246,7 +259,7 @@ namespace DevComponents.DotNetBar
             {
                 return;
             }
-            if (!ViewFits(mView, mViewInMenu))
+            if (!mOpening && !ViewFits(mView, mViewInMenu))
             {
                 if (Host != null)
                 {

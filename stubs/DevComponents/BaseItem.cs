@@ -24,6 +24,7 @@ namespace DevComponents.DotNetBar
         private int mWidth;
         private ToolStripItem mView;
         private bool mViewInMenu;
+        private bool mOpening;
 
         internal IItemHost Host;
         internal eItemDock ItemDock = eItemDock.Left;
@@ -166,7 +167,19 @@ namespace DevComponents.DotNetBar
                 ToolStripDropDownItem dd = mView as ToolStripDropDownItem;
                 if (dd != null)
                 {
-                    dd.DropDownOpening += (s, e) => OnPopupOpening();
+                    dd.DropDownOpening += (s, e) =>
+                    {
+                        // The opening view stays while a popup handler rebuilds the sub-items: a new one would leave it without a strip to drop down from.
+                        mOpening = true;
+                        try
+                        {
+                            OnPopupOpening();
+                        }
+                        finally
+                        {
+                            mOpening = false;
+                        }
+                    };
                 }
             }
             UpdateView();
@@ -246,7 +259,7 @@ namespace DevComponents.DotNetBar
             {
                 return;
             }
-            if (!ViewFits(mView, mViewInMenu))
+            if (!mOpening && !ViewFits(mView, mViewInMenu))
             {
                 if (Host != null)
                 {
@@ -385,6 +398,12 @@ namespace DevComponents.DotNetBar
         {
             GripStyle = ToolStripGripStyle.Hidden;
             CanOverflow = false;
+        }
+
+        /// <summary>Takes a mnemonic only with Alt, as a DotNetBar bar does (Mono's strip takes a plain letter too).</summary>
+        protected override bool ProcessMnemonic(char charCode)
+        {
+            return (ModifierKeys & Keys.Alt) == Keys.Alt && base.ProcessMnemonic(charCode);
         }
 
         /// <summary>Fills a strip's item list with the views of the items, separating groups.</summary>

@@ -253,7 +253,7 @@ namespace DranoNo.Tests
                 }));
                 Click(w, frame, "&Export");
                 Assert.True(File.Exists(path));
-                Assert.Contains("Big warehouse", Palette(w.NewDocument(beerGame)).Select(b => b.Text));
+                Assert.Equal("Big warehouse", Drop(w.NewDocument(beerGame), "Big warehouse", new Point(100, 100)).Name);
             });
         }
 

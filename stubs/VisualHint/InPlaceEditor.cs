@@ -265,7 +265,7 @@ namespace VisualHint.SmartPropertyGrid
     }
 
     /// <summary>What a UITypeEditor gets: the row's value as instance, and the editor service.</summary>
-    internal class EditorContext : ITypeDescriptorContext, IWindowsFormsEditorService
+    internal class EditorContext : ITypeDescriptorContext, IWindowsFormsEditorService, IMessageFilter
     {
         private readonly PropertyGrid mGrid;
         private readonly Property mRow;
@@ -316,15 +316,28 @@ namespace VisualHint.SmartPropertyGrid
             mDropDown.Location = editor.PointToScreen(new Point(0, editor.Height));
             mDropDown.Deactivate += (s, e) => CloseDropDown();
             mDropDown.Show(mGrid.FindForm());
+            control.Focus();
+            Application.AddMessageFilter(this);
             while (mDropDown.Visible)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
 
+            Application.RemoveMessageFilter(this);
             mDropDown.Controls.Remove(control);
             mDropDown.Dispose();
             mDropDown = null;
+        }
+
+        /// <summary>Without a window manager Mono raises no Deactivate: a press outside the drop-down closes it too.</summary>
+        public bool PreFilterMessage(ref Message m)
+        {
+            if ((m.Msg == 0x201 || m.Msg == 0x204) && mDropDown != null && !mDropDown.Bounds.Contains(Control.MousePosition))
+            {
+                CloseDropDown();
+            }
+            return false;
         }
 
         public DialogResult ShowDialog(Form dialog)

@@ -25,7 +25,7 @@ namespace DranoNo.Tests
 
         private static readonly Guid MonteCarlo = new Guid("95a81baf-e0cd-4d6b-8a24-3dabf5851c32");
         private static readonly Guid SolutionMatrix = new Guid("c2fb63dc-5513-4352-9b5a-870b18521b0b");
-        private static readonly Guid BeerGameDoc = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
+        internal static readonly Guid BeerGameDoc = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
         private static readonly Guid WarehouseId = new Guid("57ac0921-fc3d-4076-9fef-c028b314d2f3");
         private static readonly Guid CustomerId = new Guid("3ee98ad3-6815-4a36-abe2-321f109ca224");
         private static readonly Guid LinkId = new Guid("f3fd3a5e-8840-4b30-afe8-00d5024ddc0a");

@@ -27,7 +27,7 @@ namespace DranoNo.Tests
     {
         private static readonly Guid BeerGame = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
         private static readonly Guid Customer = new Guid("3ee98ad3-6815-4a36-abe2-321f109ca224");
-        private static readonly Guid Viewer = new Guid("BBCFEAD5-7456-4c18-A76A-BC748DD2DEF1");
+        internal static readonly Guid Viewer = new Guid("BBCFEAD5-7456-4c18-A76A-BC748DD2DEF1");
         private static readonly double[] Orders = { 4, 4, 4, 4, 4, 8, 8 };
 
         [Fact]

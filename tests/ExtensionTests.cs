@@ -347,8 +347,8 @@ namespace DranoNo.Tests
         public void ThePanelOffersTheReferencesOfASimEvaluatorToSetItsScorer()
         {
             IBrix warehouse;
-            IBrixOwner optimization = AnalysisTests.NewAnalysis(new Guid("6a0b5d1e-9c43-4f2a-8e76-0d3b2f1c9a47"), out warehouse);
-            IBrix evaluator = AnalysisTests.App.BrixManager.GetBrixTemplate(new Guid("6CC09F9D-34ED-434d-BB4B-BA7FEF6EA9DF")).CreateBrix(optimization, null);
+            IBrixOwner optimization = AnalysisTests.NewAnalysis(OptimizationTests.Optimization, out warehouse);
+            IBrix evaluator = AnalysisTests.App.BrixManager.GetBrixTemplate(OptimizationTests.SimEval).CreateBrix(optimization, null);
             Workbench.Run(w =>
             {
                 IExtension panel = Extension(w, "Properties");
@@ -523,7 +523,7 @@ namespace DranoNo.Tests
             {
                 // A Timeseries Viewer, whose ribbon has a "&Pages" drop-down; "&Properties" and "&Simulation Control" are the check boxes.
                 ((ToolStripButton)w.Field("tsbViewer")).Checked = true;
-                w.NewDocument(new Guid("BBCFEAD5-7456-4c18-A76A-BC748DD2DEF1"));
+                w.NewDocument(ChartViewerTests.Viewer);
                 CheckBoxItem[] boxes = ((DotNetBarManager)w.Field("extensionUIManager")).Bars.Cast<Bar>().Select(b => b.Tag).OfType<CheckBoxItem>().ToArray();
                 bool[] shown = boxes.Select(b => b.Checked).ToArray();
                 foreach (char c in "Happi ps")

@@ -238,7 +238,7 @@ namespace DranoNo.Tests
         public void ABrixExportedAsAUserTemplateIsOfferedInTheNextPalette()
         {
             // The BeerGame palette names its facilities, as the program ships it.
-            Guid beerGame = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
+            Guid beerGame = AnalysisTests.BeerGameDoc;
             Workbench.Run(w =>
             {
                 ViewFrame frame = w.NewDocument(beerGame);

@@ -27,7 +27,7 @@ namespace DranoNo.Tests
     {
         private static readonly TestApp App = AnalysisTests.App;
 
-        private static readonly Guid Optimization = new Guid("6a0b5d1e-9c43-4f2a-8e76-0d3b2f1c9a47");
+        internal static readonly Guid Optimization = new Guid("6a0b5d1e-9c43-4f2a-8e76-0d3b2f1c9a47");
         private static readonly Guid DefinitionView = new Guid("91F494C5-87B0-40de-B99C-29B74B0A8587");
         private const string Coverage = "Definition.SafetyStockCoverage";
         private const double Lower = 0.5, Upper = 5;
@@ -41,7 +41,7 @@ namespace DranoNo.Tests
         private static readonly Guid Tournament = new Guid("3C5F1594-9CF9-4d6e-A409-4B3575C3251C");
         private static readonly Guid NonUniform = new Guid("C6B3B37A-F9FD-4ffe-BA7D-A0F0501F68F7");
         private static readonly Guid SinglePoint = new Guid("B5B87434-CB1E-4c70-9924-861C0862C1A7");
-        private static readonly Guid SimEval = new Guid("6CC09F9D-34ED-434d-BB4B-BA7FEF6EA9DF");
+        internal static readonly Guid SimEval = new Guid("6CC09F9D-34ED-434d-BB4B-BA7FEF6EA9DF");
         private static readonly Guid Scorer = new Guid("4EAEF8E1-A237-46ae-97D2-36F8F6B7F6D7");
         private static readonly Guid MultiPopulation = new Guid("A9BE0C2F-15A8-442f-BAD7-6FA5079E8BC5");
         private static readonly Guid RingMigrator = new Guid("C2E5A7D4-3B19-4F6E-9A08-5D7C1B2E4F63");

@@ -302,6 +302,20 @@ namespace DevComponents.DotNetBar
                     Height = 150;
                 }
             }
+            // A hidden site is not laid out, so it is shown first at the size it had when hidden (1 pixel
+            // long after a start that left it hidden); Mono unmaps what that squeezes to nothing and, as the
+            // size comes back through the window's own event, never maps it again: the bar would stay empty.
+            if (count > 0 && !Visible && Parent != null)
+            {
+                if (vertical)
+                {
+                    Height = Math.Max(Height, Parent.ClientSize.Height);
+                }
+                else
+                {
+                    Width = Math.Max(Width, Parent.ClientSize.Width);
+                }
+            }
             int i = 0;
             foreach (Control c in Controls)
             {

@@ -25,9 +25,6 @@ namespace DranoNo.Tests
 
         private static readonly Guid MonteCarlo = new Guid("95a81baf-e0cd-4d6b-8a24-3dabf5851c32");
         private static readonly Guid SolutionMatrix = new Guid("c2fb63dc-5513-4352-9b5a-870b18521b0b");
-        internal static readonly Guid BeerGameDoc = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
-        private static readonly Guid WarehouseId = new Guid("57ac0921-fc3d-4076-9fef-c028b314d2f3");
-        private static readonly Guid CustomerId = new Guid("3ee98ad3-6815-4a36-abe2-321f109ca224");
         private static readonly Guid LinkId = new Guid("f3fd3a5e-8840-4b30-afe8-00d5024ddc0a");
         private const int Inventory = 1, DesiredCoverage = 12;
         private const double End = 10, MinOrderProcTime = 2;
@@ -110,9 +107,9 @@ namespace DranoNo.Tests
         /// <summary>A saved BeerGame chain (warehouse supplying a customer) and a new analysis document of the template on it.</summary>
         internal static DranoNoAnalysisDoc NewAnalysis(Guid template, out IBrix warehouse)
         {
-            DranoNoBrixDoc model = (DranoNoBrixDoc)App.DocManager.NewDocument(App.DocManager.GetDocTemplate(BeerGameDoc));
-            warehouse = App.BrixManager.GetBrixTemplate(WarehouseId).CreateBrix(model, null);
-            IBrix customer = App.BrixManager.GetBrixTemplate(CustomerId).CreateBrix(model, null);
+            DranoNoBrixDoc model = (DranoNoBrixDoc)App.DocManager.NewDocument(App.DocManager.GetDocTemplate(BeerGameTests.DocId));
+            warehouse = App.BrixManager.GetBrixTemplate(BeerGameTests.WarehouseId).CreateBrix(model, null);
+            IBrix customer = App.BrixManager.GetBrixTemplate(BeerGameTests.CustomerId).CreateBrix(model, null);
             model.AddBrix(null, warehouse);
             model.AddBrix(null, customer);
             IConnection link = App.BrixManager.GetConnectionTemplate(LinkId).CreateConnection(model, null);
@@ -135,7 +132,7 @@ namespace DranoNo.Tests
             IBrix warehouse;
             DranoNoAnalysisDoc analysis = NewAnalysis(MonteCarlo, out warehouse);
             analysis.SetValue("Definition.Iterations", 8);
-            IBrix customer = ((IBrixDocument)App.DocManager.GetDocument(analysis.ReferenceDocumentId)).Brix.Single(b => b.TemplateId == CustomerId);
+            IBrix customer = ((IBrixDocument)App.DocManager.GetDocument(analysis.ReferenceDocumentId)).Brix.Single(b => b.TemplateId == BeerGameTests.CustomerId);
             IBrix variable = App.BrixManager.GetBrixTemplate(VariableBrixTemplate.ReferenceTemplateId).CreateBrix(analysis, null);
             Assert.True(analysis.AddBrix(null, variable));
             BoundPropertyInfo bind = new BoundPropertyInfo();

@@ -25,8 +25,6 @@ namespace DranoNo.Tests
     /// </summary>
     public class ChartViewerTests
     {
-        private static readonly Guid BeerGame = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
-        private static readonly Guid Customer = new Guid("3ee98ad3-6815-4a36-abe2-321f109ca224");
         internal static readonly Guid Viewer = new Guid("BBCFEAD5-7456-4c18-A76A-BC748DD2DEF1");
         private static readonly double[] Orders = { 4, 4, 4, 4, 4, 8, 8 };
 
@@ -137,9 +135,9 @@ namespace DranoNo.Tests
         /// </summary>
         private static ViewFrame Plot(Workbench w, string title = null, params string[] names)
         {
-            ViewFrame model = w.NewDocument(BeerGame);
+            ViewFrame model = w.NewDocument(BeerGameTests.DocId);
             IBrixDocument doc = Doc(model);
-            doc.AddBrix(null, ((IDranoNoApp)w.Form).BrixManager.GetBrixTemplate(Customer).CreateBrix(doc, null));
+            doc.AddBrix(null, ((IDranoNoApp)w.Form).BrixManager.GetBrixTemplate(BeerGameTests.CustomerId).CreateBrix(doc, null));
             doc.SetValue("Simulation.EndTime", (double)Orders.Length - 1);
             sModel = doc;
 

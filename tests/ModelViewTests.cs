@@ -238,10 +238,9 @@ namespace DranoNo.Tests
         public void ABrixExportedAsAUserTemplateIsOfferedInTheNextPalette()
         {
             // The BeerGame palette names its facilities, as the program ships it.
-            Guid beerGame = AnalysisTests.BeerGameDoc;
             Workbench.Run(w =>
             {
-                ViewFrame frame = w.NewDocument(beerGame);
+                ViewFrame frame = w.NewDocument(BeerGameTests.DocId);
                 IBrix warehouse = Drop(frame, "Warehouse", new Point(100, 100));
                 warehouse.SetValue(Brix.NameProperty, "Big warehouse");
                 Layout(frame).Selection.Add(Node(frame, warehouse));
@@ -253,7 +252,7 @@ namespace DranoNo.Tests
                 }));
                 Click(w, frame, "&Export");
                 Assert.True(File.Exists(path));
-                Assert.Equal("Big warehouse", Drop(w.NewDocument(beerGame), "Big warehouse", new Point(100, 100)).Name);
+                Assert.Equal("Big warehouse", Drop(w.NewDocument(BeerGameTests.DocId), "Big warehouse", new Point(100, 100)).Name);
             });
         }
 

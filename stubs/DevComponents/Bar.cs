@@ -166,6 +166,19 @@ namespace DevComponents.DotNetBar
             base.OnTextChanged(e);
         }
 
+        /// <summary>Disposes the items too: a hidden tab's page is out of the tab control, so its control would be left to the finalizer.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+            if (disposing)
+            {
+                foreach (BaseItem item in Items)
+                {
+                    item.Dispose();
+                }
+            }
+        }
+
         void IItemHost.ItemsChanged()
         {
             ItemsChangedCore();

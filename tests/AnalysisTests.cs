@@ -25,7 +25,6 @@ namespace DranoNo.Tests
 
         private static readonly Guid MonteCarlo = new Guid("95a81baf-e0cd-4d6b-8a24-3dabf5851c32");
         private static readonly Guid SolutionMatrix = new Guid("c2fb63dc-5513-4352-9b5a-870b18521b0b");
-        private static readonly Guid LinkId = new Guid("f3fd3a5e-8840-4b30-afe8-00d5024ddc0a");
         private const int Inventory = 1, DesiredCoverage = 12;
         private const double End = 10, MinOrderProcTime = 2;
 
@@ -112,7 +111,7 @@ namespace DranoNo.Tests
             IBrix customer = App.BrixManager.GetBrixTemplate(BeerGameTests.CustomerId).CreateBrix(model, null);
             model.AddBrix(null, warehouse);
             model.AddBrix(null, customer);
-            IConnection link = App.BrixManager.GetConnectionTemplate(LinkId).CreateConnection(model, null);
+            IConnection link = App.BrixManager.GetConnectionTemplate(BeerGameTests.LinkId).CreateConnection(model, null);
             link.From = warehouse;
             link.FromAssociation = "Shipments";
             link.To = customer;

@@ -29,7 +29,7 @@ namespace DranoNo.Tests
         internal static readonly Guid WarehouseId = new Guid("57ac0921-fc3d-4076-9fef-c028b314d2f3");
         private static readonly Guid FactoryId = new Guid("fe6b7ba6-d45a-4376-a62e-c5b601cd34c6");
         internal static readonly Guid DocId = new Guid("3217255e-59a9-4b4d-b504-6faf021e3733");
-        private static readonly Guid LinkId = new Guid("f3fd3a5e-8840-4b30-afe8-00d5024ddc0a");
+        internal static readonly Guid LinkId = new Guid("f3fd3a5e-8840-4b30-afe8-00d5024ddc0a");
         private const double End = 20;
 
         [Fact]

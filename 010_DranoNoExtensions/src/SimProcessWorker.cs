@@ -90,10 +90,9 @@ namespace DranoNo.Extensions
 				{
 					if (proc != null && proc.Id == mProcessId)
 					{
+						// A paused run's loop sees Done too; restarting it as well could let one more
+						// block run before the loop saw Done.
 						proc.Kill();
-						// A paused run spins until restarted, so it is let go to see Done.
-						if (proc.IsStopped)
-							proc.Restart();
 						break;
 					}
 				}

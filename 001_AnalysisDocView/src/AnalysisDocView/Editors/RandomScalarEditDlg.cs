@@ -60,6 +60,7 @@ namespace AnalysisDocView.Editors
                 DistributionTypes dist = (DistributionTypes)mvs[MetaValueSetKeys.Distribution];
                 // Setting SelectedItem raises SelectedIndexChanged, which sets which spread
                 // controls are visible and mUseDelta, so the items must already be in the list.
+                chkSigmaAsPct.Checked = (bool)mvs[MetaValueSetKeys.SigmaAsPct];
                 cmbDistributions.SelectedItem = dist;
                 if (chkRandomUnits.Visible)
                 {
@@ -99,6 +100,7 @@ namespace AnalysisDocView.Editors
             if (mvs!=null)
             {
                 DistributionTypes dist = (DistributionTypes)mvs[MetaValueSetKeys.Distribution];
+                chkSigmaAsPct.Checked = (bool)mvs[MetaValueSetKeys.SigmaAsPct];
                 cmbDistributions.SelectedItem = dist;
                 if (chkRandomUnits.Visible)
                 {

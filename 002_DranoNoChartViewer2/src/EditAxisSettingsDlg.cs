@@ -56,7 +56,8 @@ namespace DranoNo.ChartViewer2
             get
             {
                 AxisSettings active = null;
-                this.mAxes.TryGetValue(this.cmbAxes.SelectedItem.ToString(), out active);
+                if (this.cmbAxes.SelectedItem != null)
+                    this.mAxes.TryGetValue(this.cmbAxes.SelectedItem.ToString(), out active);
                 return active;
             }
         }

@@ -329,9 +329,9 @@ namespace BeerGame.Simulation
             TotalSCMCost = CosttoSource + CosttoMake + CosttoDeliverandReturn;
             TotalInventory = RawMaterialInventory;
             InventoryValue = TotalInventory * mAverageUnitPrice;
-            // There is no guard on the denominator. With zero inventory value, receivables and
-            // payables, the double division yields Infinity or NaN.
-            ReturnonWorkingCapital = (Revenues - TotalSCMCost) / (InventoryValue + AccountsReceivable - AccountsPayable);
+            // With zero working capital (inventory value plus receivables minus payables), the
+            // return is reported as 0 instead of dividing by zero.
+            ReturnonWorkingCapital = (InventoryValue + AccountsReceivable - AccountsPayable) == 0 ? 0 : (Revenues - TotalSCMCost) / (InventoryValue + AccountsReceivable - AccountsPayable);
             mSupplyChainFixedAssetCosts = mSupplyChainFixedAssetCostsTS.Value(0);
             // Return on fixed assets is 0 when no fixed asset cost is configured.
             ReturnonSupplyChainFixedAssets = mSupplyChainFixedAssetCosts == 0 ? 0 : (Revenues - TotalSCMCost) / mSupplyChainFixedAssetCosts;
@@ -401,7 +401,7 @@ namespace BeerGame.Simulation
                 mAddCapacity = Math.Max(0, (1 - CapacityRatio) * ProductionCapacity) / TimetoAddCapacity;
             // The added rate is expressed as a fraction of current capacity, then charged against
             // the cost of doubling capacity. For example, 5 / 100 = 0.05 times the doubling cost.
-            mFractionCapacityAdded = mAddCapacity / ProductionCapacity;
+            mFractionCapacityAdded = ProductionCapacity == 0 ? 0 : mAddCapacity / ProductionCapacity;
             mAvgCostToDoubleProductionCapacity = mAvgCostToDoubleProductionCapacityTS.Value(0);
             CostofAddingCapacity = mFractionCapacityAdded * mAvgCostToDoubleProductionCapacity;
             // A negative planned change is taken as a removal rate. Otherwise excess capacity is
@@ -414,7 +414,7 @@ namespace BeerGame.Simulation
                 mRemoveCapacity = Math.Min(ProductionCapacity, Math.Max(0, (CapacityRatio - 1) * ProductionCapacity) / mTimeToRemoveCapacity);
             // Removal cost scales with the fraction removed. For example, removing 10 of 200 costs
             // 0.05 of the cost to remove everything.
-            mFractionCapacityRemoved = mRemoveCapacity / ProductionCapacity;
+            mFractionCapacityRemoved = ProductionCapacity == 0 ? 0 : mRemoveCapacity / ProductionCapacity;
             mAvgCostToRemoveAllProductionCapacity = mAvgCostToRemoveAllProductionCapacityTS.Value(0);
             CostofRemovingCapacity = mFractionCapacityRemoved * mAvgCostToRemoveAllProductionCapacity;
             CostofChangesinProductionCapacity = CostofAddingCapacity + CostofRemovingCapacity;
@@ -563,9 +563,9 @@ namespace BeerGame.Simulation
             TotalSCMCost = CosttoSource + CosttoMake + CosttoDeliverandReturn;
             TotalInventory = RawMaterialInventory;
             InventoryValue = TotalInventory * mAverageUnitPrice;
-            // This writes the field directly, bypassing the setter, so ReturnonWorkingCapital is
-            // not published from this step. The init pass goes through the property.
-            mReturnonWorkingCapital = (Revenues - TotalSCMCost) / (InventoryValue + AccountsReceivable - AccountsPayable);
+            // This goes through the property, as the init pass does, so ReturnonWorkingCapital is
+            // published from this step. It is 0 when working capital is zero.
+            ReturnonWorkingCapital = (InventoryValue + AccountsReceivable - AccountsPayable) == 0 ? 0 : (Revenues - TotalSCMCost) / (InventoryValue + AccountsReceivable - AccountsPayable);
             mSupplyChainFixedAssetCosts = mSupplyChainFixedAssetCostsTS.Value(currentTime);
             ReturnonSupplyChainFixedAssets = mSupplyChainFixedAssetCosts == 0 ? 0 : (Revenues - TotalSCMCost) / mSupplyChainFixedAssetCosts;
             // This must stay the last statement. The production backlog update at the top of the
@@ -614,7 +614,7 @@ namespace BeerGame.Simulation
                 mAddCapacity = 0;
             else
                 mAddCapacity = Math.Max(0, (1 - CapacityRatio) * ProductionCapacity) / mTimeToAddCapacity;
-            mFractionCapacityAdded = mAddCapacity / ProductionCapacity;
+            mFractionCapacityAdded = ProductionCapacity == 0 ? 0 : mAddCapacity / ProductionCapacity;
             mAvgCostToDoubleProductionCapacity = mAvgCostToDoubleProductionCapacityTS.Value(currentTime);
             CostofAddingCapacity = mFractionCapacityAdded * mAvgCostToDoubleProductionCapacity;
             if (mPlannedProductionCapacityChanges < 0)
@@ -623,7 +623,7 @@ namespace BeerGame.Simulation
                 mRemoveCapacity = 0;
             else
                 mRemoveCapacity = Math.Min(ProductionCapacity, Math.Max(0, (CapacityRatio - 1) * ProductionCapacity) / mTimeToRemoveCapacity);
-            mFractionCapacityRemoved = mRemoveCapacity / ProductionCapacity;
+            mFractionCapacityRemoved = ProductionCapacity == 0 ? 0 : mRemoveCapacity / ProductionCapacity;
             mAvgCostToRemoveAllProductionCapacity = mAvgCostToRemoveAllProductionCapacityTS.Value(currentTime);
             CostofRemovingCapacity = mFractionCapacityRemoved * mAvgCostToRemoveAllProductionCapacity;
             CostofChangesinProductionCapacity = CostofAddingCapacity + CostofRemovingCapacity;

@@ -1007,7 +1007,7 @@ namespace DranoNo.ModelView
 			}
 
 			// Create the other connector lines.
-			if ((this.LinkMode & LinkModes.Associations) != 0)
+			if ((this.LinkMode & LinkModes.Associations) != 0 && brix != null)
 			{
 				foreach (IBrix cur in brix)
 				{

@@ -66,8 +66,12 @@ namespace DranoNo.ModelView
             Movable = true;
             if (template != null)
             {
-                // The template's style is used as given, with no check for missing arrow styles.
+                // A template style with either arrow style missing is replaced by the default.
                 mStyle = template.ConnectionStyle;
+                if (mStyle != null && (mStyle.Arrow1Style == null || mStyle.Arrow2Style == null))
+                {
+                    InitDefaultStyle();
+                }
             }
             else
             {
@@ -94,6 +98,10 @@ namespace DranoNo.ModelView
             if (template != null)
             {
                 mStyle = template.ConnectionStyle;
+                if (mStyle != null && (mStyle.Arrow1Style == null || mStyle.Arrow2Style == null))
+                {
+                    InitDefaultStyle();
+                }
             }
             else
             {

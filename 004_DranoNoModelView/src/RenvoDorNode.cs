@@ -313,8 +313,8 @@ namespace DranoNo.ModelView
 
         /// <summary>
         /// Same rules as CanLinkToType, but delta raises each Maximum so a link being moved is not
-        /// counted against it. A Maximum of int.MaxValue is tested first on the reference path,
-        /// because adding delta to it would overflow.
+        /// counted against it. A Maximum of int.MaxValue is tested first, because adding delta to
+        /// it would overflow.
         /// </summary>
         internal bool CanReLinkToType(IRenvoDorPort toPort, int delta)
         {
@@ -342,8 +342,8 @@ namespace DranoNo.ModelView
                     if (mAssociation != null)
                     {
                         match = mAssociation.LinksTo(toPort.Association);
-                        match &= LinksCount < (mAssociation.Maximum + delta);
-                        match &= toPort.LinksCount < (toPort.Association.Maximum + delta);
+                        match &= ((mAssociation.Maximum == int.MaxValue) || (LinksCount < (mAssociation.Maximum + delta)));
+                        match &= ((toPort.Association.Maximum == int.MaxValue) || (toPort.LinksCount < (toPort.Association.Maximum + delta)));
                         match &= NoLinkExists(toPort);
                     }
                 }

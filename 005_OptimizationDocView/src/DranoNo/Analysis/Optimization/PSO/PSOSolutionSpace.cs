@@ -8,18 +8,18 @@ namespace DranoNo.Analysis.Optimization.PSO
     /// </summary>
     public class PSOSolutionSpace : ISolutionSpace
     {
-        private IList<PSOValueLimits> mValueSets;
+        private IList<IValueSet> mValueSets;
         private Guid mDecoderId;
 
         public PSOSolutionSpace(Guid decoderId)
         {
-            mValueSets = new List<PSOValueLimits>();
+            mValueSets = new List<IValueSet>();
             mDecoderId = decoderId;
         }
 
         public IList<IValueSet> ValueSets
         {
-            get { return mValueSets as IList<IValueSet>; }
+            get { return mValueSets; }
         }
 
         public Guid SolutionDecoderId

@@ -57,6 +57,10 @@ namespace OptimizationDocView.Views
 
                     // The list and Controls are cleared together so that mCharts always holds
                     // exactly the charts on the panel.
+                    foreach (StatsChart oldChart in mCharts)
+                    {
+                        oldChart.Dispose();
+                    }
                     mCharts.Clear();
                     Controls.Clear();
                     for (int fitterNdx = 0; fitterNdx < OptimizationDoc.FitnessInformationCount; fitterNdx++)

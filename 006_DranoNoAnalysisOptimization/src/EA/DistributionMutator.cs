@@ -23,7 +23,9 @@ namespace DranoNo.Analysis.Optimization.EA
                 // genes change on average.
                 if (OptiLib.MT.NextDouble() <= ProbMutation)
                 {
-                    IValueSet val = new Gene(solutionSpace.ValueSets[i].MetaValue, solution.Values[i]);
+                    Gene val = new Gene(solutionSpace.ValueSets[i].MetaValue, solution.Values[i]);
+                    // The mutated gene keeps the distribution its space gene was given.
+                    val.Distribution = ((IGene)solutionSpace.ValueSets[i]).Distribution;
                     solution.Values[i] = gen_val.GetRandomValue(val, OptiLib.MT);
                     // Clearing the evaluated flag forces the changed solution to be evaluated
                     // again.

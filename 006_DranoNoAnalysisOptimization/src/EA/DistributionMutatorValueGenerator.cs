@@ -66,13 +66,18 @@ namespace DranoNo.Analysis.Optimization.EA
 
             if (norm != null) // Normal Distribution
             {
-                // In Set mode the draw is treated as a step index, capped at nVals-1 and then
-                // clamped to the first..last bounds.
+                // In Set mode the draw is rounded to the nearest grid step, kept within 0..nVals-1
+                // and mapped to that grid value.
                 if (varMode == VariableMode.DiscreteRange)
                 {
                     double tVal = gene.Distribution.NextDouble();
-                    int newStep = Math.Min((int)Math.Round(tVal), nVals - 1);
-                    return Math.Max((int)first, Math.Min((int)last, newStep));
+                    int newStep = Math.Max(0, Math.Min((int)Math.Round((tVal - first) / inc), nVals - 1));
+                    double setVal = first + newStep * inc;
+                    if (gene.Type == PropertyType.Int)
+                    {
+                        return (int)Math.Round(setVal);
+                    }
+                    return setVal;
                 }
 
                 // A new Normal distribution is centred on the current value with the gene's sigma,
@@ -94,10 +99,10 @@ namespace DranoNo.Analysis.Optimization.EA
                 {
                     if (string.IsNullOrEmpty(units))
                     {
-                        // Float draws from the Normal branch are not clamped to first..last.
-                        return d.NextDouble();
+                        // Float draws from the Normal branch are clamped to first..last.
+                        return Math.Max(first, Math.Min(last, d.NextDouble()));
                     }
-                    return new NumberUnit<double>(Math.Round(d.NextDouble(), nv), units);
+                    return new NumberUnit<double>(Math.Round(Math.Max(first, Math.Min(last, d.NextDouble())), nv), units);
                 }
             }
             else if (contuni != null) // Continuous Uniform Distribution

@@ -87,7 +87,7 @@ namespace DranoNo.Analysis.Optimization.EA
 
                 ProcessConfigData config = World.HostProcess != null ? World.HostProcess.ConfigurationData : null;
 
-                IAnalysisDocument doc = config.Document as IAnalysisDocument;
+                IAnalysisDocument doc = config != null ? config.Document as IAnalysisDocument : null;
 
                 // convert the id refs into vars
                 ReferenceBrixDataCollection data = World.Converter.GetRefBrixDataCollection(ReferenceBrix, "Definition.Var");
@@ -103,7 +103,8 @@ namespace DranoNo.Analysis.Optimization.EA
                 PopulationSpaceGeneratorProcess psGenProc = new PopulationSpaceGeneratorProcess(this, World.Logger);
                 psGenProc.Initialize(config);
                 psGenProc.Run();
-                config.VariableBrix.Clear();
+                if (config != null)
+                    config.VariableBrix.Clear();
 
                 // Space and prototype both come from the same generator run, so the prototype's
                 // decoder id matches this space.

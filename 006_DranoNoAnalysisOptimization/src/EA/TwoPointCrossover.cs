@@ -78,8 +78,8 @@ namespace DranoNo.Analysis.Optimization.EA
                 int iFirstIdx = OptiLib.MT.Next(iNumMomVal + 1);
                 int iSecondIdx = iFirstIdx;
 
-				// Find a second random index that does not match the first.
-				while( iFirstIdx == iSecondIdx )
+				// Find a second random index that does not match the first, when the range allows one.
+				while( iFirstIdx == iSecondIdx && iNumMomVal > 0 )
 				{
                     // Draws again until the second index differs from the first.
                     iSecondIdx = OptiLib.MT.Next(iNumMomVal + 1);

@@ -161,9 +161,10 @@ namespace DranoNo.Analysis.Optimization.PSO
         {
             Int32 index = -1;
 
-            // Relies on TryGetValue setting index to 0 when the id is missing, so an unknown
-            // particle returns 0, not the -1 the summary promises.
-            mGuidIndexMap.TryGetValue(particleId, out index);
+            // TryGetValue sets index to 0 when the id is missing, so index is reset to -1
+            // for an unknown particle, as the summary promises.
+            if (!mGuidIndexMap.TryGetValue(particleId, out index))
+                index = -1;
 
             return index;
         }
@@ -236,8 +237,9 @@ namespace DranoNo.Analysis.Optimization.PSO
             Double        minScore     = Double.MaxValue;
 
             Int32 index = -1;
-            // An unknown id leaves index at 0, so it is looked up as the particle in slot 0.
-            mGuidIndexMap.TryGetValue(particleId, out index);
+            // An unknown id is reset to -1, so no neighbourhood is looked up for it.
+            if (!mGuidIndexMap.TryGetValue(particleId, out index))
+                index = -1;
            
             if (index >= 0)
             {
@@ -256,9 +258,9 @@ namespace DranoNo.Analysis.Optimization.PSO
 
                         foreach (Object o in n.Values)
                         {
-                            // Unlike the mover, these values are cast straight to double, so a
-                            // NumberUnit value here throws.
-                            neighborBest.Add((Double)o);
+                            // Values may be plain doubles or NumberUnit wrappers, as in the mover.
+                            NumberUnit<Double> nu = o as NumberUnit<Double>;
+                            neighborBest.Add(nu != null ? nu.Value : (Double)o);
                         }
 
                         minScore = n.Metrics[n.NumConstraints];

@@ -110,7 +110,7 @@ namespace DranoNo.Analysis
                         {
                             // Done is set by Kill, so the remaining processes are skipped.
                             if (Done)
-                                return;
+                                break;
                             // Each child can see the process that ran just before it through the
                             // configuration.
                             ConfigurationData.PreviousProcess = ChildProcess;
@@ -138,7 +138,17 @@ namespace DranoNo.Analysis
                         // processes have run.
                         ChildProcess = null;
                     }
-                    catch { }// Ignore, because the user will be reminded in the output log.
+                    catch (Exception ex)
+                    {
+                        // The failure is logged and the failing child is cleaned up.
+                        if (Logger != null)
+                            Logger.LogError("Analysis failed", ex.Message, null);
+                        if (ChildProcess != null)
+                        {
+                            ChildProcess.ProcessProgressed -= new ProcessProgressedDelegate(ChildProcess_Progressed);
+                            ChildProcess.Cleanup();
+                        }
+                    }
                 }
                 sw.Stop();
                 if (Logger != null)

@@ -286,6 +286,13 @@ namespace DranoNo.Analysis
                     mRefBrix.Add(b.Id, b);
                     AddChildBrix(b);
                 }
+
+                foreach (IConnection connection in modelDoc.Connections)
+                {
+                    if (connection.TemplateId != Guid.Empty &&
+                        connection.TemplateId != ConnectionTemplate.ReferenceTemplateId)
+                        mRefConns.Add(connection.Id, connection);
+                }
             }
             else if (configData.Brix != null)
             {

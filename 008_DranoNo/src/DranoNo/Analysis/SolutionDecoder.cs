@@ -86,9 +86,10 @@ namespace DranoNo.Analysis
 			{
 				for (int i = 0; i < revertibles.Count; i++)
 				{
-					// Reverting by index assumes every entry saved one value in order; a skipped
-					// or failed entry shifts the later pairings.
-					SetProperty(w, BrixKeys[i].BrixId, PropertyKeys[i], revertibles[i], true);
+					// Reverting by index assumes every entry saved one value in order; a null
+					// saved value keeps its slot but cannot be set back, so it is passed over.
+					if (revertibles[i] != null)
+						SetProperty(w, BrixKeys[i].BrixId, PropertyKeys[i], revertibles[i], true);
 				}
 			}
 			// Saved values are dropped after reverting so the next Decode starts a new list for
@@ -115,7 +116,7 @@ namespace DranoNo.Analysis
 
 		protected IDictionary<IWorld, List<Object>> Revertibles
 		{
-			get => mRevertibles;
+			get => mRevertibles ?? (mRevertibles = new Dictionary<IWorld, List<Object>>());
 		}
 		/// <summary>
 		/// Sets a property in a renvodor
@@ -147,8 +148,7 @@ namespace DranoNo.Analysis
 					}
 					// Before performing the operation make sure it can be reverted.
 					object tmp = brix.GetValue(propertyKey);
-					if (tmp != null)
-						entries.Add(tmp);
+					entries.Add(tmp);
 				}
 				RenvoDor.Properties.Value.NumberUnit<int> nui = value as RenvoDor.Properties.Value.NumberUnit<int>;
 				RenvoDor.Properties.Value.NumberUnit<double> nue = value as RenvoDor.Properties.Value.NumberUnit<double>;
@@ -177,8 +177,7 @@ namespace DranoNo.Analysis
 						Revertibles.Add(w, entries);
 					}
 					object tmp = conn.GetValue(propertyKey);
-					if (tmp != null)
-						entries.Add(tmp);
+					entries.Add(tmp);
 				}
 				RenvoDor.Properties.Value.NumberUnit<int> nui = value as RenvoDor.Properties.Value.NumberUnit<int>;
 				RenvoDor.Properties.Value.NumberUnit<double> nue = value as RenvoDor.Properties.Value.NumberUnit<double>;

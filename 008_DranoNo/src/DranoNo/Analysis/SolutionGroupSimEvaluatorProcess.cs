@@ -136,8 +136,9 @@ namespace DranoNo.Analysis
 				}
 				catch (Exception e)
 				{
-					// Logger is used here without a null check, unlike in Run.
-					Logger.LogError(e.Message);
+					// Logger is null-checked here, as in Run.
+					if (Logger != null)
+						Logger.LogError(e.Message);
 				}
 				mDecoder.Revert(World);
 			}

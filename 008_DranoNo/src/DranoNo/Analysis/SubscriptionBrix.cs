@@ -227,7 +227,7 @@ public sealed class SubscriptionBrix : Brix, ISubscriptionBrix
                     publication.InstanceId.First,
                     publication.InstanceId.Second,
                     publication.Name,
-                    ++mKey
+                    NextKey(mResultCache.Tables[TableSubscriptions])
                 };
 
                 // Tables[0] is the Subscriptions table, because InitResultCache adds it first.
@@ -272,6 +272,19 @@ public sealed class SubscriptionBrix : Brix, ISubscriptionBrix
         }
 
         mResultCache.Clear();
+    }
+
+    /// <summary>
+    /// Returns the next subscription key, kept above any key already in the table.
+    /// </summary>
+    private int NextKey(DataTable subscriptions)
+    {
+        foreach (DataRow r in subscriptions.Rows)
+        {
+            if (r.RowState != DataRowState.Deleted && r[ColKey] is int k && k > mKey)
+                mKey = k;
+        }
+        return ++mKey;
     }
 
     /// <summary>

@@ -140,9 +140,8 @@ namespace DranoNo.Analysis
 			List<string> enumVals = new List<string>();
 			IDocument host = Host as IDocument;
 			IDocTemplate docTemplate = host?.DocTemplate;
-			// docTemplate is dereferenced without a check, so a host that is not a document with a
-			// doc template throws here for any key.
-			VariableBindingConfigInfo configInfo = docTemplate.GetVariableBindingConfigInfo(BoundPropertyType);
+			// A host that is not a document with a doc template yields no config info.
+			VariableBindingConfigInfo configInfo = docTemplate?.GetVariableBindingConfigInfo(BoundPropertyType);
 			if (key == "Configuration.Mode")
 			{
 				// None is always offered first, so the mode list is never empty for the mode key.

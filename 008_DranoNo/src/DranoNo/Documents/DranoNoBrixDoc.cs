@@ -226,10 +226,13 @@ namespace DranoNo.Documents
 						cnt++;
 				}
 
-				if (checkNames.Contains(name + cnt.ToString()))
-					return name + cnt.ToString() + "_1";
-				else
-					return name + "_" + cnt.ToString();
+				string candidate = checkNames.Contains(name + cnt.ToString()) ? name + cnt.ToString() + "_1" : name + "_" + cnt.ToString();
+				while (checkNames.Contains(candidate))
+				{
+					cnt++;
+					candidate = name + "_" + cnt.ToString();
+				}
+				return candidate;
 			}
 		}
 

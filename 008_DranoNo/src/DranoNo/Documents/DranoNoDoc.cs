@@ -302,6 +302,7 @@ namespace DranoNo.Documents
                     UpdateIOProgressPct(5);
                     this.WriteFile(formatter, stream);
                     stream.Flush();
+                    this.mIsDirty = false;
                 }
             }
             catch (ArgumentException) {}
@@ -310,7 +311,6 @@ namespace DranoNo.Documents
             catch (UnauthorizedAccessException) {}
             finally
             {
-                this.mIsDirty = false;
                 if (stream != null)
                     stream.Close();
             }
@@ -419,7 +419,7 @@ namespace DranoNo.Documents
             {
             }
             
-            using (FileStream stream = new FileStream(location, FileMode.Open))
+            using (FileStream stream = new FileStream(location, FileMode.Open, FileAccess.Read))
             {
                 try
                 {
@@ -497,11 +497,12 @@ namespace DranoNo.Documents
                 throw new FileNotFoundException();
 
             BinaryFormatter bformatter = new BinaryFormatter();
+            bformatter.Binder = new DranoNoSerializationBinder();
             formatter = bformatter;
             templateId = Guid.Empty;
             docId = Guid.Empty;
             version = String.Empty;
-            using (FileStream stream = new FileStream(file, FileMode.Open))
+            using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read))
             {
                 try
                 {
@@ -907,7 +908,8 @@ namespace DranoNo.Documents
             try
             {
                 formatter = new BinaryFormatter();
-                using (stream = new FileStream(filename, FileMode.Open))
+                formatter.Binder = new DranoNoSerializationBinder();
+                using (stream = new FileStream(filename, FileMode.Open, FileAccess.Read))
                 {
                     // Verify these filters are supported by this template.
                     Guid templateId = (Guid)formatter.Deserialize(stream); 

@@ -15,23 +15,28 @@ namespace DranoNo.Functions
         
         private int instance = ++FnMaxSequential<Result>.mInstanceId;
         private Result result = default(Result);
+        private bool hasResult = false;
 
         //------------------------------------------------------------------------
         public override void Reset()
         {
             result = default(Result);
+            hasResult = false;
         }
         //------------------------------------------------------------------------
         public override void ProcessArgument(Result arg)
         {
             // The first argument is taken as it is. After that, an argument replaces the maximum
             // only if it compares strictly greater, so on ties the earlier argument is kept.
-            if (result == null)
+            if (!hasResult || result == null)
+            {
                 result = arg;
+                hasResult = true;
+            }
             else
             {
-                // -1 if result < arg; 0 if result == arg;  1 if result > arg;
-                if (-1 == result.CompareTo(arg))
+                // negative if result < arg; 0 if result == arg; positive if result > arg;
+                if (result.CompareTo(arg) < 0)
                     result = arg;
             }
         }

@@ -522,8 +522,8 @@ namespace DranoNo.Functions
 			Result currentmax = args.First ();
 			foreach (Result arg in args)
 			{
-				// The test matches exactly -1; on a tie the earliest maximum is kept.
-				if (-1 == currentmax.CompareTo(arg)) currentmax = arg;
+				// Any negative result means arg is larger; on a tie the earliest maximum is kept.
+				if (currentmax.CompareTo(arg) < 0) currentmax = arg;
 			}
 			return currentmax;
 		}

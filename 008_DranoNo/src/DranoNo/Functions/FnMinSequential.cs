@@ -17,18 +17,22 @@ namespace DranoNo.Functions
         public override void Reset()
         {
             result = default(Result);
+            hasResult = false;
         }
         //------------------------------------------------------------------------
         public override void ProcessArgument(Result arg)
         {
             // The first argument is taken as it is. After that, an argument replaces the minimum
             // only if it compares strictly smaller, so on ties the earlier argument is kept.
-            if (result == null)
+            if (!hasResult || result == null)
+            {
                 result = arg;
+                hasResult = true;
+            }
             else
             {
-                // 1 if arg < result; 0 if arg == result;  -1 if arg > result;
-                if (1 == result.CompareTo(arg))
+                // positive if arg < result; 0 if arg == result;  negative if arg > result;
+                if (result.CompareTo(arg) > 0)
                     result = arg;
             }
         }
@@ -42,6 +46,7 @@ namespace DranoNo.Functions
 
         private int instance = ++FnMinSequential<Result>.mInstanceId;
         private Result result = default(Result);
+        private bool hasResult = false;
         private static IFunctionFamily family = new FnMinSequentialFamily();
         private static int mInstanceId = 0;
         private static Guid mId = Platform.GuidUtil.Variation(family.Id, typeof(FnMinSequential<Result>));

@@ -437,9 +437,8 @@ namespace DranoNo.Functions
 			Result currentmin = args.First ();
 			foreach (Result arg in args)
 			{
-				// The test matches exactly 1, which Real.CompareTo returns; on a tie the earlier
-				// argument is kept.
-				if (1 == currentmin.CompareTo(arg)) currentmin = arg;
+				// Any positive result means arg is smaller; on a tie the earlier argument is kept.
+				if (currentmin.CompareTo(arg) > 0) currentmin = arg;
 			}
 			return currentmin;
 		}

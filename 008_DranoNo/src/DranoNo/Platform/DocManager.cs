@@ -564,6 +564,9 @@ namespace DranoNo.Platform
 				// may give it a new id; Add throws if that id is already registered.
 				mDocPaths[document.Id] = path;
 
+				// Restore the caller's own reference, if it held one (Release above left -1)
+				document.RefCount = Math.Min(refCount + 1, 1);
+
 				// Since we just cleaned it up here, re-aquire - if needed
 				if (refCount > 0)
 				{

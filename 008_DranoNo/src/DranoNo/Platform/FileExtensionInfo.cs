@@ -117,7 +117,11 @@ namespace DranoNo.Platform
 					sb.Append(string.Format(CultureInfo.CurrentCulture, "|{0} as Xml ({1}x)|{1}x", mDescription, mExtension));
 					sb.Append(string.Format(CultureInfo.CurrentCulture, "|{0} as Text ({1}t)|{1}t", mDescription, mExtension));
 					break;
-				// Single formats, None and Xml with Text all produce only the base-extension
+				case (DocFormats.Xml | DocFormats.Text):
+					sb.Append(string.Format(CultureInfo.CurrentCulture, "{0} as Xml ({1}x)|{1}x", mDescription, mExtension));
+					sb.Append(string.Format(CultureInfo.CurrentCulture, "|{0} as Text ({1}t)|{1}t", mDescription, mExtension));
+					break;
+				// Single formats and None produce only the base-extension
 				// entry.
 				default:
                     sb.Append(string.Format(CultureInfo.CurrentCulture, "{0} ({1})|{1}", mDescription, mExtension));

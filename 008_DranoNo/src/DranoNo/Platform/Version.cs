@@ -67,12 +67,12 @@ namespace DranoNo.Platform
         }
 
         /// <summary>
-        /// The hash is per instance, so equal versions can hash differently and misbehave as
+        /// The hash is built from the parts, so equal versions hash alike and work as
         /// dictionary or set keys.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked(((mMajor * 397) ^ mMinor) * 397 ^ mRevision);
         }
     }
 }

@@ -116,7 +116,10 @@ namespace DranoNo.Simulation
 		public virtual void Perform(double currentTime)
 		{
 			if (Logger != null)
-				Logger.LogInformation(PerformMsgTitle, "Time: " + currentTime.ToString() + " - " + ToString(), Agent.ReferenceBrix);
+			{
+				IAgent agent = Agent;
+				Logger.LogInformation(PerformMsgTitle, "Time: " + currentTime.ToString() + " - " + ToString(), agent != null ? agent.ReferenceBrix : null);
+			}
 		}
 
 		/// <summary>

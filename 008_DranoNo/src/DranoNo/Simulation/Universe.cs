@@ -157,6 +157,7 @@ namespace DranoNo.Simulation
       mAgentCount = 0;
       PreviousTime = double.NegativeInfinity;
       mDone = false;
+      mCompletedRaised = false;
       mNewAgents.Clear();
       mAgents.Clear();
       mAgentCount = 0;
@@ -209,14 +210,14 @@ namespace DranoNo.Simulation
           Step();
       }
 
-      if (UniverseCompleted != null)
+      if (UniverseCompleted != null && !mCompletedRaised)
         UniverseCompleted(CurrentTime, CurrentTime < EndTime);
     }
 
     public void StepTo(double time)
     {
       // A block scheduled exactly at the given time is still executed, because the check uses <=.
-      while (!mDone && CurrentTime <= time)
+      while (!mDone && (mNewAgents.Count != 0 || mScheduler.NextScheduledTime <= time || mScheduler.NextScheduledTime > EndTime))
       {
         if (! Stopped) Step();
       }
@@ -453,6 +454,7 @@ namespace DranoNo.Simulation
       if ((CurrentTime = mScheduler.NextScheduledTime) > EndTime || (steps = mScheduler.Next()) == null)
       {
         mDone = true;
+        mCompletedRaised = true;
 
         if (UniverseCompleted != null)
           UniverseCompleted(CurrentTime, CurrentTime < EndTime);
@@ -745,6 +747,7 @@ namespace DranoNo.Simulation
     private bool mSupportParallelism;
     private readonly IDictionary<string, string> mSettings = new Dictionary<string, string>(); 
     private bool mDone;
+    private bool mCompletedRaised;
     private bool mStopped;
     private double PreviousTime;
     protected bool RandomizeOnStep { get; set; }

@@ -322,6 +322,7 @@ namespace DranoNo.Views
                 {
                     viewFilter = new ViewFilter( vf.name, mId, Guid.Empty, false, vf.@default );
 
+                    if ( vf.brix != null )
                     foreach ( RenvoDor.Platform.Serialization.BrixFilter spec in vf.brix )
                     {
                         BrixFilter filter = new BrixFilter( new Guid( spec.id ) );

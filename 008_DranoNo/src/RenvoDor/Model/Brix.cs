@@ -1188,9 +1188,10 @@ namespace RenvoDor.Model
         {
             foreach (IMetaProperty mp in this.BrixTemplate.GetPropertiesOfType(PropertyType.File))
             {
-                // This throws when a file property has neither a value nor a default, unlike
+                // A file property with neither a value nor a default is skipped, much like
                 // MakePathsRelative, which skips empty values.
-                string file = GetValue(mp.Key).ToString();
+                string file = GetValue(mp.Key)?.ToString();
+                if (file == null) continue;
                 mProperties[mp.Key] = RenvoDor.Platform.PluginManager.GetAbsolutePath(file, basePath);
             }
             foreach (IMetaProperty mp in this.BrixTemplate.GetPropertiesOfType(PropertyType.FileList))
@@ -1209,7 +1210,7 @@ namespace RenvoDor.Model
         {
             foreach (IMetaProperty mp in this.BrixTemplate.GetPropertiesOfType(PropertyType.File))
             {
-                string file = GetValue(mp.Key).ToString();
+                string file = GetValue(mp.Key)?.ToString();
                 // Empty paths are skipped and conversion errors leave the path as it was, so one
                 // bad path does not stop the rest.
                 if (String.IsNullOrEmpty(file)) continue;

@@ -325,7 +325,7 @@ namespace RenvoDor.Model
 			else
 			{
 				if (logger != null)
-					logger.LogError(string.Format(Resources.errTypeMismatch, value.ToString(), PropertyType.DateTime), meta.Key);
+					logger.LogError(string.Format(Resources.errTypeMismatch, value != null ? value.ToString() : string.Empty, PropertyType.DateTimeVector), meta.Key);
 			}
 			return result;
 		}
@@ -1053,8 +1053,8 @@ namespace RenvoDor.Model
 
                 // The first and last x values must equal the declared X limits exactly; otherwise
                 // the whole table is rejected with null before any point is clamped. An empty
-                // input would fail on indexing here, so callers must pass at least one point.
-                if ((input[0].First != property.LowerBoundX) || (input[input.Count - 1].First != property.UpperBoundX))
+                // input is rejected the same way.
+                if (input.Count == 0 || (input[0].First != property.LowerBoundX) || (input[input.Count - 1].First != property.UpperBoundX))
                 {
                     if (logger != null)
                         logger.LogError(string.Format(Resources.errTableFunctionLimits, property.LowerBoundX, property.UpperBoundX));

@@ -176,7 +176,8 @@ namespace RenvoDor.Platform
                 // Assumes InitProviders or GetProvider has already run; while mProviders is null
                 // this throws.
                 foreach (BindingSource source in mProviders.Keys)
-                    supported.Add(source);
+                    if (GetProvider(source).Length > 0)
+                        supported.Add(source);
                 return supported;
             }
         }

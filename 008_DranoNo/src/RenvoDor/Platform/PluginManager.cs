@@ -139,7 +139,10 @@ namespace RenvoDor.Platform
 				{
 					using (System.IO.MemoryStream ms = new System.IO.MemoryStream(image))
 					{
-						result = new System.Drawing.Bitmap(ms);
+						using (System.Drawing.Bitmap temp = new System.Drawing.Bitmap(ms))
+						{
+							result = new System.Drawing.Bitmap(temp);
+						}
 					}
 				}
 			}

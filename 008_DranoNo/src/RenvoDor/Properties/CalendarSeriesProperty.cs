@@ -335,9 +335,8 @@ namespace RenvoDor.Properties
             if (csv != null)
             {
                 Value.CalendarSeriesDataCollection csdc = null;
-                // csv.second.num is read without a null check, so a value with a second part but
-                // no number array throws here.
-                if (csv.first != null && csv.second != null && csv.first.Length == csv.second.num.Length)
+                // A value with a second part but no number array gives null.
+                if (csv.first != null && csv.second != null && csv.second.num != null && csv.first.Length == csv.second.num.Length)
                 {
                     csdc = new Value.CalendarSeriesDataCollection();
                     for (int i = 0; i < csv.first.Length; ++i)

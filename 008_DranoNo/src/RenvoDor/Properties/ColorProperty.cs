@@ -131,7 +131,7 @@ namespace RenvoDor.Properties
                 return colorConverter.ConvertToString((object)(Color)value);
             }
             else
-                return System.Drawing.Color.Black.ToString();
+                return new System.Drawing.ColorConverter().ConvertToString((object)System.Drawing.Color.Black);
         }
         #endregion
 

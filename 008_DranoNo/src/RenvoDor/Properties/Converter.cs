@@ -217,7 +217,9 @@ namespace RenvoDor.Properties
                     }
 
                     // Stored colours are parsed by ColorConverter, so named colours ("Red") and
-                    // "#RRGGBB" strings are both accepted; a Color already stored also converts.
+                    // "#RRGGBB" strings are both accepted; a Color already stored is returned as it is.
+                    if (data is Color)
+                        return (Color)data;
                     ColorConverter converter = new ColorConverter();
                     return (Color)converter.ConvertFrom(data);
                 }

@@ -178,8 +178,12 @@ namespace RenvoDor.Properties
         /// <returns>If the conversion is possible, an xml representation of value, otherwise null.</returns>
         public override object ValueToXml(object value)
         {
-            // A value that is not a DateTime throws InvalidCastException here, outside the try,
-            // even though the summary says null is returned.
+            // A binding is written by the base class as its string form; any other value that is
+            // not a DateTime, including null, returns null as the summary says.
+            if (value is Value.DataBindingValue)
+                return base.ValueToXml(value);
+            if (!(value is DateTime))
+                return null;
             DateTime time = (DateTime)value;
             try
             {
@@ -202,8 +206,9 @@ namespace RenvoDor.Properties
             object result = null;
             try
             {
-                // A value that is not a DateTime throws here; the empty finally does not catch it,
-                // so null is returned only when no exception occurs.
+                // A value that is not a DateTime, including null, leaves result null.
+                if (!(xml is DateTime))
+                    return result;
                 DateTime buddy = (DateTime)xml;
                 // Keeps the incoming Kind and truncates to whole milliseconds, the same precision
                 // ValueToXml writes.

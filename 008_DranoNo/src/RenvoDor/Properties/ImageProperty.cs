@@ -32,7 +32,7 @@ namespace RenvoDor.Properties {
     /// <param name="rhs">The meta property to be copied.</param>
     private ImageProperty(ImageProperty rhs): base(rhs) {
       if(rhs != null) {
-        mImage = rhs.mImage;
+        mImage = rhs.mImage != null ? new System.Drawing.Bitmap(rhs.mImage) : null;
         mDisposed = rhs.mDisposed;
       }
     }

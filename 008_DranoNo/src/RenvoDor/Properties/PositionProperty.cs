@@ -248,7 +248,8 @@ namespace RenvoDor.Properties
                     {
                         l = UnitConverter.GetDistance(mLowerBounds.CoordZ.Position, mDefault.CoordZ.Units, DistanceUnits.Meters);
                         u = UnitConverter.GetDistance(mUpperBounds.CoordZ.Position, mDefault.CoordZ.Units, DistanceUnits.Meters);
-                        // This throws if a 3D or altitude position has a null CoordZ.
+                        // A 3D or altitude position with a null CoordZ is invalid.
+                        if (p.CoordZ == null) return false;
                         chk = UnitConverter.GetDistance(p.CoordZ.Position, p.CoordZ.Units, DistanceUnits.Meters);
                         rs &= (chk >= l && chk <= u);
                     }
@@ -329,7 +330,7 @@ namespace RenvoDor.Properties
                     p.Space = tmpOwner.GetValue(ModelProperties.SpaceDefinitionKey) as Space;
             }
 
-            if (!IsValid(p))
+            if (!IsValid(val))
             {
                 result = false;
                 if (logger != null)

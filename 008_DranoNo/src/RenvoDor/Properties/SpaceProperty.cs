@@ -402,7 +402,7 @@ namespace RenvoDor.Properties
 
         /// <summary>
         /// Checks that a Space uses an allowed system and axis count and that every bound lies
-        /// within the limits after conversion to meters. For example, a limit of 1 km allows a
+        /// within the limits, distance bounds after conversion to meters. For example, a limit of 1 km allows a
         /// bound of 900 m. Any value that is not a Space goes to IsExternalValue.
         /// </summary>
         public override Boolean IsValid(Object val)
@@ -413,20 +413,21 @@ namespace RenvoDor.Properties
                 bool valid = ((int)space.CoordinateSystem & (int)mAllowedSystems) > 0;
                 valid &= ((int)space.Axes & (int)mAllowedAxes) > 0;
 
-                // Every bound is converted to meters, LLA degree bounds included, and the latitude
-                // and longitude limits are never checked.
-                double min = UnitConverter.GetDistance(mLowerX, mDefaultXAxisUnits, DistanceUnits.Meters);
-                double max = UnitConverter.GetDistance(mUpperX, mDefaultXAxisUnits, DistanceUnits.Meters);
-                double pos = UnitConverter.GetDistance(space.LowerBoundX.Position, space.LowerBoundX.Units, DistanceUnits.Meters);
+                // Distance bounds are converted to meters; LLA degree bounds are checked as they
+                // are against the latitude and longitude limits.
+                bool lla = space.CoordinateSystem == SpaceCoordinates.LLA;
+                double min = lla ? mLowerLatitude : UnitConverter.GetDistance(mLowerX, mDefaultXAxisUnits, DistanceUnits.Meters);
+                double max = lla ? mUpperLatitude : UnitConverter.GetDistance(mUpperX, mDefaultXAxisUnits, DistanceUnits.Meters);
+                double pos = lla ? space.LowerBoundX.Position : UnitConverter.GetDistance(space.LowerBoundX.Position, space.LowerBoundX.Units, DistanceUnits.Meters);
                 valid &= (pos >= min && pos <= max);
-                pos = UnitConverter.GetDistance(space.UpperBoundX.Position, space.UpperBoundX.Units, DistanceUnits.Meters);
+                pos = lla ? space.UpperBoundX.Position : UnitConverter.GetDistance(space.UpperBoundX.Position, space.UpperBoundX.Units, DistanceUnits.Meters);
                 valid &= (pos >= min && pos <= max);
 
-                min = UnitConverter.GetDistance(mLowerY, mDefaultYAxisUnits, DistanceUnits.Meters);
-                max = UnitConverter.GetDistance(mUpperY, mDefaultYAxisUnits, DistanceUnits.Meters);
-                pos = UnitConverter.GetDistance(space.LowerBoundY.Position, space.LowerBoundY.Units, DistanceUnits.Meters);
+                min = lla ? mLowerLongitude : UnitConverter.GetDistance(mLowerY, mDefaultYAxisUnits, DistanceUnits.Meters);
+                max = lla ? mUpperLongitude : UnitConverter.GetDistance(mUpperY, mDefaultYAxisUnits, DistanceUnits.Meters);
+                pos = lla ? space.LowerBoundY.Position : UnitConverter.GetDistance(space.LowerBoundY.Position, space.LowerBoundY.Units, DistanceUnits.Meters);
                 valid &= (pos >= min && pos <= max);
-                pos = UnitConverter.GetDistance(space.UpperBoundY.Position, space.UpperBoundY.Units, DistanceUnits.Meters);
+                pos = lla ? space.UpperBoundY.Position : UnitConverter.GetDistance(space.UpperBoundY.Position, space.UpperBoundY.Units, DistanceUnits.Meters);
                 valid &= (pos >= min && pos <= max);
 
                 // Z is checked only for three-axis values, so any Z bounds on a two-axis value are

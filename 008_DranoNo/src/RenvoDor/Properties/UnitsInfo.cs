@@ -132,7 +132,7 @@ namespace RenvoDor.Properties
 					List<string>	items = new List<string>();
 					// User-defined lists are copied item by item so that the copy and the source
 					// never share one mutable list; enum sets are values and can be shared.
-					foreach ( string item in ( IList<String> ) rhs.mValues ) items.Add(item);
+					if ( rhs.mValues != null ) foreach ( string item in ( IList<String> ) rhs.mValues ) items.Add(item);
 					mValues = items;
 					mDefaultValue = rhs.mDefaultValue;
 				}

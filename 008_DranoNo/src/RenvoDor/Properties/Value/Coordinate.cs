@@ -50,7 +50,8 @@ namespace RenvoDor.Properties.Value
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			double position = mCoord.First == 0 ? 0.0 : mCoord.First;
+			return position.GetHashCode() ^ mCoord.Second.GetHashCode();
 		}
 
 		/// <summary>

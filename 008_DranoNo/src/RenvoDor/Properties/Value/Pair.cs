@@ -87,7 +87,7 @@ namespace RenvoDor.Properties.Value
                 // casts to null and gives false.
                 var rh = (Pair<X,Y>) obj;
                 if (rh != null)
-                    bRetVal = mX.Equals(rh.mX) && mY.Equals(rh.mY);
+                    bRetVal = System.Collections.Generic.EqualityComparer<X>.Default.Equals(mX, rh.mX) && System.Collections.Generic.EqualityComparer<Y>.Default.Equals(mY, rh.mY);
             }
             catch (InvalidCastException)
             {
@@ -104,7 +104,7 @@ namespace RenvoDor.Properties.Value
         {
             // XOR makes [a,b] and [b,a] hash alike, and [a,a] always hashes to zero for types with
             // value-based hashes.
-            return mX.GetHashCode() ^ mY.GetHashCode();
+            return System.Collections.Generic.EqualityComparer<X>.Default.GetHashCode(mX) ^ System.Collections.Generic.EqualityComparer<Y>.Default.GetHashCode(mY);
         }
         /// <summary>
         /// ToString

@@ -165,9 +165,9 @@ namespace RenvoDor.Properties.Value
             {
                 for (int i = 1; i < lines.Length; i++)
                 {
-                    // The split is on every comma, so a line with a comma in the units or in a
-                    // decimal value is not two fields and is silently skipped.
-                    var nums = lines[i].Split(new char[] {','});
+                    // The split stops at the first comma, so a comma in the units or in a decimal
+                    // value stays in the second field.
+                    var nums = lines[i].Split(new char[] {','}, 2);
                     if (nums.Length == 2)
                     {
                         if (i == 1)

@@ -96,7 +96,7 @@ namespace RenvoDor.Properties.Value
                 // caught below, giving false.
                 var rh = (Triplet<X,Y,Z>) obj;
                 if (rh!=null)
-                    bRetVal = mX.Equals(rh.mX) && mY.Equals(rh.mY) && mZ.Equals(rh.mZ);
+                    bRetVal = object.Equals(mX, rh.mX) && object.Equals(mY, rh.mY) && object.Equals(mZ, rh.mZ);
             }
             catch (InvalidCastException)
             {

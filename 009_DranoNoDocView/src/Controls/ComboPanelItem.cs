@@ -9,10 +9,10 @@ namespace DranoNoDocView.Controls {
     /// </summary>
     public sealed class ComboPanelItem : PanelItem, IComboPanelItem {
         /// <summary>
-        /// Null after the three-argument-plus constructors when items is null, so AddItem,
-        /// RemoveItem and Clear would then throw NullReferenceException.
+        /// Empty after construction when items is null, so AddItem, RemoveItem and Clear
+        /// work on an empty list.
         /// </summary>
-        List<object> mItems;
+        List<object> mItems = new List<object>();
         ComboBoxStyle mStyle = ComboBoxStyle.DropDownList;
         object mSelected;
         /// <summary>
@@ -28,7 +28,7 @@ namespace DranoNoDocView.Controls {
         /// <param name="name">Name of image (see documentation)</param>
         /// <param name="id">Id to identify this item</param>
         public ComboPanelItem(string name, int id) : base(name, id, PanelItemType.Combo) {
-            // Only this constructor always creates the list.
+            // This constructor always starts with an empty list.
             mItems = new List<object>();
         }
         /// <summary>
@@ -42,7 +42,7 @@ namespace DranoNoDocView.Controls {
         public ComboPanelItem(string name, int id, ComboBoxStyle style, IList<object> items, object selected = null) : base(name, id, PanelItemType.Combo) {
             mStyle = style;
             mSelected = selected;
-            // A null items argument leaves the list unassigned rather than empty.
+            // A null items argument leaves the list empty.
             if (items != null) {
                 mItems = new List<object>();
                 // Copies the caller's items, so later changes to the passed list are not seen

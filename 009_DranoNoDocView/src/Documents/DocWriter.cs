@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
+using System.Web;
 using System.Web.UI;
 using System.IO;
 
@@ -116,9 +117,9 @@ namespace DranoNoDocView.Documents
 
         private void WriteDocInfo(IDocument document)
         {
-            // The document name and path are written without encoding.
-            WriteTag(HtmlTextWriterTag.H2, document.Name);
-            WriteTag(HtmlTextWriterTag.P, document.FilePath);
+            // The document name and path are HTML encoded before they are written.
+            WriteTag(HtmlTextWriterTag.H2, HttpUtility.HtmlEncode(document.Name));
+            WriteTag(HtmlTextWriterTag.P, HttpUtility.HtmlEncode(document.FilePath));
 
             if (document.Properties != null)
             {
@@ -172,9 +173,9 @@ namespace DranoNoDocView.Documents
             {
                 StringBuilder section = new StringBuilder();
                 section.Append("<div id=\"docContents\" style=\"display:block\">");
-                // The template name goes into the HTML without encoding; ToggleDisplay has to come
+                // The template name is HTML encoded; ToggleDisplay has to come
                 // from the style resource for the link to work.
-                section.Append("<h3><a class=\"linkable\" onclick=\"ToggleDisplay(this, 'divBrix" + ndx.ToString()+"')\";>+</a>&nbsp;" + entry.Key + "</h3>");
+                section.Append("<h3><a class=\"linkable\" onclick=\"ToggleDisplay(this, 'divBrix" + ndx.ToString()+"')\";>+</a>&nbsp;" + HttpUtility.HtmlEncode(entry.Key) + "</h3>");
                 mWriter.WriteLine(section.ToString());
                 mWriter.WriteLine("<div id=\"divBrix"+ndx.ToString()+"\" style=\"display:block\">");
                 ndx++;
@@ -211,7 +212,7 @@ namespace DranoNoDocView.Documents
                     {
                         toBrix = doc.GetBrixFromId(conn.ToId).Name;
                     }
-                    WriteTag(HtmlTextWriterTag.P, "From: " + fromBrix + " To: " + toBrix);
+                    WriteTag(HtmlTextWriterTag.P, "From: " + HttpUtility.HtmlEncode(fromBrix) + " To: " + HttpUtility.HtmlEncode(toBrix));
                     WriteProperties(doc, conn.Properties);
                     this.mWriter.WriteBreak();
                 }
@@ -226,10 +227,10 @@ namespace DranoNoDocView.Documents
                 return;
             }
 
-            WriteTag(HtmlTextWriterTag.H4, brix.Name);
+            WriteTag(HtmlTextWriterTag.H4, HttpUtility.HtmlEncode(brix.Name));
             if (brix.Parent != null)
             {
-                WriteTag(HtmlTextWriterTag.H4, "Parent: " + brix.Parent.Name);
+                WriteTag(HtmlTextWriterTag.H4, "Parent: " + HttpUtility.HtmlEncode(brix.Parent.Name));
             }
 
             // For a brix whose host is not an IBrixDocument, reference-type values come out blank.
@@ -297,7 +298,7 @@ namespace DranoNoDocView.Documents
                         ndx++;
                         this.mWriter.AddAttribute(HtmlTextWriterAttribute.Class, (ndx % 2) == 0 ? "even" : "odd");
                         this.mWriter.RenderBeginTag(HtmlTextWriterTag.Tr);
-                        this.WriteTag(HtmlTextWriterTag.Td, p.MetaProperty.DisplayName, "p");
+                        this.WriteTag(HtmlTextWriterTag.Td, HttpUtility.HtmlEncode(p.MetaProperty.DisplayName), "p");
                         // The value string is written raw, so the <br/> separators that WriteValue
                         // puts in are rendered as line breaks.
                         this.WriteTag(HtmlTextWriterTag.Td, WriteValue(p, brixDoc), "v");
@@ -367,7 +368,7 @@ namespace DranoNoDocView.Documents
                     {
                         // The looked-up brix is not checked for null, so a dangling reference
                         // throws.
-                        value.Append(brixDoc.GetBrixFromId((Guid)pi.Value).Name);
+                        value.Append(HttpUtility.HtmlEncode(brixDoc.GetBrixFromId((Guid)pi.Value).Name));
                     }
                     break;
                 case RenvoDor.Properties.PropertyType.ReferenceBrixVector:
@@ -376,7 +377,7 @@ namespace DranoNoDocView.Documents
                     {
                         foreach (Guid val in tableRef)
                         {
-                            value.Append(brixDoc.GetBrixFromId(val).Name + "<br/>");
+                            value.Append(HttpUtility.HtmlEncode(brixDoc.GetBrixFromId(val).Name) + "<br/>");
                         }
                     }
                     break;
@@ -396,7 +397,7 @@ namespace DranoNoDocView.Documents
                     {
                         foreach (GuidDoublePair val in refTable)
                         {
-                            value.Append(brixDoc.GetBrixFromId(val.First).Name + ", " + val.Second.ToString() + "<br/>");
+                            value.Append(HttpUtility.HtmlEncode(brixDoc.GetBrixFromId(val.First).Name) + ", " + val.Second.ToString() + "<br/>");
                         }
                     }
                     break;
@@ -455,7 +456,7 @@ namespace DranoNoDocView.Documents
                 default:
                     if (pi.Value != null)
                     {
-                        value.Append(pi.Value.ToString());
+                        value.Append(HttpUtility.HtmlEncode(pi.Value.ToString()));
                     }
                     break;
             }

@@ -455,10 +455,10 @@ namespace DranoNoDocView
                     if (set != null)
                     {
                         DateTime ts = System.DateTime.Now;
-                        // The date parts are not zero-padded, so 1 Feb 2014 at 03:04:05 gives
-                        // "Export_201412_345". Different times can therefore give the same name,
-                        // and an export within the same second reuses it.
-                        string baseFileName = string.Format("Export_{0}{1}{2}_{3}{4}{5}", ts.Year, ts.Month, ts.Day, ts.Hour, ts.Minute, ts.Second);
+                        // The date parts are zero-padded, so 1 Feb 2014 at 03:04:05 gives
+                        // "Export_20140201_030405". An export within the same second reuses
+                        // the name.
+                        string baseFileName = string.Format("Export_{0:D4}{1:D2}{2:D2}_{3:D2}{4:D2}{5:D2}", ts.Year, ts.Month, ts.Day, ts.Hour, ts.Minute, ts.Second);
                         string relPath = @"DranoNo\UserTemplates\" + baseFileName + ".brix";
                         // The file goes under the roaming application data folder, for example
                         // %APPDATA%\DranoNo\UserTemplates\Export_….brix.

@@ -65,10 +65,19 @@ namespace DranoNoDocView
                 {
                     if (mView != null)
                     {
+                        if (mEventsSet)
+                        {
+                            mEventsSet = false;
+                            mView.ParentApp.BrixManager.BrixAdded -= palette1.OnBrixAddedOrDeleted;
+                            mView.ParentApp.BrixManager.BrixDeleted -= palette1.OnBrixAddedOrDeleted;
+                            mView.SelectionChanged -= this.palette1.OnViewSelectionChanged;
+                        }
                         mView.Close();
                     }
 
-                    foreach (Control ctrl in splitContainer1.Panel1.Controls)
+                    var oldCtrls = new Control[splitContainer1.Panel1.Controls.Count];
+                    splitContainer1.Panel1.Controls.CopyTo(oldCtrls, 0);
+                    foreach (Control ctrl in oldCtrls)
                     {
                         ctrl.Dispose();
                     }

@@ -262,6 +262,8 @@ namespace DranoNo.Extensions.Editors
 
 		private void tsbAdd_Click(object sender, EventArgs e)
 		{
+			if (this.mMax > 0 && this.lstEntries.Items.Count >= this.mMax)
+				return;
 			RenvoDor.Model.IBrix brix = this.mRefTemplate.CreatePropertyBrix(null, null);
 			if (brix != null)
 			{
@@ -309,7 +311,13 @@ namespace DranoNo.Extensions.Editors
 				// Worked example: with names "Pump" and "Pump_1" and current name "Pump", both
 				// contain "pump", so value is 2. That gives "Pump_2", or "Pump2_1" when "Pump2" is
 				// already taken. The count is case-insensitive and matches substrings.
-				return names.Contains(currentName + value.ToString()) ? string.Format("{0}{1}{2}", currentName, value, "_1") : string.Format("{0}{1}{2}", currentName, "_", value);
+				string candidate = names.Contains(currentName + value.ToString()) ? string.Format("{0}{1}{2}", currentName, value, "_1") : string.Format("{0}{1}{2}", currentName, "_", value);
+				while (names.Contains(candidate))
+				{
+					value++;
+					candidate = string.Format("{0}{1}{2}", currentName, "_", value);
+				}
+				return candidate;
 			}
 			return currentName;
 		}

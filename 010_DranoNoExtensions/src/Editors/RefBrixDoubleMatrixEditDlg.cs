@@ -20,6 +20,7 @@ namespace DranoNo.Extensions.Editors
 		private decimal mSumVal;
 		private bool mIsSum;
 		private int mEditRow;
+		private decimal mMinVal;
 
 		public RefBrixDoubleMatrixEditDlg(IRefBrixDoubleMatrixProperty meta, DranoNo.Documents.IBrixDocument doc,
 			RefBrixDoubleDataCollection entries)
@@ -58,6 +59,7 @@ namespace DranoNo.Extensions.Editors
 			{
 				this.numericUpDown1.Minimum = decimal.MinValue;
 			}
+			mMinVal = this.numericUpDown1.Minimum;
 
 			try
 			{
@@ -126,7 +128,8 @@ namespace DranoNo.Extensions.Editors
 							}
 							// Caps the edited cell so the total cannot exceed the required sum:
 							// with a required 10 and others summing 7, the maximum is 3. A
-							// negative result makes Maximum lower than Minimum.
+							// cap below Minimum lowers Minimum too, so the lower bound is restored first.
+							this.numericUpDown1.Minimum = this.mMinVal;
 							this.numericUpDown1.Maximum = this.mSumVal - mSum;
 
 							// The total row is never editable.

@@ -90,7 +90,9 @@ namespace DranoNo.Extensions.Editors
 					lb.Height = Math.Min(5, lb.Items.Count + 1) * lb.ItemHeight;
 					mFES.DropDownControl(lb);
 
-					// Also returns null if nothing is selected when the drop-down closes.
+					// Keeps the current value if nothing is selected when the drop-down closes.
+					if (lb.SelectedItem == null)
+						return value;
 					return lb.SelectedItem as IBrix;
 				}
 				else

@@ -194,7 +194,7 @@ namespace DranoNo.Extensions.Editors
                 {
                     // Only the overflow of the cast is caught here. An out-of-range value falls
                     // back to the control minimum.
-                    altLower.Value = (decimal)mSpace.LowerBoundZ.Position;
+                    altLower.Value = Math.Max(altLower.Minimum, (decimal)mSpace.LowerBoundZ.Position);
                 }
                 catch (OverflowException)
                 {

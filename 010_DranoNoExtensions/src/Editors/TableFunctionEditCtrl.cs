@@ -48,7 +48,7 @@ namespace DranoNo.Extensions.Editors
                 // and Y 0..100 this gives the rectangle (0, 100, 10, -100).
                 var world = new RectangleF((float)mMeta.LowerBoundX, (float)mMeta.UpperBoundY,
                     (float)(mMeta.UpperBoundX - mMeta.LowerBoundX),
-                    -1 * (float)(mMeta.UpperBoundY - Math.Abs(mMeta.LowerBoundY)));
+                    -1 * (float)(mMeta.UpperBoundY - mMeta.LowerBoundY));
                 var page = new PointF[3];
                 page[0] = new PointF(0, 0);
                 page[1] = new PointF(tableRect.Width - 4, 0); // leave four pixels of room for border
@@ -193,9 +193,9 @@ namespace DranoNo.Extensions.Editors
                 // Converts the mouse pixel into table coordinates through the inverse of the
                 // matrix.
                 graphics.TransformPoints(CoordinateSpace.World, CoordinateSpace.Page, points);
-                // The row is the clamped X divided by StepX, truncated. With StepX 0.5, X = 2.7
-                // selects row 5.
-                var index = (int)(Math.Max(mMeta.LowerBoundX, Math.Min(mMeta.UpperBoundX, points[0].X)) / mMeta.StepX);
+                // The row is the clamped X's distance from LowerBoundX divided by StepX, truncated.
+                // With LowerBoundX 0 and StepX 0.5, X = 2.7 selects row 5.
+                var index = (int)((Math.Max(mMeta.LowerBoundX, Math.Min(mMeta.UpperBoundX, points[0].X)) - mMeta.LowerBoundX) / mMeta.StepX);
                 if (index >= 0 && index < mData.Count)
                 {
                     mData[index].Second = Math.Max(mMeta.LowerBoundY, Math.Min(mMeta.UpperBoundY, points[0].Y));
@@ -373,6 +373,7 @@ namespace DranoNo.Extensions.Editors
                     btnSmooth.Checked = false;
                     mData.StepMode = true;
                 }
+                IsDirty = true;
                 tableRect.Invalidate();
                 mInitializing = false;
             }

@@ -37,7 +37,7 @@ namespace DranoNo.Extensions.Editors
                 // three destination points are the top-left, top-right and bottom-left of the
                 // panel, inset by 4 pixels. Example: X 0..10, Y 0..5 on a 250-pixel panel maps
                 // (0,5) to (0,0), (10,5) to (246,0) and (0,0) to (0,246).
-                RectangleF graphBounds = new RectangleF((float)mMeta.LowerBoundX, (float)mMeta.UpperBoundY, (float)(mMeta.UpperBoundX - mMeta.LowerBoundX), -(float)(mMeta.UpperBoundY - Math.Abs(mMeta.LowerBoundY)));
+                RectangleF graphBounds = new RectangleF((float)mMeta.LowerBoundX, (float)mMeta.UpperBoundY, (float)(mMeta.UpperBoundX - mMeta.LowerBoundX), -(float)(mMeta.UpperBoundY - mMeta.LowerBoundY));
                 PointF[] dstPoints = new PointF[3]{
                 new PointF(0,0),
                 new PointF(tableRect.Width-4,0),
@@ -132,7 +132,11 @@ namespace DranoNo.Extensions.Editors
             }
 
             System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
-            // This needs at least one entry; an empty collection throws here.
+            // This needs at least one entry; an empty collection draws nothing.
+            if (mData.Count == 0)
+            {
+                return;
+            }
             PointF pt = new PointF((float)mData[0].First, (float)mData[0].Second);
             for (int i = 1; i < mData.Count; i++)
             {
@@ -177,10 +181,10 @@ namespace DranoNo.Extensions.Editors
                 };
                 // Page to World runs the matrix backwards, turning panel pixels into table units.
                 gr.TransformPoints(System.Drawing.Drawing2D.CoordinateSpace.World, System.Drawing.Drawing2D.CoordinateSpace.Page, pts);
-                // The row index is the clamped input divided by StepX and truncated. Example:
-                // StepX 0.5 and input 2.3 give row 4. The check below drops indexes outside the
-                // table.
-                int index = (int)(Math.Max(mMeta.LowerBoundX, Math.Min(mMeta.UpperBoundX, pts[0].X)) / mMeta.StepX);
+                // The row index is the clamped input's offset from LowerBoundX divided by StepX
+                // and truncated. Example: lower bound 0, StepX 0.5 and input 2.3 give row 4. The
+                // check below drops indexes outside the table.
+                int index = (int)((Math.Max(mMeta.LowerBoundX, Math.Min(mMeta.UpperBoundX, pts[0].X)) - mMeta.LowerBoundX) / mMeta.StepX);
                 if (index >= 0 && index < mData.Count)
                 {
                     // The output is clamped to the Y bounds and mirrored into the grid so both

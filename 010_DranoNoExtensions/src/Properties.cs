@@ -744,7 +744,7 @@ namespace DranoNo.Extensions
             Type type = rawValue != null ? rawValue.GetType() : null;
             if (type != null)
             {
-                PropertyEnumerator pe = this.AppendManagedProperty(propEnum, this.mNdx, name, type, rawValue, string.Empty, attributes);
+                PropertyEnumerator pe = this.AppendManagedProperty(propEnum, this.mNdx++, name, type, rawValue, string.Empty, attributes);
                 this.SetLookAndFeel(pe, owner, pi);
             }
         }
@@ -1206,13 +1206,17 @@ namespace DranoNo.Extensions
                 {
                     pe = this.AppendManagedProperty(propEnum, this.mNdx++, "Z Coordinate", typeof(double), coordinate.Position, string.Empty, null);
                 }
+                else
+                {
+                    pe = this.AppendManagedProperty(propEnum, this.mNdx++, "Z Coordinate", typeof(double), coordinate.Position, string.Empty, null);
+                }
 
                 if (meta.Format == PositionFormat.Space && space != null)
                 {
                     units.Add(space.LowerBoundZ.Units.ToString());
                     coordinate.Units = space.LowerBoundZ.Units;
                 }
-                else
+                else if (meta.LowerBound.CoordZ != null)
                 {
                     // Unlike X and Y, Z offers units even when the coordinate has Unspecified
                     // units.
@@ -1618,8 +1622,8 @@ namespace DranoNo.Extensions
                     }
                     else if (pe.Property != null)
                     {
-                        // The row being edited, or whose child is being edited, is not overwritten
-                        // while the user is in it.
+                        // Every row below the top level follows the change, the selected one too,
+                        // so an undo of the grid's own edit shows in its row.
                         if ((this.SelectedPropertyEnumerator.Property.Id != pe.Property.Id) || (this.SelectedPropertyEnumerator.HasParent && this.SelectedPropertyEnumerator.Parent.Property.Id != pe.Property.Id))
                         {
                             // Top-level rows, and changes raised by this grid's own edit, are left

@@ -198,6 +198,7 @@ namespace DranoNo.Extensions
 					spw.CancelAsync();
 					mSimThreads.Remove(simId);
 				}
+				mParentApp.ProcessManager.Kill(simId);
 				mSims.Remove(e.Document);
 			}
 
@@ -308,6 +309,13 @@ namespace DranoNo.Extensions
 				spw.DoWork += RunSimAsync;
 				spw.RunWorkerCompleted += SimCompleted;
 				spw.ProgressChanged += SimProgressChanged;
+
+				// The document and process id are registered here, on the UI thread, before the
+				// worker starts.
+				Guid processId = mParentApp.ProcessManager.InitProcess(mParentApp.DocManager, doc);
+				mSims.Add(doc, processId);
+				spw.ProcessId = processId;
+				mSimThreads.Add(processId, spw);
 
 				// The document is passed as the argument because RunSimAsync reads it from
 				// e.Argument.
@@ -486,16 +494,8 @@ namespace DranoNo.Extensions
 			SimProcessWorker spw = sender as SimProcessWorker;
 			if (spw != null && doc != null)
 			{
-                // The document and process id are registered here, on the worker thread. Until
-                // these adds run, GetSimProcessWorker returns null for the document.
-                Guid processId = mParentApp.ProcessManager.InitProcess(mParentApp.DocManager, doc);
-                mSims.Add(doc, processId);
-
-                spw.ProcessId = processId;
-
-                mSimThreads.Add(processId, spw);
-
-                mParentApp.ProcessManager.Run(processId);
+                // The document and process id were registered in OnRun, on the UI thread.
+                mParentApp.ProcessManager.Run(spw.ProcessId);
 			}
 			else
 			{
@@ -563,7 +563,7 @@ namespace DranoNo.Extensions
 
 					foreach (IUIObserver observer in mParentApp.Observers)
 					{
-						observer.ProcessProgressed(simId, doc.Id, e.ProgressPercentage);
+						observer.ProcessProgressed(spw.ProcessId, spw.Document.Id, e.ProgressPercentage);
 					}
 				}
 			}
@@ -699,7 +699,7 @@ namespace DranoNo.Extensions
         #region Fields
         private IDranoNoAppUI mParentApp;
 		/// <summary>
-		/// Maps each document to its running process id. Entries are added in RunSimAsync and
+		/// Maps each document to its running process id. Entries are added in OnRun and
 		/// removed in SimCompleted or DocViewManager_DocClosed.
 		/// </summary>
 		private Dictionary<IDocument, Guid> mSims;

@@ -8,9 +8,9 @@ using DranoNo.Platform;
 namespace DranoNo.Extensions
 {
 	/// <summary>
-	/// The background worker of one simulation run. SimController's DoWork handler calls
-	/// ProcessManager.InitProcess and Run on the worker thread and sets ProcessId; the run is
-	/// steered from the UI thread through the process manager with that id.
+	/// The background worker of one simulation run. SimController's OnRun calls
+	/// ProcessManager.InitProcess and sets ProcessId on the UI thread, and its DoWork handler calls
+	/// Run on the worker thread; the run is steered from the UI thread with that id.
 	/// </summary>
 	internal sealed class SimProcessWorker : BackgroundWorker
 	{

@@ -72,10 +72,13 @@ namespace DranoNo.Managers {
         }
 
         /// <summary>
-        /// A null view still throws on the next line, despite the guarded id.
+        /// A null view yields an empty list of topics.
         /// </summary>
         public ICollection<WebReference> HelpTopics(IView vw) {
 			Guid id = (vw != null) ? vw.Template.Id : Guid.Empty;
+			if (vw == null) {
+				return new List<WebReference>();
+			}
 			IDocument doc = vw.Document;
             return doc.DocTemplate.HelpTopics(id);
         }
@@ -155,7 +158,6 @@ namespace DranoNo.Managers {
 					this.RegisterObserver(vw as IUIObserver);
 				}
 				else {
-					this.ReleaseDocument(doc);
 					doc = null;
 				}
 			}
@@ -169,7 +171,7 @@ namespace DranoNo.Managers {
                 anDoc.ReferenceDocTemplateId = refDoc.TemplateId;
                 anDoc.ReferenceDocPath = refDoc.FilePath;
             }
-            anDoc.IsDirty = false;
+            if (anDoc != null) { anDoc.IsDirty = false; }
             IView vw = null;
             if (anDoc != null && anDoc.DocTemplate != null) {
                 IViewTemplate vt = this.GetViewTemplate(anDoc.DocTemplate.DefaultView);
@@ -241,9 +243,11 @@ namespace DranoNo.Managers {
 					return null;
 				}
 
-                // TryGetValue overwrites doc with the registered instance, or null when not found,
-                // which then throws in the else branch.
-                if (this.Docs.TryGetValue(doc.Id, out doc) == true) {
+                // When found, doc is replaced by the registered instance; otherwise the loaded
+                // document is kept for the else branch.
+                IDocument regDoc;
+                if (this.Docs.TryGetValue(doc.Id, out regDoc) == true) {
+                    doc = regDoc;
                     IList<IView> availViews = this.Views(doc);
                     if (availViews != null && availViews.Count > 0) {
                         vw = availViews[0];

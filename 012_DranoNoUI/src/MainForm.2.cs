@@ -33,6 +33,7 @@ namespace DranoNoUI
             {
                 AppErrorDlg.Show(Resource1.exMissingComponent, this);
                 Close();
+                return;
             }
 
             //hook up events

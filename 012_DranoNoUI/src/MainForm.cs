@@ -584,6 +584,11 @@ namespace DranoNoUI
             this.SuspendLayout();
 
             this.InitializeManagers();
+            if (this.mDocManager == null || this.mExtensionManager == null || this.mProcessManager == null || this.mBrixManager == null)
+            {
+                Application.Exit();
+                return;
+            }
             if (this.mAppSpecialization != null)
             {
                 this.AdjustRegisteredTemplates();
@@ -695,6 +700,11 @@ namespace DranoNoUI
         
         private void MainForm_Closed(object sender, FormClosedEventArgs e)
         {
+            // Without its managers the program closed while loading: there is nothing to shut down or save.
+            if (this.mDocManager == null || this.mExtensionManager == null || this.mProcessManager == null || this.mBrixManager == null)
+            {
+                return;
+            }
             // Layout, manager shutdown and settings are saved only when the licence reports itself
             // valid.
             if (this.LicenseInfo.IsValid)

@@ -666,11 +666,11 @@ namespace DranoNoUI
             // Find all DranoNoViewFrame instances and give the user a chance to save
             // any dirty documents...driving document closure from the app main so that
             // the user can cancel app exit as well as doc closures.
-            foreach (Bar bar in this.extensionUIManager.Bars)
+            foreach (Bar bar in new System.Collections.ArrayList(this.extensionUIManager.Bars))
             {
                 if (bar.DockSide == eDockSide.Document && bar.Items != null && bar.Items.Count > 0)
                 {
-                    foreach (DockContainerItem item in bar.Items)
+                    foreach (DockContainerItem item in new System.Collections.ArrayList(bar.Items))
                     {
                         ViewFrame frame = item.Control as ViewFrame;
                         if (frame != null)

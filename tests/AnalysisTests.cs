@@ -159,6 +159,27 @@ namespace DranoNo.Tests
         }
 
         [Fact]
+        public void TheNumberSettingsDialogKeepsASpreadSetAsAPercentOfTheValue()
+        {
+            IBrix warehouse;
+            NewAnalysis(MonteCarlo, out warehouse);
+            MetaValueSet stored = new MetaValueSet(RenvoDor.Properties.PropertyType.Double);
+            stored[MetaValueSetKeys.Mode] = VariableMode.DeltaValue;
+            stored[MetaValueSetKeys.First] = 1.0;
+            stored[MetaValueSetKeys.Last] = 5.0;
+            stored[MetaValueSetKeys.Sigma] = 20;
+            stored[MetaValueSetKeys.SigmaAsPct] = true;
+            stored[MetaValueSetKeys.RandomizeUnits] = false;
+            stored[MetaValueSetKeys.Distribution] = RenvoDor.Properties.DistributionTypes.Normal;
+            using (var dialog = new global::AnalysisDocView.Editors.RandomScalarEditDlg(warehouse.Template.GetProperty("Definition.SafetyStockCoverage"), VariableMode.DeltaValue, stored))
+            {
+                MetaValueSet edited = (MetaValueSet)dialog.GetType().GetInterface("IVariableSettingDlg").GetProperty("Value").GetValue(dialog);
+                Assert.Equal(true, edited[MetaValueSetKeys.SigmaAsPct]);
+                Assert.Equal(20, edited[MetaValueSetKeys.Sigma]);
+            }
+        }
+
+        [Fact]
         public void AnIntVariablesDeltaAsTheSettingsDialogStoresItDrawsAroundItsValue()
         {
             // The dialog stores the delta as an int for every property type.

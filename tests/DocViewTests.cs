@@ -22,6 +22,7 @@ namespace DranoNo.Tests
                 ViewFrame frame = w.NewDocument(TestApp.Plant);
                 ModelViewTests.Drop(frame, "Tank", new Point(100, 100)).SetValue(Brix.NameProperty, "North tank");
                 ModelViewTests.Drop(frame, "BigTank", new Point(300, 100)).SetValue(Brix.NameProperty, "South tank");
+                ModelViewTests.Drop(frame, "Tank", new Point(100, 250)).SetValue(Brix.NameProperty, "<b>East</b> & co");
                 ShowView(w, "Content Summary");
                 Assert.IsType<DocContentsView>(frame.View);
                 // File ▸ Print prints the report only, not also the diagram that the view replaced.
@@ -33,6 +34,8 @@ namespace DranoNo.Tests
                 string report = File.ReadAllText(path);
                 Assert.Contains("North tank", report);
                 Assert.Contains("South tank", report);
+                // A name is shown as text, not read as markup.
+                Assert.Contains("&lt;b&gt;East&lt;/b&gt; &amp; co", report);
                 Assert.Contains("Capacity", report);
             });
         }

@@ -61,5 +61,63 @@ namespace DranoNo.Tests
             File.WriteAllText(unknown, "");
             Assert.Throws<FileLoadException>(() => app.DocManager.LoadDocument(unknown));
         }
+
+        [Fact]
+        public void ADocumentSavedUnderANewNameStaysOpenWhenAnotherHolderReleasesIt()
+        {
+            TestApp app = TestApp.Instance;
+            string path = Path.Combine(TestData.NewFolder(), "first.tmd");
+            app.DocManager.SaveDocumentAs(TestApp.NewPlant(), path);
+            IDocument doc = app.DocManager.LoadDocument(path);
+            string other = Path.Combine(TestData.NewFolder(), "second.tmd");
+            app.DocManager.SaveDocumentAs(doc, other);
+            app.DocManager.LoadDocument(other).Release();
+            Assert.Same(doc, app.DocManager.GetDocument(doc.Id));
+            doc.Release();
+            Assert.Null(app.DocManager.GetDocument(doc.Id));
+        }
+
+        [Fact]
+        public void ASaveThatFailsLeavesTheDocumentDirty()
+        {
+            DranoNoBrixDoc doc = TestApp.NewPlant();
+            doc.SetValue("Simulation.EndTime", 5.0);
+            Assert.True(doc.IsDirty);
+            TestApp.Instance.DocManager.SaveDocumentAs(doc, Path.Combine(TestData.NewFolder(), "missing", "plant.tmd"));
+            Assert.True(doc.IsDirty);
+            doc.Release();
+        }
+
+        [Fact]
+        public void ABrixRenamedToATakenNameGetsANameNoOtherBrixHas()
+        {
+            DranoNoBrixDoc doc = TestApp.NewPlant();
+            IBrixTemplate tank = TestApp.Instance.BrixManager.GetBrixTemplate(TestApp.Tank);
+            IBrix[] brix = { tank.CreateBrix(doc, null), tank.CreateBrix(doc, null), tank.CreateBrix(doc, null) };
+            foreach (IBrix b in brix)
+                doc.AddBrix(null, b);
+            brix[0].SetValue(Brix.NameProperty, "North");
+            brix[1].SetValue(Brix.NameProperty, "North_2");
+            brix[2].SetValue(Brix.NameProperty, "North");
+            Assert.Equal(3, brix.Select(b => b.Name).Distinct().Count());
+            Assert.Equal("North_3", brix[2].Name);
+            doc.Release();
+        }
+
+        [Fact]
+        public void ADocumentOpensWhileAnotherReaderHoldsItsFile()
+        {
+            TestApp app = TestApp.Instance;
+            string path = Path.Combine(TestData.NewFolder(), "shared.tmd");
+            DranoNoBrixDoc doc = TestApp.NewPlant();
+            app.DocManager.SaveDocumentAs(doc, path);
+            doc.Release();
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                IDocument back = app.DocManager.LoadDocument(path);
+                Assert.Equal(doc.Id, back.Id);
+                back.Release();
+            }
+        }
     }
 }

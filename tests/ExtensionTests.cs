@@ -326,6 +326,20 @@ namespace DranoNo.Tests
                 }));
                 RunEditor(panel, "Definition.Crew");
                 Assert.Equal(new[] { "Ticker", "Ticker_1" }, ((BrixDataCollection)a.GetValue("Definition.Crew")).Select(p => p.Name).ToArray());
+
+                // A name freed by a deletion is not given again beside one still in use, and Add
+                // stops at the maximum of 3.
+                w.Answer((Action<Form>)(d =>
+                {
+                    Workbench.Click(Field(d, "tsbAdd"));
+                    ((ListView)Field(d, "lstEntries")).Items[1].Checked = true;
+                    Workbench.Click(Field(d, "tsbDelete"));
+                    Workbench.Click(Field(d, "tsbAdd"));
+                    Workbench.Click(Field(d, "tsbAdd"));
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Crew");
+                Assert.Equal(new[] { "Ticker", "Ticker_2", "Ticker_3" }, ((BrixDataCollection)a.GetValue("Definition.Crew")).Select(p => p.Name).ToArray());
             });
         }
 
@@ -406,6 +420,17 @@ namespace DranoNo.Tests
                 // not early: it counts its killed simulation as run.)
                 Assert.Equal(1, early.Count);
                 Assert.Equal(new[] { "start@0", "first@1", "second@1" }, Ticker.Fired);
+            });
+        }
+
+        [Fact]
+        public void TheSimControllerEndsThePausedRunOfADocumentThatIsClosed()
+        {
+            SteerRun((w, sim, early) =>
+            {
+                w.Click("btnFileClose");
+                Wait(() => early.Count > 0);
+                Assert.Empty(((IProcessManager)w.Field("mProcessManager")).Processes);
             });
         }
 

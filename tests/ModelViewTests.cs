@@ -107,6 +107,25 @@ namespace DranoNo.Tests
         }
 
         [Fact]
+        public void MovingAPipesEndToAnotherTanksInMovesTheConnection()
+        {
+            Workbench.Run(w =>
+            {
+                ViewFrame frame = w.NewDocument(TestApp.Plant);
+                IBrix a = Drop(frame, "Tank", new Point(100, 100));
+                IBrix b = Drop(frame, "Tank", new Point(300, 100));
+                IBrix c = Drop(frame, "Tank", new Point(300, 250));
+                Drag(frame, Port(frame, a, "Out"), Port(frame, b, "In"));
+                GoLink link = Layout(frame).Document.OfType<GoLink>().Single();
+                Layout(frame).Selection.Add(link);
+                // Out takes any number of links (no maximum), In one.
+                Drag(frame, link.GetPoint(link.PointsCount - 1), Port(frame, c, "In"));
+                IConnection pipe = Assert.Single(Doc(frame).Connections);
+                Assert.Equal(new object[] { a.Id, "Out", c.Id, "In" }, new object[] { pipe.FromId, pipe.FromAssociation, pipe.ToId, pipe.ToAssociation });
+            });
+        }
+
+        [Fact]
         public void MovingABrixKeepsItsPlaceThroughSaveAndOpen()
         {
             Workbench.Run(w =>

@@ -71,9 +71,9 @@ namespace BeerGame.Simulation
             // Priorities are 10000 + Depth for order behaviors and 1000000 + Depth for receipt
             // behaviors, so each pass covers every depth before the next pass begins.
             AddBehavior(new StartTimeDelegateBehavior(SDInit, 10000 + Depth));
-            AddBehavior(new StartTimeDelegateBehavior(SDInit2, 1000000 + Depth));
+            AddBehavior(new StartTimeDelegateBehavior(SDInit2, scmWorld.SupplyChainStartDepth + Depth));
             AddBehavior(new FixedStepDelegateBehavior(SDStep, 10000 + Depth, World.TimeStep.Value));
-            AddBehavior(new FixedStepDelegateBehavior(SDStep2, 1000000 + Depth, World.TimeStep.Value));
+            AddBehavior(new FixedStepDelegateBehavior(SDStep2, scmWorld.SupplyChainStartDepth + Depth, World.TimeStep.Value));
         }
 
         /// <summary>

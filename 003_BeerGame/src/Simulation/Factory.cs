@@ -672,11 +672,11 @@ namespace BeerGame.Simulation
             AddBehavior(new StartTimeDelegateBehavior(SDInit, 10000 + mDepth));
             // SDInit2 reads suppliers' MyShipmentsToCustomer, so it is in the later band. By then
             // every agent's SDInit has already filled its order backlog.
-            AddBehavior(new StartTimeDelegateBehavior(SDInit2, 1000000 + mDepth));
+            AddBehavior(new StartTimeDelegateBehavior(SDInit2, scmWorld.SupplyChainStartDepth + mDepth));
             AddBehavior(new FixedStepDelegateBehavior(SDStep, 10000 + mDepth, World.TimeStep.Value));
             // SDStep2 uses the same band split as SDInit2. Supplier shipments are read only after
             // every agent has posted this step's orders in SDStep.
-            AddBehavior(new FixedStepDelegateBehavior(SDStep2, 1000000 + mDepth, World.TimeStep.Value));
+            AddBehavior(new FixedStepDelegateBehavior(SDStep2, scmWorld.SupplyChainStartDepth + mDepth, World.TimeStep.Value));
 
 
             // The lists are cleared first, so running Configure again does not add customers

@@ -130,14 +130,14 @@ namespace BeerGame.Simulation
             // The two init and two step behaviours use priorities an order of magnitude apart,
             // each offset by the stage depth. The second pass reads ProductionAndTest,
             // TotalSCMCost and the other figures the first pass sets, so it has to run after it.
-            AddBehavior(new StartTimeDelegateBehavior(SDInit, 1000000 + mDepth));
-            AddBehavior(new StartTimeDelegateBehavior(SDInit2, 10000000 + mDepth));
+            AddBehavior(new StartTimeDelegateBehavior(SDInit, scmWorld.SupplyChainStartDepth + mDepth));
+            AddBehavior(new StartTimeDelegateBehavior(SDInit2, scmWorld.SupplyChainSecondDepth + mDepth));
 
             // The first pass integrates stocks, takes customer orders and computes throughput and
             // shipments. DoStep2 then derives costs, finance and capacity changes from those
             // results.
-            AddBehavior(new FixedStepDelegateBehavior(DoStep, 1000000 + mDepth, world.TimeStep.Value));
-            AddBehavior(new FixedStepDelegateBehavior(DoStep2, 10000000 + mDepth, World.TimeStep.Value));
+            AddBehavior(new FixedStepDelegateBehavior(DoStep, scmWorld.SupplyChainStartDepth + mDepth, world.TimeStep.Value));
+            AddBehavior(new FixedStepDelegateBehavior(DoStep2, scmWorld.SupplyChainSecondDepth + mDepth, World.TimeStep.Value));
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace BeerGame.Simulation
 			AddBehavior(sb);
 			// The second init pass reads other agents' shipment results, so its larger priority
 			// keeps it after every first-pass SDInit.
-			StartTimeDelegateBehavior sb2 = new StartTimeDelegateBehavior(new DelegateBehavior.PerformDelegate(SDInit2), 1000000 + mDepth); // for level 3>>
+			StartTimeDelegateBehavior sb2 = new StartTimeDelegateBehavior(new DelegateBehavior.PerformDelegate(SDInit2), scmWorld.SupplyChainStartDepth + mDepth); // for level 3>>
 			AddBehavior(sb2);
 
 			//add the physics update functionality
@@ -116,7 +116,7 @@ namespace BeerGame.Simulation
 			// The second step pass uses the same split as in initialization: it runs after SDStep,
 			// so ShipmentRate and backlogs already hold this step's values.
 			FixedStepDelegateBehavior p2 = new FixedStepDelegateBehavior(
-				new DelegateBehavior.PerformDelegate(SDStep2), 1000000 + mDepth, World.TimeStep.Value);  // for level 3>>
+				new DelegateBehavior.PerformDelegate(SDStep2), scmWorld.SupplyChainStartDepth + mDepth, World.TimeStep.Value);  // for level 3>>
 			AddBehavior(p2);
 
 			// Level 3 - get customers

@@ -87,13 +87,13 @@ namespace BeerGame.Simulation
       //------------
       AddBehavior(new StartTimeDelegateBehavior(SDInit, 10000 + mDepth));
       // The later band runs after all first-pass behaviors at every depth.
-      AddBehavior(new StartTimeDelegateBehavior(SDInit2, 1000000 + mDepth));
+      AddBehavior(new StartTimeDelegateBehavior(SDInit2, scmWorld.SupplyChainStartDepth + mDepth));
 
       //------------
       //Configure the runtime behaviors
       //------------
       AddBehavior(new FixedStepDelegateBehavior(SDStep, 10000 + mDepth, World.TimeStep.Value));
-      AddBehavior(new FixedStepDelegateBehavior(SDStep2, 1000000 + mDepth, World.TimeStep.Value));
+      AddBehavior(new FixedStepDelegateBehavior(SDStep2, scmWorld.SupplyChainStartDepth + mDepth, World.TimeStep.Value));
 
       mOrderBacklog.Clear();
       mCustomers.Clear();

@@ -726,7 +726,7 @@ namespace BeerGame.Simulation
             {
                 double cumulativeOrdersReceived = customer.MyOrdersToSupplier(this, currentTime);
                 totalOrders += cumulativeOrdersReceived;
-                mTotalBklg += mOrderBacklog[customer] + cumulativeOrdersReceived; // gap map section 4 item 11: the divisor of the shipment shares is the sum of the backlogs
+                mTotalBklg += mOrderBacklog[customer] + cumulativeOrdersReceived; // the divisor of the shipment shares is the sum of the backlogs
                 mOrderBacklog[customer] += cumulativeOrdersReceived;
             }
             Orders = totalOrders;
@@ -837,7 +837,7 @@ namespace BeerGame.Simulation
             {
                 double cumulativeOrdersReceived = customer.MyOrdersToSupplier(this, currentTime);
                 totalOrders += cumulativeOrdersReceived;
-                mTotalBklg += mOrderBacklog[customer] + cumulativeOrdersReceived; // gap map section 4 item 11: the divisor of the shipment shares is the sum of the backlogs
+                mTotalBklg += mOrderBacklog[customer] + cumulativeOrdersReceived; // the divisor of the shipment shares is the sum of the backlogs
                 mOrderBacklog[customer] += cumulativeOrdersReceived;
             }
             Orders = totalOrders;

@@ -114,7 +114,7 @@ namespace BeerGame.Simulation
             // Exits once every customer has been served at its level.
             while (numLeft < numTotal)
             {
-                // gap map section 4 item 18: the next level is the smallest priority above the last one
+                // The next level is the smallest priority above the last one
                 // served (not 1, 2, 3...), so 0, 1.5 or gaps in the levels no longer loop forever.
                 priorityIndex = mShippingPriority.Values.Select(p => p.Value(time)).Where(p => p > priorityIndex).DefaultIfEmpty(double.NaN).Min();
                 if (double.IsNaN(priorityIndex)) break;

@@ -175,7 +175,7 @@ namespace BeerGame.Simulation
 			{
 				double newOrders = customer.MyOrdersToSupplier(this, currentTime);
 				orders += newOrders;
-				this.mTotalBklg += mOrderBacklog[customer] + newOrders; // gap map section 4 item 11: the divisor of the shipment shares is the sum of the backlogs
+				this.mTotalBklg += mOrderBacklog[customer] + newOrders; // the divisor of the shipment shares is the sum of the backlogs
 				mOrderBacklog[customer] += newOrders;
 			}
 			Orders = orders;
@@ -269,7 +269,7 @@ namespace BeerGame.Simulation
 			{
 				double newOrders = customer.MyOrdersToSupplier(this, currentTime);
 				orders += newOrders;
-				this.mTotalBklg += mOrderBacklog[customer] + newOrders; // gap map section 4 item 11: the divisor of the shipment shares is the sum of the backlogs
+				this.mTotalBklg += mOrderBacklog[customer] + newOrders; // the divisor of the shipment shares is the sum of the backlogs
 				mOrderBacklog[customer] += newOrders;
 			}
 			Orders = orders;

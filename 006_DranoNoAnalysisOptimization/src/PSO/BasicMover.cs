@@ -134,8 +134,8 @@ namespace DranoNo.Analysis.Optimization.PSO
 
                 // PREPARE COLLECTIONS FOR RESULTS.
                 //
-                List<double> unboundedPositionList = new List<double>(values.Count);
-                List<double> unboundedVelocityList = new List<double>(velocities.Count);
+                List<double> newPositions = new List<double>(values.Count);
+                List<double> newVelocities = new List<double>(velocities.Count);
 
 
                 for (int i = 0; i < values.Count; i++)
@@ -197,16 +197,16 @@ namespace DranoNo.Analysis.Optimization.PSO
                         }
                     }
 
-                    unboundedPositionList.Add(newPos);
+                    newPositions.Add(newPos);
 
-                    unboundedVelocityList.Add(newVel);
+                    newVelocities.Add(newVel);
                 }
 
                 // MOVE PPOPULATION OVER TO PARTICLE
                 //
                 particle.Values.Clear();
-                // Positions are stored after boundary handling, despite the list name.
-                foreach (double value in unboundedPositionList)
+                // Positions are stored after boundary handling.
+                foreach (double value in newPositions)
                 {
                     double dVal = (double)value;
                     particle.Values.Add(dVal);
@@ -214,7 +214,7 @@ namespace DranoNo.Analysis.Optimization.PSO
 
                 // Velocity keeps the clamped value, not the one implied by a bounce or wrap.
                 particle.Velocity.Clear();
-                foreach (double value in unboundedVelocityList)
+                foreach (double value in newVelocities)
                 {
                     double dVal = (double)value;
                     particle.Velocity.Add(dVal);

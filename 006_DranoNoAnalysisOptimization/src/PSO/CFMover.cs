@@ -212,9 +212,9 @@ namespace DranoNo.Analysis.Optimization.PSO
 
                     // Dimension i of the particle is assumed to line up with value set i of the
                     // solution space, and every set must be PSOValueLimits.
-                    PSOValueLimits vStuff = swarm.SolutionSpace.ValueSets[i] as PSOValueLimits;
+                    PSOValueLimits limits = swarm.SolutionSpace.ValueSets[i] as PSOValueLimits;
 
-                    double range = vStuff.Last - vStuff.First;
+                    double range = limits.Last - limits.First;
                     // Velocity is clamped to plus or minus the dimension's width; for limits
                     // 0..10, a raw step of 25 becomes 10.
                     double velocity = Math.Max(-range, Math.Min(range,
@@ -227,17 +227,17 @@ namespace DranoNo.Analysis.Optimization.PSO
                     double nVal = pVal + velocity;
 
                     // Check boundary limits
-                    if (nVal > vStuff.Last)
+                    if (nVal > limits.Last)
                     {
-                        switch (vStuff.Boundary)
+                        switch (limits.Boundary)
                         {
                             case BoundaryType.BOUNCE:
                                 // Reflects the overshoot back inside: Last 10, nVal 12 gives 8.
-                                nVal = 2.0 * vStuff.Last - nVal;
+                                nVal = 2.0 * limits.Last - nVal;
                                 break;
 
                             case BoundaryType.STICK:
-                                nVal = vStuff.Last;
+                                nVal = limits.Last;
                                 break;
 
                             case BoundaryType.WRAP:
@@ -248,16 +248,16 @@ namespace DranoNo.Analysis.Optimization.PSO
                                 break;
                         }
                     }
-                    else if (nVal < vStuff.First)
+                    else if (nVal < limits.First)
                     {
-                        switch (vStuff.Boundary)
+                        switch (limits.Boundary)
                         {
                             case BoundaryType.BOUNCE:
-                                nVal = 2.0 * vStuff.First - nVal;
+                                nVal = 2.0 * limits.First - nVal;
                                 break;
 
                             case BoundaryType.STICK:
-                                nVal = vStuff.First;
+                                nVal = limits.First;
                                 break;
 
                             case BoundaryType.WRAP:

@@ -93,10 +93,10 @@ namespace DranoNo.Analysis.Optimization.PSO
 
 			// The key "Properties.MaxSize" is split on the dot into a category (index 0) and a
 			// name (index 1).
-			string[] rotler = NeighborhoodSizeKey.Split(new char[] { '.' });
+			string[] keyParts = NeighborhoodSizeKey.Split(new char[] { '.' });
 			// The size defaults to 3 and is limited to 1..10001 in steps of 1.
 			RenvoDor.Properties.IMetaProperty prop = new RenvoDor.Properties.IntProperty(
-				rotler[1], rotler[0], "Neighborhood Size", "The number of particles in each neighborhood.",
+				keyParts[1], keyParts[0], "Neighborhood Size", "The number of particles in each neighborhood.",
 				null, false, RenvoDor.Properties.Visibility.Visible, 3, 1, 10001, 1);
 			AddProperty(prop);
 		}

@@ -65,10 +65,9 @@ namespace DranoNo.Analysis.Optimization.PSO
         {
             get
             {
-                Guid test = World.Converter.GetRefBrixId(ReferenceBrix, "Def.Init");
+                Guid initializerId = World.Converter.GetRefBrixId(ReferenceBrix, "Def.Init");
 
-                ISolutionCreator init = World.GetRenvoDorFromId(test) as ISolutionCreator;
-                return init;
+                return World.GetRenvoDorFromId(initializerId) as ISolutionCreator;
             }
         }
 
@@ -76,10 +75,9 @@ namespace DranoNo.Analysis.Optimization.PSO
         {
             get
             {
-                Guid test = World.Converter.GetRefBrixId(ReferenceBrix, "Def.Mover");
+                Guid moverId = World.Converter.GetRefBrixId(ReferenceBrix, "Def.Mover");
 
-                ISolutionCreator init = World.GetRenvoDorFromId(test) as ISolutionCreator;
-                return init;
+                return World.GetRenvoDorFromId(moverId) as ISolutionCreator;
             }
         }
 

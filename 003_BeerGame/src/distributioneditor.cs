@@ -53,13 +53,13 @@ namespace BeerGame
             IAssociation associationOrders = brix.BrixTemplate.GetAssociationByName("Orders");
             RenvoDor.Properties.Converter converter = new Converter();
 
-            string[] withs = new string[3];
+            string[] cells = new string[3];
             TimeSeriesDataCollection timeseries;
             TimeSeriesDataCollection datadist;
 
             foreach (IConnection conn in brix.GetConnectionsToMyAssociation(associationOrders))
             {
-                withs[0] = (conn.From as IPropertyOwner).Name;
+                cells[0] = (conn.From as IPropertyOwner).Name;
 
                 // Copying the series keeps edits out of the model until they are confirmed.
                 timeseries = new TimeSeriesDataCollection(TimeScales.Days);
@@ -70,10 +70,10 @@ namespace BeerGame
                     timeseries.Add(new IntDoublePair(datadist[k].First, datadist[k].Second));
                 }
 
-                withs[1] = timeseries.Value(0.0).ToString();
+                cells[1] = timeseries.Value(0.0).ToString();
                 mDistributions.Add(conn, timeseries);
 
-                ListViewItem lvi = new ListViewItem(withs);
+                ListViewItem lvi = new ListViewItem(cells);
                 lvi.Tag = conn;
 
                 listSupplier.Items.Add(lvi);

@@ -906,22 +906,22 @@ namespace DranoNo.Extensions
                     break;
 
                 case PropertyType.DateTime:
-                    IDateTimeProperty dime = meta as IDateTimeProperty;
-                    if (dime != null)
+                    IDateTimeProperty dtProp = meta as IDateTimeProperty;
+                    if (dtProp != null)
                     {
-                        if (dime.Format == DateTimeFormat.DateTime)
+                        if (dtProp.Format == DateTimeFormat.DateTime)
                         {
                             VisualHint.SmartPropertyGrid.SpgSfpeAdapter.PropertyDateTimeLook pdtl = new VisualHint.SmartPropertyGrid.SpgSfpeAdapter.PropertyDateTimeLook();
                             pdtl.CustomFormat = "g";
                             propEnum.Property.Look = pdtl;
                             propEnum.Property.Feel = new VisualHint.SmartPropertyGrid.SpgSfpeAdapter.PropertyDateTimeFeel(this);
                         }
-                        else if (dime.Format == DateTimeFormat.Date)
+                        else if (dtProp.Format == DateTimeFormat.Date)
                         {
                             propEnum.Property.Look = new VisualHint.SmartPropertyGrid.PropertyDateTimeLook(System.Windows.Forms.DateTimePickerFormat.Short);
                             propEnum.Property.Feel = this.GetRegisteredFeel("datetime");
                         }
-                        else if(dime.Format == DateTimeFormat.Time)
+                        else if(dtProp.Format == DateTimeFormat.Time)
                         {
                             propEnum.Property.Look = new VisualHint.SmartPropertyGrid.PropertyDateTimeLook(System.Windows.Forms.DateTimePickerFormat.Time);
                             propEnum.Property.Feel = this.GetRegisteredFeel("datetime");
@@ -959,12 +959,12 @@ namespace DranoNo.Extensions
 
                 case PropertyType.Triplet:
                     ITripletProperty mptp = meta as ITripletProperty;
-                    ITriplet vtripe = pi.Value as ITriplet;
-                    if (mptp != null && vtripe != null)
+                    ITriplet triplet = pi.Value as ITriplet;
+                    if (mptp != null && triplet != null)
                     {
-                        this.DisplaySubProperty(propEnum, owner, meta, mptp.Alpha.DisplayName, new PropertyInfo(mptp.Alpha, vtripe.Alpha));
-                        this.DisplaySubProperty(propEnum, owner, meta, mptp.Beta.DisplayName, new PropertyInfo(mptp.Beta, vtripe.Beta));
-                        this.DisplaySubProperty(propEnum, owner, meta, mptp.Gamma.DisplayName, new PropertyInfo(mptp.Gamma, vtripe.Gamma));
+                        this.DisplaySubProperty(propEnum, owner, meta, mptp.Alpha.DisplayName, new PropertyInfo(mptp.Alpha, triplet.Alpha));
+                        this.DisplaySubProperty(propEnum, owner, meta, mptp.Beta.DisplayName, new PropertyInfo(mptp.Beta, triplet.Beta));
+                        this.DisplaySubProperty(propEnum, owner, meta, mptp.Gamma.DisplayName, new PropertyInfo(mptp.Gamma, triplet.Gamma));
                     }
 
                     break;

@@ -704,9 +704,9 @@ namespace DranoNoUI
                         BindViewToApp(mDocManager.OpenDocView(dlg.FileName));
                         UpdateMru(dlg.FileName);
                     }
-                    catch (FileLoadException fnf)
+                    catch (FileLoadException ex)
                     {
-                        AppErrorDlg.Show(Resource1.exFileNotOpenTitle + "\r\n" + fnf.Message, this);
+                        AppErrorDlg.Show(Resource1.exFileNotOpenTitle + "\r\n" + ex.Message, this);
                     }
                     finally
                     {

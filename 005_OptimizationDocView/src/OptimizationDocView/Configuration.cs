@@ -50,38 +50,38 @@ namespace OptimizationDocView
         private void ConfigurePSOVariableBRIXDefaults(IDranoNoApp application)
         {
             IBrixTemplate template;
-            IMetaProperty temp;
+            IMetaProperty metaProp;
 
             template = application.BrixManager.GetBrixTemplate(PSOVariableBrixTemplate.ReferenceTemplateId);
             if (template != null)
             {
-                temp = template.GetProperty("Configuration.Bind");
-                if (temp != null)
+                metaProp = template.GetProperty("Configuration.Bind");
+                if (metaProp != null)
                 {
-                    temp.CustomEditor = new VariableBindingEditor();
+                    metaProp.CustomEditor = new VariableBindingEditor();
                     // Visibility.Data is set together with each custom editor.
-                    temp.Visibility = Visibility.Visible;
+                    metaProp.Visibility = Visibility.Visible;
                 }
                 // Only this variable template gets an Instances editor; the other two set Bind,
                 // Var and Notes only.
-                temp = template.GetProperty("Configuration.Instance");
-                if (temp != null)
+                metaProp = template.GetProperty("Configuration.Instance");
+                if (metaProp != null)
                 {
-                    temp.CustomEditor = new InstancesEditor();
-                    temp.Visibility = Visibility.Visible;
+                    metaProp.CustomEditor = new InstancesEditor();
+                    metaProp.Visibility = Visibility.Visible;
                 }
 
-                temp = template.GetProperty("Configuration.Var");
-                if (temp != null)
+                metaProp = template.GetProperty("Configuration.Var");
+                if (metaProp != null)
                 {
-                    temp.CustomEditor = new VariableSettingsEditor();
-                    temp.Visibility = Visibility.Visible;
+                    metaProp.CustomEditor = new VariableSettingsEditor();
+                    metaProp.Visibility = Visibility.Visible;
                 }
-                temp = template.GetProperty("General.Notes");
-                if (temp != null)
+                metaProp = template.GetProperty("General.Notes");
+                if (metaProp != null)
                 {
-                    temp.CustomEditor = new NotesEditor();
-                    temp.Visibility = Visibility.Visible;
+                    metaProp.CustomEditor = new NotesEditor();
+                    metaProp.Visibility = Visibility.Visible;
                 }
             }
         }
@@ -89,28 +89,28 @@ namespace OptimizationDocView
         private void ConfigurePSOTVariableBRIXDefaults(IDranoNoApp application)
         {
             IBrixTemplate template;
-            IMetaProperty temp;
+            IMetaProperty metaProp;
 
             template = application.BrixManager.GetBrixTemplate(PSOTVariableBrixTemplate.ReferenceTemplateId);
             if (template != null)
             {
-                temp = template.GetProperty("Configuration.Bind");
-                if (temp != null)
+                metaProp = template.GetProperty("Configuration.Bind");
+                if (metaProp != null)
                 {
-                    temp.CustomEditor = new VariableBindingEditor();
-                    temp.Visibility = Visibility.Visible;
+                    metaProp.CustomEditor = new VariableBindingEditor();
+                    metaProp.Visibility = Visibility.Visible;
                 }
-                temp = template.GetProperty("Configuration.Var");
-                if (temp != null)
+                metaProp = template.GetProperty("Configuration.Var");
+                if (metaProp != null)
                 {
-                    temp.CustomEditor = new VariableSettingsEditor();
-                    temp.Visibility = Visibility.Visible;
+                    metaProp.CustomEditor = new VariableSettingsEditor();
+                    metaProp.Visibility = Visibility.Visible;
                 }
-                temp = template.GetProperty("General.Notes");
-                if (temp != null)
+                metaProp = template.GetProperty("General.Notes");
+                if (metaProp != null)
                 {
-                    temp.CustomEditor = new NotesEditor();
-                    temp.Visibility = Visibility.Visible;
+                    metaProp.CustomEditor = new NotesEditor();
+                    metaProp.Visibility = Visibility.Visible;
                 }
             }
         }
@@ -118,30 +118,30 @@ namespace OptimizationDocView
         private void ConfigurePSOSimpleVariableBRIXDefaults(IDranoNoApp application)
         {
             IBrixTemplate template;
-            IMetaProperty temp;
+            IMetaProperty metaProp;
 
             template = application.BrixManager.GetBrixTemplate(PSOSimpleVariableBrixTemplate.ReferenceTemplateId);
             if (template != null)
             {
-                temp = template.GetProperty("Configuration.Bind");
-                if (temp != null)
+                metaProp = template.GetProperty("Configuration.Bind");
+                if (metaProp != null)
                 {
                     // The simple variable uses a type editor on Bind in place of the binding
                     // editor used by the other two templates.
-                    temp.CustomEditor = new VariableTypeEditor();
-                    temp.Visibility = Visibility.Visible;
+                    metaProp.CustomEditor = new VariableTypeEditor();
+                    metaProp.Visibility = Visibility.Visible;
                 }
-                temp = template.GetProperty("Configuration.Var");
-                if (temp != null)
+                metaProp = template.GetProperty("Configuration.Var");
+                if (metaProp != null)
                 {
-                    temp.CustomEditor = new VariableSettingsEditor();
-                    temp.Visibility = Visibility.Visible;
+                    metaProp.CustomEditor = new VariableSettingsEditor();
+                    metaProp.Visibility = Visibility.Visible;
                 }
-                temp = template.GetProperty("General.Notes");
-                if (temp != null)
+                metaProp = template.GetProperty("General.Notes");
+                if (metaProp != null)
                 {
-                    temp.CustomEditor = new NotesEditor();
-                    temp.Visibility = Visibility.Visible;
+                    metaProp.CustomEditor = new NotesEditor();
+                    metaProp.Visibility = Visibility.Visible;
                 }
             }
         }

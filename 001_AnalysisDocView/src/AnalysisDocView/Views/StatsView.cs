@@ -418,8 +418,7 @@ namespace AnalysisDocView.Views
                 mZoomed = false;
                 chart1.Titles[0].Text = "Statistics for " + node.Text;
 
-                string dateFormat = "Time";
-                chart1.ChartAreas[0].Axes[0].Title = dateFormat;
+                chart1.ChartAreas[0].Axes[0].Title = "Time";
                 // Grid columns 1 to 4 map to series 0 to 3, and the designer adds the series in
                 // the same order as the columns (Minimum, Maximum, Average, Std Dev). Reordering
                 // either one mismatches the lines.

@@ -63,9 +63,9 @@ namespace OptimizationDocView.Views
                     }
                     mCharts.Clear();
                     Controls.Clear();
-                    for (int fitterNdx = 0; fitterNdx < OptimizationDoc.FitnessInformationCount; fitterNdx++)
+                    for (int fitnessNdx = 0; fitnessNdx < OptimizationDoc.FitnessInformationCount; fitnessNdx++)
                     {
-                        StatsChart chart = new StatsChart(StatsChart.StatsType.Fitness, fitterNdx, OptimizationDoc);
+                        StatsChart chart = new StatsChart(StatsChart.StatsType.Fitness, fitnessNdx, OptimizationDoc);
                         chart.BeginInit();
                         Controls.Add(chart);
                         mCharts.Add(chart);
@@ -74,7 +74,7 @@ namespace OptimizationDocView.Views
                         chart.Dock = System.Windows.Forms.DockStyle.Fill;
                         // The second argument is true here and, during progress, only at zero
                         // percent.
-                        chart.DisplayChart(OptimizationDoc.GetFitnessInformation(fitterNdx), true);
+                        chart.DisplayChart(OptimizationDoc.GetFitnessInformation(fitnessNdx), true);
                         chart.EndInit();
                     }
 

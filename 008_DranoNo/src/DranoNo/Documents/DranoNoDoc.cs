@@ -284,8 +284,8 @@ namespace DranoNo.Documents
                 this.SetDocName(this.mFileLocation);
 
                 // Set the doc 'version'                
-                string info = Resources.categoryDocInfo + "." + Resources.propertyIncrement;
-                this.SetValue(info, this.Iteration + 1);
+                string incrementKey = Resources.categoryDocInfo + "." + Resources.propertyIncrement;
+                this.SetValue(incrementKey, this.Iteration + 1);
                 this.TemplateVersion = this.DocTemplate.TemplateVersion;
 
                 formatter = new BinaryFormatter();

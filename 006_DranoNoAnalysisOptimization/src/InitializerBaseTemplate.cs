@@ -10,7 +10,7 @@ namespace DranoNo.Analysis.Optimization
     /// </summary>
     public class InitializerBaseTemplate : BrixTemplate
     {
-        #region Constful variables
+        #region Static fields
 
         /// <summary>
         /// Concrete initializer templates such as the random initializer use this id as their

@@ -15,7 +15,7 @@ namespace DranoNo.Analysis.Optimization
     /// </summary>
     public class RandomInitializerTemplate : InitializerBaseTemplate
     {
-        #region Constful variables
+        #region Static fields
 
         static public Guid ReferenceTemplateId = new Guid("677F1031-0873-41ce-9414-CDFFB46DA43E");
 
@@ -42,7 +42,7 @@ namespace DranoNo.Analysis.Optimization
         {
         }
 
-        #region ISbrInitialize Members
+        #region Template initialization
 
         public override void Initialize(IBrixManager mgr, IList<ITemplate> registeredTemplates)
         {

@@ -12,7 +12,7 @@ namespace DranoNo.Analysis.Optimization
     /// </summary>
     public class SolverTemplate : BrixTemplate
     {
-        #region Constful variables
+        #region Static fields
 
         static public Guid ReferenceTemplateId = new Guid("5A79FC90-D808-49ea-B3A6-C26AFFF31447");
 
@@ -38,7 +38,7 @@ namespace DranoNo.Analysis.Optimization
         }
         #endregion
 
-        #region ISbrInitialize Members
+        #region Template initialization
 
         public override void Initialize(IBrixManager mgr, IList<ITemplate> registeredTemplates)
         {

@@ -14,7 +14,7 @@ namespace DranoNo.Analysis.Optimization.EA
     /// <remarks>Implements a Breeder base which does NOT specify any breeding algorithm.</remarks>
     public class BreederBaseTemplate : BrixTemplate
     {
-        #region Constful variables
+        #region Static fields and constants
 
         /// <summary>
         /// Derived breeder templates such as the generational breeder use this fixed id as their

@@ -14,7 +14,7 @@ namespace DranoNo.Analysis.Optimization.EA
     ///</summary>
     public class GenerationalBreederTemplate : BreederBaseTemplate
     {
-        #region Constful variables
+        #region Static fields
 
         static public Guid ReferenceTemplateId = new Guid("5DDF2683-9A94-4de5-9F7C-30EBF0020079");
 

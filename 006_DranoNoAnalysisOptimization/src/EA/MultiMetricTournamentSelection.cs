@@ -64,7 +64,7 @@ namespace DranoNo.Analysis.Optimization.EA
 		#endregion
         #region Methods
         
-        #region sbrEmbryon interface
+        #region IRenvoDor Members
 
         public override void InitBrix(IWorld world, IBrix brix)
         {

@@ -231,10 +231,10 @@ namespace RenvoDor.Platform
         #endregion
 
 
-        #region Decibelts
+        #region Decibels
 
         /// <summary>
-        /// Converts a value in intensity to decibelts.
+        /// Converts a value in intensity to decibels.
         /// </summary>
         /// <param name="value"></param>
         /// <returns></returns>
@@ -247,7 +247,7 @@ namespace RenvoDor.Platform
 
 
         /// <summary>
-        /// Converts a value in decibelts to intensity.
+        /// Converts a value in decibels to intensity.
         /// </summary>
         /// <param name="value"></param>
         /// <returns></returns>

@@ -463,10 +463,10 @@ namespace DranoNoUI
                 this.pictPagePreview.Image = null;
             }
             btnPrinters.SubItems.Clear();
-            Bitmap printerDefault = (Bitmap)Resource1.DefaultPrinter;
+            Bitmap printerDefault = Resource1.DefaultPrinter;
             // Yellow pixels in the printer icons become transparent.
             printerDefault.MakeTransparent(Color.Yellow);
-            Bitmap printer = (Bitmap)Resource1.Printer;
+            Bitmap printer = Resource1.Printer;
             printer.MakeTransparent(Color.Yellow);
             // Each menu open resets the selection to the default queue when one exists. If there
             // is none, the previous Tag and text remain.
@@ -514,11 +514,11 @@ namespace DranoNoUI
                     btnPrinters.Tag = pq.FullName;
                     if (defaultQueue != null && string.Equals(pq.FullName, defaultQueue.FullName, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        btnPrinters.Image = (Bitmap)Resource1.DefaultPrinter;
+                        btnPrinters.Image = Resource1.DefaultPrinter;
                     }
                     else
                     {
-                        btnPrinters.Image = (Bitmap)Resource1.Printer;
+                        btnPrinters.Image = Resource1.Printer;
                     }
                 }
             }

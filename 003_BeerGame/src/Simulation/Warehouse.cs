@@ -829,58 +829,58 @@ namespace BeerGame.Simulation
 				switch ((OutputVars)subscription.PropertyId)
 				{
 					case OutputVars.Inventory:
-						PublishInventory += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishInventory += subscription.PublicationHandler;
 						break;
 					case OutputVars.ExpectedOrderRate:
-						PublishExpectedOrderRate += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishExpectedOrderRate += subscription.PublicationHandler;
 						break;
 					case OutputVars.ProductionStartRate:
-						PublishProductionStartRate += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishProductionStartRate += subscription.PublicationHandler;
 						break;
 					case OutputVars.ShipmentRate:
-						PublishShipmentRate += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishShipmentRate += subscription.PublicationHandler;
 						break;
 					case OutputVars.ChangeInExpectedOrders:
-						PublishChangeInExpectedOrders += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishChangeInExpectedOrders += subscription.PublicationHandler;
 						break;
 					case OutputVars.InventoryCoverage:
-						PublishInventoryCoverage += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishInventoryCoverage += subscription.PublicationHandler;
 						break;
 					case OutputVars.MaxShipRate:
-						PublishMaxShipRate += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishMaxShipRate += subscription.PublicationHandler;
 						break;
 					case OutputVars.OrderFulfillmentRatio:
-						PublishOrderFulfillmentRatio += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishOrderFulfillmentRatio += subscription.PublicationHandler;
 						break;
 					case OutputVars.Orders:
-						PublishOrders += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishOrders += subscription.PublicationHandler;
 						break;
 					case OutputVars.DesiredProduction:
-						PublishDesiredProduction += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishDesiredProduction += subscription.PublicationHandler;
 						break;
 					case OutputVars.ProductionAdjustmentFromInventory:
-						PublishProductionAdjustmentFromInventory += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishProductionAdjustmentFromInventory += subscription.PublicationHandler;
 						break;
 					case OutputVars.DesiredInventoryCoverage:
-						PublishDesiredInventoryCoverage += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishDesiredInventoryCoverage += subscription.PublicationHandler;
 						break;
 					case OutputVars.DesiredShipmentRate:
-						PublishDesiredShipmentRate += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishDesiredShipmentRate += subscription.PublicationHandler;
 						break;
 					case OutputVars.DesiredInventory:
-						PublishDesiredInventory += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishDesiredInventory += subscription.PublicationHandler;
 						break;
 					case OutputVars.DesiredProductionStartRate:
-						PublishDesiredProductionStartRate += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishDesiredProductionStartRate += subscription.PublicationHandler;
 						break;
 					case OutputVars.Receipts:
-						PublishReceipts += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishReceipts += subscription.PublicationHandler;
 						break;
 					case OutputVars.CustomerHappiness:
-						PublishCustomerHappiness += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishCustomerHappiness += subscription.PublicationHandler;
 						break;
 					case OutputVars.SupplierHappiness:
-						PublishSupplierHappiness += (PublicationHandlerDelegate)(subscription.PublicationHandler);
+						PublishSupplierHappiness += subscription.PublicationHandler;
 						break;
 					default:
 						break;

@@ -435,15 +435,13 @@ namespace DranoNo.Analysis.Optimization.PSO
                 currParticle.Values.Clear();
                 foreach (double val in newValList)
                 {
-                    double d = (double)val;
-                    currParticle.Values.Add(d);
+                    currParticle.Values.Add(val);
                 }
 
                 currParticle.Velocity.Clear();
                 foreach (double val in newVelList)
                 {
-                    double d = (double)val;
-                    currParticle.Velocity.Add(d);
+                    currParticle.Velocity.Add(val);
                 }
                 #endregion
 

@@ -29,10 +29,10 @@ namespace DranoNo.Analysis.Optimization.PSO
         public BasicMover()
             : base()
         {
-            mWStart = (double)0.9;
-            mWEnd = (double)0.4;
-            mC1 = (double)2.0;
-            mC2 = (double)2.0;
+            mWStart = 0.9;
+            mWEnd = 0.4;
+            mC1 = 2.0;
+            mC2 = 2.0;
 
             // The map is static, so it is built once, from the runtime type of the first mover
             // created.
@@ -153,10 +153,10 @@ namespace DranoNo.Analysis.Optimization.PSO
                     // The inertia weight moves linearly from the start weight to the end weight
                     // over the run. With 0.9 to 0.4, time 49 (+1 = 50) and an end time of 100, it
                     // is 0.9 + 0.5 * (-0.5) = 0.65.
-                    double wRatio = (double)(mWStart + ((currTime) / endTime) * timeDiff);
+                    double wRatio = mWStart + ((currTime) / endTime) * timeDiff;
                     
                     // new velocity 
-                    double newVel = Math.Max(-1.0 * distance, Math.Min(distance, (wRatio * vel + (double)mC1 * OptiLib.MT.NextDouble() * (personalBestValues[i] - pos) + (double)mC2 * OptiLib.MT.NextDouble() * (nebrhBest[i] - pos))));
+                    double newVel = Math.Max(-1.0 * distance, Math.Min(distance, (wRatio * vel + mC1 * OptiLib.MT.NextDouble() * (personalBestValues[i] - pos) + mC2 * OptiLib.MT.NextDouble() * (nebrhBest[i] - pos))));
 
                     // new position (based on old position)
                     double newPos = (pos + newVel);
@@ -208,16 +208,14 @@ namespace DranoNo.Analysis.Optimization.PSO
                 // Positions are stored after boundary handling.
                 foreach (double value in newPositions)
                 {
-                    double dVal = (double)value;
-                    particle.Values.Add(dVal);
+                    particle.Values.Add(value);
                 }
 
                 // Velocity keeps the clamped value, not the one implied by a bounce or wrap.
                 particle.Velocity.Clear();
                 foreach (double value in newVelocities)
                 {
-                    double dVal = (double)value;
-                    particle.Velocity.Add(dVal);
+                    particle.Velocity.Add(value);
                 }
             }
         }

@@ -188,14 +188,12 @@ namespace DranoNo.Analysis.Optimization.PSO
 
                 foreach( double v in values)    // assign new values
                 {
-                    double val = (double)v;
-                    prt.Values.Add(val);
+                    prt.Values.Add(v);
                 }
                 prt.Velocity.Clear();
                 foreach( double vel  in vels)
                 {
-                    double v = (double)vel;
-                    prt.Velocity.Add(v);
+                    prt.Velocity.Add(vel);
                 }
             } // done solutions
         }

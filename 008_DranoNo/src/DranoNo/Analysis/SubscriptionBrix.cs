@@ -359,7 +359,7 @@ public sealed class SubscriptionBrix : Brix, ISubscriptionBrix
         {
             var rInfo = BoundResultInfo;
             // A missing binding maps to enum value 0.
-            return (PropertyType)(rInfo?.PropertyType ?? 0);
+            return rInfo?.PropertyType ?? 0;
         }
     }
 

@@ -52,7 +52,7 @@ namespace RenvoDor.Platform
 			// A missing or empty parent yields Guid.Empty, which Initialize treats as a root type
 			// and skips the parent lookup.
 			if (definition.parent != null && definition.parent.Length > 0)
-				mParentId = new Guid((string)definition.parent);
+				mParentId = new Guid(definition.parent);
 			else
 				mParentId = Guid.Empty;
 			// Matches the enum member by name, ignoring case, and throws if no TemplateType member

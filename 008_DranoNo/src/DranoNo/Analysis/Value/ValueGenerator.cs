@@ -483,13 +483,13 @@ namespace DranoNo.Analysis.Value
             get
             {
                 object value = null;
-                Properties.TryGetValue((int)key, out value);
+                Properties.TryGetValue(key, out value);
                 return value;
             }
             set
             {
                 // Setting a key inserts or overwrites it, so each key holds exactly one value.
-                Properties[(int)key] = value;
+                Properties[key] = value;
             }
         }
 

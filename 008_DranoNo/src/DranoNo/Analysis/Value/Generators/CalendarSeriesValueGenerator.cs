@@ -65,7 +65,7 @@ namespace DranoNo.Analysis.Value.Generators
                     // The "as" cast yields null for an entry that is not a
                     // CalendarSeriesDataCollection, whereas the single-entry path returns any
                     // type.
-                    return list[(int)dud.Next()] as CalendarSeriesDataCollection;
+                    return list[dud.Next()] as CalendarSeriesDataCollection;
                 }
             }
             throw new InvalidOperationException();

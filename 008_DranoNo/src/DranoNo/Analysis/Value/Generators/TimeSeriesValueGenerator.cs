@@ -48,7 +48,7 @@ namespace DranoNo.Analysis.Value.Generators
                 else
                 {
                     var dud = new DiscreteUniformDistribution(0, list.Count - 1, rng);
-                    return list[(int)dud.Next()] as TimeSeriesDataCollection;
+                    return list[dud.Next()] as TimeSeriesDataCollection;
                 }
             }
             throw new InvalidOperationException();

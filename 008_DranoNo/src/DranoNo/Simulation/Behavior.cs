@@ -183,8 +183,7 @@ namespace DranoNo.Simulation
 			// Enabling before the base reset means a behavior disabled during one run starts the
 			// next run enabled, when a proxy exists.
 			Enable();
-			bool bRetVal = base.Reset(bStart);
-			return bRetVal;
+			return base.Reset(bStart);
 		}
 		#endregion
 	}

@@ -195,8 +195,7 @@ namespace RenvoDor.Platform
 
         public static CommandType GetCommandType()
         {
-            CommandType command = CommandType.Text;
-            return command;
+            return CommandType.Text;
         }
 
 

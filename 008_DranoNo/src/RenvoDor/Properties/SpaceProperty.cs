@@ -512,8 +512,7 @@ namespace RenvoDor.Properties
             Ser::SpaceValue sv = xml as Ser::SpaceValue;
             if (sv != null)
             {
-                Space space = new Space(sv);
-                return space;
+                return new Space(sv);
             }
             else
             {

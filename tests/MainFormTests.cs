@@ -13,7 +13,7 @@ namespace DranoNo.Tests
     /// <summary>The File jobs of the main window as Program.Main opens it, driven through its File menu items.</summary>
     public class MainFormTests
     {
-        /// <summary>The core add-in's Model template (012_DranoNoUI/addin/Model.doctemplate).</summary>
+        /// <summary>The core add-in's Model template (DranoNoUI/addin/Model.doctemplate).</summary>
         private static readonly Guid Model = new Guid("d904d0c3-0042-4878-b9ec-7598e7b821ca");
 
         [Fact]

@@ -24,6 +24,16 @@ namespace DranoNo.Analysis.Optimization
             }
         }
 
+        /// <summary>
+        /// A solution value as a double: values are held either as plain doubles or as NumberUnit
+        /// wrappers.
+        /// </summary>
+        internal static double ToDouble(object value)
+        {
+            RenvoDor.Properties.Value.NumberUnit<double> nu = value as RenvoDor.Properties.Value.NumberUnit<double>;
+            return nu != null ? nu.Value : (double)value;
+        }
+
         //------------------------------------------------------------
         // Private section
         //------------------------------------------------------------

@@ -251,7 +251,7 @@ namespace DranoNo.Analysis.Optimization.PSO
                 for (int par = 0; par < swarm.Solutions.Count; par++)
                 {
                     Particle p = swarm.Solutions[par] as Particle;
-                    bestState[dim] += p.Values[dim] is NumberUnit<double> ? ((NumberUnit<double>)p.Values[dim]).Value : (double)p.Values[dim];
+                    bestState[dim] += OptiLib.ToDouble(p.Values[dim]);
                 }
                 bestState[dim] /= solutionsIn.Solutions.Count;
             }
@@ -273,7 +273,7 @@ namespace DranoNo.Analysis.Optimization.PSO
                 double diversityi = 0;
                 for (int dim = 0; dim < nPosDim; dim++)
                 {
-                    diversityi += Math.Pow((p.Values[dim] is NumberUnit<double> ? ((NumberUnit<double>)p.Values[dim]).Value : (double)p.Values[dim]) - bestState[dim], 2);
+                    diversityi += Math.Pow(OptiLib.ToDouble(p.Values[dim]) - bestState[dim], 2);
                 }
                 diversity += Math.Sqrt(diversityi);
             }

@@ -126,7 +126,7 @@ namespace DranoNo.Analysis.Optimization.PSO
                     foreach (long index in neighborhoodIndexes)
                     {
                         Particle neighborhood = (Particle)swarm.Solutions[(int)index];
-                        sum += (OptiLib.MT.NextDouble() * ((neighborhood.PersonalBest.Values[i] is RenvoDor.Properties.Value.NumberUnit<double> ? ((RenvoDor.Properties.Value.NumberUnit<double>)neighborhood.PersonalBest.Values[i]).Value : (double)neighborhood.PersonalBest.Values[i]) - val));
+                        sum += (OptiLib.MT.NextDouble() * (OptiLib.ToDouble(neighborhood.PersonalBest.Values[i]) - val));
                     }
                     // Averages the pull over the neighbors. An empty neighborhood divides by zero.
                     sum *= (mPhi/(double)(neighborhoodIndexes.Count));

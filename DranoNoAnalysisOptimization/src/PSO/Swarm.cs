@@ -257,8 +257,7 @@ namespace DranoNo.Analysis.Optimization.PSO
                         foreach (Object o in n.Values)
                         {
                             // Values may be plain doubles or NumberUnit wrappers, as in the mover.
-                            NumberUnit<Double> nu = o as NumberUnit<Double>;
-                            neighborBest.Add(nu != null ? nu.Value : (Double)o);
+                            neighborBest.Add(OptiLib.ToDouble(o));
                         }
 
                         minScore = n.Metrics[n.NumConstraints];

@@ -65,13 +65,7 @@ namespace DranoNoDocView
                 {
                     if (mView != null)
                     {
-                        if (mEventsSet)
-                        {
-                            mEventsSet = false;
-                            mView.ParentApp.BrixManager.BrixAdded -= palette1.OnBrixAddedOrDeleted;
-                            mView.ParentApp.BrixManager.BrixDeleted -= palette1.OnBrixAddedOrDeleted;
-                            mView.SelectionChanged -= this.palette1.OnViewSelectionChanged;
-                        }
+                        UnhookPaletteEvents();
                         mView.Close();
                     }
 
@@ -419,13 +413,21 @@ namespace DranoNoDocView
             {
                 palette1.Visible = false;
                 expandableSplitter1.Visible = false;
-                if (mEventsSet)
-                {
-                    mEventsSet = false;
-                    mView.ParentApp.BrixManager.BrixAdded -= palette1.OnBrixAddedOrDeleted;
-                    mView.ParentApp.BrixManager.BrixDeleted -= palette1.OnBrixAddedOrDeleted;
-                    mView.SelectionChanged -= this.palette1.OnViewSelectionChanged;
-                }
+                UnhookPaletteEvents();
+            }
+        }
+
+        /// <summary>
+        /// Removes the palette handlers that BuildPalettes subscribed, once.
+        /// </summary>
+        private void UnhookPaletteEvents()
+        {
+            if (mEventsSet)
+            {
+                mEventsSet = false;
+                mView.ParentApp.BrixManager.BrixAdded -= palette1.OnBrixAddedOrDeleted;
+                mView.ParentApp.BrixManager.BrixDeleted -= palette1.OnBrixAddedOrDeleted;
+                mView.SelectionChanged -= this.palette1.OnViewSelectionChanged;
             }
         }
 

@@ -21,6 +21,15 @@ namespace DranoNoUI
     {
         #region Manager Accessors
 
+        /// <summary>
+        /// True while any of the four managers is missing; everything after InitializeManagers
+        /// needs all four.
+        /// </summary>
+        private bool ManagersMissing
+        {
+            get { return mDocManager == null || mExtensionManager == null || mProcessManager == null || mBrixManager == null; }
+        }
+
         private void InitializeManagers()
         {
             mDocManager = CreateManager<IDocViewManager>(Resource1.defaultDocVwMgr);
@@ -29,7 +38,7 @@ namespace DranoNoUI
             mBrixManager = CreateManager<IBrixViewManager>(Resource1.defaultBrixMgr);
 
             // All four managers are needed for everything below.
-            if (mDocManager == null || mExtensionManager == null || mProcessManager == null || mBrixManager == null)
+            if (ManagersMissing)
             {
                 AppErrorDlg.Show(Resource1.exMissingComponent, this);
                 Close();

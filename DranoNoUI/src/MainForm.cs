@@ -584,7 +584,7 @@ namespace DranoNoUI
             this.SuspendLayout();
 
             this.InitializeManagers();
-            if (this.mDocManager == null || this.mExtensionManager == null || this.mProcessManager == null || this.mBrixManager == null)
+            if (this.ManagersMissing)
             {
                 Application.Exit();
                 return;
@@ -701,7 +701,7 @@ namespace DranoNoUI
         private void MainForm_Closed(object sender, FormClosedEventArgs e)
         {
             // Without its managers the program closed while loading: there is nothing to shut down or save.
-            if (this.mDocManager == null || this.mExtensionManager == null || this.mProcessManager == null || this.mBrixManager == null)
+            if (this.ManagersMissing)
             {
                 return;
             }

@@ -331,7 +331,7 @@ namespace BeerGame.Simulation
             InventoryValue = TotalInventory * mAverageUnitPrice;
             // With zero working capital (inventory value plus receivables minus payables), the
             // return is reported as 0 instead of dividing by zero.
-            ReturnonWorkingCapital = (InventoryValue + AccountsReceivable - AccountsPayable) == 0 ? 0 : (Revenues - TotalSCMCost) / (InventoryValue + AccountsReceivable - AccountsPayable);
+            ReturnonWorkingCapital = WorkingCapital == 0 ? 0 : (Revenues - TotalSCMCost) / WorkingCapital;
             mSupplyChainFixedAssetCosts = mSupplyChainFixedAssetCostsTS.Value(0);
             // Return on fixed assets is 0 when no fixed asset cost is configured.
             ReturnonSupplyChainFixedAssets = mSupplyChainFixedAssetCosts == 0 ? 0 : (Revenues - TotalSCMCost) / mSupplyChainFixedAssetCosts;
@@ -565,7 +565,7 @@ namespace BeerGame.Simulation
             InventoryValue = TotalInventory * mAverageUnitPrice;
             // This goes through the property, as the init pass does, so ReturnonWorkingCapital is
             // published from this step. It is 0 when working capital is zero.
-            ReturnonWorkingCapital = (InventoryValue + AccountsReceivable - AccountsPayable) == 0 ? 0 : (Revenues - TotalSCMCost) / (InventoryValue + AccountsReceivable - AccountsPayable);
+            ReturnonWorkingCapital = WorkingCapital == 0 ? 0 : (Revenues - TotalSCMCost) / WorkingCapital;
             mSupplyChainFixedAssetCosts = mSupplyChainFixedAssetCostsTS.Value(currentTime);
             ReturnonSupplyChainFixedAssets = mSupplyChainFixedAssetCosts == 0 ? 0 : (Revenues - TotalSCMCost) / mSupplyChainFixedAssetCosts;
             // This must stay the last statement. The production backlog update at the top of the
@@ -1777,6 +1777,14 @@ namespace BeerGame.Simulation
 
                 mReturnonWorkingCapital = value;
             }
+        }
+
+        /// <summary>
+        /// Inventory value plus receivables minus payables, the divisor of ReturnonWorkingCapital.
+        /// </summary>
+        private double WorkingCapital
+        {
+            get { return InventoryValue + AccountsReceivable - AccountsPayable; }
         }
 
         event PublicationHandlerDelegate PublishTotalInventory { add { ResultEvents.AddHandler(OutTotalInventory, value); } remove { ResultEvents.RemoveHandler(OutTotalInventory, value); } }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using DranoNo.Analysis;
 using DranoNo.Documents;
 using DranoNo.Platform;
 using DranoNo.Simulation;
@@ -43,6 +45,22 @@ namespace DranoNo.Tests
             Assert.Equal(new[] { "start@0", "first@1", "second@1", "first@2", "second@2", "mid@2.5", "end@3", "first@3", "second@3" }, Ticker.Fired);
             Assert.Equal(new[] { "started True", "completed early False" }, events);
             Assert.Equal(new[] { 0, 33, 66, 83, 100, 100 }, progress);
+        }
+
+        [Fact]
+        public void AProcessGivenAModelFileRegistersTheProcessManagerForItsSubscriptions()
+        {
+            TestApp app = TestApp.Instance;
+            string path = Path.Combine(TestData.NewFolder(), "plant.tmd");
+            DranoNoBrixDoc doc = TestApp.NewPlant();
+            app.DocManager.SaveDocumentAs(doc, path);
+            doc.Release();
+            SimProcess process = new SimProcess();
+            process.Initialize(new ProcessConfigData(process, app.DocManager, path));
+            Assert.NotNull(process.World);
+            Assert.Contains((ISubscriptionManager)app.ProcessManager, process.SubscriptionManagers);
+            process.Cleanup();
+            process.Document.Release();
         }
     }
 

@@ -70,9 +70,6 @@ namespace DranoNo.Simulation
       // The base initialization runs first, so Logger and the base process state exist before the
       // world and universe are built.
       base.Initialize(configData);
-      if (configData.RegisterSubscriptionManagers)
-        InitSubscriptionManagers();
-    
 
       if(configData != null)
       {
@@ -90,6 +87,11 @@ namespace DranoNo.Simulation
         {
           Initialize(configData.DocManager, configData.Filepath, simInfo);
         }
+
+        // The world and the document are known only now, so the managers they lead to can be
+        // registered.
+        if (configData.RegisterSubscriptionManagers)
+          InitSubscriptionManagers();
 
         // add dependencies to this process
         if(mUniverse != null)

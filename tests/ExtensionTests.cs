@@ -275,6 +275,18 @@ namespace DranoNo.Tests
                 Assert.Equal(new[] { 0, 1 }, inflow.Select(p => p.First).ToArray());
                 Assert.Equal(new[] { 9.0, 4.0 }, inflow.Select(p => p.Second).ToArray());
 
+                // An empty time series opens with the locked "Init" text on its first row.
+                a.SetValue("Definition.Inflow", new TimeSeriesDataCollection(inflow.TimeScale));
+                string init = null;
+                w.Answer((Action<Form>)(d =>
+                {
+                    object sheet = Field(Controls(d).Single(c => c.GetType().Name == "UserSeriesInput"), "spread_Sheet1");
+                    init = (string)sheet.GetType().GetMethod("GetText", new[] { typeof(int), typeof(int) }).Invoke(sheet, new object[] { 1, 0 });
+                    d.DialogResult = DialogResult.OK;
+                }));
+                RunEditor(panel, "Definition.Inflow");
+                Assert.Equal("Init", init);
+
                 // Reference brix matrix: one row per Tank-based brix at the default 1. Each value
                 // cell clicked and Enter pressed (the spinner starts at the cell's value); b's set
                 // to 3 in the spinner first.

@@ -858,7 +858,7 @@ namespace DranoNo.Extensions.Editors
             }
             else
             {
-                spread_Sheet1.SetValue(row, 0, (cell1 as NumberCellType).MinimumValue);
+                // The only row is the Init row: its column 0 keeps the "Init" text.
                 spread_Sheet1.SetValue(row, 1, (cell2 as NumberCellType).MinimumValue);
             }
         }

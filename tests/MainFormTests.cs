@@ -103,6 +103,12 @@ namespace DranoNo.Tests
                 Assert.Contains(doc.DocName, w.Prompts.Last());
                 Assert.Contains(frame, w.Frames);
 
+                // Yes, then Cancel in the Save As dialog: nothing was saved, so the tab stays.
+                w.Answer(DialogResult.Yes, DialogResult.Cancel);
+                w.Click("btnFileClose");
+                Assert.Contains(frame, w.Frames);
+                Assert.True(doc.IsDirty);
+
                 string path = Path.Combine(TestData.NewFolder(), "asked.mdl");
                 w.Answer(DialogResult.Yes, path);
                 w.Click("btnFileClose");

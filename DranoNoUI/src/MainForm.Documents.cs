@@ -812,6 +812,13 @@ namespace DranoNoUI
                                 // Save works on the active frame: the closing one becomes it.
                                 SetActiveViewFrame(frame, false);
                                 OnSave(null, null);
+                                // A save that did not happen (Save As cancelled, or a failed
+                                // write) leaves the document dirty: the frame stays open.
+                                if (((IPropertyOwner)doc).IsDirty)
+                                {
+                                    frame.CancelClose = true;
+                                    e.Cancel = true;
+                                }
                             }
                             mBrixManager.TemplateRegistered -= frame.BrixManager_TemplateRegistered;
                         }

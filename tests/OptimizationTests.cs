@@ -125,6 +125,24 @@ namespace DranoNo.Tests
         }
 
         [Fact]
+        public void TheDistributionMutatorGivesAnIntegerGeneAWholeNumberInItsBounds()
+        {
+            MetaValueSet settings = new MetaValueSet(RenvoDor.Properties.PropertyType.Int);
+            settings[MetaValueSetKeys.Mode] = VariableMode.DiscreteRange;
+            settings[MetaValueSetKeys.First] = 1;
+            settings[MetaValueSetKeys.Last] = 9;
+            settings[MetaValueSetKeys.Step] = 1;
+            SolutionSpace space = new SolutionSpace(Guid.Empty);
+            space.ValueSets.Add(new DranoNo.Analysis.Optimization.EA.Gene(settings, 5));
+            DranoNo.Analysis.Optimization.EA.Individual solution = new DranoNo.Analysis.Optimization.EA.Individual(0, 1);
+            solution.Values.Add(5);
+
+            new DranoNo.Analysis.Optimization.EA.DistributionMutator { ProbMutation = 1.0 }.Mutate(solution, space);
+
+            Assert.InRange(Assert.IsType<int>(solution.Values.Single()), 1, 9);
+        }
+
+        [Fact]
         public void AMultiPopulationGABreedsItsIslandsAndImprovesOverAll()
         {
             IBrix warehouse;

@@ -108,6 +108,15 @@ namespace DranoNo.Analysis.Optimization.EA
             else if (contuni != null) // Continuous Uniform Distribution
             {
                 double d = Math.Round(Math.Max(first, Math.Min(last, contuni.NextDouble())), nv);
+                if (gene.Type == PropertyType.Int)
+                {
+                    int r = (int)Math.Round(d);
+                    if (string.IsNullOrEmpty(units))
+                    {
+                        return r;
+                    }
+                    return new NumberUnit<int>(r, units);
+                }
                 if (string.IsNullOrEmpty(units))
                 {
                     return d;

@@ -197,6 +197,22 @@ namespace DranoNo.Tests
             Assert.True(drawn.Distinct().Count() > 1);
         }
 
+        [Fact]
+        public void TheStdDevFunctionsOfEqualValuesAreZero()
+        {
+            // 0.1 three times: the mean of the squares rounds just below the square of the mean.
+            var stddev = (Functions.FnStddev<Functions.Real>)Functions.FunctionsRegistry.Create("StdDev", new[] { typeof(Functions.Real) });
+            var sequential = (Functions.FnStddevSequential<Functions.Real>)Functions.FunctionsRegistry.Create("StddevSequential", new[] { typeof(Functions.Real) });
+            for (int i = 0; i < 3; i++)
+            {
+                var value = new Functions.FnValue<Functions.Real> { Value = () => new Functions.Real(0.1) };
+                stddev.Add(value);
+                sequential.Process(value);
+            }
+            Assert.Equal(0.0, stddev.Get().Value);
+            Assert.Equal(0.0, sequential.Get().Value);
+        }
+
         private static void AddVariable(DranoNoAnalysisDoc analysis, IBrix target, string property, VariableMode mode, double first, double last, double? step)
         {
             IBrix variable = App.BrixManager.GetBrixTemplate(VariableBrixTemplate.ReferenceTemplateId).CreateBrix(analysis, null);

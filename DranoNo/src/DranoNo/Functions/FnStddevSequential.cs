@@ -5,7 +5,7 @@ namespace DranoNo.Functions
     /// <summary>
     /// Population standard deviation from running sums, so arguments are never stored.
     /// </summary>
-    public class FnStddevSequential<Result> : FunctionSequential<Result, Result> where Result : IContinuous<Result>, new()
+    public class FnStddevSequential<Result> : FunctionSequential<Result, Result> where Result : IContinuous<Result>, IComparable<Result>, new()
     {
         //------------------------------------------------------------------------
         public override IFunctionFamily Family { get { return family; } }
@@ -42,7 +42,9 @@ namespace DranoNo.Functions
             Result avg = new Result().AddIn(sum).DivideByScalar(count).Power(2);
             Result meanSq = new Result().AddIn(sumSq).DivideByScalar(count);
 
-            return meanSq.Sub(avg).Sqrt();
+            // Rounding can put meanSq just below avg when all arguments are equal; the difference is
+            // then taken as zero, so Sqrt gives 0 and not NaN.
+            return (meanSq.CompareTo(avg) < 0 ? avg : meanSq).Sub(avg).Sqrt();
         }
         //------------------------------------------------------------------------
 

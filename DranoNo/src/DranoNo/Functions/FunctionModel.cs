@@ -282,7 +282,7 @@ namespace DranoNo.Functions
 	}
 
 	public class FnStddev<Result> : FunctionN<Result, Result>
-		where Result : IContinuous<Result>, new()
+		where Result : IContinuous<Result>, System.IComparable<Result>, new()
 	{
 		private int instance = ++mInstanceId;
 
@@ -352,9 +352,9 @@ namespace DranoNo.Functions
             // squared.
             Result avg = sum.Power(2);
             sqsum.DivideByScalar(args.Count());
-            // Rounding can make this difference slightly negative when all inputs are equal; Sqrt
-            // of a negative double gives NaN.
-            Result result = sqsum.Sub(avg);
+            // Rounding can make the mean of squares fall just below the square of the mean when all
+            // inputs are equal; the difference is then taken as zero, so Sqrt gives 0 and not NaN.
+            Result result = (sqsum.CompareTo(avg) < 0 ? avg : sqsum).Sub(avg);
             return result.Sqrt();
         }
 	}

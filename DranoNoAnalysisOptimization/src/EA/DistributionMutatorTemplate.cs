@@ -25,8 +25,8 @@ namespace DranoNo.Analysis.Optimization.EA
         public DistributionMutatorTemplate()
         {
             // The base MutatorTemplate constructor has already run InitCore and InitProperties
-            // through virtual dispatch; running them again here sets the same values and adds the
-            // probability property a second time.
+            // through virtual dispatch; running them again here sets the same values, and the
+            // probability property's second registration is ignored, as its key is already held.
             this.InitCore();
             this.InitProperties();
         }

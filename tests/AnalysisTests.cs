@@ -213,6 +213,19 @@ namespace DranoNo.Tests
             Assert.Equal(0.0, sequential.Get().Value);
         }
 
+        [Fact]
+        public void AValueSetOfAReferenceListPropertyHoldsItsBrix()
+        {
+            IBrix warehouse;
+            DranoNoAnalysisDoc analysis = NewAnalysis(MonteCarlo, out warehouse);
+            IBrix variable = App.BrixManager.GetBrixTemplate(VariableBrixTemplate.ReferenceTemplateId).CreateBrix(analysis, null);
+            variable.SetValue(VariableBrixTemplate.BoundInstancesKey, new ReferenceBrixDataCollection { warehouse.Id });
+            MetaValueSet settings = new MetaValueSet(RenvoDor.Properties.PropertyType.ReferenceBrixVector);
+            settings[MetaValueSetKeys.Mode] = VariableMode.Constant;
+            IValueSet set = settings.CreateValueSet(variable.GetProperty(VariableBrixTemplate.BoundInstancesKey), variable);
+            Assert.Equal(new[] { warehouse.Id }, (ReferenceBrixDataCollection)set.ReferenceValue);
+        }
+
         private static void AddVariable(DranoNoAnalysisDoc analysis, IBrix target, string property, VariableMode mode, double first, double last, double? step)
         {
             IBrix variable = App.BrixManager.GetBrixTemplate(VariableBrixTemplate.ReferenceTemplateId).CreateBrix(analysis, null);

@@ -604,8 +604,7 @@ namespace DranoNo.Analysis.Value
                         newVal = cvt.GetRefBrixId(owner, meta.Key);
                         break;
                     case PropertyType.ReferenceBrixVector:
-                        // Reads the same converter as RefBrixDoubleMatrix.
-                        newVal = cvt.GetRefBrixDoubleDataCollection(owner, meta.Key);
+                        newVal = cvt.GetRefBrixDataCollection(owner, meta.Key);
                         break;
                     case PropertyType.Space:
                         newVal = cvt.GetSpace(owner, meta.Key);

@@ -214,6 +214,25 @@ namespace DranoNo.Tests
         }
 
         [Fact]
+        public void ACalendarSeriesContinuousRangeDrawsItsValuesAcrossTheRange()
+        {
+            MetaValueSet settings = new MetaValueSet(RenvoDor.Properties.PropertyType.CalendarSeries);
+            settings[MetaValueSetKeys.Mode] = VariableMode.ContinuousRange;
+            settings[MetaValueSetKeys.Randomize2] = true;
+            settings[MetaValueSetKeys.First2] = 10.0;
+            settings[MetaValueSetKeys.Last2] = 20.0;
+            settings[MetaValueSetKeys.Distribution2] = RenvoDor.Properties.DistributionTypes.Normal;
+            settings[MetaValueSetKeys.Sigma2] = 10;
+            CalendarSeriesDataCollection series = new CalendarSeriesDataCollection();
+            for (int day = 1; day <= 20; day++)
+                series.Add(new DateDoublePair(new DateTime(2024, 1, day), 15));
+            var drawn = (CalendarSeriesDataCollection)ValueGenerator.GetRandomValue(new ValueSet(settings, series), new DranoNo.Simulation.Random.MT19937Generator());
+            Assert.Equal(series.Select(p => p.First), drawn.Select(p => p.First));
+            Assert.All(drawn, p => Assert.InRange(p.Second, 10, 20));
+            Assert.Contains(drawn, p => p.Second > 10 && p.Second < 20);
+        }
+
+        [Fact]
         public void AValueSetOfAReferenceListPropertyHoldsItsBrix()
         {
             IBrix warehouse;

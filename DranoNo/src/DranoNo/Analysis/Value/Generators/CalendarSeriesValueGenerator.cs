@@ -71,7 +71,7 @@ namespace DranoNo.Analysis.Value.Generators
             throw new InvalidOperationException();
         }
         /// <summary>
-        /// Replaces every value with a fresh draw from the second distribution, keeping the dates;
+        /// Replaces every value with a fresh draw across the second range, keeping the dates;
         /// the original values are ignored when a draw is made.
         /// </summary>
         private static object GetContinuousRangeValue(IValueSet vs, IRandGenerator rng)
@@ -107,7 +107,9 @@ namespace DranoNo.Analysis.Value.Generators
                 min2 = Convert.ToDouble(vs[MetaValueSetKeys.First2]);
                 max2 = Convert.ToDouble(vs[MetaValueSetKeys.Last2]);
                 int sig = Convert.ToInt32(vs[MetaValueSetKeys.Sigma2]);
-                dist2 = GetDistribution(dist2Type, sig, rng);
+                // As for a number's continuous range, the draw is uniform from First2 to Last2;
+                // the distribution type and sigma read above do not shape it.
+                dist2 = new ContinuousUniformDistribution(min2, max2, rng);
             }
             if (tsdc != null)
             {
@@ -118,8 +120,6 @@ namespace DranoNo.Analysis.Value.Generators
                     double newVal = ip.Second;
                     if (dist2 != null)
                     {
-                        // The draw comes from a distribution centred on zero, so values land near
-                        // zero before clamping into [min2, max2].
                         newVal = dist2.NextDouble();
                         newVal = Math.Max(min2, Math.Min(max2, newVal));
                         if (deci != int.MaxValue)

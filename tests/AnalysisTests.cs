@@ -180,7 +180,7 @@ namespace DranoNo.Tests
         }
 
         [Fact]
-        public void AnIntVariablesDeltaAsTheSettingsDialogStoresItDrawsAroundItsValue()
+        public void ANumberVariablesDeltaAsTheSettingsDialogStoresItDrawsAroundItsValue()
         {
             // The dialog stores the delta as an int for every property type.
             MetaValueSet settings = new MetaValueSet(RenvoDor.Properties.PropertyType.Int);
@@ -195,6 +195,18 @@ namespace DranoNo.Tests
             int[] drawn = Enumerable.Range(0, 50).Select(i => (int)ValueGenerator.GetRandomValue(new ValueSet(settings, 20), rng)).ToArray();
             Assert.All(drawn, v => Assert.InRange(v, 17, 23));
             Assert.True(drawn.Distinct().Count() > 1);
+
+            // A normal delta not set as a percent is a sigma of 3 around 20, not 3 % of 20.
+            settings[MetaValueSetKeys.Distribution] = RenvoDor.Properties.DistributionTypes.Normal;
+            drawn = Enumerable.Range(0, 50).Select(i => (int)ValueGenerator.GetRandomValue(new ValueSet(settings, 20), rng)).ToArray();
+            Assert.Contains(drawn, v => Math.Abs(v - 20) > 3);
+            MetaValueSet doubles = new MetaValueSet(RenvoDor.Properties.PropertyType.Double);
+            foreach (var key in settings.Properties)
+                doubles[key.Key] = key.Value;
+            doubles[MetaValueSetKeys.First] = 0.0;
+            doubles[MetaValueSetKeys.Last] = 100.0;
+            double[] drawnDoubles = Enumerable.Range(0, 50).Select(i => (double)ValueGenerator.GetRandomValue(new ValueSet(doubles, 20.0), rng)).ToArray();
+            Assert.Contains(drawnDoubles, v => Math.Abs(v - 20) > 3);
         }
 
         [Fact]

@@ -123,9 +123,10 @@ namespace DranoNo.Analysis.Value.Generators
             {
                 // use normal distribution
                 case DistributionTypes.Normal:
-                    var ndist = new NormalDistribution(0, sigma / 100.0, rng);
-                    // Sigma is a percentage here: 10 with a draw of 0.1 on 50 gives 45.
-                    rval = (1d - ndist.NextDouble()) * nUnit.Value;
+                    var ndist = new NormalDistribution(0, sigPct ? sigma / 100.0 : sigma, rng);
+                    // With SigmaAsPct, sigma 10 with a draw of 0.1 on 50 gives 45; otherwise sigma
+                    // is an absolute delta, and a draw of 5 on 50 gives 45.
+                    rval = sigPct ? (1d - ndist.NextDouble()) * nUnit.Value : nUnit.Value - ndist.NextDouble();
                     break;
                 case DistributionTypes.ContinuousUniform:
                     ContinuousUniformDistribution cud = null;

@@ -120,9 +120,10 @@ namespace DranoNo.Analysis.Value.Generators
             switch (dist)
             {
                 case DistributionTypes.Normal:
-                    var ndist = new NormalDistribution(0, sigma / 100.0, rng);
-                    // The truncating cast rounds toward zero.
-                    rval = (int)((1d - ndist.NextDouble()) * val);
+                    var ndist = new NormalDistribution(0, sigPct ? sigma / 100.0 : sigma, rng);
+                    // The truncating cast rounds toward zero; without SigmaAsPct sigma is an
+                    // absolute delta.
+                    rval = (int)(sigPct ? (1d - ndist.NextDouble()) * val : val - ndist.NextDouble());
                     break;
                 case DistributionTypes.DiscreteUniform:
                     DiscreteUniformDistribution cud = null;

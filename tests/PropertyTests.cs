@@ -29,6 +29,10 @@ namespace DranoNo.Tests
             Assert.Equal(new[] { "Units", "Pallets" }, capacity.Units);
             Assert.Equal(1.5, ((IDoubleProperty)Meta("Rate")).Default);
             Assert.Equal("AB", Meta("Code").Default);
+            IMetaProperty levels = BrixFactory.CreateMetaProperty(new Ser.DoubleVectorProperty { name = "Levels", category = "Definition" });
+            IMetaProperty curve = BrixFactory.CreateMetaProperty(new Ser.DoubleMatrixProperty { name = "Curve", category = "Definition" });
+            Assert.IsType(BrixFactory.GetDotNetType(levels.Type), levels.Default);
+            Assert.IsType(BrixFactory.GetDotNetType(curve.Type), curve.Default);
         }
 
         [Fact]

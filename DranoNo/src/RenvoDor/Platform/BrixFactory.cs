@@ -294,9 +294,9 @@ namespace RenvoDor.Platform
                 case PropertyType.Double:
                     return typeof(double);
                 case PropertyType.DoubleMatrix:
-                    return typeof(DoubleDataCollection);
-                case PropertyType.DoubleVector:
                     return typeof(DoublePairDataCollection);
+                case PropertyType.DoubleVector:
+                    return typeof(DoubleDataCollection);
                 case PropertyType.Enum:
                     return typeof(string);
                 case PropertyType.EnumVector:

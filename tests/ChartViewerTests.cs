@@ -106,6 +106,9 @@ namespace DranoNo.Tests
                 {
                     ((ComboBox)Field(dialog, "cmbAxes")).SelectedItem = "Units";
                     ((Control)Field(dialog, "txtYAxisUserLabel")).Text = "Beer";
+                    ((RadioButton)Field(dialog, "radioUserScale")).Checked = true;
+                    ((NumericUpDown)Field(dialog, "numMax")).Value = 100;
+                    ((NumericUpDown)Field(dialog, "numMin")).Value = 10;
                     ((ListView)Field(dialog, "listPageVars")).Items[0].Selected = true;
                     ((Button)Field(dialog, "btnDelete")).PerformClick();
                     ((Button)Field(dialog, "btnOK")).PerformClick();
@@ -113,6 +116,18 @@ namespace DranoNo.Tests
                 Click(w, chart, "&Edit Page");
                 Assert.Equal(new[] { "A: Receipts" }, Pane(chart).CurveList.Select(c => c.Label.Text));
                 Assert.Equal(new[] { "A. Beer" }, Pane(chart).YAxisList.Select(a => a.Title.Text));
+
+                // Shown again in a new dialog, the axis keeps its label and its scale from 10 to 100.
+                decimal[] shown = null;
+                w.Answer((Action<Form>)(dialog =>
+                {
+                    ((ComboBox)Field(dialog, "cmbAxes")).SelectedItem = "Units";
+                    shown = new[] { ((NumericUpDown)Field(dialog, "numMin")).Value, ((NumericUpDown)Field(dialog, "numMax")).Value };
+                    ((Button)Field(dialog, "btnOK")).PerformClick();
+                }));
+                Click(w, chart, "&Edit Page");
+                Assert.Equal(new[] { 10m, 100m }, shown);
+                Assert.Equal(new[] { 10.0, 100.0 }, new[] { Pane(chart).YAxis.Scale.Min, Pane(chart).YAxis.Scale.Max });
 
                 // Ctrl+D deletes a page only while another is left.
                 Control graph = (Control)Field(chart.View, "graphCtrl");

@@ -999,14 +999,16 @@ namespace DranoNo.ChartViewer2
 
 		private void txtYAxisUserLabel_TextChanged(object sender, EventArgs e)
         {
-			// The label is stored on the active axis. Without one, the text is not kept.
+			// The label is stored on the active axis. Without one, the text is not kept. The flag
+			// is put back as found, so DisplayAxisInfo's load stays guarded after the label.
+			bool initializing = mInitializing;
 			mInitializing = true;
 			AxisSettings a = this.ActiveAxis;
 			if (a != null)
 			{
 				a.UserLabel = this.txtYAxisUserLabel.Text;
 			}
-			mInitializing = false;
+			mInitializing = initializing;
 		}
 
 		/// <summary>

@@ -129,6 +129,40 @@ namespace DranoNo.Tests
                 Assert.Equal(new[] { 10m, 100m }, shown);
                 Assert.Equal(new[] { 10.0, 100.0 }, new[] { Pane(chart).YAxis.Scale.Min, Pane(chart).YAxis.Scale.Max });
 
+                // A page holds 20 rows at most: a variable selected again and added, by Add or by a double
+                // click, leaves the 20, and Add stays off.
+                int[] rows = new int[2];
+                bool addOn = true;
+                w.Answer((Action<Form>)(dialog =>
+                {
+                    try
+                    {
+                        ((ComboBox)Field(dialog, "cmbDocs")).SelectedItem = sModel;
+                        ((ComboBox)Field(dialog, "cmbBrixType")).SelectedIndex = 0;
+                        TreeView owners = (TreeView)Field(dialog, "treeOwners");
+                        owners.SelectedNode = owners.Nodes[0];
+                        ListView variables = (ListView)Field(dialog, "listVariables");
+                        ListViewItem orders = variables.Items.Cast<ListViewItem>().Single(i => i.Text == "Orders");
+                        for (int i = 0; i < 20; i++)
+                        {
+                            orders.Selected = false;
+                            orders.Selected = true;
+                            ((Button)Field(dialog, "btnAdd")).PerformClick();
+                        }
+                        rows[0] = ((ListView)Field(dialog, "listPageVars")).Items.Count;
+                        addOn = ((Button)Field(dialog, "btnAdd")).Enabled;
+                        typeof(Control).GetMethod("OnMouseDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(variables, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) });
+                        rows[1] = ((ListView)Field(dialog, "listPageVars")).Items.Count;
+                    }
+                    finally
+                    {
+                        ((Button)Field(dialog, "btnCancel")).PerformClick();
+                    }
+                }));
+                Click(w, chart, "&Edit Page");
+                Assert.Equal(new[] { 20, 20 }, rows);
+                Assert.False(addOn);
+
                 // Ctrl+D deletes a page only while another is left.
                 Control graph = (Control)Field(chart.View, "graphCtrl");
                 Action<Keys> key = k => typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(graph, new object[] { new KeyEventArgs(k) });

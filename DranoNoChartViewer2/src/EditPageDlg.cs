@@ -675,7 +675,7 @@ namespace DranoNo.ChartViewer2
 					txtVarInfo.Text = brix.Template.GetPublication(varInfo.PropertyKey).Description;
 				}
 			}
-			btnAdd.Enabled = listVariables.SelectedItems.Count > 0;
+			btnAdd.Enabled = listVariables.SelectedItems.Count > 0 && listPageVars.Items.Count < MaxVariables;
 		}
 
 		/// <summary>
@@ -686,7 +686,7 @@ namespace DranoNo.ChartViewer2
 		{
 			IBrixDocument doc = cmbDocs.SelectedItem as IBrixDocument;
 			IPropertyOwner owner = treeOwners.SelectedNode.Tag as IPropertyOwner;
-            if (doc == null || owner == null) return;
+            if (doc == null || owner == null || listPageVars.Items.Count >= MaxVariables) return;
 
 			string[] values = new string[6];
 
@@ -791,7 +791,7 @@ namespace DranoNo.ChartViewer2
 					li.SubItems[5].Text = mTemplatePage.Variables[i].LineWidth.ToString();
 				}
 			}
-			btnAdd.Enabled = listPageVars.Items.Count <= MaxVariables;
+			btnAdd.Enabled = listPageVars.Items.Count < MaxVariables;
 		}
 
 		private void OnMoveUp(object sender, EventArgs e)

@@ -142,6 +142,11 @@ namespace DranoNo.Tests
                         TreeView owners = (TreeView)Field(dialog, "treeOwners");
                         owners.SelectedNode = owners.Nodes[0];
                         ListView variables = (ListView)Field(dialog, "listVariables");
+                        // Add pressed after another filter has emptied the tree and the list adds nothing.
+                        variables.Items[0].Selected = true;
+                        ((ComboBox)Field(dialog, "cmbBrixType")).SelectedIndex = -1;
+                        ((Button)Field(dialog, "btnAdd")).PerformClick();
+                        owners.SelectedNode = owners.Nodes[0];
                         ListViewItem orders = variables.Items.Cast<ListViewItem>().Single(i => i.Text == "Orders");
                         for (int i = 0; i < 20; i++)
                         {

@@ -685,7 +685,7 @@ namespace DranoNo.ChartViewer2
 		private void OnAddVariables(object sender, EventArgs e)
 		{
 			IBrixDocument doc = cmbDocs.SelectedItem as IBrixDocument;
-			IPropertyOwner owner = treeOwners.SelectedNode.Tag as IPropertyOwner;
+			IPropertyOwner owner = treeOwners.SelectedNode?.Tag as IPropertyOwner;
             if (doc == null || owner == null || listPageVars.Items.Count >= MaxVariables) return;
 
 			string[] values = new string[6];

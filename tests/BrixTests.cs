@@ -66,7 +66,12 @@ namespace DranoNo.Tests
             Assert.Equal(second2.Id, pipe2.ToId);
             Assert.Same(template, second2.BrixTemplate);
             Assert.Equal(second.Id, tank.GetValue(Feeds));
-            Assert.Equal(tank.Id, tank.DeepCopy(app.BrixManager, false).Id);
+
+            // Without reset the copy, its children and the connection keep the source's ids.
+            IBrix same = tank.DeepCopy(app.BrixManager, false);
+            Assert.Equal(new[] { tank.Id, first.Id, second.Id }, new[] { same.Id, same.ChildBrix[0].Id, same.ChildBrix[1].Id });
+            Assert.Equal(tank.Id, ((Brix)same.ChildBrix[0]).ParentId);
+            Assert.Equal(second.Id, Assert.Single(same.ChildConnections).ToId);
         }
 
         [Fact]

@@ -1274,10 +1274,26 @@ namespace RenvoDor.Model
             }
             else
             {
-                // Clone always assigns a new id, so keeping identity means copying it back here.
-                copy.mId = mId;
+                // Clone always assigns new ids to the copy and its children, so keeping identity
+                // means mapping each back here, with the children's parent ids and the connection
+                // ends that Clone remapped.
+                Dictionary<Guid, Guid> oldIds = new Dictionary<Guid, Guid>();
+                foreach (KeyValuePair<Guid, Guid> pair in mIdMap) oldIds.Add(pair.Value, pair.Key);
+                copy.RestoreIds(oldIds);
+                mIdMap = null;
             }
             return copy;
+        }
+
+        private void RestoreIds(IDictionary<Guid, Guid> oldIds)
+        {
+            mId = oldIds[mId];
+            foreach (IBrix child in ChildBrix)
+            {
+                ((Brix)child).RestoreIds(oldIds);
+                ((Brix)child).Parent = this;
+            }
+            foreach (IConnection conn in ChildConnections) conn.Remap(oldIds);
         }
 
         // Gives new Ids to the brix held in brix-vector properties and to the components
@@ -1340,7 +1356,7 @@ namespace RenvoDor.Model
                 fmtBf.Serialize(memStream, this);
                 // The id map is created on the source instance, not the copy, so DeepCopy can read
                 // it after Clone returns; it is only filled by this call and is cleared by
-                // DeepCopy when ids are reset.
+                // DeepCopy.
                 mIdMap = new Dictionary<Guid, Guid>();
                 brix = new Brix();
                 memStream.Position = 0;

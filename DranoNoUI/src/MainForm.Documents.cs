@@ -641,12 +641,12 @@ namespace DranoNoUI
                 // Null extensions and those with an empty filter add nothing.
                 if (extension != null && extension.Filter.Length > 0)
                 {
-                    filter.Append(extension.Filter);
-
                     // "|" goes between entries; three extensions with filters A, B and C give
-                    // "A|B|C".
-                    if (i++ < extensions.Count)
+                    // "A|B|C", also when the last extension adds nothing.
+                    if (filter.Length > 0)
                         filter.Append("|");
+
+                    filter.Append(extension.Filter);
                 }
             }
 

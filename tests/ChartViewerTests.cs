@@ -43,6 +43,16 @@ namespace DranoNo.Tests
                 Assert.Equal("A: Orders", Curve(chart).Label.Text);
                 Assert.True(chart.View.Document.IsDirty);
 
+                // Two zooms, then Undo Zoom: the chart goes back to the first zoom.
+                GraphPane pane = Pane(chart);
+                pane.ZoomStack.Push(pane, ZoomState.StateType.Zoom);
+                pane.XAxis.Scale.Min = 1;
+                pane.XAxis.Scale.Max = 5;
+                pane.ZoomStack.Push(pane, ZoomState.StateType.Zoom);
+                pane.XAxis.Scale.Min = 2;
+                Workbench.Click(Ribbon(w, chart, "UndoZoom"));
+                Assert.Equal(new[] { 1.0, 5.0 }, new[] { Pane(chart).XAxis.Scale.Min, Pane(chart).XAxis.Scale.Max });
+
                 // The table: four header rows, then one row a week with the value in the variable's column.
                 Workbench.Click(Ribbon(w, chart, "SplitVertical"));
                 DevComponents.DotNetBar.SuperGrid.GridPanel grid = Grid(chart);
@@ -66,6 +76,13 @@ namespace DranoNo.Tests
                 Assert.Equal("Weekly orders", Pane(back).Title.Text);
                 Assert.Equal(new[] { "A: Orders" }, Pane(back).CurveList.Select(c => c.Label.Text));
                 Assert.Equal(Color.Blue.ToArgb(), Curve(back).Color.ToArgb());
+
+                // A page read without grid settings, as an older file holds, refreshes with the defaults.
+                object page = ((System.Collections.IList)Field(back.View.Document, "mPages"))[0];
+                System.Reflection.PropertyInfo grid = page.GetType().GetProperty("GridSettings", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                grid.SetValue(page, null);
+                back.View.Refresh();
+                Assert.NotNull(grid.GetValue(page));
 
                 // The reopened page still subscribes: a run fills it.
                 RunModel(w);

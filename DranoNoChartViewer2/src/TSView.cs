@@ -203,8 +203,9 @@ namespace DranoNo.ChartViewer2
             Page pg = this.ViewDoc.GetPage(this.currentPage);
             System.Drawing.Font oldFont = this.gridFont;
             // Creates a new font on every refresh; its lifetime is the time until the next
-            // refresh.
-            this.gridFont = new System.Drawing.Font(pg.GridSettings.FontName, pg.GridSettings.FontSize);
+            // refresh. A page read without grid settings gets the defaults that FillGrid gives it.
+            GridSettings gs = pg.GridSettings ?? new GridSettings();
+            this.gridFont = new System.Drawing.Font(gs.FontName, gs.FontSize);
             this.ShowCtrls();
             this.FillChart(pg, this.graphCtrl);
             this.FillGrid(pg);
@@ -2051,10 +2052,10 @@ namespace DranoNo.ChartViewer2
         {
             if (this.graphCtrl.GraphPane != null && !this.graphCtrl.GraphPane.ZoomStack.IsEmpty)
             {
-                // Pops one zoom level and restores the previous scale. The refresh then rebuilds
-                // the chart from the page.
+                // Pops one zoom level and restores the previous scale, then redraws the chart
+                // without rebuilding its axes from the page.
                 this.graphCtrl.GraphPane.ZoomStack.Pop(this.graphCtrl.GraphPane);
-                this.Refresh();
+                this.graphCtrl.Refresh();
             }
         }
 
